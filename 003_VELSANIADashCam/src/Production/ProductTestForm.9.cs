@@ -1,0 +1,34 @@
+using LibVLCSharp.Shared;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using QRCoder;
+using VELSANIA.DashCam.Core;
+using VELSANIA.DashCam.Core.Agreement;
+using VELSANIA.DashCam.Production;
+using VELSANIA.DashCam.Property;
+using SimpleWifi;
+using System;
+using System.ComponentModel.Design;
+using System.Data.SQLite;
+using System.Management;
+using System.Runtime.ExceptionServices;
+using System.Runtime.Versioning;
+using System.Windows.Forms;
+using WIFI;
+using static System.Windows.Forms.VisualStyles.VisualStyleElement;
+
+namespace VELSANIA.DashCam.Production
+{
+    public partial class ProductTestForm : Form, IMessageReceiver
+    {
+        /// <summary>
+        /// Positional signature of device IP, device id, then bar number; changing the order
+        /// silently swaps arguments for every method bound to this delegate.
+        /// </summary>
+        delegate void MyDelegate(String DeviceIP,string deviceId,string devicebarno);
+        /// <summary>
+        /// Carries only the device IP, for handlers that need no id or bar number.
+        /// </summary>
+        delegate void UpdateIPDelegate(String DeviceIP);
+    }
+}

@@ -1,0 +1,576 @@
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using OpenCvSharp.Dnn;
+using VELSANIA.DashCam.Core;
+using VELSANIA.DashCam.Core.Action.Mqtt;
+using VELSANIA.DashCam.Core.Models;
+using VELSANIA.DashCam.Core.Models.ModelBindings;
+using VELSANIA.DashCam.Core.Services.Core;
+using VELSANIA.DashCam.Core.Services.Management;
+using VELSANIA.DashCam.Production.Auth;
+using VELSANIA.DashCam.Production.camera_host;
+using VELSANIA.DashCam.Production.ManufacturerTest;
+using VELSANIA.DashCam.Production.Models;
+using VELSANIA.DashCam.Production.NetHelper;
+using VELSANIA.DashCam.Production.UsbCAN;
+using SoundFingerprinting.Data;
+using System;
+using System.Drawing;
+using System.Linq;
+using System.Management;
+using System.Speech.Synthesis;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using static VELSANIA.DashCam.Core.ConstChanges;
+
+namespace VELSANIA.DashCam.Production
+{
+    public partial class ProductTwoWifiAP_ByFHForm : Form, IMessageReceiver
+    {
+
+        private static ProductTwoWifiAP_ByFHForm frm = null;
+
+        // 添加锁对象（静态，确保全局共享）
+        private static readonly object lockerDB = new object();
+        private static readonly object lockerCheck = new object();
+
+        /// <summary>
+        /// 软件版本比对
+        /// </summary>
+        /// <param name="msgid">消息ID</param>
+        /// <param name="row">当前测试行</param>
+        /// <param name="value">设备返回的版本号</param>
+        private void Receive(string msgid, DataGridViewRow row, string value, DataGridViewCellStyle style, DataGridViewCellStyle stylerror)
+        {
+            // Only message ID "2" carries a firmware version. Every other ID skips the comparison
+            // and only moves the selection below.
+            if (msgid == "2")
+            {
+                // An empty text box means no baseline yet. The first version read becomes the
+                // reference, and that row gets no pass or fail mark.
+                if (this.textBoxVersion.Text == "")
+                {
+                    this.textBoxVersion.Text = value;
+                }
+                else if (this.textBoxVersion.Text == value)
+                {
+                    row.Cells["testOK"].Value = "通过";
+                    row.Cells["testOK"].Style = style;
+                }
+                else
+                {
+                    row.Cells["testOK"].Value = "失败";
+                    row.Cells["testOK"].Style = stylerror;
+                }
+
+            }
+            // Runs for every message ID. It keeps the current test's value cell selected so the
+            // grid scrolls to it.
+            if (this.dtGridView1.Columns.Contains("testvalue"))
+            {
+                this.dtGridView1.CurrentCell = row.Cells["testvalue"];
+                row.Selected = true;
+            }
+        }
+
+        /// <summary>
+        /// 麦克风和喇叭测试
+        /// </summary>
+        private void doMicSpeakerTest1(DataGridViewRow row, DataGridViewCellStyle style, DataGridViewCellStyle stylerror)
+        {
+            //制作命令对象
+            SolutionCmdModel cmd = new SolutionCmdModel()
+            {
+                Id = 0,
+                CmdName = "麦克风和喇叭测试",
+                TestMethod = 2,
+                TestMode = null,
+                CmdAttr = 2,
+                ImgSrc = null,
+                ListenKey = "15",
+                ListenValue = "15",
+                OrderSort = 1,
+                Param1 = "",
+                Param2 = "请对讲，然后听机器是否有播放你的对讲声音？",
+                ReturnKey = "",
+                ReturnValue = "",
+                SendCmd = "",
+            };
+            // Marks the row as in progress. Only the callback overwrites this, so the mark stays
+            // until the operator answers.
+            row.Cells["testOK"].Value = "正在测试";
+
+            // Only a visible earlier prompt is closed. The field is then pointed at the new
+            // prompt, and the callbacks read whichever prompt the field holds when they run.
+            if (productRecodingSoundCheckMicform1 != null && productRecodingSoundCheckMicform1.Visible) { productRecodingSoundCheckMicform1.Close(); }
+
+            this.RestoreParentForm();
+            this.hidePanel1ctr();
+            productRecodingSoundCheckMicform1 = new ProductRecodingSoundCheckMic("-1", this.labeldeviceNo1.Text, cmd);
+            productRecodingSoundCheckMicform1.setlabdescfont();
+            // A Form must stop being top-level before it is added to another control's Controls
+            // collection. Otherwise Windows Forms throws when Add is called below.
+            productRecodingSoundCheckMicform1.FormBorderStyle = FormBorderStyle.None;
+            productRecodingSoundCheckMicform1.TopLevel = false;
+            productRecodingSoundCheckMicform1.Dock = DockStyle.Fill;
+            productRecodingSoundCheckMicform1.Location = new Point(0, 0);
+            this.splitContainer2.Panel1.Controls.Add(productRecodingSoundCheckMicform1);
+            // The size is set after the prompt joins the panel, so it matches the panel's current
+            // client area.
+            productRecodingSoundCheckMicform1.Size = this.splitContainer2.Panel1.ClientSize;
+            productRecodingSoundCheckMicform1.notshowtimer();
+            productRecodingSoundCheckMicform1.SetCallback(pinfomiccallback1);
+            productRecodingSoundCheckMicform1.Show();
+
+
+            // Callback for the prompt. Only OK and No record a result and advance. Any other
+            // FormResult leaves the row "in progress" and the sequence stops until the step is run
+            // again.
+            void pinfomiccallback1(string result)
+            {
+                if (productRecodingSoundCheckMicform1.FormResult == DialogResult.OK)
+                {
+                    row.Cells["testOK"].Value = "通过";
+                    row.Cells["testOK"].Style = style;
+                    // Advancing to the next item happens only here, after the operator has
+                    // answered. The manual steps are chained through these callbacks, not run in a
+                    // loop.
+                    doManualtest1();
+                }
+                else if (productRecodingSoundCheckMicform1.FormResult == DialogResult.No)
+                {
+                    row.Cells["testOK"].Value = "失败";
+                    row.Cells["testOK"].Style = stylerror;
+                    doManualtest1();
+                }
+            }
+        }
+
+        /// <summary>
+        /// 按键测试
+        /// </summary>
+        private void doPressKeyTest1(DataGridViewRow row, DataGridViewCellStyle style, DataGridViewCellStyle stylerror, string msgid, string deviceIP)
+        {
+            // Writes to the grid's current row rather than the row parameter. The caller must have
+            // selected the row under test before calling.
+            this.dtGridView1.CurrentRow.Cells["testOK"].Value = "正在测试";
+            //制作命令对象
+            SolutionCmdModel cmd = new SolutionCmdModel()
+            {
+                Id = 0,
+                CmdName = "按键测试",
+                TestMethod = 2,
+                TestMode = null,
+                CmdAttr = 2,
+                ImgSrc = null,
+                ListenKey = "msg_id",
+                ListenValue = msgid,
+                OrderSort = 1,
+                Param1 = "",
+                Param2 = "按键测试",
+                ReturnKey = "info",
+                ReturnValue = "",
+                SendCmd = this.presskeycount1 + "",
+            };
+
+            if (ProducKeyform1 != null && ProducKeyform1.Visible) { ProducKeyform1.Close(); }
+
+            this.RestoreParentForm();
+            this.hidePanel1ctr();
+            ProducKeyform1 = new ProducKeyON("2", deviceIP, cmd);
+            ProducKeyform1.FormBorderStyle = FormBorderStyle.None;
+            ProducKeyform1.TopLevel = false;
+            ProducKeyform1.Dock = DockStyle.Fill;
+            ProducKeyform1.Location = new Point(0, 0);
+            this.splitContainer2.Panel1.Controls.Add(ProducKeyform1);
+            ProducKeyform1.Size = this.splitContainer2.Panel1.ClientSize;
+            ProducKeyform1.SetCallback(pinfokeycallback1);
+            ProducKeyform1.Show();
+
+
+            // The key prompt returns "close" when it has no reading to report. In that case the
+            // value cell keeps its previous content.
+            void pinfokeycallback1(string result)
+            {
+                if (ProducKeyform1.FormResult == DialogResult.OK)
+                {
+                    if (result != "close")
+                    {
+                        // The reading goes into the current row's value cell, so the selection
+                        // must not move while the prompt is open.
+                        dtGridView1.CurrentRow.Cells["testvalue"].Value = result;
+                    }
+
+                    row.Cells["testOK"].Value = "通过";
+                    row.Cells["testOK"].Style = style;
+                    doManualtest1();
+                }
+                else if (ProducKeyform1.FormResult == DialogResult.No)
+                {
+                    if (result != "close")
+                    {
+                        dtGridView1.CurrentRow.Cells["testvalue"].Value = result;
+                    }
+                    row.Cells["testOK"].Value = "失败";
+                    row.Cells["testOK"].Style = stylerror;
+                    doManualtest1();
+                }
+            }
+
+        }
+
+        /// <summary>
+        /// 开启红外灯测试
+        /// </summary>
+        private void doInfraredOnTest1(DataGridViewRow row, DataGridViewCellStyle style, DataGridViewCellStyle stylerror)
+        {
+            //制作命令对象
+            SolutionCmdModel cmd = new SolutionCmdModel()
+            {
+                Id = 0,
+                CmdName = "开启红外灯测试",
+                TestMethod = 2,
+                TestMode = null,
+                CmdAttr = 2,
+                ImgSrc = null,
+                ListenKey = "15",
+                ListenValue = "15",
+                OrderSort = 1,
+                Param1 = "",
+                Param2 = "红外灯开启后是否有明显效果？",
+                ReturnKey = "",
+                ReturnValue = "",
+                SendCmd = "",
+            };
+            row.Cells["testOK"].Value = "正在测试";
+
+            if (productRecodingSoundCheckMicform1 != null && productRecodingSoundCheckMicform1.Visible) { productRecodingSoundCheckMicform1.Close(); }
+
+            this.RestoreParentForm();
+            this.hidePanel1ctr();
+            productRecodingSoundCheckMicform1 = new ProductRecodingSoundCheckMic("-1", this.labeldeviceNo1.Text, cmd);
+            productRecodingSoundCheckMicform1.FormBorderStyle = FormBorderStyle.None;
+            productRecodingSoundCheckMicform1.TopLevel = false;
+            productRecodingSoundCheckMicform1.Dock = DockStyle.Fill;
+            productRecodingSoundCheckMicform1.Location = new Point(0, 0);
+            this.splitContainer2.Panel1.Controls.Add(productRecodingSoundCheckMicform1);
+            productRecodingSoundCheckMicform1.Size = this.splitContainer2.Panel1.ClientSize;
+            productRecodingSoundCheckMicform1.notshowtimer();
+            productRecodingSoundCheckMicform1.SetCallback(pinfoirooncallback1);
+            productRecodingSoundCheckMicform1.Show();
+
+
+            // Callback for the infrared-on prompt. OK and No are handled the same way apart from
+            // the mark.
+            void pinfoirooncallback1(string result)
+            {
+                if (productRecodingSoundCheckMicform1.FormResult == DialogResult.OK)
+                {
+                    row.Cells["testOK"].Value = "通过";
+                    row.Cells["testOK"].Style = style;
+                    // The infrared light on the first unit is switched off after either answer.
+                    // This way the next step starts with the light off whether this check passed
+                    // or failed.
+                    closelight(testip1);
+                    doManualtest1();
+                }
+                else if (productRecodingSoundCheckMicform1.FormResult == DialogResult.No)
+                {
+                    row.Cells["testOK"].Value = "失败";
+                    row.Cells["testOK"].Style = stylerror;
+                    closelight(testip1);
+                    doManualtest1();
+                }
+            }
+        }
+
+        /// <summary>
+        /// 关闭红外灯测试
+        /// </summary>
+        private void doInfraredOffTest1(DataGridViewRow row, DataGridViewCellStyle style, DataGridViewCellStyle stylerror)
+        {
+            //制作命令对象
+            SolutionCmdModel cmd = new SolutionCmdModel()
+            {
+                Id = 0,
+                CmdName = "开启红外灯测试",
+                TestMethod = 2,
+                TestMode = null,
+                CmdAttr = 2,
+                ImgSrc = null,
+                ListenKey = "15",
+                ListenValue = "15",
+                OrderSort = 1,
+                Param1 = "",
+                Param2 = "红外灯关闭后是否有明显效果？",
+                ReturnKey = "",
+                ReturnValue = "",
+                SendCmd = "",
+            };
+            // Same flow as the infrared-on check, but the callback does not switch the light. Any
+            // change to the light's state is left to the code that runs this step.
+            row.Cells["testOK"].Value = "正在测试";
+
+            if (productRecodingSoundCheckMicform1 != null && productRecodingSoundCheckMicform1.Visible) { productRecodingSoundCheckMicform1.Close(); }
+
+            this.RestoreParentForm();
+            this.hidePanel1ctr();
+            productRecodingSoundCheckMicform1 = new ProductRecodingSoundCheckMic("-1", this.labeldeviceNo1.Text, cmd);
+            productRecodingSoundCheckMicform1.FormBorderStyle = FormBorderStyle.None;
+            productRecodingSoundCheckMicform1.TopLevel = false;
+            productRecodingSoundCheckMicform1.Dock = DockStyle.Fill;
+            productRecodingSoundCheckMicform1.Location = new Point(0, 0);
+            this.splitContainer2.Panel1.Controls.Add(productRecodingSoundCheckMicform1);
+            productRecodingSoundCheckMicform1.Size = this.splitContainer2.Panel1.ClientSize;
+            productRecodingSoundCheckMicform1.notshowtimer();
+            productRecodingSoundCheckMicform1.SetCallback(pinfoiroffcallback1);
+            productRecodingSoundCheckMicform1.Show();
+
+
+            // Callback for the infrared-off prompt. Only OK and No record a result and advance.
+            void pinfoiroffcallback1(string result)
+            {
+                if (productRecodingSoundCheckMicform1.FormResult == DialogResult.OK)
+                {
+                    row.Cells["testOK"].Value = "通过";
+                    row.Cells["testOK"].Style = style;
+                    doManualtest1();
+                }
+                else if (productRecodingSoundCheckMicform1.FormResult == DialogResult.No)
+                {
+                    row.Cells["testOK"].Value = "失败";
+                    row.Cells["testOK"].Style = stylerror;
+                    doManualtest1();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Led灯测试
+        /// </summary>
+        private void doLedTest1(DataGridViewRow row, DataGridViewCellStyle style, DataGridViewCellStyle stylerror)
+        {
+            //制作命令对象
+            SolutionCmdModel cmd = new SolutionCmdModel()
+            {
+                Id = 0,
+                CmdName = "Led灯测试",
+                TestMethod = 2,
+                TestMode = null,
+                CmdAttr = 2,
+                ImgSrc = null,
+                ListenKey = "15",
+                ListenValue = "15",
+                OrderSort = 1,
+                Param1 = "",
+                Param2 = "是否有看到Led灯在闪烁？",
+                ReturnKey = "",
+                ReturnValue = "",
+                SendCmd = "",
+            };
+            row.Cells["testOK"].Value = "正在测试";
+
+            if (productRecodingSoundCheckMicform1 != null && productRecodingSoundCheckMicform1.Visible) { productRecodingSoundCheckMicform1.Close(); }
+
+            this.RestoreParentForm();
+            this.hidePanel1ctr();
+            productRecodingSoundCheckMicform1 = new ProductRecodingSoundCheckMic("-1", this.labeldeviceNo1.Text, cmd);
+            productRecodingSoundCheckMicform1.FormBorderStyle = FormBorderStyle.None;
+            productRecodingSoundCheckMicform1.TopLevel = false;
+            productRecodingSoundCheckMicform1.Dock = DockStyle.Fill;
+            productRecodingSoundCheckMicform1.Location = new Point(0, 0);
+            this.splitContainer2.Panel1.Controls.Add(productRecodingSoundCheckMicform1);
+            productRecodingSoundCheckMicform1.Size = this.splitContainer2.Panel1.ClientSize;
+            productRecodingSoundCheckMicform1.notshowtimer();
+            productRecodingSoundCheckMicform1.SetCallback(pinfoledcallback1);
+            productRecodingSoundCheckMicform1.Show();
+
+
+            // Callback for the LED prompt. Only OK and No record a result and advance.
+            void pinfoledcallback1(string result)
+            {
+                if (productRecodingSoundCheckMicform1.FormResult == DialogResult.OK)
+                {
+                    row.Cells["testOK"].Value = "通过";
+                    row.Cells["testOK"].Style = style;
+                    doManualtest1();
+                }
+                else if (productRecodingSoundCheckMicform1.FormResult == DialogResult.No)
+                {
+                    row.Cells["testOK"].Value = "失败";
+                    row.Cells["testOK"].Style = stylerror;
+                    doManualtest1();
+                }
+            }
+        }
+
+        /// <summary>
+        /// 刷新视频流并人工确认画面
+        /// </summary>
+        private async void doVideoTest1(DataGridViewRow row, DataGridViewCellStyle style, DataGridViewCellStyle stylerror)
+        {
+            // This step does not write "in progress". The row only changes when the operator
+            // answers.
+            row.Selected = true;
+            this.dtGridView1.CurrentCell = row.Cells["testvalue"];
+            this.hidePanel1ctr();
+            // The stream refresh is awaited first, so the confirmation prompt appears only after
+            // showRTSPvideo has finished. Because the method is async void, an exception here is
+            // not seen by the caller.
+            await showRTSPvideo(this.testip1, this.rtspmodel);
+
+            // A new prompt replaces the field without closing any earlier one. The callback reads
+            // the field when it runs.
+            productFrmManualTest1 = new ProductFrmManualTest("正在刷新视频流，请确认视频画面是否显示正常？", "", null);
+            productFrmManualTest1.setlabdescfont();
+            productFrmManualTest1.FormBorderStyle = FormBorderStyle.None;
+            productFrmManualTest1.TopLevel = false;
+            productFrmManualTest1.Dock = DockStyle.Fill;
+            productFrmManualTest1.Location = new Point(0, 0);
+            this.splitContainer2.Panel1.Controls.Add(productFrmManualTest1);
+            productFrmManualTest1.Size = this.splitContainer2.Panel1.ClientSize;
+            productFrmManualTest1.SetCallback(pinfovideocallback1);
+            productFrmManualTest1.Show();
+
+
+            // Callback for the video prompt. Only OK and No record a result and advance.
+            void pinfovideocallback1(string result)
+            {
+                if (productFrmManualTest1.FormResult == DialogResult.OK)
+                {
+                    row.Cells["testOK"].Value = "通过";
+                    row.Cells["testOK"].Style = style;
+                    doManualtest1();
+                }
+                else if (productFrmManualTest1.FormResult == DialogResult.No)
+                {
+                    row.Cells["testOK"].Value = "失败";
+                    row.Cells["testOK"].Style = stylerror;
+                    doManualtest1();
+                }
+            }
+        }
+
+        /// <summary>
+        /// 人工确认视频画面
+        /// </summary>
+        private void doVideoConfirm1(DataGridViewRow row, DataGridViewCellStyle style, DataGridViewCellStyle stylerror)
+        {
+            // Same prompt as the video test but without refreshing the stream. Use it when the
+            // picture is already showing.
+            row.Selected = true;
+            this.dtGridView1.CurrentCell = row.Cells["testvalue"];
+            this.hidePanel1ctr();
+            productFrmManualTest1 = new ProductFrmManualTest("请确认视频画面是否显示正常？", "", null);
+            productFrmManualTest1.FormBorderStyle = FormBorderStyle.None;
+            productFrmManualTest1.TopLevel = false;
+            productFrmManualTest1.Dock = DockStyle.Fill;
+            productFrmManualTest1.Location = new Point(0, 0);
+            this.splitContainer2.Panel1.Controls.Add(productFrmManualTest1);
+            productFrmManualTest1.Size = this.splitContainer2.Panel1.ClientSize;
+            productFrmManualTest1.SetCallback(pinfoconfirmcallback1);
+            productFrmManualTest1.Show();
+
+
+            // Callback for the video confirmation prompt. Only OK and No record a result and
+            // advance.
+            void pinfoconfirmcallback1(string result)
+            {
+                if (productFrmManualTest1.FormResult == DialogResult.OK)
+                {
+                    row.Cells["testOK"].Value = "通过";
+                    row.Cells["testOK"].Style = style;
+                    doManualtest1();
+                }
+                else if (productFrmManualTest1.FormResult == DialogResult.No)
+                {
+                    row.Cells["testOK"].Value = "失败";
+                    row.Cells["testOK"].Style = stylerror;
+                    doManualtest1();
+                }
+            }
+        }
+
+        /// <summary>
+        /// 标记失败并继续下一项
+        /// </summary>
+        private async void doTestFailed1(DataGridViewRow row, DataGridViewCellStyle stylerror)
+        {
+            row.Selected = true;
+            row.Cells["testOK"].Value = "失败";
+            row.Cells["testOK"].Style = stylerror;
+            // The await hands control back to the UI thread's message loop before the next item
+            // starts, so the fail mark is drawn first.
+            await Task.Delay(100);
+            doManualtest1();
+        }
+
+        /// <summary>
+        /// 麦克风和喇叭测试
+        /// </summary>
+        private void doMicSpeakerTest2(DataGridViewRow row, DataGridViewCellStyle style, DataGridViewCellStyle stylerror)
+        {
+            //制作命令对象
+            SolutionCmdModel cmd = new SolutionCmdModel()
+            {
+                Id = 0,
+                CmdName = "麦克风和喇叭测试",
+                TestMethod = 2,
+                TestMode = null,
+                CmdAttr = 2,
+                ImgSrc = null,
+                ListenKey = "15",
+                ListenValue = "15",
+                OrderSort = 1,
+                Param1 = "",
+                Param2 = "请对讲，然后听机器是否有播放你的对讲声音？",
+                ReturnKey = "",
+                ReturnValue = "",
+                SendCmd = "",
+            };
+            // Second-unit version of the microphone and speaker test. It uses the testOK2 column,
+            // splitContainer3, hidePanel2ctr and doManualtest2, so the two units' results and
+            // prompts never share a panel or column.
+            row.Cells["testOK2"].Value = "正在测试";
+
+            if (productRecodingSoundCheckMicform2 != null && productRecodingSoundCheckMicform2.Visible) { productRecodingSoundCheckMicform2.Close(); }
+
+
+            this.RestoreParentForm();
+            this.hidePanel2ctr();
+            // The second unit's label supplies the device number shown in the prompt.
+            productRecodingSoundCheckMicform2 = new ProductRecodingSoundCheckMic("-1", this.labeldeviceNo2.Text, cmd);
+            productRecodingSoundCheckMicform2.setlabdescfont();
+            productRecodingSoundCheckMicform2.FormBorderStyle = FormBorderStyle.None;
+            productRecodingSoundCheckMicform2.TopLevel = false;
+            productRecodingSoundCheckMicform2.Dock = DockStyle.Fill;
+            productRecodingSoundCheckMicform2.Location = new Point(0, 0);
+            this.splitContainer3.Panel1.Controls.Add(productRecodingSoundCheckMicform2);
+            productRecodingSoundCheckMicform2.Size = this.splitContainer3.Panel1.ClientSize;
+            productRecodingSoundCheckMicform2.notshowtimer();
+            productRecodingSoundCheckMicform2.SetCallback(pinfollcallback);
+            productRecodingSoundCheckMicform2.Show();
+
+
+            // Callback for the second unit's prompt. Only OK and No record a result and advance
+            // the second unit's sequence.
+            void pinfollcallback(string result)
+            {
+                if (productRecodingSoundCheckMicform2.FormResult == DialogResult.OK)
+                {
+                    row.Cells["testOK2"].Value = "通过";
+                    row.Cells["testOK2"].Style = style;
+                    doManualtest2();
+                }
+                else if (productRecodingSoundCheckMicform2.FormResult == DialogResult.No)
+                {
+
+                    row.Cells["testOK2"].Value = "失败";
+                    row.Cells["testOK2"].Style = stylerror;
+
+                    doManualtest2();
+                }
+            }
+        }
+    }
+}

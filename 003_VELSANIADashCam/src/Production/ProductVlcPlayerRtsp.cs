@@ -1,0 +1,110 @@
+using LibVLCSharp.Shared;
+using VELSANIA.DashCam.Production.DC;
+using System;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+
+namespace VELSANIA.DashCam.Production
+{
+    public partial class ProductVlcPlayerRtsp : Form
+    {
+        public LibVLC libVLC;
+        public MediaPlayer mp;
+
+        private string url = "";
+        private string productId = "";
+        private int orderId = 0;
+        private int deviceModeId = 0;
+        private int deviceType = 0;
+
+        /// <summary>
+        /// Core.Initialize loads the native libVLC libraries and must run before new LibVLC(); it
+        /// is skipped in the designer.
+        /// </summary>
+        public ProductVlcPlayerRtsp(string rtspurl)
+        {
+            if (!this.DesignMode)
+                Core.Initialize();
+            url = rtspurl;
+            InitializeComponent();
+
+            libVLC = new LibVLC();
+            mp = new MediaPlayer(libVLC);
+            mp.Volume = 0;
+            // The view is bound before Load, so Play draws into videoView1.
+            videoView1.MediaPlayer = mp;
+            Load += Form1_Load;
+            FormClosed += Form1_FormClosed;
+
+        }
+
+
+        private void Form1_FormClosed(object? sender, FormClosedEventArgs e)
+        {
+            
+        }
+
+        private void Form1_Load(object? sender, EventArgs e)
+        {
+            // 打开 RTSP 流并播放
+            var media = new Media(libVLC, new Uri(url));
+            // new Uri throws on an empty or malformed url.
+            mp.Play(media);
+        }
+
+        private void button1_Click(object sender, EventArgs e)
+        {
+            // Stop and disposal run off the UI thread, player before libVLC.
+            Task.Run(async () =>
+            {
+                if (mp != null)
+                {
+                    if (mp.IsPlaying)
+                    {
+                        mp.Stop();
+                    }
+                    mp.Dispose();
+                    mp = null;
+                    libVLC.Dispose();
+                    libVLC = null;
+                }
+
+            });
+            // Setting DialogResult closes the modal form without waiting for the teardown; OK
+            // means passed.
+            this.DialogResult = DialogResult.OK;
+
+        }
+
+        private void button2_Click(object sender, EventArgs e)
+        {
+            Task.Run(async () =>
+            {
+                if (mp != null)
+                {
+                    if (mp.IsPlaying)
+                    {
+                        mp.Stop();
+                    }
+                    mp.Dispose();
+                    mp = null;
+                    libVLC.Dispose();
+                    libVLC = null;
+                }
+
+            });
+            this.DialogResult = DialogResult.No;
+
+        }
+
+        private void ProductVlcPlayerRtsp_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            // ?. covers fields the button handlers already set to null.
+            mp?.Dispose();
+            libVLC?.Dispose();
+            videoView1.Dispose();
+        }
+    }
+
+
+}

@@ -1,0 +1,8 @@
+namespace VELSANIA.DashCam
+{
+    public class udpMessage
+    {
+        public string ip;
+        public string message;
+    }
+}

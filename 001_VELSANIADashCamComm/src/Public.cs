@@ -17,7 +17,11 @@ namespace VELSANIA.DashCam.Comm
         public static string Webhost = Webhost_KY;
         public static string Version = "1.81";
         
-        public static bool IsDecrypt = false;
+        public static bool IsDecrypt = false;//屏蔽数据传输加密功能  true-需要解密  false-不需要解密
+        public static int OrderID { get; set; }
+        public static int processID { get; set; }
+        public static string DefaultSsid { get; set; }
+        public static string DefaultPwd { get; set; }
 
 
         public static string AppID_JWS = "<APP_ID_1>";

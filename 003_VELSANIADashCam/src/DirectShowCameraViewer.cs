@@ -7,7 +7,6 @@ using System.Runtime.InteropServices.ComTypes;
 using System.Windows.Forms;
 using DirectShowLib;
 using VELSANIA.DashCam.UsbTest;
-using VELSANIA.DashCam.UsbTest.Utils;
 using Serilog;
 using static VELSANIA.DashCam.UsbTest.Tools;
 using Exception = System.Exception;

@@ -1,7 +1,6 @@
 using VELSANIA.DashCam.Comm;
 using VELSANIA.DashCam.Core.Entities;
 using VELSANIA.DashCam.Core.Models;
-using VELSANIA.DashCam.Core.Models.Report;
 using VELSANIA.DashCam.Core.RequestModel;
 using VELSANIA.DashCam.Core.Services;
 using Microsoft.Extensions.Configuration;

@@ -180,7 +180,7 @@ namespace VELSANIA.DashCam
                 Log.Error("启动测试结果上传队列失败: " + ex);
             }
 
-            // IsDecrypt is reset first so that only the branch for AppID_IXRAVEX turns it on.
+            // IsDecrypt is reset first so that only the branch for AppID_XHF turns it on.
             Public.IsDecrypt = false;
 
             // An AppID matching none of these branches leaves Webhost at whatever value it already
@@ -189,9 +189,9 @@ namespace VELSANIA.DashCam
             {
                 Public.Webhost = Public.Webhost_FH;
             }
-            else if (Public.AppID == Public.AppID_RENVERO)
+            else if (Public.AppID == Public.AppID_JWS)
             {
-                Public.Webhost = Public.Webhost_RENVERO;
+                Public.Webhost = Public.Webhost_JWS;
             }
             else if (Public.AppID == Public.AppID_Public 
                 || Public.AppID == Public.AppID_KY 
@@ -201,16 +201,16 @@ namespace VELSANIA.DashCam
             {
                 Public.Webhost = Public.Webhost_KY;
             }
-            else if (Public.AppID == Public.AppID_IXRAVEX)
+            else if (Public.AppID == Public.AppID_XHF)
             {
-                Public.Webhost = Public.Webhost_IXRAVEX;
+                Public.Webhost = Public.Webhost_XHF;
                 GlobalVars.onlyEditFireworksVersion = true;
                 Public.IsDecrypt = true;
             }
             else if (Public.AppID == Public.AppID_XHFD)
             {
                 GlobalVars.onlyEditFireworksVersion = false;
-                Public.Webhost = Public.Webhost_IXRAVEXData;
+                Public.Webhost = Public.Webhost_XHFData;
             }
             else if(Public.AppID == Public.AppID_OL)
             {
@@ -238,7 +238,7 @@ namespace VELSANIA.DashCam
 
                     // An AppID that passes login but appears in neither list opens no window, and
                     // the process exits.
-                    if (Public.AppID == Public.AppID_RENVERO || Public.AppID == Public.AppID_IXRAVEX || Public.AppID == Public.AppID_XHFD || Public.AppID == Public.AppID_OL || Public.AppID == Public.AppID_VELSANIA)
+                    if (Public.AppID == Public.AppID_JWS || Public.AppID == Public.AppID_XHF || Public.AppID == Public.AppID_XHFD || Public.AppID == Public.AppID_OL || Public.AppID == Public.AppID_VELSANIA)
                     {
                         Application.Run(new FrmBase(serviceProvider));
                     }

@@ -4,7 +4,6 @@ using Newtonsoft.Json;
 using VELSANIA.DashCam.Core.Entities;
 using VELSANIA.DashCam.Core.Models;
 using VELSANIA.DashCam.Core.Services;
-using VELSANIA.DashCam.Services;
 using Serilog;
 using System;
 using System.ComponentModel;

@@ -1,5 +1,3 @@
-using VELSANIA.DashCam.Serivce;
-using SQL_OperateLib.Service;
 using Microsoft.Extensions.DependencyInjection;
 using System;
 using System.Windows.Forms;

@@ -1,4 +1,3 @@
-using VELSANIA.DashCam.Core.Data;
 using VELSANIA.DashCam.Core.Entities;
 using VELSANIA.DashCam.Core.Models;
 using VELSANIA.DashCam.Core.RequestModel;

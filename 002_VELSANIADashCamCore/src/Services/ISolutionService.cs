@@ -1,5 +1,4 @@
 using System.ComponentModel.Design;
-using VELSANIA.DashCam.Core.Data;
 using VELSANIA.DashCam.Core.Entities;
 using VELSANIA.DashCam.Core.Models;
 using VELSANIA.DashCam.Core.RequestModel;

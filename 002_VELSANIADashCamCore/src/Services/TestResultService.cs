@@ -404,12 +404,12 @@ namespace VELSANIA.DashCam.Core.Services
             string URL = Comm.Public.Webhost;
 
             // When the app ID matches either listed ID, the request goes to a different host and
-            // the caller's CustermID is replaced with AppID_IXRAVEX, so the passed customer ID is
+            // the caller's CustermID is replaced with AppID_XHF, so the passed customer ID is
             // ignored for those apps.
-            if (Comm.Public.AppID == Comm.Public.AppID_IXRAVEX || Comm.Public.AppID == Comm.Public.AppID_XHFD)
+            if (Comm.Public.AppID == Comm.Public.AppID_XHF || Comm.Public.AppID == Comm.Public.AppID_XHFD)
             {
-                URL = Comm.Public.Webhost_IXRAVEXData;
-                CustermID = Comm.Public.AppID_IXRAVEX;
+                URL = Comm.Public.Webhost_XHFData;
+                CustermID = Comm.Public.AppID_XHF;
             }
             // The query key is spelled "cumstomerID" and must match the server exactly. Renaming
             // it sends a parameter the endpoint will not read.

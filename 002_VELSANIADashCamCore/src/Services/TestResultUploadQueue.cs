@@ -1,6 +1,5 @@
 using Microsoft.EntityFrameworkCore;
 using Newtonsoft.Json;
-using VELSANIA.DashCam.Core.Data;
 using VELSANIA.DashCam.Core.Entities;
 using VELSANIA.DashCam.Core.Models;
 using VELSANIA.DashCam.Core.Services;

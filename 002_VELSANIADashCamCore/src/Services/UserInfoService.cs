@@ -1,5 +1,4 @@
 using Microsoft.EntityFrameworkCore;
-using VELSANIA.DashCam.Core.Data;
 using VELSANIA.DashCam.Core.Entities;
 using System.Data;
 

@@ -1,18 +1,6 @@
 namespace VELSANIA.DashCam.Comm;
 
 /// <summary>
-/// 这里声明全局的变量，用于当前工作程序的生命周期内
-/// </summary>
-public static class Public
-{
-    public static int OrderID { get; set; }
-    public static int processID { get; set; }
-    public static bool IsDecrypt { get; set; }//屏蔽数据传输加密功能  true-需要解密  false-不需要解密
-    public static string DefaultSsid { get; set; }
-    public static string DefaultPwd { get; set; }
-}
-
-/// <summary>
 /// IsValidUrl accepts only http or https addresses whose host part starts with a character other
 /// than whitespace, '/', '$', '.', '?' or '#', with no whitespace anywhere.
 /// </summary>

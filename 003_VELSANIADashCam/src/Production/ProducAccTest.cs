@@ -9,9 +9,6 @@ using System.Windows.Forms;
 using DirectShowLib;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using VELSANIA.DashCam.Core.Cmd.SolutionCmd.ServerHandler.SolutionServer;
-using VELSANIA.DashCam.Core.Cmd.SolutionCmd.Utils;
-using VELSANIA.DashCam.Core.Model;
 using VELSANIA.DashCam.Core.Models;
 using Serilog;
 

@@ -8,7 +8,6 @@ using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
 using Newtonsoft.Json;
-using VELSANIA.DashCam.Core.IServices;
 using VELSANIA.DashCam.Core.Models;
 
 namespace VELSANIA.DashCam.Production

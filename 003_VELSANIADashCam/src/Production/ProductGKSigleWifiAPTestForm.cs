@@ -9,7 +9,6 @@ using VELSANIA.DashCam.Core;
 using VELSANIA.DashCam.Core.Entities;
 using VELSANIA.DashCam.Core.Models;
 using VELSANIA.DashCam.Core.Services;
-using VELSANIA.DashCam.Core.Services.Impl;
 using Serilog;
 using System.ComponentModel;
 using System.IO.Ports;

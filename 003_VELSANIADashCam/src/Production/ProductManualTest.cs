@@ -6,7 +6,6 @@ using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 using VELSANIA.DashCam.Core;
 using VELSANIA.DashCam.Core.Models;
-using VELSANIA.DashCam.Driver;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using System.IO.Ports;

@@ -3,7 +3,6 @@ using NAudio.CoreAudioApi;
 using OpenCvSharp;
 using VELSANIA.DashCam.Core;
 using VELSANIA.DashCam.Core.Services;
-using VELSANIA.DashCam.Core.Utility.Extensions;
 using System;
 using System.Collections;
 using System.Collections.Generic;

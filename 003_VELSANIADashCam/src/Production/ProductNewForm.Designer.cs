@@ -2,7 +2,6 @@ namespace VELSANIA.DashCam.Production
 {
     using Microsoft.Extensions.Configuration;
     using Microsoft.Extensions.DependencyInjection;
-    using VELSANIA.DashCam.Core.DtoModel;
     using VELSANIA.DashCam.Core.Entities;
     using VELSANIA.DashCam.Core.RequestModel;
     using VELSANIA.DashCam.Core.Services;

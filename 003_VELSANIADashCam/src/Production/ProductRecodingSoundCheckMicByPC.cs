@@ -1,4 +1,3 @@
-using VELSANIA.DashCam.Core.Helper;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

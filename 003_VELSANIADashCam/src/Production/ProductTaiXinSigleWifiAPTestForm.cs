@@ -13,7 +13,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using WifiScan;
-using System.Data.SQLite;
 
 using LibVLCSharp.Shared;
 using LibVLCSharp.WinForms;
@@ -28,7 +27,6 @@ using VELSANIA.DashCam.Core.Services;
 using static VELSANIA.DashCam.Comm.Public;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using VELSANIA.DashCam.Db;
 using VELSANIA.DashCam.Comm;
 
 namespace VELSANIA.DashCam.Production

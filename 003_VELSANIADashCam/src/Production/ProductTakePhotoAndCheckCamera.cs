@@ -11,7 +11,6 @@ using System.Text.Json;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using VELSANIA.DashCam.Core.Interfaces;
 
 namespace VELSANIA.DashCam.Production
 

@@ -5,7 +5,6 @@ using Microsoft.Win32;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using VELSANIA.DashCam.Core;
-using VELSANIA.DashCam.Core.Common;
 using VELSANIA.DashCam.Core.Models;
 using Serilog;
 using SQL_OperateLib;

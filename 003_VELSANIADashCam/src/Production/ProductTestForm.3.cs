@@ -5,10 +5,8 @@ using System.Threading.Tasks;
 using Microsoft.Extensions.DependencyInjection;
 using VELSANIA.DashCam.Core;
 using VELSANIA.DashCam.Core.Entities;
-using VELSANIA.DashCam.Core.Enums;
 using VELSANIA.DashCam.Core.Models;
 using VELSANIA.DashCam.Core.Services;
-using VELSANIA.DashCam.Production.Helpers;
 using System.Net;
 using System.Xml;
 using Newtonsoft.Json;
@@ -18,13 +16,9 @@ using System.Linq;
 using Serilog;
 using System.ComponentModel.Design;
 using System.Windows.Forms;
-using VELSANIA.DashCam.Core.Tools;
 using Microsoft.Win32;
 using NPOI.SS.Formula.Functions;
-using Rule = VELSANIA.DashCam.Production.Rule;
-using Properties = VELSANIA.DashCam.Production.Properties;
 using DirectShowLib;
-using VELSANIA.DashCam.Production.Managers;
 using System.Net.Http.Json;
 
 namespace VELSANIA.DashCam.Production

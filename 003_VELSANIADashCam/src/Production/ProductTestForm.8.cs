@@ -4,12 +4,8 @@ using System.Windows.Forms;
 using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json;
 using VELSANIA.DashCam.Comm;
-using VELSANIA.DashCam.Comm.API;
 using VELSANIA.DashCam.Core.Models;
 using VELSANIA.DashCam.Core.Services;
-using VELSANIA.DashCam.Core.Utils;
-using VELSANIA.DashCam.DbContext;
-using SharpDXTakePhoto;
 using SimpleWifi;
 using SimpleWifi.Win32.Interop;
 

@@ -3,18 +3,14 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using QRCoder;
 using VELSANIA.DashCam.Core;
-using VELSANIA.DashCam.Core.Agreement;
 using VELSANIA.DashCam.Production;
-using VELSANIA.DashCam.Property;
 using SimpleWifi;
 using System;
 using System.ComponentModel.Design;
-using System.Data.SQLite;
 using System.Management;
 using System.Runtime.ExceptionServices;
 using System.Runtime.Versioning;
 using System.Windows.Forms;
-using WIFI;
 using static System.Windows.Forms.VisualStyles.VisualStyleElement;
 
 namespace VELSANIA.DashCam.Production

@@ -11,8 +11,6 @@ using VELSANIA.DashCam.Core.Entities;
 using VELSANIA.DashCam.Core.Models;
 using VELSANIA.DashCam.Core.RequestModel;
 using VELSANIA.DashCam.Core.Services;
-using VELSANIA.DashCam.Infrastructure.Logging;
-using VELSANIA.DashCam.Infrastructure.Services;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -20,11 +18,9 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Net.Http;
 using System.Net.Sockets;
-using System.Runtime.Intrinsics.Arm;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
-using static System.Runtime.InteropServices.JavaScript.JSType;
 
 namespace VELSANIA.DashCam.Production
 {

@@ -2,14 +2,12 @@ using Newtonsoft.Json.Linq;
 using VELSANIA.DashCam.Comm;
 using VELSANIA.DashCam.Core.Models;
 using VELSANIA.DashCam.Core.Services;
-using VELSANIA.DashCam.External.Data;
 using Serilog;
 using System.IO;
 using System.Net;
 using System.Net.NetworkInformation;
 using System.Xml;
 using static VELSANIA.DashCam.Comm.Public;
-using static VELSANIA.DashCam.Core.Services.ReadCmds;
 
 //ProductThreeTestForm
 namespace VELSANIA.DashCam.Production
@@ -77,7 +75,7 @@ namespace VELSANIA.DashCam.Production
                 bool mesUpload2 = false;
                 // Only the RENVERO build reports to MES; in every other build mesUpload2 stays
                 // false but is never read, since the warning below also checks AppID.
-                if (Public.AppID == Public.AppID_RENVERO)
+                if (Public.AppID == Public.AppID_JWS)
                     mesUpload2 = await uploadTest2ResultTOMES(true);
 
                 // BeginInvoke needs a window handle, so the video is stopped only while the form
@@ -128,7 +126,7 @@ namespace VELSANIA.DashCam.Production
                 dotesting2 = false;
                 // A failed MES upload shows a 60-second warning telling staff to stop, and it
                 // replaces the normal pass message.
-                if (Public.AppID == Public.AppID_RENVERO && !mesUpload2)
+                if (Public.AppID == Public.AppID_JWS && !mesUpload2)
                     new TipMessage("测试数据无法提交到MES系统", "请停止测试!",
                 60000, dtGridView2.Location.X + dtGridView2.Width / 2, dtGridView2.Height / 2).Show(this);
                 else
@@ -141,7 +139,7 @@ namespace VELSANIA.DashCam.Production
                 // The failure branch matches the pass branch except that false is reported to MES
                 // and ListenKey replaces SendCmd.
                 bool mesUpload2 = false;
-                if (Public.AppID == Public.AppID_RENVERO)
+                if (Public.AppID == Public.AppID_JWS)
                     mesUpload2 = await uploadTest2ResultTOMES(false);
                 if (this.IsHandleCreated)
                     BeginInvoke(new MethodInvoker(() =>
@@ -176,7 +174,7 @@ namespace VELSANIA.DashCam.Production
                 deviceId2 = "";
                 testip2 = "";
                 dotesting2 = false;
-                if (Public.AppID == Public.AppID_RENVERO && !mesUpload2)
+                if (Public.AppID == Public.AppID_JWS && !mesUpload2)
                     new TipMessage("测试数据无法提交到MES系统", "请停止测试!",
                 60000, dtGridView2.Location.X + dtGridView2.Width / 2, dtGridView2.Height / 2).Show(this);
                 else
@@ -239,7 +237,7 @@ namespace VELSANIA.DashCam.Production
             if (result2 == 1)
             {
                 bool mesUpload3 = false;
-                if (Public.AppID == Public.AppID_RENVERO)
+                if (Public.AppID == Public.AppID_JWS)
                     mesUpload3 = await uploadTest3ResultTOMES(true);
                 if (this.IsHandleCreated)
                     BeginInvoke(new MethodInvoker(() =>
@@ -279,7 +277,7 @@ namespace VELSANIA.DashCam.Production
                 deviceId3 = "";
                 testip3 = "";
                 dotesting3 = false;
-                if (Public.AppID == Public.AppID_RENVERO && !mesUpload3)
+                if (Public.AppID == Public.AppID_JWS && !mesUpload3)
                     new TipMessage("测试数据无法提交到MES系统", "请停止测试!",
                 60000, dtGridView3.Location.X + dtGridView3.Width / 2, dtGridView3.Height / 2).Show(this);
                 else
@@ -290,7 +288,7 @@ namespace VELSANIA.DashCam.Production
             else if (result2 == 0)
             {
                 bool mesUpload3 = false;
-                if (Public.AppID == Public.AppID_RENVERO)
+                if (Public.AppID == Public.AppID_JWS)
                     mesUpload3 = await uploadTest3ResultTOMES(false);
                 if (this.IsHandleCreated)
                     BeginInvoke(new MethodInvoker(() =>
@@ -324,7 +322,7 @@ namespace VELSANIA.DashCam.Production
                 deviceId3 = "";
                 testip3 = "";
                 dotesting3 = false;
-                if (Public.AppID == Public.AppID_RENVERO && !mesUpload3)
+                if (Public.AppID == Public.AppID_JWS && !mesUpload3)
                     new TipMessage("测试数据无法提交到MES系统", "请停止测试!",
                 60000, dtGridView3.Location.X + dtGridView3.Width / 2, dtGridView3.Height / 2).Show(this);
                 else

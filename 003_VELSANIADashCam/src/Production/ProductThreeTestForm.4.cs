@@ -1,12 +1,9 @@
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Http;
-using VELSANIA.Dash.Comm;
 using VELSANIA.DashCam.Comm;
-using VELSANIA.DashCam.Comm.DTO;
 using VELSANIA.DashCam.Core.Entities;
 using VELSANIA.DashCam.Core.Models;
 using VELSANIA.DashCam.Core.Services;
-using VELSANIA.DashCam.Production.PureController;
 using System.Collections.Concurrent;
 using System.IO.Ports;
 using System.Net.Http.Json;
@@ -18,8 +15,6 @@ using Newtonsoft.Json;
 using SimpleWifi;
 using SimpleWifi.Win32.Interop;
 using System.Net.WebSockets;
-using static VELSANIA.DashCam.Comm.DTO.MyGetDevUUIDByOrderIDDto;
-using VELSANIA.DashCam.Production.MesProduction;
 
 namespace VELSANIA.DashCam.Production
 {

@@ -1,17 +1,12 @@
 using Microsoft.Extensions.DependencyInjection;
-using VELSANIA.DashCam.BLL;
 using VELSANIA.DashCam.Core.Models;
-using VELSANIA.DashCam.Services.HttpsService;
-using VELSANIA.DashCam.Services;
 using System;
 using System.Drawing;
 using System.Linq;
 using System.Net.Http ;
 using System.Windows.Forms;
-using VELSANIA.DashCam.Core.Bluetooth;
 using System.Xml.Linq;
 using Newtonsoft.Json.Linq;
-using nadev;
 using VELSANIA.DashCam.Comm;
 
 

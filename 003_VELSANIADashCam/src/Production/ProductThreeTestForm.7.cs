@@ -1,9 +1,5 @@
-using VELSANIA.DashCam.Core.RdbMeasurement;
 using VELSANIA.DashCam.Core.Services;
 using VELSANIA.DashCam.Production;
-using VELSANIA.DashCam.Production.ProductTest;
-using VELSANIA.DashCam.Production.Ufm_VelsaniaManageService;
-using VELSANIA.DashCam.VelsaniaManage;
 using Serilog;
 using System;
 using System.IO.Ports;

@@ -1,6 +1,5 @@
 using VELSANIA.DashCam.Core.Entities;
 using VELSANIA.DashCam.Core.Models;
-using VELSANIA.DashCam.Solution.Models;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
@@ -9,13 +8,10 @@ using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using DGVPrinterHelper;
-using BusinessLogic;
 using QRCoder;
 using System.Management;
 using System.Security.Cryptography;
 using Microsoft.Win32;
-using VELSANIA.DashCam.Core.Sevices;
 using NAudio.Wave.Compression;
 using System.Text.Json;
 

@@ -21,7 +21,6 @@ using System.IO.Ports;
 using Newtonsoft.Json;
 using System.Threading.Tasks;
 using System.Net.Http;
-using static System.Runtime.InteropServices.JavaScript.JSType;
 using Serilog;
 using System.Linq.Expressions;
 using LibVLCSharp.WinForms;

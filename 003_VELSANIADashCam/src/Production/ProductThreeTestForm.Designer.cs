@@ -3,14 +3,8 @@ using NPOI.XSSF.Streaming.Values;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using OpencvSharpLib.common;
 using System.Management;
-using VELSANIA.LeftOvenBoard.Music;
 using VELSANIA.DashCam.Production;
-using static OpencvSharpLib.common.WiFiTransfer;
-using VELSANIA.UWB.ProcductDiaplayForm;
-using DateRangePicker;
-using VELSANIA.DashCam.Admin;
 using static VELSANIA.DashCam.Production.ProductionForm;
 
 namespace VELSANIA.DashCam.Production

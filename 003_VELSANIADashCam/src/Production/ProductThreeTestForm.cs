@@ -12,9 +12,7 @@ using NPOI.XSSF.Model;
 using VELSANIA.DashCam.Comm;
 using VELSANIA.DashCam.Core.Models;
 using VELSANIA.DashCam.Core.RequestModel;
-using VELSANIA.DashCam.Core.RequestModel.Scam;
 using VELSANIA.DashCam.Core.Services;
-using VELSANIA.DashCam.Core.Services.Scanner;
 using Serilog;
 using SimpleWifi;
 
@@ -221,7 +219,7 @@ public partial class ProductThreeTestForm : Form, IMessageReceiver
 
         // The response-code controls are shown only for the RENVERO app id, the same id that
         // triggers MES uploads.
-        if (Public.AppID == Public.AppID_RENVERO)
+        if (Public.AppID == Public.AppID_JWS)
         {
             labResCode.Visible = true;
             textBoxResCode.Visible = true;
@@ -457,7 +455,7 @@ public partial class ProductThreeTestForm : Form, IMessageReceiver
         if (testflag == 1)
         {
             bool mesUpload1 = false;
-            if (Public.AppID == Public.AppID_RENVERO)
+            if (Public.AppID == Public.AppID_JWS)
             {
                 // The MES upload happens first, but its result is only acted on after the local
                 // save. A failed upload therefore never blocks the final commands or the local
@@ -516,7 +514,7 @@ public partial class ProductThreeTestForm : Form, IMessageReceiver
             dotesting1 = false;
 
 
-            if (Public.AppID == Public.AppID_RENVERO && !mesUpload1)
+            if (Public.AppID == Public.AppID_JWS && !mesUpload1)
             {
                 // The MES failure tip stays up for 60 seconds and replaces the normal result
                 // message.
@@ -529,7 +527,7 @@ public partial class ProductThreeTestForm : Form, IMessageReceiver
         else if (testflag == 0)
         {
             bool mesUpload1 = false;
-            if (Public.AppID == Public.AppID_RENVERO)
+            if (Public.AppID == Public.AppID_JWS)
             {
                 mesUpload1 = await uploadTest1ResultTOMES(false);
             }
@@ -580,7 +578,7 @@ public partial class ProductThreeTestForm : Form, IMessageReceiver
             testip1 = "";
             dotesting1 = false;
 
-            if (Public.AppID == Public.AppID_RENVERO && !mesUpload1)
+            if (Public.AppID == Public.AppID_JWS && !mesUpload1)
             {
                 new TipMessage("测试数据无法提交到MES系统", "请停止测试!", 60000, dtGridView1.Width / 2, dtGridView1.Height / 2).Show(this);
                 return;

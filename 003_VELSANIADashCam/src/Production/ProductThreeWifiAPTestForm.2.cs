@@ -17,12 +17,9 @@ using System.Xml;
 using DirectShowLib;
 using LibVLCSharp.Shared;
 using Microsoft.Extensions.DependencyInjection;
-using VELSANIA.DashCam.Core.DeviceCommunication;
-using VELSANIA.DashCam.Core.Forms;
 using VELSANIA.DashCam.Core.Models;
 using Serilog;
 using SimpleWifi;
-using static AbstractAutoTestForm;
 
 namespace VELSANIA.DashCam.Production
 {

@@ -2,18 +2,8 @@ using Microsoft.Win32;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using NPOI.SS.Formula.Functions;
-using VELSANIA.DashCam.Core.Configs;
 using VELSANIA.DashCam.Core.Models;
-using VELSANIA.DashCam.Forms;
-using VELSANIA.DashCam.Helpers;
-using VELSANIA.DashCam.Services;
 using VELSANIA.DashCam.UsbTest;
-using VELSANIA.DashCam.UsbTest.Forms;
-using VELSANIA.DashCam.UsbTest.Helpers;
-using VELSANIA.DashCam.UsbTest.Models;
-using VELSANIA.DashCam.UsbTest.Photos;
-using VELSANIA.DashCam.UsbTest.Services;
-using VELSANIA.DashCam.UsbTest.Tests;
 using SimpleWifi;
 using System;
 using System.Buffers.Text;
@@ -34,11 +24,9 @@ using static NPOI.HSSF.Util.HSSFColor;
 using Application = System.Windows.Forms.Application;
 using Control = System.Windows.Forms.Control;
 using Timer = System.Windows.Forms.Timer;
-using static VELSANIA.DashCam.UsbTest.Forms.ProducKeyON;
 using LibVLCSharp.WinForms;
 using LibVLCSharp.Shared;
 using Microsoft.Extensions.DependencyInjection;
-using VELSANIA.DashCam.Service;
 
 
 namespace VELSANIA.DashCam.Production

@@ -4,14 +4,10 @@ using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Configuration;
 using Newtonsoft.Json.Linq;
 using VELSANIA.DashCam.Comm;
-using VELSANIA.DashCam.Comm.Enums.SolutionBase;
-using VELSANIA.DashCam.Comm.Service;
-using VELSANIA.DashCam.Core.Database;
 using VELSANIA.DashCam.Core.Models;
 using VELSANIA.DashCam.Core.Services;
 using System.Drawing.Imaging;
 using System.IO.Ports;
-using static VELSANIA.DashCam.Production.BindScopeEvents;
 
 namespace VELSANIA.DashCam.Production
 {

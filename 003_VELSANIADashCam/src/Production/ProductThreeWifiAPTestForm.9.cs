@@ -1,8 +1,6 @@
 using VELSANIA.DashCam.Core;
-using VELSANIA.DashCam.Core.Helpers;
 using VELSANIA.DashCam.Core.Models;
 using VELSANIA.DashCam.Core.Services;
-using VELSANIA.Helpers;
 using Serilog;
 using System;
 using System.Collections.Concurrent;

@@ -3,15 +3,11 @@ using OpenCvSharp;
 using OpenCvSharp.Aruco;
 using OpenCvSharp.Extensions;
 using VELSANIA.DashCam.Comm;
-using VELSANIA.DashCam.Comm.Library;
 using VELSANIA.DashCam.Core;
 using VELSANIA.DashCam.Core.Entities;
-using VELSANIA.DashCam.Core.HttpClients;
-using VELSANIA.DashCam.Core.HttpClients.ThinkingOps;
 using VELSANIA.DashCam.Core.Models;
 using VELSANIA.DashCam.Core.RequestModel;
 using VELSANIA.DashCam.Core.Services;
-using VELSANIA.DashCam.FileService;
 using VELSANIA.DashCam.UsbTest;
 using System;
 using System.Collections.Concurrent;
@@ -31,14 +27,10 @@ using static VELSANIA.DashCam.Production.WifiScan;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using SQL_OperateLib;
-using static VELSANIA.DashCam.UsbTest.UsbTestOperator;
 using static System.Windows.Forms.VisualStyles.VisualStyleElement;
 using System.ComponentModel;
 using WifiConnector;
 using Newtonsoft.Json;
-using ControlLibrary.Library;
-using Message = ControlLibrary.Library.Message;
-using NetTools;
 
 namespace VELSANIA.DashCam.Production
 {

@@ -1,13 +1,10 @@
 using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using VELSANIA.DashCam.Comm.Report;
 using VELSANIA.DashCam.Core.Entities;
-using VELSANIA.DashCam.Core.Helpers;
 using VELSANIA.DashCam.Core.Models;
 using VELSANIA.DashCam.Core.RequestModel;
 using VELSANIA.DashCam.Core.Services;
-using VELSANIA.DashCam.BLL;
 using VELSANIA.DashCam.Comm;
 using VELSANIA.DashCam.UsbTest;
 using System;
@@ -26,12 +23,9 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using AutoTest;
-using AutoTest.BLL;
-using AutoTest.Comm;
 using Encoding = System.Text.Encoding;
 using LibVLCSharp.Shared;
 using System.Security.Cryptography;
-using static VELSANIA.DashCam.Comm.PublicConstant;
 using Serilog;
 using Timer = System.Windows.Forms.Timer;
 

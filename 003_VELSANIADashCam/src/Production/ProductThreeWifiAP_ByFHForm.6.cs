@@ -6,10 +6,7 @@ using System.IO.Ports;
 using VELSANIA.DashCam.Core.Models;
 using NPOI.OpenXmlFormats.Dml.Chart;
 using OpenCvSharp.ML;
-using VELSANIA.DashCam.Device.Monitor;
 using Microsoft.Win32;
-using VELSANIA.DashCam.Core.Models.WifiAp;
-using VELSANIA.DashCam.Production.Devices;
 using VELSANIA.DashCam.Core.Entities;
 using QRCoder;
 using System.Net.Http;
@@ -17,7 +14,6 @@ using System.Net.Http.Json;
 using Microsoft.Extensions.DependencyInjection;
 using VELSANIA.DashCam.Core.Services;
 using VELSANIA.DashCam.Comm;
-using VELSANIA.DashCam.Comm.Services;
 
 namespace VELSANIA.DashCam.Production
 {

@@ -15,18 +15,13 @@ using System.Windows.Forms;
 using System.Net.Http;
 using System.Text.Json;
 using Microsoft.Extensions.DependencyInjection;
-using VELSANIA.DashCam.Core.Common;
-using VELSANIA.DashCam.Core.Interfaces;
 using VELSANIA.DashCam.Core.Models;
 using VELSANIA.DashCam.Core.Services;
 using VELSANIA.DashCam.Core;
 using VELSANIA.DashCam.Comm;
-using static VELSANIA.DashCam.Comm.SocketClient;
-using static WifiCommand.Command;
 using Newtonsoft.Json;
 using OpenCvSharp.Flann;
 using System.Management;
-using DrawTextTest;
 
 namespace VELSANIA.DashCam.Production
 {

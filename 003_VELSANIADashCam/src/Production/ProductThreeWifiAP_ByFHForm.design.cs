@@ -2,7 +2,6 @@ using System.Net.Http.Json;
 using Newtonsoft.Json;
 using VELSANIA.DashCam.Core.Models;
 using Serilog;
-using static VELSANIA.DashCam.Production.HttpRequestLib;
 
 namespace VELSANIA.DashCam.Production
 {

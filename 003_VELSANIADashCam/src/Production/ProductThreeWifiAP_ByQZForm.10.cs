@@ -1,4 +1,3 @@
-using VELSANIA.DashCam.SOC3016;
 using VELSANIA.DashCam.UsbTest;
 using Serilog;
 using System;
@@ -8,7 +7,6 @@ using System.Threading.Tasks;
 using AutoTest;
 using System.Drawing;
 using System.Windows.Forms;
-using static DashCam.AutoTest.AutoTestFrm;
 
 
 namespace VELSANIA.DashCam.Production

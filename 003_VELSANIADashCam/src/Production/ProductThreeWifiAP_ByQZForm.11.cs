@@ -1,19 +1,9 @@
 using Microsoft.EntityFrameworkCore.Migrations;
 using NPOI.HSSF.Record;
 using VELSANIA.DashCam.Core;
-using VELSANIA.DashCam.Core.Climate;
 using VELSANIA.DashCam.Core.Models;
-using VELSANIA.DashCam.Helpers;
-using VELSANIA.DashCam.Helpers.Settings;
-using VELSANIA.DashCam.Models.Responses;
-using VELSANIA.DashCam.Interface;
 using VELSANIA.DashCam.Production;
-using VELSANIA.DashCam.Production.Timing;
-using VELSANIA.DashCam.Services;
 using System.Threading;
-using ToadyControlHandSetDevice.Helpers.SerialPorts;
-using static VELSANIA.DashCam.UI.MainForm;
-using static System.Formats.Asn1.AsnWriter;
 using static System.Net.WebRequestMethods;
 using Timer = System.Windows.Forms.Timer;
 

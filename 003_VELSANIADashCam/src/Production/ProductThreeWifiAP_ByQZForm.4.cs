@@ -7,7 +7,6 @@ using OpenCvSharp.Flann;
 using QRCoder;
 using VELSANIA.DashCam;
 
-using VELSANIA.DashCam.Production.Utility;
 
 
 using SimpleWifi;
@@ -24,7 +23,6 @@ using System.Speech.Synthesis;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using static System.Runtime.InteropServices.JavaScript.JSType;
 using Newtonsoft.Json;
 using Serilog.Events;
 using Serilog;

@@ -35,23 +35,14 @@ namespace VELSANIA.DashCam.Production
     using NPOI.Util;
 
     using DirectShowLib;
-    using ControlLib;
-    using DataCommon;
-    using DataCommon.cmdMsgs;
-    using DataCommon.events;
     using System.Windows.Forms;
     using System.Net;
     using System.Timers;
 
-    using static Core.Net.DataAnalyzer;
     using WifiScan;
-    using SecurityQRCode;
-    using VELSANIA.DashCam.Core.ATUsrCommon;
 
-    using DashCam_Test.F_Production;
     using static System.Net.WebRequestMethods;
     using VELSANIA.DashCam.Core;
-    using VELSANIA.DashCam.Core.Interfaces;
     using VELSANIA.DashCam.Core.Models;
     using Serilog;
 
@@ -61,7 +52,6 @@ namespace VELSANIA.DashCam.Production
     using LibVLCSharp.WinForms;
     using Microsoft.Extensions.DependencyInjection;
     using System.Management;
-    using System.Runtime.Intrinsics.Arm;
     using System.Runtime.CompilerServices;
     using VELSANIA.DashCam.Core.Entities;
     using NPOI.POIFS.Properties;

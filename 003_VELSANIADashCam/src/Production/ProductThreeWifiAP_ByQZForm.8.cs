@@ -1,30 +1,10 @@
 using LibVLCSharp.Shared;
 using Microsoft.Win32;
 using Newtonsoft.Json;
-using Velsania.AI.Cloud.SDK.ApiServices.Clp.DashCam;
-using Velsania.AI.Cloud.SDK.ApiServices.Clp.DashCam.Models;
 using VELSANIA.DashCam.Core;
-using VELSANIA.DashCam.Core.Helpers;
-using VELSANIA.DashCam.Core.Interface.Clp;
 using VELSANIA.DashCam.Core.Models;
-using VELSANIA.DashCam.Core.Services.Clp;
-using VELSANIA.DashCam.Core.Services.Clp.DTO;
-using VELSANIA.DashCam.Core.Services.Clp.Services;
-using VELSANIA.DashCam.Core.Services.Clp.Services.DbService;
-using VELSANIA.DashCam.Core.Services.Clp.Services.DbService.Dtos;
-using VELSANIA.DashCam.Core.Services.Yinshi;
-using VELSANIA.DashCam.Core.Vlc;
-using VELSANIA.DashCam.Factory;
-using VELSANIA.DashCam.Production.bind_user_tool;
-using VELSANIA.DashCam.Production.cardtest;
-using VELSANIA.DashCam.Production.core;
-using VELSANIA.DashCam.Production.sendfile;
-using VELSANIA.DashCam.Production.ziliao;
-using VELSANIA.DashCam.Services.CalibrationService;
-using SDKDemo;
 using Serilog;
 using WifiScan;
-using static VELSANIA.DashCam.Core.Models.Customer.Client;
 using Task = System.Threading.Tasks.Task;
 
 namespace VELSANIA.DashCam.Production

@@ -1,9 +1,7 @@
-using System.Data.SQLite;
 using System.Diagnostics.CodeAnalysis;
 using System.Media;
 using System.Reflection;
 using System.Runtime.CompilerServices;
-using System.Runtime.Intrinsics.X86;
 using System.Security.Cryptography;
 using System.Security.Principal;
 using System.Windows.Forms;

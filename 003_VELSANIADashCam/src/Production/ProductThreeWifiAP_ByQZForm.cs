@@ -1,5 +1,3 @@
-using AutoTest.Models;
-using AutoTest.Properties;
 using AutoTest.WifiConnector;
 using LibVLCSharp.Shared;
 using Microsoft.Extensions.Configuration;
@@ -11,11 +9,9 @@ using NPOI.SS.Format;
 using NPOI.SS.UserModel;
 using VELSANIA.DashCam.Comm;
 using VELSANIA.DashCam.Core.Entities;
-using VELSANIA.DashCam.Core.Iot;
 using VELSANIA.DashCam.Core.Models;
 using VELSANIA.DashCam.Core.RequestModel;
 using VELSANIA.DashCam.Core.Services;
-using VELSANIA.DashCam.DAL.Contexts;
 using VELSANIA.DashCam.UsbTest;
 using SoundFingerprinting.Emy;
 using System;

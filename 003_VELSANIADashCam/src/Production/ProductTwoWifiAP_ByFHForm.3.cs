@@ -1,4 +1,3 @@
-using AutoTest.Utils;
 using DirectShowLib;
 using LibVLCSharp.Shared;
 using LibVLCSharp.WinForms;
@@ -10,7 +9,6 @@ using VELSANIA.DashCam.Core.Entities;
 using VELSANIA.DashCam.Core.Models;
 using VELSANIA.DashCam.Core.Services;
 using VELSANIA.DashCam.UsbTest;
-using VELSANIA.DashCam.UsbTest.Common;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -1,12 +1,8 @@
 using DirectShowLib;
 using OpenCvSharp.Extensions;
 using VELSANIA.DashCam.Core;
-using VELSANIA.DashCam.Core.Configuration;
-using VELSANIA.DashCam.Core.Database;
-using VELSANIA.DashCam.Core.Listener;
 using VELSANIA.DashCam.Core.Models;
 using VELSANIA.DashCam.UsbTest;
-using VELSANIA.DashCam.UsbTest.Forms;
 using Serilog;
 using SharpDX.Direct3D11;
 using System.Collections.Concurrent;

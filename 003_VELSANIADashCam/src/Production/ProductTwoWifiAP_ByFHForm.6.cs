@@ -2,7 +2,6 @@ using System;
 using Newtonsoft.Json.Linq;
 using VELSANIA.DashCam.Core.Models;
 using Serilog;
-using System.Data.SQLite;
 using System.Drawing;
 using System.IO.Ports;
 using System.Management;

@@ -2,17 +2,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using OpenCvSharp.Dnn;
 using VELSANIA.DashCam.Core;
-using VELSANIA.DashCam.Core.Action.Mqtt;
 using VELSANIA.DashCam.Core.Models;
-using VELSANIA.DashCam.Core.Models.ModelBindings;
-using VELSANIA.DashCam.Core.Services.Core;
-using VELSANIA.DashCam.Core.Services.Management;
-using VELSANIA.DashCam.Production.Auth;
-using VELSANIA.DashCam.Production.camera_host;
-using VELSANIA.DashCam.Production.ManufacturerTest;
-using VELSANIA.DashCam.Production.Models;
-using VELSANIA.DashCam.Production.NetHelper;
-using VELSANIA.DashCam.Production.UsbCAN;
 using SoundFingerprinting.Data;
 using System;
 using System.Drawing;
@@ -21,7 +11,6 @@ using System.Management;
 using System.Speech.Synthesis;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using static VELSANIA.DashCam.Core.ConstChanges;
 
 namespace VELSANIA.DashCam.Production
 {

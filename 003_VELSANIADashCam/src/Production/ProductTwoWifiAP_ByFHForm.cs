@@ -7,7 +7,6 @@ using VELSANIA.DashCam.Comm;
 using VELSANIA.DashCam.Core;
 using VELSANIA.DashCam.Core.Models;
 using VELSANIA.DashCam.Core.RequestModel;
-using VELSANIA.DashCam.Core.ResponeModels;
 using VELSANIA.DashCam.Core.Services;
 using VELSANIA.DashCam.UsbTest;
 using System;

@@ -1,5 +1,4 @@
 using LibVLCSharp.Shared;
-using VELSANIA.DashCam.Production.DC;
 using System;
 using System.Threading.Tasks;
 using System.Windows.Forms;

@@ -3,7 +3,6 @@ using Microsoft.Extensions.DependencyInjection;
 using VELSANIA.DashCam.Core.RequestModel;
 using VELSANIA.DashCam.Core.Services;
 using Serilog;
-using VELSANIA.DashCam.Core.Enum;
 using VELSANIA.DashCam.Core.Entities;
 
 namespace VELSANIA.DashCam.Production;

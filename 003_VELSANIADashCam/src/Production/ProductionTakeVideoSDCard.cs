@@ -1,11 +1,7 @@
 using LibVLCSharp.Shared;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using VELSANIA.AV.Core;
-using VELSANIA.DashCam.Core.Conection;
-using VELSANIA.DashCam.Core.Events;
 using VELSANIA.DashCam.Core.Models;
-using VELSANIA.DashCam.Core.Parsers;
 using VELSANIA.DashCam.Core.Services;
 using Serilog;
 using System;

@@ -1,9 +1,6 @@
-using VELSANIA.DashCam.Core.Enums;
 using VELSANIA.DashCam.Core.Extensions;
-using VELSANIA.DashCam.Core.HttpClients;
 using VELSANIA.DashCam.Core.Models;
 using VELSANIA.DashCam.Core.Services;
-using VELSANIA.DashCam.Report.GlobalData;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Options;
 using Newtonsoft.Json;
@@ -16,19 +13,13 @@ using System.Net.Http;
 using System.Text;
 using System.Text.Json;
 using System.Windows.Forms;
-using VELSANIA.DashCam.Core.HttpServices;
 using Microsoft.Extensions.Configuration;
-using VELSANIA.DashCam.Core.Helpers;
 using OpenCvSharp;
 using VELSANIA.DashCam.Core.Entities;
 using static System.Net.WebRequestMethods;
-using VELSANIA.DashCam.Core.Utils;
 using System.Security.Policy;
-using VELSANIA.DashCam.Core.Ado;
-using System.Data.SQLite;
 using Serilog;
 using System.Data;
-using VELSANIA.DashCam.Core.Dtos;
 
 
 namespace VELSANIA.DashCam.Report

@@ -14,7 +14,6 @@ using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
 using VELSANIA.DashCam.Production;
-using VELSANIA.DashCam.Core.ViewModels;
 
 
 

@@ -6,11 +6,8 @@ using System.Threading;
 using System.Windows.Forms;
 using DirectShowLib;
 using OpenCvSharp;
-using VELSANIA.DashCam.UsbTestNS;
 using SharpDX.Direct3D11;
 using SharpDX.DXGI;
-using Device = SharpDX.Direct3D11.Device;
-using EasySwitch;
 using System.Xml.Linq;
 
 namespace VELSANIA.DashCam.UsbTest

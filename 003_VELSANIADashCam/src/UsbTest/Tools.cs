@@ -1,6 +1,5 @@
 using System.Text.RegularExpressions;
 using System.Net;
-using System.Data.SQLite;
 using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using System.Runtime.InteropServices;

@@ -17,14 +17,8 @@ using SoundFingerprinting.Code;
 using Application = System.Windows.Forms.Application;
 using Button = System.Windows.Forms.Button;
 using Reg = Microsoft.Win32.Registry;
-using VELSANIA.DashCam.Capture;
-using VELSANIA.DashCam.Encoder;
 using VELSANIA.DashCam.Core;
-using VELSANIA.DashCam.UI;
-using VELSANIA.DashCam.Audio;
 using VELSANIA.DashCam.Production;
-using Zenletor_Micarray_V2;
-using VELSANIA.DashCam.Encoder.Profiles;
 using SimpleWifi;
 using Newtonsoft.Json.Linq;
 using SimpleWifi.Win32.Interop;
@@ -36,7 +30,6 @@ using Serilog;
 
 using SQL_OperateLib;
 using OpenCvSharp;
-using SQL_OperateLibDotNet8.Sqlitedb;
 
 
 namespace VELSANIA.DashCam.UsbTest

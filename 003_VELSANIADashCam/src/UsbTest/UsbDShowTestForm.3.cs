@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Runtime.InteropServices.ComTypes;
 using VELSANIA.DashCam.Core;
 using VELSANIA.DashCam.Production;
-using DefaultNameSpace;
 using VELSANIA;
 using NPOI.SS.Formula.Functions;
 using Newtonsoft.Json;

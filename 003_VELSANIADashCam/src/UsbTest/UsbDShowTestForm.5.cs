@@ -2,7 +2,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using NPOI.SS.Formula.PTG;
 using VELSANIA.DashCam.Production;
-using VELSANIA.DashCam.Production.SerialPortCommand;
 using VELSANIA.DashCam.Production.WifiConnector;
 using Serilog;
 using System;
@@ -15,7 +14,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using WifiScan;
-using static VELSANIA.DashCam.Production.SerialPortCommand.SerialPortCommandModel;
 using Timer = System.Windows.Forms.Timer;
 
 

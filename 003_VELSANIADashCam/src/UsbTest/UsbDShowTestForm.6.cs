@@ -1,27 +1,12 @@
 using AutoTest;
-using AutoTest.Common;
-using AutoTest.ComFrm;
-using AutoTest.Helper;
-using AutoTest.Protocol;
-using AutoTest.Service;
-using AutoTest.SoundCheck;
-using AutoTest.UsbTest.Helper;
-using AutoTest.UsbTest.SubForm;
-using CommonTool;
 using DirectShowLib;
 using LibVLCSharp.Shared;
 using OpenCvSharp;
-using OpenCvSharp.Blob;
 using VELSANIA.DashCam.Core;
-using VELSANIA.DashCam.Core.Configuration;
-using VELSANIA.DashCam.Core.IO;
-using VELSANIA.DashCam.Core.Media;
-using VELSANIA.DashCam.UsbTest.Helper;
 using SimpleWifi;
 using System;
 using System.Collections.Concurrent;
 using System.ComponentModel;
-using System.Diagnostics.Metrics;
 using System.Drawing;
 using System.Runtime.InteropServices.ComTypes;
 using System.Security.Cryptography;
@@ -29,11 +14,6 @@ using System.Security.Policy;
 using System.Speech.Synthesis;
 
 using System.Windows.Forms;
-using BurnTest.Helper;
-using AutoTest.UsbTest.SerialDevice.Model;
-using AutoTest.UsbTest.Bll;
-using AutoTest.UsbTest;
-using AutoTest.UsbTest.SubForm2;
 
 namespace VELSANIA.DashCam.UsbTest
 {

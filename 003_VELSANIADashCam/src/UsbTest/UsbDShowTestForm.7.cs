@@ -1,19 +1,6 @@
-using DarknessMessgage;
-using DashCam;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using Newtonsoft.Json.Linq;
-using VELSANIA.DashCam.AutoFunation;
-using VELSANIA.DashCam.AutoFunation.Log;
-using VELSANIA.DashCam.Control;
-using VELSANIA.DashCam.Helpers;
-using VELSANIA.DashCam.HikVision;
-using VELSANIA.DashCam.Usb3Native;
-using VELSANIA.DashCam.Utilits;
-using VELSANIA.DashCam.Vbox;
-using VelsaniaInterface;
-using SeeMoreStore;
-using SerailPowerSupply;
 using SQL_OperateLib;
 using System;
 using System.Collections.Concurrent;
@@ -28,7 +15,6 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using XC.RuntimeMvvmFramework.DependencyInjection;
 
 namespace VELSANIA.DashCam.UsbTest
 {

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 
-using NUnit.Framework;
 
 using SoundFingerprinting;
 using SoundFingerprinting.Audio;

@@ -16,6 +16,22 @@ namespace VELSANIA.DashCam.Comm
         /// </summary>
         public static string Webhost = Webhost_KY;
         public static string Version = "1.81";
+
+        /// <summary>
+        /// 设备地址改写：appsettings.json 的 DeviceHosts 把代码写定的设备地址（如 "192.168." 开头）
+        /// 换成本机地址，使各测试站连到本机的替身设备
+        /// </summary>
+        public static Dictionary<string, string> DeviceHosts = new Dictionary<string, string>();
+
+        public static string DeviceHost(string address)
+        {
+            if (string.IsNullOrEmpty(address)) return address;
+            foreach (var pair in DeviceHosts)
+            {
+                address = address.Replace(pair.Key, pair.Value);
+            }
+            return address;
+        }
         
         public static bool IsDecrypt = false;//屏蔽数据传输加密功能  true-需要解密  false-不需要解密
         public static int OrderID { get; set; }

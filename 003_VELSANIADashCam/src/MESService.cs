@@ -15,7 +15,11 @@ public class MESService
     /// per request.
     /// </summary>
     private readonly HttpClient _httpClient;
-    private readonly string _baseUrl = "http://mes.example:8099/EIS/MES/helper/dllMain";
+    /// <summary>
+    /// MES服务器地址，程序启动时由 appsettings.json 的 "MesHost" 设置
+    /// </summary>
+    public static string MesHost = "http://mes.example:8099";
+    private readonly string _baseUrl = MesHost + "/EIS/MES/helper/dllMain";
 
     public MESService()
     { 

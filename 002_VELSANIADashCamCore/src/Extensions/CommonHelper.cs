@@ -2,7 +2,7 @@ using System.Text;
 
 namespace VELSANIA.DashCam.Core.Extensions;
 
-public class CommonHelper {
+public static class CommonHelper {
 
     /// <summary>
     /// Round-trips with Base64Decode through UTF-8; null input throws.
@@ -44,7 +44,7 @@ public class CommonHelper {
     }
 
     // 异或解密
-    public static string Decrypt(string encryptedMessage) {
+    public static string Decrypt(this string encryptedMessage) {
         // 规定密钥key
         string key = "sdrfgh";
         int length = key.Length;

@@ -1,6 +1,6 @@
 using Microsoft.Extensions.Configuration;
 using Newtonsoft.Json;
-using VELSANIA.DashCam.Production.WifiConnector;
+using static VELSANIA.DashCam.Production.WifiConnector;
 using Serilog;
 using System;
 using System.Collections.Generic;

@@ -29,7 +29,6 @@ namespace WifiScan
         private void InitializeComponent()
         {
             components = new System.ComponentModel.Container();
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(scanwifiForm));
             tvTree = new TreeView();
             imageListDevices = new ImageList(components);
             scMain = new SplitContainer();
@@ -111,7 +110,8 @@ namespace WifiScan
             // imageListDevices
             // 
             imageListDevices.ColorDepth = ColorDepth.Depth32Bit;
-            imageListDevices.ImageStream = (ImageListStreamer)resources.GetObject("imageListDevices.ImageStream");
+            // 图标文件不在仓库里，用空白图占位（序号与下面的名称一一对应）
+            imageListDevices.Images.AddRange(Enumerable.Range(0, 6).Select(i => new Bitmap(16, 16)).ToArray());
             imageListDevices.TransparentColor = Color.Transparent;
             imageListDevices.Images.SetKeyName(0, "Net-card.png");
             imageListDevices.Images.SetKeyName(1, "Wifi-ok.png");
@@ -549,7 +549,6 @@ namespace WifiScan
             AutoScaleMode = AutoScaleMode.Font;
             ClientSize = new Size(1444, 682);
             Controls.Add(scMain);
-            Icon = (Icon)resources.GetObject("$this.Icon");
             Margin = new Padding(2, 3, 2, 3);
             Name = "scanwifiForm";
             StartPosition = FormStartPosition.CenterScreen;

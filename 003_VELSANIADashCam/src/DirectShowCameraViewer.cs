@@ -1,16 +1,11 @@
 using System;
 using System.Diagnostics;
-using System.Drawing;
-using System.Drawing.Imaging;
 using System.Runtime.InteropServices;
-using System.Runtime.InteropServices.ComTypes;
-using System.Windows.Forms;
 using DirectShowLib;
 using VELSANIA.DashCam.UsbTest;
 using Serilog;
 using static VELSANIA.DashCam.UsbTest.Tools;
 using Exception = System.Exception;
-using Timer = System.Windows.Forms.Timer;
 
 /// <summary>
 /// Captures from one camera through DirectShow and hands each raw frame buffer to FrameReceived

@@ -2,6 +2,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using VELSANIA.DashCam.Core;
 using VELSANIA.DashCam.Core.Models;
+using VELSANIA.DashCam.Comm;
 using Serilog;
 using System;
 using System.Collections.Generic;
@@ -219,7 +220,7 @@ namespace VELSANIA.DashCam.Production
             // configured address.
             if (IP.Contains(fromip))
             {
-                if (int.Parse(fetchType) == Convert.ToInt32(FetchType.Api))
+                if (int.Parse(fetchType) == Convert.ToInt32(FetchType.ByXml))
                 {
                     XmlDocument xd = new XmlDocument();
                     // The message must be XML with a Function/String node. It passes only when
@@ -246,7 +247,7 @@ namespace VELSANIA.DashCam.Production
                         }
                     }
                 }
-                else if (int.Parse(fetchType) == Convert.ToInt32(FetchType.Key))
+                else if (int.Parse(fetchType) == Convert.ToInt32(FetchType.ByText))
                 {
                     string Mes = message;
                     // An address starting with "COM" means the text came from a serial port. Any
@@ -403,7 +404,7 @@ namespace VELSANIA.DashCam.Production
                         }
                     }
                 }
-                else if (int.Parse(fetchType) == Convert.ToInt32(FetchType.Json))
+                else if (int.Parse(fetchType) == Convert.ToInt32(FetchType.ByJson))
                 {
                     string Mes = message;
 

@@ -1,4 +1,5 @@
 using VELSANIA.DashCam.Core.Models;
+using VELSANIA.DashCam.Comm;
 using Newtonsoft.Json.Linq;
 using Serilog;
 using System;
@@ -21,7 +22,7 @@ namespace VELSANIA.DashCam.Production
         /// <summary>
         /// Compared with the FetchType constants. It stays XML unless a device IP is given.
         /// </summary>
-        private string fetchType = FetchType.XML;
+        private string fetchType = ((int)FetchType.ByXml).ToString();
         private SolutionCmdModel myCmd;
         private string IP;
 
@@ -110,14 +111,14 @@ namespace VELSANIA.DashCam.Production
                 myCmd.ReturnValue = cmdModel.ReturnValue;
                 IP = ip;
                 // Loop-check steps keep SendCmd whole and show no countdown label.
-                if (myCmd.CmdAttr == CMDAttribute.循环检查结果)
+                if (myCmd.CmdAttr == (int)CmdAttr.SocketlistenKeyDown)
                 {
                     label2.Visible = false;
                     labdesc.Text = cmdModel.CmdName;
                 }
                 else
                 {
-                    if (myCmd.CmdAttr == CMDAttribute.采证检查结果)
+                    if (myCmd.CmdAttr == (int)CmdAttr.Loopsendcmdandcheck)
                     {
                         needloopsendcmd = true;
                     }
@@ -258,7 +259,7 @@ namespace VELSANIA.DashCam.Production
                     {
                         this.BeginInvoke((MethodInvoker)(() =>
                         {
-                            if (myCmd.CmdAttr==CMDAttribute.语音确认测试结果)
+                            if (myCmd.CmdAttr==(int)CmdAttr.PlaySoundAndCheckHorn)
                             {
                                 labdesc.Text = myCmd.Param1;
                                 btn1.Text = "测试通过";
@@ -340,7 +341,7 @@ namespace VELSANIA.DashCam.Production
                     {
                         this.BeginInvoke((MethodInvoker)(() =>
                         {
-                            if (myCmd.CmdAttr == CMDAttribute.语音确认测试结果)
+                            if (myCmd.CmdAttr == (int)CmdAttr.PlaySoundAndCheckHorn)
                             {
                                 labdesc.Text = myCmd.Param1;
                                 btn1.Text = "测试通过";
@@ -524,7 +525,7 @@ namespace VELSANIA.DashCam.Production
                 res.Close();
                 if (receiveStr != null)
                 {
-                    if (fetchType == FetchType.XML)
+                    if (fetchType == ((int)FetchType.ByXml).ToString())
                     {
                         string endString = "</Function>";
                         // Cuts off anything the device sends after the root element so LoadXml
@@ -560,7 +561,7 @@ namespace VELSANIA.DashCam.Production
                             return "-1";
                         }
                     }
-                    else if (fetchType == FetchType.CMDINI)
+                    else if (fetchType == ((int)FetchType.ByText).ToString())
                     {
                         if(okValue == "人工判断")
                         {
@@ -640,7 +641,7 @@ namespace VELSANIA.DashCam.Production
                             return "0";
                         }
                     }
-                    else if (fetchType == FetchType.JSON)
+                    else if (fetchType == ((int)FetchType.ByJson).ToString())
                     {
                         // 使用Json.NET库解析Json字符串  
                         if(string.IsNullOrEmpty(receiveStr)){ return "0"; }
@@ -749,7 +750,7 @@ namespace VELSANIA.DashCam.Production
             {
                 await Task.Run(async () =>
                 {
-                    if (myCmd.CmdAttr == CMDAttribute.循环检查结果)
+                    if (myCmd.CmdAttr == (int)CmdAttr.SocketlistenKeyDown)
                     {
 
                     }
@@ -865,7 +866,7 @@ namespace VELSANIA.DashCam.Production
                                 string result = AutoTestCMD(IP, myCmd.SendCmd, myCmd.ReturnKey, myCmd.ReturnValue);
                                 // Excel insert steps ignore the reply and always wait for the
                                 // operator.
-                                if (myCmd.CmdAttr == CMDAttribute.插入Excel)
+                                if (myCmd.CmdAttr == (int)CmdAttr.ActiveAndManualCheck)
                                 {
                                     if (this.IsHandleCreated && closed == false)
                                     {
@@ -942,7 +943,7 @@ namespace VELSANIA.DashCam.Production
                         else
                         {
                             Task.Delay(1000);
-                            if (myCmd.CmdAttr == CMDAttribute.循环发送并检查 || myCmd.CmdAttr == CMDAttribute.采证检查结果)
+                            if (myCmd.CmdAttr == (int)CmdAttr.AfterSend || myCmd.CmdAttr == (int)CmdAttr.Loopsendcmdandcheck)
                             {
                                 AutoTestCMD(IP, myCmd.SendCmd, myCmd.ReturnKey, myCmd.ReturnValue);
                                 // For loop-send and evidence checks, ListenKey is only the
@@ -960,7 +961,7 @@ namespace VELSANIA.DashCam.Production
                                     }));
                                 }
                             }
-                            else if(myCmd.CmdAttr == CMDAttribute.RTSP发送并检查)
+                            else if(myCmd.CmdAttr == (int)CmdAttr.ChangeModeThenSendCmd)
                             {
                                 if (this.IsHandleCreated && closed == false)
                                 {
@@ -1049,7 +1050,7 @@ namespace VELSANIA.DashCam.Production
                                     }
                                 }
                             }
-                            else if (myCmd.CmdAttr == CMDAttribute.采证电流检查结果)
+                            else if (myCmd.CmdAttr == (int)CmdAttr.Recording)
                             {
                                 string result = AutoTestCMD(IP, myCmd.SendCmd, myCmd.ReturnKey, myCmd.ReturnValue);
 
@@ -1115,7 +1116,7 @@ namespace VELSANIA.DashCam.Production
                                         this.BeginInvoke((MethodInvoker)(() =>
                                         {
                                             labdesc.Text = myCmd.Param1;
-                                            if (myCmd.CmdAttr == CMDAttribute.语音确认测试结果)
+                                            if (myCmd.CmdAttr == (int)CmdAttr.PlaySoundAndCheckHorn)
                                             {
                                                 btn1.Text = "测试通过";
                                                 btn2.Text = "测试不通过";
@@ -1242,7 +1243,7 @@ namespace VELSANIA.DashCam.Production
                                             labdesc.Text = myCmd.Param1;
                                         }));
                                     }
-                                    if (myCmd.CmdAttr == CMDAttribute.语音确认测试结果)
+                                    if (myCmd.CmdAttr == (int)CmdAttr.PlaySoundAndCheckHorn)
                                     {
                                         if (this.IsHandleCreated && closed == false)
                                         {
@@ -1389,7 +1390,7 @@ namespace VELSANIA.DashCam.Production
             {
                 // fetchType must hold an integer string here. int.Parse throws on anything else,
                 // as in the manual-confirm mode where it was never set.
-                if (int.Parse(fetchType) == Convert.ToInt32(VELSANIA.DashCam.Core.Models.FetchType.XML))
+                if (int.Parse(fetchType) == Convert.ToInt32(VELSANIA.DashCam.Core.Models.FetchType.ByXml))
                 {
                     XmlDocument document = new XmlDocument();
                     // XML remote keys carry the key name in Function/String.
@@ -1421,7 +1422,7 @@ namespace VELSANIA.DashCam.Production
                         }
                     }
                 }
-                else if (int.Parse(fetchType) == Convert.ToInt32(VELSANIA.DashCam.Core.Models.FetchType.CMDINI))
+                else if (int.Parse(fetchType) == Convert.ToInt32(VELSANIA.DashCam.Core.Models.FetchType.ByText))
                 {
                     string my = message;
                     if (my == okkeystr)
@@ -1446,7 +1447,7 @@ namespace VELSANIA.DashCam.Production
                         }));
                     }
                 }
-                else if (int.Parse(fetchType) == Convert.ToInt32(VELSANIA.DashCam.Core.Models.FetchType.JSON))
+                else if (int.Parse(fetchType) == Convert.ToInt32(VELSANIA.DashCam.Core.Models.FetchType.ByJson))
                 {
                     string my = message;
                     if (my == okkeystr)

@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Xml;
 using VELSANIA.DashCam.Core.Models;
+using VELSANIA.DashCam.Comm;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Drawing;
@@ -860,7 +861,7 @@ namespace VELSANIA.DashCam.Production
             {
                 // For XML devices the key string is read from Function/String. For text and JSON
                 // devices the whole message is compared.
-                if (int.Parse(fetchType) == Convert.ToInt32(FetchType.XML))
+                if (int.Parse(fetchType) == Convert.ToInt32(FetchType.ByXml))
                 {
                     XmlDocument xml1 = new XmlDocument();
                     xml1.LoadXml(message);
@@ -889,7 +890,7 @@ namespace VELSANIA.DashCam.Production
                         }
                     }
                 }
-                else if (int.Parse(fetchType) == Convert.ToInt32(FetchType.String))
+                else if (int.Parse(fetchType) == Convert.ToInt32(FetchType.ByText))
                 {
                     string str = message;
                     if (str == okkeystr)
@@ -910,7 +911,7 @@ namespace VELSANIA.DashCam.Production
                         }));
                     }
                 }
-                else if (int.Parse(fetchType) == Convert.ToInt32(FetchType.JSON))
+                else if (int.Parse(fetchType) == Convert.ToInt32(FetchType.ByJson))
                 {
                     string str = message;
                     if (str == okkeystr)

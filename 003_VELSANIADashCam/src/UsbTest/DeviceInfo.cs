@@ -20,4 +20,12 @@ namespace VELSANIA.DashCam.UsbTest
         /// </summary>
         public DeviceType Type { get; set; }
     }
+
+    /// <summary>
+    /// 设备类型
+    /// </summary>
+    public enum DeviceType
+    {
+        SerialPort
+    }
 }

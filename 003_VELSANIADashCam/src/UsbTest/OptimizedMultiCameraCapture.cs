@@ -8,7 +8,6 @@ using DirectShowLib;
 using OpenCvSharp;
 using SharpDX.Direct3D11;
 using SharpDX.DXGI;
-using System.Xml.Linq;
 
 namespace VELSANIA.DashCam.UsbTest
     {
@@ -20,7 +19,7 @@ namespace VELSANIA.DashCam.UsbTest
     class OptimizedMultiCameraCapture : IDisposable
     {
         // D3D resources
-        private Device _d3dDevice;
+        private SharpDX.Direct3D11.Device _d3dDevice;
         private Texture2D _renderTarget;
         private RenderTargetView _renderTargetView;
         private SwapChain _swapChain;
@@ -407,7 +406,7 @@ namespace VELSANIA.DashCam.UsbTest
         /// </summary>
         public bool StartCameraBySerialPort( string portName, int picboxindex )
         {
-            Dictionary<string, DeviceInfo> usbDevices = _portManager.GetSerialDeviceInfos();
+            IReadOnlyDictionary<string, DeviceInfo> usbDevices = _portManager.GetSerialDeviceInfos();
             usbDevices.TryGetValue(portName, out var targetDevice);
 
             if (targetDevice == null) {

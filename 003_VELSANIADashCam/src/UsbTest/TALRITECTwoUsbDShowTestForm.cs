@@ -1,6 +1,6 @@
 using Microsoft.Extensions.Configuration;
 using VELSANIA.DashCam.Core.Models;
-using VELSANIA.DashCam.Properties;
+using VELSANIA.DashCam.Comm;
 using VELSANIA.DashCam.Production;
 using Serilog;
 using System;
@@ -202,9 +202,8 @@ namespace VELSANIA.DashCam.UsbTest
 								if (e.IsConnected)
 								{
 									// The handshake is sent as soon as a port connects. The slot
-									// is claimed again after a correct "HX-hxtcp" reply.
+									// is claimed after a correct "HX-hxtcp" reply.
 									SendCheckCMD(e.PortName);
-									UpdatePortStatus(e.PortName, 1);
 								   
 								}
 								else
@@ -292,6 +291,7 @@ namespace VELSANIA.DashCam.UsbTest
 			{
 				initusbport();
 				initusbCamera();
+				timer1.Start();
 				btnstart.Text = "退出";
 			}
 			else
@@ -643,7 +643,7 @@ namespace VELSANIA.DashCam.UsbTest
 				{
 					if (item.Value.Split(";")[1] == "1")
 					{
-						string services = item.Key.ToString() + ":?";
+						string services = "$" + item.Key.ToString() + ":?";
 						_portManager.SendCommand(portName, services);
 						Log.Error($"[{portName} 发送] {services}{Environment.NewLine}");
 
@@ -701,7 +701,7 @@ namespace VELSANIA.DashCam.UsbTest
                 // brought forward.
                 if (productFrmManualTest1 == null || productFrmManualTest1.IsDisposed || productFrmManualTest1.Visible == false)
                 {
-                    this.productFrmManualTest1 = new ProductFrmManualTest("测试完毕请检查测试结果");
+                    this.productFrmManualTest1 = new ProductFrmManualTest("测试完毕请检查测试结果", "", null);
                     this.productFrmManualTest1.FormBorderStyle = FormBorderStyle.None;
                     this.productFrmManualTest1.TopLevel = false;
                     productFrmManualTest1.Dock = DockStyle.Fill;
@@ -749,7 +749,7 @@ namespace VELSANIA.DashCam.UsbTest
                 hidePanel2ctr();
                 if (productFrmManualTest2 == null || productFrmManualTest2.IsDisposed || productFrmManualTest2.Visible == false)
                 {
-                    this.productFrmManualTest2 = new ProductFrmManualTest("测试完毕请检查测试结果");
+                    this.productFrmManualTest2 = new ProductFrmManualTest("测试完毕请检查测试结果", "", null);
                     this.productFrmManualTest2.FormBorderStyle = FormBorderStyle.None;
                     this.productFrmManualTest2.TopLevel = false;
                     productFrmManualTest2.Dock = DockStyle.Fill;
@@ -796,10 +796,9 @@ namespace VELSANIA.DashCam.UsbTest
         {		
             await Task.Run(() =>
             {
-                // The line is split on every colon, and only the first two pieces are used. For
-                // "HX-version:1.2:3" the info is "1.2", and anything after a second colon is lost,
-                // except in the "HX-key_num" branch, which reads the whole line.
-                var datas = data.Split(':');
+                // The line is split at the first colon into the name and the info. For
+                // "HX-gps:01:45 02:41" the info is "01:45 02:41".
+                var datas = data.Split(new[] { ':' }, 2);
                 if (datas.Length > 1)
                 {
 
@@ -1312,6 +1311,10 @@ namespace VELSANIA.DashCam.UsbTest
 							{
 							}
 						}
+						else if (msgid == "5")
+						{
+							gridrow.Cells["testok"].Value = "测试中";
+						}
 						else if (msgid == "HX-gsensor")
 						{
 						    if (value.Contains("fail"))
@@ -1690,7 +1693,7 @@ namespace VELSANIA.DashCam.UsbTest
 
 									RestoreParentForm();
 									hidePanel1ctr();
-									this.productFrmManualTest1 = new ProductFrmManualTest("正在刷新视频流，请确认视频画面是否显示正常？");
+									this.productFrmManualTest1 = new ProductFrmManualTest("正在刷新视频流，请确认视频画面是否显示正常？", "", null);
 
 									this.productFrmManualTest1.setlabdescfont();
 									this.productFrmManualTest1.FormBorderStyle = FormBorderStyle.None;
@@ -1744,7 +1747,7 @@ namespace VELSANIA.DashCam.UsbTest
 
 									RestoreParentForm();
 									hidePanel1ctr();
-									this.productFrmManualTest1 = new ProductFrmManualTest("请确认视频画面是否显示正常？");
+									this.productFrmManualTest1 = new ProductFrmManualTest("请确认视频画面是否显示正常？", "", null);
 									this.productFrmManualTest1.FormBorderStyle = FormBorderStyle.None;
 									this.productFrmManualTest1.TopLevel = false;
 									productFrmManualTest1.Dock = DockStyle.Fill;
@@ -2306,7 +2309,7 @@ namespace VELSANIA.DashCam.UsbTest
 
 									RestoreParentForm();
 									hidePanel2ctr();
-									this.productFrmManualTest2 = new ProductFrmManualTest("正在刷新视频流，请确认视频画面是否显示正常？");
+									this.productFrmManualTest2 = new ProductFrmManualTest("正在刷新视频流，请确认视频画面是否显示正常？", "", null);
 									this.productFrmManualTest2.setlabdescfont();
 									this.productFrmManualTest2.FormBorderStyle = FormBorderStyle.None;
 									this.productFrmManualTest2.TopLevel = false;
@@ -2356,7 +2359,7 @@ namespace VELSANIA.DashCam.UsbTest
 
 									RestoreParentForm();
 									hidePanel2ctr();
-									this.productFrmManualTest2 = new ProductFrmManualTest("请确认视频画面是否显示正常？");
+									this.productFrmManualTest2 = new ProductFrmManualTest("请确认视频画面是否显示正常？", "", null);
 									this.productFrmManualTest2.FormBorderStyle = FormBorderStyle.None;
 									this.productFrmManualTest2.TopLevel = false;
 									productFrmManualTest2.Dock = DockStyle.Fill;
@@ -2484,7 +2487,7 @@ namespace VELSANIA.DashCam.UsbTest
 							}
 							else
 							{
-								msgidlist = idlist;
+								msgidlist = idlist.Replace(",", " ");
 								showtestlisting = false;
 								initDataGrid(portName, msgidlist, keycount);
 							}
@@ -2871,9 +2874,9 @@ namespace VELSANIA.DashCam.UsbTest
 					this.ProducKeyform1.Close();
 				}
 				hidePanel1ctr();
-				// Any other row is retested by sending "msg_id=<key>". The reply handler then
+				// Any other row is retested by sending "$<key>:?". The reply handler then
 				// fills the result.
-				string services = "msg_id=" + msgid;
+				string services = "$" + msgid + ":?";
 				_portManager.SendCommand(portName, services);
 				Log.Error($"[{portName} 发送] {services}{Environment.NewLine}");
 				dtGridView1.CurrentRow.Cells["testok"].Value = "正在测试";
@@ -2985,7 +2988,7 @@ namespace VELSANIA.DashCam.UsbTest
 			}
 			else
 			{
-				string services = "msg_id=" +  msgid;
+				string services = "$" + msgid + ":?";
 				_portManager.SendCommand(portName, services);
 				Log.Error($"[{portName} 发送] {services}{Environment.NewLine}");
 				dtGridView2.CurrentRow.Cells["testok2"].Value = "正在测试";

@@ -1,15 +1,11 @@
 using System.Text.RegularExpressions;
 using System.Net;
-using System.Net.NetworkInformation;
-using System.Net.Sockets;
 using System.Runtime.InteropServices;
-using Microsoft.Win32;
-using Serilog;
-
+using System.Data.SQLite;
 
 namespace VELSANIA.DashCam.UsbTest
 {
-    public class Tools
+    public static class Tools
     {
         [DllImport("fh_handshake.dll", CallingConvention = CallingConvention.Cdecl)]
         private static extern int fh_handshake_decrypt(byte[] text, int cipherlen, byte[] iv);
@@ -216,7 +212,7 @@ namespace VELSANIA.DashCam.UsbTest
             }
             return -1;
         }
-        public static string ExtractVidPid(string deviceId)
+        public static string ExtractVidPid(this string deviceId)
         {
             if (string.IsNullOrEmpty(deviceId))
                 return null;

@@ -2,6 +2,7 @@ using Microsoft.Extensions.Configuration;
 using Newtonsoft.Json.Linq;
 using QRCoder;
 using VELSANIA.DashCam.Core.Models;
+using VELSANIA.DashCam.Comm;
 using VELSANIA.DashCam.Production;
 using Serilog;
 using System;
@@ -274,6 +275,7 @@ namespace VELSANIA.DashCam.UsbTest
 
                 // 初始化摄像头
                 initusbCamera();
+                timer1.Start();
                 btnstart.Text = "退出";
             }
             else
@@ -613,7 +615,7 @@ namespace VELSANIA.DashCam.UsbTest
                 // stacked a second time.
                 if (productFrmManualTest1 == null || productFrmManualTest1.IsDisposed || !productFrmManualTest1.Visible)
                 {
-                    productFrmManualTest1 = new ProductFrmManualTest($"测试完毕请检查测试结果", "");
+                    productFrmManualTest1 = new ProductFrmManualTest($"测试完毕请检查测试结果", "", null);
 
                     productFrmManualTest1.FormBorderStyle = FormBorderStyle.None;
                     // A non-top-level form is hosted as a child control. That is what lets it sit
@@ -666,7 +668,7 @@ namespace VELSANIA.DashCam.UsbTest
                 hidePanel2ctr();
                 if (productFrmManualTest2 == null || productFrmManualTest2.IsDisposed || !productFrmManualTest2.Visible)
                 {
-                    productFrmManualTest2 = new ProductFrmManualTest($"测试完毕请检查测试结果", "");
+                    productFrmManualTest2 = new ProductFrmManualTest($"测试完毕请检查测试结果", "", null);
 
                     productFrmManualTest2.FormBorderStyle = FormBorderStyle.None;
                     productFrmManualTest2.TopLevel = false; // 关键设置
@@ -1707,7 +1709,7 @@ namespace VELSANIA.DashCam.UsbTest
                                         }
                                         RestoreParentForm();
                                         hidePanel1ctr();
-                                        productFrmManualTest1 = new ProductFrmManualTest("正在刷新视频流，请确认视频画面是否显示正常？", "");
+                                        productFrmManualTest1 = new ProductFrmManualTest("正在刷新视频流，请确认视频画面是否显示正常？", "", null);
                                         productFrmManualTest1.setlabdescfont();
                                         productFrmManualTest1.FormBorderStyle = FormBorderStyle.None;
                                         productFrmManualTest1.TopLevel = false; // 关键设置
@@ -1758,7 +1760,7 @@ namespace VELSANIA.DashCam.UsbTest
                                         }
                                         RestoreParentForm();
                                         hidePanel1ctr();
-                                        productFrmManualTest1 = new ProductFrmManualTest("请确认视频画面是否显示正常？", "");
+                                        productFrmManualTest1 = new ProductFrmManualTest("请确认视频画面是否显示正常？", "", null);
 
                                         productFrmManualTest1.FormBorderStyle = FormBorderStyle.None;
                                         productFrmManualTest1.TopLevel = false; // 关键设置
@@ -2273,7 +2275,7 @@ namespace VELSANIA.DashCam.UsbTest
                                         }
                                         RestoreParentForm();
                                         hidePanel2ctr();
-                                        productFrmManualTest2 = new ProductFrmManualTest("正在刷新视频流，请确认视频画面是否显示正常？", "");
+                                        productFrmManualTest2 = new ProductFrmManualTest("正在刷新视频流，请确认视频画面是否显示正常？", "", null);
                                         productFrmManualTest2.setlabdescfont();
                                         productFrmManualTest2.FormBorderStyle = FormBorderStyle.None;
                                         productFrmManualTest2.TopLevel = false; // 关键设置
@@ -2325,7 +2327,7 @@ namespace VELSANIA.DashCam.UsbTest
 
                                         RestoreParentForm();
                                         hidePanel2ctr();
-                                        productFrmManualTest2 = new ProductFrmManualTest("请确认视频画面是否显示正常？", "");
+                                        productFrmManualTest2 = new ProductFrmManualTest("请确认视频画面是否显示正常？", "", null);
 
                                         productFrmManualTest2.FormBorderStyle = FormBorderStyle.None;
                                         productFrmManualTest2.TopLevel = false; // 关键设置

@@ -1,36 +1,13 @@
 using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Drawing;
-using System.Drawing.Drawing2D;
-using System.IO.Ports;
 using System.Linq;
-using System.Net.NetworkInformation;
-using System.Net.Sockets;
-using System.Runtime.Versioning;
-using System.Security.Cryptography;
-using System.Security.Policy;
-using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using SoundFingerprinting.Code;
-using Application = System.Windows.Forms.Application;
-using Button = System.Windows.Forms.Button;
-using Reg = Microsoft.Win32.Registry;
-using VELSANIA.DashCam.Core;
 using VELSANIA.DashCam.Production;
-using SimpleWifi;
 using Newtonsoft.Json.Linq;
-using SimpleWifi.Win32.Interop;
-using Timer = System.Windows.Forms.Timer;
-using System.Management;
 using Newtonsoft.Json;
 using Serilog;
-
-
-using SQL_OperateLib;
-using OpenCvSharp;
-
 
 namespace VELSANIA.DashCam.UsbTest
 {
@@ -437,7 +414,7 @@ namespace VELSANIA.DashCam.UsbTest
 
                         // The Wi-Fi reading passes when its absolute value is at most 55. For
                         // example, "-48" passes and "-60" fails. info must parse as an integer.
-                        if (float.Abs(int.Parse(info)) <= 55)
+                        if (Math.Abs(int.Parse(info)) <= 55)
                         {
 
                             dtrow.Cells["testvalue"].Value = info;
@@ -486,7 +463,7 @@ namespace VELSANIA.DashCam.UsbTest
 
                         // Same 55 limit as grid 1. Either a pass or a fail writes the raw reading
                         // into testvalue2.
-                        if (float.Abs(int.Parse(info)) <= 55)
+                        if (Math.Abs(int.Parse(info)) <= 55)
                         {
 
                             dtrow.Cells["testvalue2"].Value = info;
@@ -532,7 +509,7 @@ namespace VELSANIA.DashCam.UsbTest
 
                         // Same 55 limit as grid 1. Either a pass or a fail writes the raw reading
                         // into testvalue3.
-                        if (float.Abs(int.Parse(info)) <= 55)
+                        if (Math.Abs(int.Parse(info)) <= 55)
                         {
 
                             dtrow.Cells["testvalue3"].Value = info;

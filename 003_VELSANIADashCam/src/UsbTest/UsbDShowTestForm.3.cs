@@ -1,17 +1,8 @@
 using System;
 using System.Linq;
 using System.Windows.Forms;
-using System.Runtime.InteropServices.ComTypes;
-using VELSANIA.DashCam.Core;
+using VELSANIA.DashCam.Comm;
 using VELSANIA.DashCam.Production;
-using VELSANIA;
-using NPOI.SS.Formula.Functions;
-using Newtonsoft.Json;
-using System.Diagnostics;
-using QRCoder;
-using SoundFingerprinting.LSH;
-using System.Collections.Concurrent;
-using OpenCvSharp.Flann;
 
 namespace VELSANIA.DashCam.UsbTest
 {
@@ -227,20 +218,20 @@ namespace VELSANIA.DashCam.UsbTest
                                 productRecodingSoundCheckMicform1.Size = splitContainer2.Panel1.ClientSize;
                                 // The callback reads FormResult from the field, not from a
                                 // captured instance. It therefore sees whichever prompt the field
-                                // holds when the callback runs. Results other than Yes and Abort
+                                // holds when the callback runs. Results other than OK and No
                                 // set no verdict and do not start the next test.
                                 productRecodingSoundCheckMicform1.SetCallback((result) =>
                                 {
                                     // Both outcomes advance to the next manual test. The only
                                     // difference is the verdict written to this row.
-                                    if (productRecodingSoundCheckMicform1.FormResult == DialogResult.Yes)
+                                    if (productRecodingSoundCheckMicform1.FormResult == DialogResult.OK)
                                     {
                                         row.Cells["testOK"].Value = "通过";
                                         row.Cells["testOK"].Style = style;
                                         //自动化运行下一个
                                         doManualtest1();
                                     }
-                                    else if (productRecodingSoundCheckMicform1.FormResult == DialogResult.Abort)
+                                    else if (productRecodingSoundCheckMicform1.FormResult == DialogResult.No)
                                     {
                                         row.Cells["testOK"].Value = "失败";
                                         row.Cells["testOK"].Style = stylerror;
@@ -322,7 +313,7 @@ namespace VELSANIA.DashCam.UsbTest
                                 productRecodingSoundCheckMicform1.notshowtimer();
                                 productRecodingSoundCheckMicform1.SetCallback((result) =>
                                 {
-                                    if (productRecodingSoundCheckMicform1.FormResult == DialogResult.Yes)
+                                    if (productRecodingSoundCheckMicform1.FormResult == DialogResult.OK)
                                     {
                                         row.Cells["testOK"].Value = "通过";
                                         row.Cells["testOK"].Style = style;
@@ -338,7 +329,7 @@ namespace VELSANIA.DashCam.UsbTest
                                         //自动化运行下一个
                                         doManualtest1();
                                     }
-                                    else if (productRecodingSoundCheckMicform1.FormResult == DialogResult.Abort)
+                                    else if (productRecodingSoundCheckMicform1.FormResult == DialogResult.No)
                                     {
                                         row.Cells["testOK"].Value = "失败";
                                         row.Cells["testOK"].Style = stylerror;
@@ -402,14 +393,14 @@ namespace VELSANIA.DashCam.UsbTest
                                 productRecodingSoundCheckMicform1.notshowtimer();
                                 productRecodingSoundCheckMicform1.SetCallback((result) =>
                                 {
-                                    if (productRecodingSoundCheckMicform1.FormResult == DialogResult.Yes)
+                                    if (productRecodingSoundCheckMicform1.FormResult == DialogResult.OK)
                                     {
                                         row.Cells["testOK"].Value = "通过";
                                         row.Cells["testOK"].Style = style;
                                         //自动化运行下一个
                                         doManualtest1();
                                     }
-                                    else if (productRecodingSoundCheckMicform1.FormResult == DialogResult.Abort)
+                                    else if (productRecodingSoundCheckMicform1.FormResult == DialogResult.No)
                                     {
                                         row.Cells["testOK"].Value = "失败";
                                         row.Cells["testOK"].Style = stylerror;
@@ -468,14 +459,14 @@ namespace VELSANIA.DashCam.UsbTest
                                 productRecodingSoundCheckMicform1.notshowtimer();
                                 productRecodingSoundCheckMicform1.SetCallback((result) =>
                                 {
-                                    if (productRecodingSoundCheckMicform1.FormResult == DialogResult.Yes)
+                                    if (productRecodingSoundCheckMicform1.FormResult == DialogResult.OK)
                                     {
                                         row.Cells["testOK"].Value = "通过";
                                         row.Cells["testOK"].Style = style;
                                         //自动化运行下一个
                                         doManualtest1();
                                     }
-                                    else if (productRecodingSoundCheckMicform1.FormResult == DialogResult.Abort)
+                                    else if (productRecodingSoundCheckMicform1.FormResult == DialogResult.No)
                                     {
                                         row.Cells["testOK"].Value = "失败";
                                         row.Cells["testOK"].Style = stylerror;
@@ -529,19 +520,19 @@ namespace VELSANIA.DashCam.UsbTest
                                     productFrmManualTest1.Location = new System.Drawing.Point(0, 0);
                                     splitContainer2.Panel1.Controls.Add(productFrmManualTest1);
                                     productFrmManualTest1.Size = splitContainer2.Panel1.ClientSize;
-                                    // Same outcome rule as the sound-check prompts: Yes passes,
-                                    // Abort fails, both advance, anything else leaves the row in
+                                    // Same outcome rule as the sound-check prompts: OK passes,
+                                    // No fails, both advance, anything else leaves the row in
                                     // its prior state.
                                     productFrmManualTest1.SetCallback((result) =>
                                     {
-                                        if (productFrmManualTest1.FormResult == DialogResult.Yes)
+                                        if (productFrmManualTest1.FormResult == DialogResult.OK)
                                         {
                                             row.Cells["testOK"].Value = "通过";
                                             row.Cells["testOK"].Style = style;
                                             //自动化运行下一个
                                             doManualtest1();
                                         }
-                                        else if (productFrmManualTest1.FormResult == DialogResult.Abort)
+                                        else if (productFrmManualTest1.FormResult == DialogResult.No)
                                         {
                                             row.Cells["testOK"].Value = "失败";
                                             row.Cells["testOK"].Style = stylerror;
@@ -584,14 +575,14 @@ namespace VELSANIA.DashCam.UsbTest
                                     productFrmManualTest1.Size = splitContainer2.Panel1.ClientSize;
                                     productFrmManualTest1.SetCallback((result) =>
                                     {
-                                        if (productFrmManualTest1.FormResult == DialogResult.Yes)
+                                        if (productFrmManualTest1.FormResult == DialogResult.OK)
                                         {
                                             row.Cells["testOK"].Value = "通过";
                                             row.Cells["testOK"].Style = style;
                                             //自动化运行下一个
                                             doManualtest1();
                                         }
-                                        else if (productFrmManualTest1.FormResult == DialogResult.Abort)
+                                        else if (productFrmManualTest1.FormResult == DialogResult.No)
                                         {
                                             row.Cells["testOK"].Value = "失败";
                                             row.Cells["testOK"].Style = stylerror;
@@ -812,14 +803,14 @@ namespace VELSANIA.DashCam.UsbTest
                                 productRecodingSoundCheckMicform2.Size = splitContainer3.Panel1.ClientSize;
                                 productRecodingSoundCheckMicform2.SetCallback((result) =>
                                 {
-                                    if (productRecodingSoundCheckMicform2.FormResult == DialogResult.Yes)
+                                    if (productRecodingSoundCheckMicform2.FormResult == DialogResult.OK)
                                     {
                                         row.Cells["testOK2"].Value = "通过";
                                         row.Cells["testOK2"].Style = style;
                                         //自动化运行下一个
                                         doManualtest2();
                                     }
-                                    else if (productRecodingSoundCheckMicform2.FormResult == DialogResult.Abort)
+                                    else if (productRecodingSoundCheckMicform2.FormResult == DialogResult.No)
                                     {
                                         row.Cells["testOK2"].Value = "失败";
                                         row.Cells["testOK2"].Style = stylerror;
@@ -895,7 +886,7 @@ namespace VELSANIA.DashCam.UsbTest
                                 productRecodingSoundCheckMicform2.notshowtimer();
                                 productRecodingSoundCheckMicform2.SetCallback((result) =>
                                 {
-                                    if (productRecodingSoundCheckMicform2.FormResult == DialogResult.Yes)
+                                    if (productRecodingSoundCheckMicform2.FormResult == DialogResult.OK)
                                     {
                                         row.Cells["testOK2"].Value = "通过";
                                         row.Cells["testOK2"].Style = style;
@@ -906,7 +897,7 @@ namespace VELSANIA.DashCam.UsbTest
                                         //自动化运行下一个
                                         doManualtest2();
                                     }
-                                    else if (productRecodingSoundCheckMicform2.FormResult == DialogResult.Abort)
+                                    else if (productRecodingSoundCheckMicform2.FormResult == DialogResult.No)
                                     {
                                         row.Cells["testOK2"].Value = "失败";
                                         row.Cells["testOK2"].Style = stylerror;
@@ -965,14 +956,14 @@ namespace VELSANIA.DashCam.UsbTest
                                 productRecodingSoundCheckMicform2.notshowtimer();
                                 productRecodingSoundCheckMicform2.SetCallback((result) =>
                                 {
-                                    if (productRecodingSoundCheckMicform2.FormResult == DialogResult.Yes)
+                                    if (productRecodingSoundCheckMicform2.FormResult == DialogResult.OK)
                                     {
                                         row.Cells["testOK2"].Value = "通过";
                                         row.Cells["testOK2"].Style = style;
                                         //自动化运行下一个
                                         doManualtest2();
                                     }
-                                    else if (productRecodingSoundCheckMicform2.FormResult == DialogResult.Abort)
+                                    else if (productRecodingSoundCheckMicform2.FormResult == DialogResult.No)
                                     {
                                         row.Cells["testOK2"].Value = "失败";
                                         row.Cells["testOK2"].Style = stylerror;
@@ -1029,14 +1020,14 @@ namespace VELSANIA.DashCam.UsbTest
                                 productRecodingSoundCheckMicform2.Size = splitContainer3.Panel1.ClientSize;
                                 productRecodingSoundCheckMicform2.SetCallback((result) =>
                                 {
-                                    if (productRecodingSoundCheckMicform2.FormResult == DialogResult.Yes)
+                                    if (productRecodingSoundCheckMicform2.FormResult == DialogResult.OK)
                                     {
                                         row.Cells["testOK2"].Value = "通过";
                                         row.Cells["testOK2"].Style = style;
                                         //自动化运行下一个
                                         doManualtest2();
                                     }
-                                    else if (productRecodingSoundCheckMicform2.FormResult == DialogResult.Abort)
+                                    else if (productRecodingSoundCheckMicform2.FormResult == DialogResult.No)
                                     {
                                         row.Cells["testOK2"].Value = "失败";
                                         row.Cells["testOK2"].Style = stylerror;
@@ -1084,14 +1075,14 @@ namespace VELSANIA.DashCam.UsbTest
                                     productFrmManualTest2.Size = splitContainer3.Panel1.ClientSize;
                                     productFrmManualTest2.SetCallback((result) =>
                                     {
-                                        if (productFrmManualTest2.FormResult == DialogResult.Yes)
+                                        if (productFrmManualTest2.FormResult == DialogResult.OK)
                                         {
                                             row.Cells["testOK2"].Value = "通过";
                                             row.Cells["testOK2"].Style = style;
                                             //自动化运行下一个
                                             doManualtest2();
                                         }
-                                        else if (productFrmManualTest2.FormResult == DialogResult.Abort)
+                                        else if (productFrmManualTest2.FormResult == DialogResult.No)
                                         {
                                             row.Cells["testOK2"].Value = "失败";
                                             row.Cells["testOK2"].Style = stylerror;
@@ -1132,14 +1123,14 @@ namespace VELSANIA.DashCam.UsbTest
                                     productFrmManualTest2.Size = splitContainer3.Panel1.ClientSize;
                                     productFrmManualTest2.SetCallback((result) =>
                                     {
-                                        if (productFrmManualTest2.FormResult == DialogResult.Yes)
+                                        if (productFrmManualTest2.FormResult == DialogResult.OK)
                                         {
                                             row.Cells["testOK2"].Value = "通过";
                                             row.Cells["testOK2"].Style = style;
                                             //自动化运行下一个
                                             doManualtest2();
                                         }
-                                        else if (productFrmManualTest2.FormResult == DialogResult.Abort)
+                                        else if (productFrmManualTest2.FormResult == DialogResult.No)
                                         {
                                             row.Cells["testOK2"].Value = "失败";
                                             row.Cells["testOK2"].Style = stylerror;
@@ -1349,14 +1340,14 @@ namespace VELSANIA.DashCam.UsbTest
                                 productRecodingSoundCheckMicform3.notshowtimer();
                                 productRecodingSoundCheckMicform3.SetCallback((result) =>
                                 {
-                                    if (productRecodingSoundCheckMicform3.FormResult == DialogResult.Yes)
+                                    if (productRecodingSoundCheckMicform3.FormResult == DialogResult.OK)
                                     {
                                         row.Cells["testOK3"].Value = "通过";
                                         row.Cells["testOK3"].Style = style;
                                         //自动化运行下一个
                                         doManualtest3();
                                     }
-                                    else if (productRecodingSoundCheckMicform3.FormResult == DialogResult.Abort)
+                                    else if (productRecodingSoundCheckMicform3.FormResult == DialogResult.No)
                                     {
                                         row.Cells["testOK3"].Value = "失败";
                                         row.Cells["testOK3"].Style = stylerror;
@@ -1430,7 +1421,7 @@ namespace VELSANIA.DashCam.UsbTest
                                 productRecodingSoundCheckMicform3.notshowtimer();
                                 productRecodingSoundCheckMicform3.SetCallback((result) =>
                                 {
-                                    if (productRecodingSoundCheckMicform3.FormResult == DialogResult.Yes)
+                                    if (productRecodingSoundCheckMicform3.FormResult == DialogResult.OK)
                                     {
                                         row.Cells["testOK3"].Value = "通过";
                                         row.Cells["testOK3"].Style = style;
@@ -1441,7 +1432,7 @@ namespace VELSANIA.DashCam.UsbTest
                                         //自动化运行下一个
                                         doManualtest3();
                                     }
-                                    else if (productRecodingSoundCheckMicform3.FormResult == DialogResult.Abort)
+                                    else if (productRecodingSoundCheckMicform3.FormResult == DialogResult.No)
                                     {
                                         row.Cells["testOK3"].Value = "失败";
                                         row.Cells["testOK3"].Style = stylerror;
@@ -1503,14 +1494,14 @@ namespace VELSANIA.DashCam.UsbTest
                                 productRecodingSoundCheckMicform3.notshowtimer();
                                 productRecodingSoundCheckMicform3.SetCallback((result) =>
                                 {
-                                    if (productRecodingSoundCheckMicform3.FormResult == DialogResult.Yes)
+                                    if (productRecodingSoundCheckMicform3.FormResult == DialogResult.OK)
                                     {
                                         row.Cells["testOK3"].Value = "通过";
                                         row.Cells["testOK3"].Style = style;
                                         //自动化运行下一个
                                         doManualtest3();
                                     }
-                                    else if (productRecodingSoundCheckMicform3.FormResult == DialogResult.Abort)
+                                    else if (productRecodingSoundCheckMicform3.FormResult == DialogResult.No)
                                     {
                                         row.Cells["testOK3"].Value = "失败";
                                         row.Cells["testOK3"].Style = stylerror;
@@ -1567,14 +1558,14 @@ namespace VELSANIA.DashCam.UsbTest
                                 productRecodingSoundCheckMicform3.notshowtimer();
                                 productRecodingSoundCheckMicform3.SetCallback((result) =>
                                 {
-                                    if (productRecodingSoundCheckMicform3.FormResult == DialogResult.Yes)
+                                    if (productRecodingSoundCheckMicform3.FormResult == DialogResult.OK)
                                     {
                                         row.Cells["testOK3"].Value = "通过";
                                         row.Cells["testOK3"].Style = style;
                                         //自动化运行下一个
                                         doManualtest3();
                                     }
-                                    else if (productRecodingSoundCheckMicform3.FormResult == DialogResult.Abort)
+                                    else if (productRecodingSoundCheckMicform3.FormResult == DialogResult.No)
                                     {
                                         row.Cells["testOK3"].Value = "失败";
                                         row.Cells["testOK3"].Style = stylerror;
@@ -1621,14 +1612,14 @@ namespace VELSANIA.DashCam.UsbTest
                                     productFrmManualTest3.Size = splitContainer4.Panel1.ClientSize;
                                     productFrmManualTest3.SetCallback((result) =>
                                     {
-                                        if (productFrmManualTest3.FormResult == DialogResult.Yes)
+                                        if (productFrmManualTest3.FormResult == DialogResult.OK)
                                         {
                                             row.Cells["testOK3"].Value = "通过";
                                             row.Cells["testOK3"].Style = style;
                                             //自动化运行下一个
                                             doManualtest3();
                                         }
-                                        else if (productFrmManualTest3.FormResult == DialogResult.Abort)
+                                        else if (productFrmManualTest3.FormResult == DialogResult.No)
                                         {
                                             row.Cells["testOK3"].Value = "失败";
                                             row.Cells["testOK3"].Style = stylerror;
@@ -1669,14 +1660,14 @@ namespace VELSANIA.DashCam.UsbTest
                                     productFrmManualTest3.Size = splitContainer4.Panel1.ClientSize;
                                     productFrmManualTest3.SetCallback((result) =>
                                     {
-                                        if (productFrmManualTest3.FormResult == DialogResult.Yes)
+                                        if (productFrmManualTest3.FormResult == DialogResult.OK)
                                         {
                                             row.Cells["testOK3"].Value = "通过";
                                             row.Cells["testOK3"].Style = style;
                                             //自动化运行下一个
                                             doManualtest3();
                                         }
-                                        else if (productFrmManualTest3.FormResult == DialogResult.Abort)
+                                        else if (productFrmManualTest3.FormResult == DialogResult.No)
                                         {
                                             row.Cells["testOK3"].Value = "失败";
                                             row.Cells["testOK3"].Style = stylerror;

@@ -1,27 +1,12 @@
 using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
-using System.Diagnostics.CodeAnalysis;
 using System.Drawing;
-using System.Drawing.Imaging;
 using System.Linq;
-using System.Threading;
 using System.Threading.Tasks;
-using System.Media;
 using System.Windows.Forms;
-using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
-using OpenCvSharp;
-using OpenCvSharp.Extensions;
 using VELSANIA.DashCam.Core.Models;
 using VELSANIA.DashCam.Production;
-using SimpleWifi.Tool.XMLHelper;
-using static OpenCvSharp.FileStorage;
-using System.Security.Cryptography;
-using Timer = System.Timers.Timer;
 using Point = System.Drawing.Point;
-using static OpenCvSharp.Stitcher;
-using System.Windows.Forms.VisualStyles;
 
 namespace VELSANIA.DashCam.UsbTest
 {
@@ -45,7 +30,7 @@ namespace VELSANIA.DashCam.UsbTest
                     // the UI thread.
                     this.Invoke(new System.Action(() =>
                     {
-                        showTestIdList(portName);
+                        showTestIdList(portName, idlist, keycount);
                     }));
 
                 }
@@ -141,6 +126,38 @@ namespace VELSANIA.DashCam.UsbTest
                 StartAutoTest(portName);
             }
 
+        }
+
+        /// <summary>
+        /// 弹出测试项目选择窗口，选择后（取消则用机器上报的全部项目）建表并开始测试
+        /// </summary>
+        private void showTestIdList(string portName, string idlist, int keycount)
+        {
+            testItemListform = new TestItemListForm(idlist);
+            testItemListform.ShowDialog(this);
+            if (testItemListform.DialogResult == DialogResult.OK)
+            {
+                msgidlist = testItemListform.returnKey;
+            }
+            else
+            {
+                msgidlist = idlist;
+            }
+            showtestlisting = false;
+            initDataGrid(portName, msgidlist, keycount);
+        }
+
+        /// <summary>
+        /// 按测试项目列表填充表格：编号、名称、测试方式、测试值、结果
+        /// </summary>
+        private void initOPCmdDataList(DataGridView dataGridView, Dictionary<string, string> testlists)
+        {
+            dataGridView.Rows.Clear();
+            foreach (var kv in testlists)
+            {
+                dataGridView.Rows.Add(new object[] { kv.Key, kv.Value.Split(";")[0], kv.Value.Split(";")[1], "", "未开始" });
+            }
+            dataGridView.AllowUserToAddRows = false;
         }
 
         private void UsbTestForm_Load(object sender, EventArgs e)
@@ -320,7 +337,7 @@ namespace VELSANIA.DashCam.UsbTest
 
                 dtGridView1.CurrentRow.Cells["testOK"].Value = "正在测试";
 
-                showWifiDBResult(labelusb1.Text, "5");
+                showWifiDBResult(labelusb1.Text, "5", "");
 
                 showTestisOKForm(labelusb1.Text);
 
@@ -456,7 +473,7 @@ namespace VELSANIA.DashCam.UsbTest
 
                 dtGridView2.CurrentRow.Cells["testOK2"].Value = "正在测试";
 
-                showWifiDBResult(labelusb2.Text, "5");
+                showWifiDBResult(labelusb2.Text, "5", "");
 
                 showTestisOKForm(labelusb2.Text);
 
@@ -570,7 +587,7 @@ namespace VELSANIA.DashCam.UsbTest
 
                 dtGridView3.CurrentRow.Cells["testOK3"].Value = "正在测试";
 
-                showWifiDBResult(labelusb3.Text, "5");
+                showWifiDBResult(labelusb3.Text, "5", "");
 
                 showTestisOKForm(labelusb3.Text);
 

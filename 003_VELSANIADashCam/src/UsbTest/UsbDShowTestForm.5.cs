@@ -1,21 +1,10 @@
-using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
-using NPOI.SS.Formula.PTG;
 using VELSANIA.DashCam.Production;
-using VELSANIA.DashCam.Production.WifiConnector;
 using Serilog;
 using System;
-using System.Collections.Generic;
-using System.Data;
 using System.Linq;
-using System.Management;
-using System.Net.NetworkInformation;
-using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using WifiScan;
-using Timer = System.Windows.Forms.Timer;
-
 
 namespace VELSANIA.DashCam.UsbTest
 {
@@ -219,19 +208,19 @@ namespace VELSANIA.DashCam.UsbTest
                                 // The signal goes to the slot whose label holds the same slot
                                 // number as the matched wifiname; "5" is passed unchanged to
                                 // showWifiDBResult.
-                                UsbDShowTestForm.showWifiDBResult(this.labelusb1.Text, "5", devWifi.Signal.ToString() ?? "");
+                                showWifiDBResult(this.labelusb1.Text, "5", devWifi.Signal.ToString() ?? "");
 
 
                             }
                             else if (wifiitem.SSID == wifiname2 && wifiname2 != "")
                             {
-                                UsbDShowTestForm.showWifiDBResult(this.labelusb2.Text, "5", devWifi.Signal.ToString() ?? "");
+                                showWifiDBResult(this.labelusb2.Text, "5", devWifi.Signal.ToString() ?? "");
 
 
                             }
                             else if (wifiitem.SSID == wifiname3 && wifiname3 != "")
                             {
-                                UsbDShowTestForm.showWifiDBResult(this.labelusb3.Text, "5", devWifi.Signal.ToString() ?? "");
+                                showWifiDBResult(this.labelusb3.Text, "5", devWifi.Signal.ToString() ?? "");
 
 
                             }

@@ -1,17 +1,4 @@
-using AutoTest;
-using DirectShowLib;
-using LibVLCSharp.Shared;
-using OpenCvSharp;
-using VELSANIA.DashCam.Core;
-using SimpleWifi;
-using System;
-using System.Collections.Concurrent;
-using System.ComponentModel;
 using System.Drawing;
-using System.Runtime.InteropServices.ComTypes;
-using System.Security.Cryptography;
-using System.Security.Policy;
-using System.Speech.Synthesis;
 
 using System.Windows.Forms;
 

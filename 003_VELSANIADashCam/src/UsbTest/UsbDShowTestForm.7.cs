@@ -1,16 +1,10 @@
-using Newtonsoft.Json;
-using Newtonsoft.Json.Converters;
-using Newtonsoft.Json.Linq;
-using SQL_OperateLib;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.IO.Ports;
 using System.Linq;
 using System.Management;
-using System.Net.NetworkInformation;
-using System.Runtime.InteropServices;
-using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -43,7 +37,7 @@ namespace VELSANIA.DashCam.UsbTest
         public bool IsDisposed => _disposed;
         public IReadOnlyDictionary<string, DeviceInfo> GetSerialDeviceInfos()
         {
-            return _serialDeviceInfos.AsReadOnly();
+            return new ReadOnlyDictionary<string, DeviceInfo>(_serialDeviceInfos);
         }
         private int BaudRate = 115200;
         private readonly ConcurrentDictionary<string, SerialPortWrapper> _activePorts = new();

@@ -1,17 +1,11 @@
-using DirectShowLib;
-using LibVLCSharp.Shared;
 using Microsoft.Extensions.Configuration;
-using Newtonsoft.Json;
 using OpenCvSharp;
 using VELSANIA.DashCam.Production;
 using System;
-using System.Collections;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Drawing;
-using System.IO.Ports;
 using System.Linq;
-using System.Management;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
@@ -349,6 +343,7 @@ namespace VELSANIA.DashCam.UsbTest
                 // the button a second time closes the form.
                 initusbport();
                 initusbCamera();
+                timer1.Start();
                 btnstart.Text = "退出";
             }
             else

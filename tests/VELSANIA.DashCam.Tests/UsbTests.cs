@@ -1,0 +1,286 @@
+using System.Collections;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.Reflection;
+using System.Text;
+using VELSANIA.DashCam.UsbTest;
+using Xunit;
+
+namespace VELSANIA.DashCam.Tests
+{
+    /// <summary>
+    /// The USB serial stations, opened as FHMain (串口模式) and BaseTestMain (btnHX) open them, driven
+    /// against stand-in units (stubs/UsbUnit) on pseudo-terminals. Mono's SerialPort can open no
+    /// pty and raises no DataReceived, and WMI names no port here, so each unit is linked to the
+    /// station's UsbSerialPortManager where a found port would be: its command queue is written to
+    /// the pty and what the unit answers is raised as the manager's DataReceived.
+    /// </summary>
+    [Collection("Wi-Fi file")]
+    public class UsbTests : IDisposable
+    {
+        private const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+        private readonly string _oldWifiFile = Environment.GetEnvironmentVariable("DASHCAM_WIFI_FILE");
+        private readonly string _wifiFile = Path.Combine(Path.GetTempPath(), "usb-wifi-" + Guid.NewGuid().ToString("N") + ".json");
+        private readonly List<IDisposable> _open = new List<IDisposable>();
+
+        public UsbTests()
+        {
+            // The station's WLAN sees the passing unit's AP strong (95% = -53 dBm) and the failing one weak.
+            File.WriteAllText(_wifiFile, "{\"adapters\":[{\"name\":\"wlan0\",\"description\":\"Stand-in adapter 0\"}],\"networks\":[" +
+                "{\"ssid\":\"USBCAM-PASS\",\"signal\":95,\"password\":\"12345678\",\"address\":\"127.0.1.1\",\"family\":\"FH\"}," +
+                "{\"ssid\":\"USBCAM-FAIL\",\"signal\":30,\"password\":\"12345678\",\"address\":\"127.0.1.2\",\"family\":\"FH\"}]}");
+            Environment.SetEnvironmentVariable("DASHCAM_WIFI_FILE", _wifiFile);
+        }
+
+        public void Dispose()
+        {
+            _open.ForEach(o => o.Dispose());
+            Environment.SetEnvironmentVariable("DASHCAM_WIFI_FILE", _oldWifiFile);
+            File.Delete(_wifiFile);
+            File.Delete(Path.ChangeExtension(_wifiFile, ".state.json"));
+        }
+
+        [Fact]
+        public void The_three_stations_open_as_their_callers_open_them_and_start_their_ports()
+        {
+            foreach (var ui in new Func<Form>[] { () => new TwoUsbDShowTestForm(), () => new TALRITECTwoUsbDShowTestForm(), () => new UsbDShowTestForm() }.Select(Open))
+            {
+                Assert.Equal("串口测试模式", ui.Get(f => f.Text));
+                Assert.Equal("115200", ui.Get(f => Field<ComboBox>(f, "comboBoxBaudRate").Text));
+                ui.Do(f => Field<Button>(f, "btnstart").PerformClick());
+                Assert.Equal("退出", ui.Get(f => Field<Button>(f, "btnstart").Text));
+                Assert.NotNull(ui.Get(f => Field<UsbSerialPortManager>(f, "_portManager")));
+                Assert.True(ui.Get(f => Field<System.Windows.Forms.Timer>(f, "timer1").Enabled), "the reconnect timer runs");
+            }
+        }
+
+        [Fact]
+        public void FH_station_takes_a_passing_and_a_failing_unit_through_the_handshake_to_their_verdicts()
+        {
+            var ui = Open(() => new TwoUsbDShowTestForm { StartPosition = FormStartPosition.CenterScreen });
+            ui.Do(f => Field<Button>(f, "btnstart").PerformClick());
+            var good = Unit(ui, "--ssid USBCAM-PASS");
+            ChooseItems(ui, "35", "32", "31", "51", "52", "33", "34");
+            Assert.Equal(good.Port, ui.Get(f => Field<Label>(f, "labelusb1").Text));
+            var bad = Unit(ui, "--fail --ssid USBCAM-FAIL --version 9.9.9");
+            Assert.Equal(bad.Port, ui.Get(f => Field<Label>(f, "labelusb2").Text));
+
+            var pass = Verdicts(ui, "dtGridView1", "testOK", "2", "3", "4", "5", "6", "7", "8", "9", "10", "11", "12");
+            Assert.All(pass.Values, v => Assert.Equal("通过", v));
+            Assert.Equal("1.0.3", ui.Get(f => Field<TextBox>(f, "textBoxVersion").Text));
+
+            var fail = Verdicts(ui, "dtGridView2", "testOK2", "2", "3", "4", "5", "6", "7", "8", "9", "10", "11", "12");
+            Assert.Equal(new[] { "失败", "通过", "通过", "不通过", "通过", "失败", "失败", "失败", "失败", "通过", "失败" }, fail.Values.Select(v => v.Trim()));
+        }
+
+        [Fact]
+        public void FH_station_in_QR_mode_shows_the_units_SSID_and_version_as_a_QR_code_and_runs_no_items()
+        {
+            var ui = Open(() => new TwoUsbDShowTestForm());
+            ui.Do(f => Field<Button>(f, "buttonCreate").PerformClick());
+            var unit = Unit(ui, "--ssid USBCAM-PASS");
+            Wait(() => ui.Get(f => f.Controls.OfType<Panel>().Any(p => (p.Tag as string) == "QRCodePanel_1")), "QR code");
+            var texts = ui.Get(f => f.Controls.OfType<Panel>().First(p => (p.Tag as string) == "QRCodePanel_1").Controls.OfType<Label>().Select(l => l.Text).ToArray());
+            Assert.Contains("SSID: USBCAM-PASS", texts);
+            Assert.Contains("Version: 1.0.3", texts);
+            Assert.Equal(unit.Port, ui.Get(f => Field<Label>(f, "labelusb1").Text));
+            Assert.Equal(0, ui.Get(f => Field<DataGridView>(f, "dtGridView1").Rows.Count));
+        }
+
+        [Fact]
+        public void HX_station_answers_the_challenge_and_takes_a_passing_and_a_failing_unit_to_their_verdicts()
+        {
+            var ui = Open(() => new TALRITECTwoUsbDShowTestForm { StartPosition = FormStartPosition.CenterScreen });
+            ui.Do(f => Field<Button>(f, "btnstart").PerformClick());
+            var good = Unit(ui, "--hx --ssid USBCAM-PASS");
+            ChooseItems(ui, "HX-led", "HX-key", "HX-mic");
+            Assert.Equal(good.Port, ui.Get(f => Field<Label>(f, "labelusb1").Text));
+            var bad = Unit(ui, "--hx --fail --ssid USBCAM-FAIL");
+            Assert.Equal(bad.Port, ui.Get(f => Field<Label>(f, "labelusb2").Text));
+
+            string[] items = { "HX-gsensor", "HX-gps", "HX-sdcardstatus", "HX-soundcontrol", "HX-photo" };
+            Assert.All(Verdicts(ui, "dtGridView1", "testOK", items).Values, v => Assert.Equal("通过", v));
+            Assert.All(Verdicts(ui, "dtGridView2", "testOK2", items).Values, v => Assert.Equal("失败", v));
+        }
+
+        // ---------- helpers ----------
+
+        /// <summary>Answers the item dialog the first unit's handshake opens: the manual items are unticked, then 确定.</summary>
+        private static void ChooseItems(Ui ui, params string[] untick)
+        {
+            Wait(() => ui.Get(f => Application.OpenForms.OfType<TestItemListForm>().Any()), "item dialog");
+            ui.Do(f =>
+            {
+                var dialog = Application.OpenForms.OfType<TestItemListForm>().First();
+                var list = Field<CheckedListBox>(dialog, "checkedListBox1");
+                for (int i = 0; i < list.Items.Count; i++)
+                    if (untick.Contains(((TestItemListForm.CheckedListItem)list.Items[i]).Tag)) list.SetItemChecked(i, false);
+                Field<Button>(dialog, "button1").PerformClick();
+            });
+        }
+
+        /// <summary>Waits until every named row has a verdict, then returns them by row key.</summary>
+        private static Dictionary<string, string> Verdicts(Ui ui, string grid, string column, params string[] keys)
+        {
+            Dictionary<string, string> now = null;
+            Wait(() =>
+            {
+                now = ui.Get(f => Field<DataGridView>(f, grid).Rows.Cast<DataGridViewRow>()
+                    .ToDictionary(r => r.Cells[0].Value.ToString(), r => r.Cells[column].Value?.ToString() ?? ""));
+                return keys.All(k => now.ContainsKey(k) && now[k] != "未开始" && now[k] != "测试中" && now[k] != "正在测试");
+            }, grid + " verdicts", 40);
+            return keys.ToDictionary(k => k, k => now[k]);
+        }
+
+        private Linked Unit(Ui ui, string args)
+        {
+            var unit = new Linked(args, ui.Get(f => Field<UsbSerialPortManager>(f, "_portManager")));
+            _open.Add(unit);
+            Wait(() => ui.Get(f => Field<Label>(f, "labelusb1").Text == unit.Port || Field<Label>(f, "labelusb2").Text == unit.Port), "handshake of " + unit.Port);
+            return unit;
+        }
+
+        private Ui Open(Func<Form> create)
+        {
+            var ui = new Ui(create);
+            _open.Add(ui);
+            return ui;
+        }
+
+        private static T Field<T>(object owner, string name) => (T)owner.GetType().GetField(name, Any).GetValue(owner);
+
+        private static void Wait(Func<bool> done, string what, int seconds = 20)
+        {
+            var until = DateTime.Now.AddSeconds(seconds);
+            while (!done())
+            {
+                if (DateTime.Now > until) throw new TimeoutException("no " + what);
+                Thread.Sleep(200);
+            }
+        }
+
+        /// <summary>
+        /// A form made and shown (Show, as its caller does) on one long-lived UI thread. Mono posts
+        /// every await continuation of every form to one control (made by the first thread that made
+        /// a control, which may have ended): it is pointed at this thread's.
+        /// </summary>
+        private class Ui : IDisposable
+        {
+            private static readonly Lazy<Control> Thread = new Lazy<Control>(() =>
+            {
+                Control loop = null;
+                var ready = new ManualResetEventSlim();
+                var thread = new System.Threading.Thread(() =>
+                {
+                    loop = new Control();
+                    loop.CreateControl();
+                    typeof(Control).Assembly.GetType("System.Windows.Forms.WindowsFormsSynchronizationContext")
+                        .GetField("invoke_control", BindingFlags.NonPublic | BindingFlags.Static)?.SetValue(null, loop);
+                    ready.Set();
+                    Application.Run();
+                }) { IsBackground = true };
+                thread.SetApartmentState(ApartmentState.STA);
+                thread.Start();
+                ready.Wait();
+                return loop;
+            });
+
+            private Form _form;
+
+            public Ui(Func<Form> create)
+            {
+                var shown = new ManualResetEventSlim();
+                Thread.Value.Invoke((MethodInvoker)(() =>
+                {
+                    _form = create();
+                    _form.Shown += (s, e) => shown.Set();
+                    _form.Show();
+                }));
+                Assert.True(shown.Wait(20000), "form shown");
+            }
+
+            public void Do(Action<Form> action) => _form.Invoke((MethodInvoker)(() => action(_form)));
+
+            public T Get<T>(Func<Form, T> read) => (T)_form.Invoke(new Func<T>(() => read(_form)));
+
+            public void Dispose() => _form.Invoke((MethodInvoker)(() => _form.Close()));
+        }
+
+        /// <summary>A stand-in unit process, its pty linked to the manager as a found port.</summary>
+        private class Linked : IDisposable
+        {
+            public readonly string Port;
+            private readonly Process _process;
+            private readonly FileStream _pty;
+            private volatile bool _closed;
+
+            public Linked(string args, UsbSerialPortManager manager)
+            {
+                _process = Process.Start(new ProcessStartInfo("dotnet", "\"" + FindUnit() + "\" " + args)
+                {
+                    UseShellExecute = false,
+                    RedirectStandardInput = true,
+                    RedirectStandardOutput = true,
+                });
+                Port = _process.StandardOutput.ReadLine();
+                _pty = new FileStream(Port, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite, 1);
+
+                // As UsbSerialPortManager.AddPort does for a port WMI found: a SerialPortWrapper
+                // under the port's name, then the connect event.
+                var wrapperType = typeof(UsbSerialPortManager).Assembly.GetType("VELSANIA.DashCam.UsbTest.SerialPortWrapper");
+                var wrapper = Activator.CreateInstance(wrapperType, Any, null, new object[] { Port, 115200 }, null);
+                ((IDictionary)Field<object>(manager, "_activePorts")).Add(Port, wrapper);
+                var queue = Field<ConcurrentQueue<string>>(wrapper, "_commandQueue");
+                new Thread(() =>
+                {
+                    while (!_closed)
+                    {
+                        while (queue.TryDequeue(out var command))
+                        {
+                            var line = Encoding.ASCII.GetBytes(command + "\r\n");
+                            _pty.Write(line, 0, line.Length);
+                            _pty.Flush();
+                        }
+                        Thread.Sleep(20);
+                    }
+                }) { IsBackground = true }.Start();
+                new Thread(() =>
+                {
+                    var buffer = new byte[4096];
+                    int n;
+                    while (!_closed && (n = _pty.Read(buffer, 0, buffer.Length)) > 0)
+                        Raise(manager, "DataReceived", new SerialDataEventArgs(Port, Encoding.ASCII.GetString(buffer, 0, n)));
+                }) { IsBackground = true }.Start();
+                Raise(manager, "PortStatusChanged", new PortStatusEventArgs(Port, true));
+            }
+
+            private static void Raise(UsbSerialPortManager manager, string name, EventArgs args) =>
+                Field<Delegate>(manager, name)?.DynamicInvoke(manager, args);
+
+            private static string FindUnit()
+            {
+                var here = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\'));
+                for (var dir = here; dir != null; dir = dir.Parent)
+                {
+                    foreach (var dll in new[]
+                    {
+                        Path.Combine(dir.FullName, "UsbUnit", here.Name, "UsbUnit.dll"),
+                        Path.Combine(dir.FullName, "stubs", "UsbUnit", "bin", here.Parent?.Name ?? "Debug", "net10.0", "UsbUnit.dll"),
+                    })
+                    {
+                        if (File.Exists(dll)) return dll;
+                    }
+                }
+                throw new FileNotFoundException("stubs/UsbUnit is not built");
+            }
+
+            public void Dispose()
+            {
+                _closed = true;
+                _process.StandardInput.Close();
+                if (!_process.WaitForExit(3000)) _process.Kill();
+                _pty.Dispose();
+            }
+        }
+    }
+}

@@ -179,9 +179,7 @@ namespace SQL_OperateLib
             try
             {
                 string Msg = "";
-                // "hh" is the 12-hour clock with no AM/PM marker, so afternoon times are stored
-                // the same as morning times.
-                Msg = string.Format("UPDATE mac_allocate_pool SET use_num = {0}, status = {1}, update_time = '{2}' WHERE allocate_id = '{3}';", use_num, status, DateTime.Now.ToLocalTime().ToString("yyyy-MM-dd hh:mm:ss"), allocate_id);
+                Msg = string.Format("UPDATE mac_allocate_pool SET use_num = {0}, status = {1}, update_time = '{2}' WHERE allocate_id = '{3}';", use_num, status, DateTime.Now.ToLocalTime().ToString("yyyy-MM-dd HH:mm:ss"), allocate_id);
                 result = mysqlClass.MysqlDataSet(Msg, out errorMsg);
             }
             catch (Exception ex)
@@ -216,7 +214,7 @@ namespace SQL_OperateLib
                         macArray[i] = string.Format("{0:X}", (startMac + use_num + value_index));
                         value_index++;
                     }
-                    Msg = string.Format("INSERT INTO mac_allocate_detail (allocate_id,mac,update_time,status) VALUES ({0},'{1}','{2}',1);", allocate_id, macArray[i], DateTime.Now.ToLocalTime().ToString("yyyy-MM-dd hh:mm:ss"));
+                    Msg = string.Format("INSERT INTO mac_allocate_detail (allocate_id,mac,update_time,status) VALUES ({0},'{1}','{2}',1);", allocate_id, macArray[i], DateTime.Now.ToLocalTime().ToString("yyyy-MM-dd HH:mm:ss"));
                     result = mysqlClass.MysqlDataSet(Msg, out errorMsg);
                     if (1 != result)
                     {
@@ -379,7 +377,7 @@ namespace SQL_OperateLib
                 string Msg = "";
                 // Locks the oldest open import row for the channel; the transaction stays open
                 // until the COMMIT at the end of this method.
-                Msg = string.Format("BEGIN;SELECT import_id,use_num FROM channel_Import_detail WHERE import_id = (SELECT import_id FROM channel_Import_detail WHERE channel = '{0}' AND del_flag = 0 AND status != 2 ORDER BY import_id ASC LIMIT 1) FOR UPDATE;", channel);
+                Msg = string.Format("BEGIN;SELECT import_id,use_num FROM channel_import_detail WHERE import_id = (SELECT import_id FROM channel_import_detail WHERE channel = '{0}' AND del_flag = 0 AND status != 2 ORDER BY import_id ASC LIMIT 1) FOR UPDATE;", channel);
                 result = mysqlClass.MysqlDataGet(Msg, out ds, out errorMsg);
                 if (1 == result)
                 {
@@ -400,13 +398,13 @@ namespace SQL_OperateLib
                             // status 2 and the next open import for the channel is tried once.
                             if (ds.Tables[0].Rows.Count == 0)
                             {
-                                Msg = string.Format("UPDATE channel_Import_detail SET status = 2, update_time = '{0}' WHERE import_id = {1};", DateTime.Now.ToLocalTime().ToString("yyyy-MM-dd hh:mm:ss"), importId);
+                                Msg = string.Format("UPDATE channel_import_detail SET status = 2, update_time = '{0}' WHERE import_id = {1};", DateTime.Now.ToLocalTime().ToString("yyyy-MM-dd HH:mm:ss"), importId);
                                 result = mysqlClass.MysqlDataSet(Msg, out errorMsg);
                                 if (1 != result)
                                 {
                                     goto Exit;
                                 }
-                                Msg = string.Format("SELECT import_id,use_num FROM channel_Import_detail WHERE channel = '{0}' AND del_flag = 0 AND status != 2 ORDER BY import_id ASC LIMIT 1;", channel);
+                                Msg = string.Format("SELECT import_id,use_num FROM channel_import_detail WHERE channel = '{0}' AND del_flag = 0 AND status != 2 ORDER BY import_id ASC LIMIT 1;", channel);
                                 result = mysqlClass.MysqlDataGet(Msg, out ds, out errorMsg);
                                 if (1 != result)
                                 {
@@ -433,7 +431,7 @@ namespace SQL_OperateLib
                             didKey = ds.Tables[0].Rows[0][1].ToString();
                             // Only the import's counter goes up here. The pool row's status moves
                             // to 1 later, in BindProductInfo, after the bind row is inserted.
-                            Msg = string.Format("UPDATE channel_Import_detail SET use_num = {0}, status = 1, update_time = '{1}' WHERE import_id = {2};", use_num + 1, DateTime.Now.ToLocalTime().ToString("yyyy-MM-dd hh:mm:ss"), importId);
+                            Msg = string.Format("UPDATE channel_import_detail SET use_num = {0}, status = 1, update_time = '{1}' WHERE import_id = {2};", use_num + 1, DateTime.Now.ToLocalTime().ToString("yyyy-MM-dd HH:mm:ss"), importId);
                             result = mysqlClass.MysqlDataSet(Msg, out errorMsg);
                             if (1 == result)
                             {
@@ -482,7 +480,7 @@ namespace SQL_OperateLib
                 string Msg = "";
                 // Same locking and import roll-over as AllocateDidKey, but it reads the three
                 // certificate columns as well.
-                Msg = string.Format("BEGIN;SELECT import_id,use_num FROM channel_Import_detail WHERE import_id = (SELECT import_id FROM channel_Import_detail WHERE channel = '{0}' AND del_flag = 0 AND status != 2 ORDER BY import_id ASC LIMIT 1) FOR UPDATE;", channel);
+                Msg = string.Format("BEGIN;SELECT import_id,use_num FROM channel_import_detail WHERE import_id = (SELECT import_id FROM channel_import_detail WHERE channel = '{0}' AND del_flag = 0 AND status != 2 ORDER BY import_id ASC LIMIT 1) FOR UPDATE;", channel);
                 result = mysqlClass.MysqlDataGet(Msg, out ds, out errorMsg);
                 if (1 == result)
                 {
@@ -502,13 +500,13 @@ namespace SQL_OperateLib
                         {
                             if (ds.Tables[0].Rows.Count == 0)
                             {
-                                Msg = string.Format("UPDATE channel_Import_detail SET status = 2, update_time = '{0}' WHERE import_id = {1};", DateTime.Now.ToLocalTime().ToString("yyyy-MM-dd hh:mm:ss"), importId);
+                                Msg = string.Format("UPDATE channel_import_detail SET status = 2, update_time = '{0}' WHERE import_id = {1};", DateTime.Now.ToLocalTime().ToString("yyyy-MM-dd HH:mm:ss"), importId);
                                 result = mysqlClass.MysqlDataSet(Msg, out errorMsg);
                                 if (1 != result)
                                 {
                                     goto Exit;
                                 }
-                                Msg = string.Format("SELECT import_id,use_num FROM channel_Import_detail WHERE channel = '{0}' AND del_flag = 0 AND status != 2 ORDER BY import_id ASC LIMIT 1;", channel);
+                                Msg = string.Format("SELECT import_id,use_num FROM channel_import_detail WHERE channel = '{0}' AND del_flag = 0 AND status != 2 ORDER BY import_id ASC LIMIT 1;", channel);
                                 result = mysqlClass.MysqlDataGet(Msg, out ds, out errorMsg);
                                 if (1 != result)
                                 {
@@ -534,7 +532,7 @@ namespace SQL_OperateLib
                             dacCert = ds.Tables[0].Rows[0][2].ToString();
                             dacKey = ds.Tables[0].Rows[0][3].ToString();
                             paiCert = ds.Tables[0].Rows[0][4].ToString();
-                            Msg = string.Format("UPDATE channel_Import_detail SET use_num = {0}, status = 1, update_time = '{1}' WHERE import_id = {2};", use_num + 1, DateTime.Now.ToLocalTime().ToString("yyyy-MM-dd hh:mm:ss"), importId);
+                            Msg = string.Format("UPDATE channel_import_detail SET use_num = {0}, status = 1, update_time = '{1}' WHERE import_id = {2};", use_num + 1, DateTime.Now.ToLocalTime().ToString("yyyy-MM-dd HH:mm:ss"), importId);
                             result = mysqlClass.MysqlDataSet(Msg, out errorMsg);
                             if (1 == result)
                             {
@@ -713,7 +711,7 @@ namespace SQL_OperateLib
                 // The column list and the value list are built in the same loop, so they stay in
                 // step. Fields that map to reserve columns never reach this switch and are not
                 // stored.
-                Msg = string.Format("INSERT INTO data_bind_detail (sn,channel,{0},update_time) VALUES ('{1}','{2}',{3},'{4}');", insert_info,sn, channel, enter_field,DateTime.Now.ToLocalTime().ToString("yyyy-MM-dd hh:mm:ss"));
+                Msg = string.Format("INSERT INTO data_bind_detail (sn,channel,{0},update_time) VALUES ('{1}','{2}',{3},'{4}');", insert_info,sn, channel, enter_field,DateTime.Now.ToLocalTime().ToString("yyyy-MM-dd HH:mm:ss"));
                 result = mysqlClass.MysqlDataSet(Msg, out errorMsg);
                 if (1 != result)
                 {
@@ -724,7 +722,7 @@ namespace SQL_OperateLib
                     // The pool row is marked used only after the bind insert succeeds. A crash in
                     // between leaves status 0 with a bound did, which SQL_AllocateProductInfo
                     // repairs.
-                    Msg = string.Format("UPDATE did_key_allocate_pool SET status = 1, update_time = '{0}' WHERE did = '{1}';", DateTime.Now.ToLocalTime().ToString("yyyy-MM-dd hh:mm:ss"), did);
+                    Msg = string.Format("UPDATE did_key_allocate_pool SET status = 1, update_time = '{0}' WHERE did = '{1}';", DateTime.Now.ToLocalTime().ToString("yyyy-MM-dd HH:mm:ss"), did);
                     result = mysqlClass.MysqlDataSet(Msg, out errorMsg);
                     if (1 != result)
                     {
@@ -922,7 +920,7 @@ namespace SQL_OperateLib
                     errorMsg = string.Format("System method <SQL_AllocatePass> error: sn is null");
                     return 0;
                 }
-                Msg = string.Format("UPDATE data_bind_detail SET status = 2, update_time = '{0}' WHERE sn = '{1}';", DateTime.Now.ToLocalTime().ToString("yyyy-MM-dd hh:mm:ss"), MySqlHelper.EscapeString(sn));
+                Msg = string.Format("UPDATE data_bind_detail SET status = 2, update_time = '{0}' WHERE sn = '{1}';", DateTime.Now.ToLocalTime().ToString("yyyy-MM-dd HH:mm:ss"), MySqlHelper.EscapeString(sn));
                 result = mysqlClass.MysqlDataSet(Msg, out errorMsg);
                 if (1 != result)
                 {
@@ -1052,7 +1050,7 @@ namespace SQL_OperateLib
                     }
                 }
                 //查询数据库
-                Msg = string.Format("UPDATE data_bind_detail SET {0}, update_time = '{1}' WHERE sn = '{2}';",info, DateTime.Now.ToLocalTime().ToString("yyyy-MM-dd hh:mm:ss"), MySqlHelper.EscapeString(sn));
+                Msg = string.Format("UPDATE data_bind_detail SET {0}, update_time = '{1}' WHERE sn = '{2}';",info, DateTime.Now.ToLocalTime().ToString("yyyy-MM-dd HH:mm:ss"), MySqlHelper.EscapeString(sn));
                 // Updating an sn with no row still returns whatever MysqlDataSet reports, so the
                 // result does not confirm that a row existed.
                 result = mysqlClass.MysqlDataSet(Msg, out errorMsg);

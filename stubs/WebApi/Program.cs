@@ -863,7 +863,8 @@ app.MapPost("/EIS/MES/helper/dllMain", (JsonObject m) =>
             return Json(Reply(last?.Result == "OK" ? null : $"SN {sn} 未通过上一工站 {S.MesRoute[station - 1]}"));
         }
         string result = (string)m["detail"][type == "SetTestDetail" ? "iTestResult" : "iResult"];
-        if (result != "OK" && result != "NG") return Json(Reply("测试结果只能是 OK 或 NG"));
+        if (result.Split('|').Any(r => r != "OK" && r != "NG")) return Json(Reply("测试结果只能是 OK 或 NG"));
+        result = result.Split('|').All(r => r == "OK") ? "OK" : "NG";
         S.MesRecords.Add(new MesRecord
         {
             Type = type, Sn = sn, ResCode = res, Result = result, Time = DateTime.Now,

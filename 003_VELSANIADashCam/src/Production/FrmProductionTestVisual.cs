@@ -1,4 +1,5 @@
 using VELSANIA.DashCam.Core.Models;
+using VELSANIA.DashCam.Comm;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -244,7 +245,7 @@ namespace VELSANIA.DashCam.Production
                     // fetchType is parsed on every message, so a non-numeric value throws here for
                     // every sender that passes the IP check. A value that matches none of the
                     // three modes ignores the message.
-                    if (int.Parse(fetchType) == Convert.ToInt32(FetchType.串口))
+                    if (int.Parse(fetchType) == Convert.ToInt32(FetchType.ByXml))
                     {
                         System.Xml.XmlDocument xmldoc = new System.Xml.XmlDocument();
                         // With no resolver, external entities and DTDs are not fetched while the
@@ -275,7 +276,7 @@ namespace VELSANIA.DashCam.Production
                             }
                         }
                     }
-                    else if (int.Parse(fetchType) == Convert.ToInt32(FetchType.主机协议))
+                    else if (int.Parse(fetchType) == Convert.ToInt32(FetchType.ByText))
                     {
                         string stringtxt = message;
                         if (stringtxt == okkeystr)
@@ -292,7 +293,7 @@ namespace VELSANIA.DashCam.Production
                         {
                         }
                     }
-                    else if (int.Parse(fetchType) == Convert.ToInt32(FetchType.PM条码枪协议))
+                    else if (int.Parse(fetchType) == Convert.ToInt32(FetchType.ByJson))
                     {
                         string stringtxt = message;
                         if (stringtxt == okkeystr)

@@ -6,10 +6,10 @@ using System.Drawing;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
-using DirectShowLib;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using VELSANIA.DashCam.Core.Models;
+using VELSANIA.DashCam.Comm;
 using Serilog;
 
 namespace VELSANIA.DashCam.Production
@@ -95,14 +95,15 @@ namespace VELSANIA.DashCam.Production
                             this.label2.Text = "测试倒计时：" + leavetime;
                         }
                         // At timeout the dialog passes only if both the unplug and the replug were
-                        // seen; anything less ends as Abort.
-                        if (Accplugin && AccPlugout)
+                        // seen; anything less fails. The button handlers close it either way, also
+                        // in callback mode.
+                        if (!closed && Accplugin && AccPlugout)
                         {
-                            this.DialogResult = DialogResult.OK;
+                            button1_Click(this, EventArgs.Empty);
                         }
-                        else
+                        else if (!closed)
                         {
-                            this.DialogResult = DialogResult.Abort;
+                            button2_Click(this, EventArgs.Empty);
                         }
                     }));
                 }
@@ -132,10 +133,10 @@ namespace VELSANIA.DashCam.Production
                         {
                             this.labdesc.Text = myCmd.Param2;
                         }
-                        else if (AccPlugout && Accplugin)
+                        else if (AccPlugout && Accplugin && !closed)
                         {
                             this.labdesc.Text = "ACC测试通过";
-                            this.DialogResult = DialogResult.OK;
+                            button1_Click(this, EventArgs.Empty);
                         }
                     }));
                 }
@@ -162,20 +163,20 @@ namespace VELSANIA.DashCam.Production
         }
 
         /// <summary>
-        /// Fail button, mirroring the pass button with Abort as the outcome.
+        /// Fail button, mirroring the pass button with No as the outcome.
         /// </summary>
         private void button2_Click(object sender, EventArgs e)
         {
             if (_callback != null)
             {
-                FormResult = DialogResult.Abort;
+                FormResult = DialogResult.No;
                 this.Close();
                 _callback?.Invoke("Close");
                
             }
             else
             {
-                this.DialogResult = DialogResult.Abort;
+                this.DialogResult = DialogResult.No;
             }
         }
 
@@ -228,8 +229,8 @@ namespace VELSANIA.DashCam.Production
             Log.Error(message);
 
             // Only messages whose sender is contained in the target IP string are handled, and
-            // only for the 横屏版 fetch type. A fetchType that is not numeric makes int.Parse throw.
-            if (IP.Contains(fromip) && int.Parse(fetchType) == Convert.ToInt32(FetchType.横屏版))
+            // only for the JSON fetch type. A fetchType that is not numeric makes int.Parse throw.
+            if (IP.Contains(fromip) && int.Parse(fetchType) == Convert.ToInt32(FetchType.ByJson))
             {
                 // The message must parse as a JSON object, or the cast fails.
                 JObject result = (JObject)JsonConvert.DeserializeObject(message);

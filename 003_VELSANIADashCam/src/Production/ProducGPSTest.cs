@@ -116,8 +116,9 @@ namespace VELSANIA.DashCam.Production
         private void leaveCallback(Object o)
         {
             leavetime -= 1;
-            // At zero the timer stops itself. The label keeps showing the last value, which is 1.
-            if (leavetime == 0)
+            // At zero (or at once when ListenKey gave no countdown) the timer stops itself. The
+            // label keeps showing the last value.
+            if (leavetime <= 0)
             {
                 if(t3!=null)
                 {
@@ -349,7 +350,7 @@ namespace VELSANIA.DashCam.Production
                 // Any exception below is only logged. That tick then shows zero satellites.
                 if (locationValue != null)
                 {
-                    if(int.Parse(this.fetchType)==Convert.ToInt32(FetchType.url))
+                    if(int.Parse(this.fetchType)==Convert.ToInt32(FetchType.ByXml))
                     {
                         // Everything after the closing tag is cut off, because trailing bytes
                         // would make LoadXml throw.
@@ -392,7 +393,7 @@ namespace VELSANIA.DashCam.Production
                             Satlist.Add(sat);
                         }
                     }
-                    else if(int.Parse(this.fetchType)==Convert.ToInt32(FetchType.nmea))
+                    else if(int.Parse(this.fetchType)==Convert.ToInt32(FetchType.ByText))
                     {
                         // Only the third line is read. It holds comma-separated key=value fields.
                         string[] lines = locationValue.Split(new[] { '\n' });

@@ -384,7 +384,7 @@ namespace VELSANIA.DashCam.Production
             deviceIP.DataPropertyName = "DeviceIP";
             deviceIP.HeaderText = "设备IP";
             deviceIP.MinimumWidth = 10;
-            deviceIP.Name = "deviceIP";
+            deviceIP.Name = "DeviceIP";
             deviceIP.ReadOnly = true;
             // 
             // deviceID
@@ -392,7 +392,7 @@ namespace VELSANIA.DashCam.Production
             deviceID.DataPropertyName = "DeviceID";
             deviceID.HeaderText = "设备ID";
             deviceID.MinimumWidth = 10;
-            deviceID.Name = "deviceID";
+            deviceID.Name = "DeviceID";
             deviceID.ReadOnly = true;
             // 
             // DeviceBarNo

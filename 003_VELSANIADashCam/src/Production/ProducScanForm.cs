@@ -7,11 +7,8 @@ using VELSANIA.DashCam.Core.RequestModel;
 using VELSANIA.DashCam.Core.Services;
 using System.ComponentModel;
 using System.Net;
-using System.Net.NetworkInformation;
 using System.Net.Sockets;
-using System.Threading;
 using System.Xml;
-using static System.Collections.Specialized.BitVector32;
 
 namespace VELSANIA.DashCam.Production
 {
@@ -38,7 +35,7 @@ namespace VELSANIA.DashCam.Production
         private int ScamNum = 10;
         private bool stopScam = false;
         private int ScamIPStart = 0;
-        private int ifetchType = Convert.ToInt32(FetchType.SocketTools);
+        private int ifetchType = Convert.ToInt32(FetchType.ByText);
 
 
         private Boolean IsSocketScam = true;
@@ -183,13 +180,13 @@ namespace VELSANIA.DashCam.Production
                     GlobalVars.FetchType = sol.FetchType;
                     GlobalVars.scamtype= sol.ScamType;
                     ifetchType=sol.FetchType;
-                    // For the Computers scan type the shared IP list is cleared so stale entries
+                    // For the PC scan type the shared IP list is cleared so stale entries
                     // from an earlier order are not probed.
-                    if (GlobalVars.scamtype == Convert.ToInt32(ScamType.Computers))
+                    if (GlobalVars.scamtype == Convert.ToInt32(ScamType.ByPCScam))
                     {
                         GlobalVars.deviceIPlist.Clear();
                     }
-                    if (GlobalVars.scamtype == Convert.ToInt32(ScamType.SocketTools))
+                    if (GlobalVars.scamtype == Convert.ToInt32(ScamType.BySocket))
                     {
                         IsSocketScam = true;
                     }
@@ -447,7 +444,7 @@ namespace VELSANIA.DashCam.Production
                     try
                     {
 
-                        if (ifetchType == Convert.ToInt32(FetchType.SoapUI))
+                        if (ifetchType == Convert.ToInt32(FetchType.ByXml))
                         {
                             XmlDocument doc = new XmlDocument();
                             doc.LoadXml(ret);
@@ -461,7 +458,7 @@ namespace VELSANIA.DashCam.Production
                                 return node.InnerText.ToString();
                             }
                         }
-                        else if (ifetchType == Convert.ToInt32(FetchType.SocketTools))
+                        else if (ifetchType == Convert.ToInt32(FetchType.ByText))
                         {
                             // Each line of the response is tested for the key and the first match
                             // wins; the value is the text after the first "=", trimmed. For
@@ -475,7 +472,7 @@ namespace VELSANIA.DashCam.Production
                                 }
                             }
                         }
-                        else if (ifetchType == Convert.ToInt32(FetchType.Python))
+                        else if (ifetchType == Convert.ToInt32(FetchType.ByJson))
                         {
                             return "";
                         }

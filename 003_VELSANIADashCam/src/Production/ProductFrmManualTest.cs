@@ -75,7 +75,7 @@ namespace VELSANIA.DashCam.Production
         /// </summary>
         public string okkeystr = "";
         public string nokeystr = "";
-        public ProductFrmManualTest(string sfetchType, string ip, SolutionCmdModel cmdModel)
+        public ProductFrmManualTest(string sfetchType, string ip = "", SolutionCmdModel cmdModel = null)
         {
             InitializeComponent();
             // An empty ip means a plain manual confirmation. The first argument is then the text

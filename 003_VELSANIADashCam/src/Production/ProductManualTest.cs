@@ -6,6 +6,7 @@ using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 using VELSANIA.DashCam.Core;
 using VELSANIA.DashCam.Core.Models;
+using VELSANIA.DashCam.Comm;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using System.IO.Ports;
@@ -62,14 +63,14 @@ namespace VELSANIA.DashCam.Production
             myCmd.ReturnKey = cmdModel.ReturnKey;
             myCmd.ReturnValue = cmdModel.ReturnValue;
             IP = ip;
-            if (this.myCmd.CmdAttr ==(int)CmdAttr.CMD_KEY)
+            if (this.myCmd.CmdAttr ==(int)CmdAttr.SocketlistenKeyDown)
             {
                 this.label2.Visible= false;
                 this.labdesc.Text=cmdModel.CmdName;
             }
             else
             {
-                if (this.myCmd.CmdAttr == (int)CmdAttr.Image_Loop)
+                if (this.myCmd.CmdAttr == (int)CmdAttr.Loopsendcmdandcheck)
                 {
                     this.needloopsendcmd = true;
                 }
@@ -223,7 +224,7 @@ namespace VELSANIA.DashCam.Production
                                 // In two-key mode a detected pass only unlocks both buttons, so
                                 // the operator still confirms. In the other modes it closes as OK
                                 // after one second.
-                                if (myCmd.CmdAttr == (int)CmdAttr.MANU_TEST_TWOKEY)
+                                if (myCmd.CmdAttr == (int)CmdAttr.PlaySoundAndCheckHorn)
                                 {
                                     this.labdesc.Text = myCmd.Param1;
                                     this.btn1.Text = "测试通过";
@@ -305,7 +306,7 @@ namespace VELSANIA.DashCam.Production
                         {
                             this.BeginInvoke(new MethodInvoker(() =>
                             {
-                                if (myCmd.CmdAttr == (int)CmdAttr.MANU_TEST_TWOKEY)
+                                if (myCmd.CmdAttr == (int)CmdAttr.PlaySoundAndCheckHorn)
                                 {
                                     this.labdesc.Text = myCmd.Param1;
                                     this.btn1.Text = "测试通过";
@@ -506,7 +507,7 @@ namespace VELSANIA.DashCam.Production
                         // parse and lands in the catch as "0".
                         string resultend = "</Function>";
                         int indexend = result.IndexOf(resultend) + resultend.Length;
-                        result = result[..indexend];
+                        result = result.Substring(0, indexend);
                         XmlDocument doc = new XmlDocument();
                         doc.LoadXml(result);
                         if (cmdKey != "")
@@ -568,30 +569,30 @@ namespace VELSANIA.DashCam.Production
                                 // okValue ">3.5" with the line "volt=3.6" passes, since 3.6 >=
                                 // 3.5. A line without "=", or a value that is not numeric, throws
                                 // and is caught as "0".
-                                if (okValue[..1] == ">")
+                                if (okValue.Substring(0, 1) == ">")
                                 {
-                                    if (Convert.ToDecimal(line.Split("=")[1].Trim()) >= Convert.ToDecimal(okValue[1..okValue.Length]))
+                                    if (Convert.ToDecimal(line.Split("=")[1].Trim()) >= Convert.ToDecimal(okValue.Substring(1)))
                                     {
                                         return "1";
                                     }
                                     else
                                         return "0";
                                 }
-                                else if (okValue[..1] == "<")
+                                else if (okValue.Substring(0, 1) == "<")
                                 {
-                                    if (Convert.ToDecimal(line.Split("=")[1].Trim()) <= Convert.ToDecimal(okValue[1..okValue.Length]))
+                                    if (Convert.ToDecimal(line.Split("=")[1].Trim()) <= Convert.ToDecimal(okValue.Substring(1)))
                                     {
                                         return "1";
                                     }
                                     else
                                         return "0";
                                 }
-                                else if (okValue[..1] == "{")
+                                else if (okValue.Substring(0, 1) == "{")
                                 {
                                     // The form "{a,b,c}" passes only if the line contains every
                                     // listed piece. The outer braces are dropped first; for
                                     // "{x,y}" the pieces are "x" and "y".
-                                    string[] keys = okValue[1..(okValue.Length - 1)].Split(',');
+                                    string[] keys = okValue.Substring(1, okValue.Length - 2).Split(',');
                                     bool isall = true;
                                     for (int i = 0; i < keys.Count(); i++)
                                     {
@@ -735,7 +736,7 @@ namespace VELSANIA.DashCam.Production
         {
             await Task.Run(async () =>
             {
-                if(this.myCmd.CmdAttr==(int)CmdAttr.CMD_KEY)
+                if(this.myCmd.CmdAttr==(int)CmdAttr.SocketlistenKeyDown)
                 {
                     return;
                 }    
@@ -848,7 +849,7 @@ namespace VELSANIA.DashCam.Production
                     {
                         await System.Threading.Tasks.Task.Delay(1000);
                         string resutl = AutoTestCMD(IP, myCmd.SendCmd, myCmd.ReturnKey, myCmd.ReturnValue);
-                        if (myCmd.CmdAttr == (int)CmdAttr.TCP_Test)//20240919 TCP直接点测试通过，不需要判断，20240731确认 不用判断
+                        if (myCmd.CmdAttr == (int)CmdAttr.ActiveAndManualCheck)//20240919 TCP直接点测试通过，不需要判断，20240731确认 不用判断
                         {
                             if (this.IsHandleCreated && !closed)
                             {
@@ -924,7 +925,7 @@ namespace VELSANIA.DashCam.Production
                     await System.Threading.Tasks.Task.Delay(1000);
                     // For these modes ListenKey holds only a countdown in seconds. int.Parse
                     // throws on anything else, and that ends this task.
-                    if (myCmd.CmdAttr == (int)CmdAttr.PROVIDE || myCmd.CmdAttr == (int)CmdAttr.Image_Loop)
+                    if (myCmd.CmdAttr == (int)CmdAttr.AfterSend || myCmd.CmdAttr == (int)CmdAttr.Loopsendcmdandcheck)
                     {
                         string result = AutoTestCMD(IP, myCmd.SendCmd, myCmd.ReturnKey, myCmd.ReturnValue);
                         leavetime = int.Parse(myCmd.ListenKey.Trim());
@@ -939,7 +940,7 @@ namespace VELSANIA.DashCam.Production
                             }));
                         }
                     }
-                    else if (myCmd.CmdAttr == (int)CmdAttr.Dahuaopplatform)
+                    else if (myCmd.CmdAttr == (int)CmdAttr.ChangeModeThenSendCmd)
                     {
                         if (this.IsHandleCreated && !closed)
                         {
@@ -1024,7 +1025,7 @@ namespace VELSANIA.DashCam.Production
                             }
                         }
                     }
-                    else if (myCmd.CmdAttr == (int)CmdAttr.RECODING)//20240919 录制视频
+                    else if (myCmd.CmdAttr == (int)CmdAttr.Recording)//20240919 录制视频
                     {
                         string result = AutoTestCMD(IP, myCmd.SendCmd, myCmd.ReturnKey, myCmd.ReturnValue);
                         if (result == "1")
@@ -1086,7 +1087,7 @@ namespace VELSANIA.DashCam.Production
                                 this.BeginInvoke(new MethodInvoker(() =>
                                 {
                                     this.labdesc.Text = myCmd.Param1;
-                                    if (myCmd.CmdAttr == (int)CmdAttr.MANU_TEST_TWOKEY)
+                                    if (myCmd.CmdAttr == (int)CmdAttr.PlaySoundAndCheckHorn)
                                     {
                                         this.btn1.Text = "测试通过";
                                         this.btn2.Text = "测试不通过";
@@ -1209,7 +1210,7 @@ namespace VELSANIA.DashCam.Production
                                     this.labdesc.Text = myCmd.Param1;
                                 }));
                             }
-                            if (myCmd.CmdAttr == (int)CmdAttr.MANU_TEST_TWOKEY)
+                            if (myCmd.CmdAttr == (int)CmdAttr.PlaySoundAndCheckHorn)
                             {
                                 if (this.IsHandleCreated && !closed)
                                 {
@@ -1355,7 +1356,7 @@ namespace VELSANIA.DashCam.Production
             {
                 // In Post mode the key text is read from Function/String in an XML message. In the
                 // other modes the whole message is the key.
-                if (int.Parse(fetchType) == Convert.ToInt32(FetchType.Post))
+                if (int.Parse(fetchType) == Convert.ToInt32(FetchType.ByXml))
                 {
                     XmlDocument doc = new XmlDocument();
                     doc.LoadXml(message);
@@ -1380,7 +1381,7 @@ namespace VELSANIA.DashCam.Production
                         }
                     }
                 }
-                else if (int.Parse(fetchType) == Convert.ToInt32(FetchType.Get))
+                else if (int.Parse(fetchType) == Convert.ToInt32(FetchType.ByText))
                 {
                     string str = message;
                     if (str == this.okkeystr)
@@ -1398,7 +1399,7 @@ namespace VELSANIA.DashCam.Production
                         }));
                     }
                 }
-                else if (int.Parse(fetchType) == Convert.ToInt32(FetchType.Post2))
+                else if (int.Parse(fetchType) == Convert.ToInt32(FetchType.ByJson))
                 {
                     string str = message;
                     if (str == this.okkeystr)

@@ -10,10 +10,8 @@ namespace VELSANIA.DashCam.Production
     using System.Linq;
     using System.Net.Http;
     using System.Windows.Forms;
-    using Microsoft.Extensions.Http;
     using VELSANIA.DashCam.Core.Models;
     using System.Xml;
-    using System.Security.Cryptography;
 
     public class ProductNewForm : Form
     {
@@ -201,7 +199,7 @@ namespace VELSANIA.DashCam.Production
                     BarCode = txtBarCode.Text;
                     this.DialogResult = DialogResult.OK;
                 }
-                else if (SendCMDToDevice(DeviceIP, SendtoDeviceCMD, txtBarCode.Text, SendtoDeviceCMDIsOK,"") == "1")
+                else if (SendCMDToDevice(DeviceIP, SendtoDeviceCMD, txtBarCode.Text, SendtoDeviceCMDIsOK,"").StartsWith("1"))
                 {
                     BarCode = txtBarCode.Text;
                     this.DialogResult = DialogResult.OK;
@@ -226,9 +224,10 @@ namespace VELSANIA.DashCam.Production
                 System.Net.HttpWebResponse response = (System.Net.HttpWebResponse)request.GetResponse();
                 System.IO.Stream stream = response.GetResponseStream();
                 var mmm = new System.IO.StreamReader(stream).ReadToEnd();
+                response.Close();
                 if (mmm != null)
                 {
-                    if (GlobalVars.FetchType == Convert.ToInt32(FetchType.DeviceFormat1))
+                    if (GlobalVars.FetchType == Convert.ToInt32(FetchType.ByXml))
                     {
                         string EndTags = "</Function>";
                         string TopTags = "Function/";
@@ -303,7 +302,7 @@ namespace VELSANIA.DashCam.Production
                             }
                         }
                     }
-                    else if (GlobalVars.FetchType == Convert.ToInt32(FetchType.DeviceFormat2))
+                    else if (GlobalVars.FetchType == Convert.ToInt32(FetchType.ByText))
                     {
                         if (string.IsNullOrEmpty(okValue))
                         {
@@ -325,7 +324,7 @@ namespace VELSANIA.DashCam.Production
                             return "0";
                         }
                     }
-                    else if (GlobalVars.FetchType == Convert.ToInt32(FetchType.DeviceFormat3))
+                    else if (GlobalVars.FetchType == Convert.ToInt32(FetchType.ByJson))
                     {
                         //基本上不会执行到这个参数。
                     }
@@ -389,7 +388,7 @@ namespace VELSANIA.DashCam.Production
                     this.DialogResult = DialogResult.Cancel;
                     this.Close();
                 }
-                 else if(SendCMDToDevice(DeviceIP, SendtoDeviceCMD, txtBarCode.Text, SendtoDeviceCMDIsOK, "") == "1") 
+                 else if(SendCMDToDevice(DeviceIP, SendtoDeviceCMD, txtBarCode.Text, SendtoDeviceCMDIsOK, "").StartsWith("1")) 
                  {
                     BarCode = txtBarCode.Text;
                     this.DialogResult = DialogResult.Cancel;

@@ -12,6 +12,7 @@ using System.Xml;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 using VELSANIA.DashCam.Core.Models;
+using VELSANIA.DashCam.Comm;
 using NAudio.Wave;
 
 namespace VELSANIA.DashCam.Production
@@ -971,7 +972,7 @@ namespace VELSANIA.DashCam.Production
             if (IP.Contains(fromip))
             {
                 // fetchType is stored as text and must parse as an integer here.
-                if (int.Parse(fetchType) == Convert.ToInt32(FetchType.FetchByHtml))
+                if (int.Parse(fetchType) == Convert.ToInt32(FetchType.ByXml))
                 {
                     XmlDocument xmlDoc = new XmlDocument();
 
@@ -1006,7 +1007,7 @@ namespace VELSANIA.DashCam.Production
                         }
                     }
                 }
-                else if (int.Parse(fetchType) == Convert.ToInt32(FetchType.FetchByText))
+                else if (int.Parse(fetchType) == Convert.ToInt32(FetchType.ByText))
                 {
                     var strresult = message;
                     if (strresult == this.okkeystr)
@@ -1030,7 +1031,7 @@ namespace VELSANIA.DashCam.Production
                             }));
                     }
                 }
-                else if (int.Parse(fetchType) == Convert.ToInt32(FetchType.FetchByJson))
+                else if (int.Parse(fetchType) == Convert.ToInt32(FetchType.ByJson))
                 {
                     var strresult = message;
                     if (strresult == this.okkeystr)

@@ -1,6 +1,7 @@
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 using VELSANIA.DashCam.Core.Models;
+using VELSANIA.DashCam.Comm;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -68,7 +69,7 @@ namespace VELSANIA.DashCam.Production
             this.myCmd.ReturnValue = cmdModel.ReturnValue;
             IP = ip;
             // With this attribute set, needloopsendcmd is set to true.
-            if (this.myCmd.CmdAttr == (int)CmdAttrType.EthernetSendCmdNeedLoop)
+            if (this.myCmd.CmdAttr == (int)CmdAttr.Loopsendcmdandcheck)
             {
                 needloopsendcmd = true;
             }
@@ -201,7 +202,7 @@ namespace VELSANIA.DashCam.Production
                             {
                                 // In this mode a positive check does not decide the result. It
                                 // shows Param1 and lets the operator choose pass or fail.
-                                if (myCmd.CmdAttr == (int)CmdAttrType.LoopOrAskUserToStopTest)
+                                if (myCmd.CmdAttr == (int)CmdAttr.PlaySoundAndCheckHorn)
                                 {
                                     labdesc.Text = myCmd.Param1;
                                     this.btn1.Text = "测试通过";
@@ -291,7 +292,7 @@ namespace VELSANIA.DashCam.Production
                         {
                             this.BeginInvoke(new MethodInvoker(() =>
                             {
-                                if (myCmd.CmdAttr == (int)CmdAttrType.LoopOrAskUserToStopTest)
+                                if (myCmd.CmdAttr == (int)CmdAttr.PlaySoundAndCheckHorn)
                                 {
                                     labdesc.Text = myCmd.Param1;
                                     this.btn1.Text = "测试通过";
@@ -491,7 +492,7 @@ namespace VELSANIA.DashCam.Production
                     response.Close();
                     if (str != null)
                     {
-                        if (fetchType == ((int)FetchType.Xml).ToString())
+                        if (fetchType == ((int)FetchType.ByXml).ToString())
                         {
                             // The text is cut just after "</Function>" so that any bytes after the
                             // root element do not break LoadXml.
@@ -547,9 +548,8 @@ namespace VELSANIA.DashCam.Production
                                     System.Xml.XmlNode selectNode = objxmldoc.SelectSingleNode(tempstr);
                                     if (selectNode != null)
                                     {
-                                        // A single key stores the node text as it is, with no "A:"
-                                        // or slash conversion.
-                                        default_path = selectNode.InnerText.ToString();
+                                        // Same "A:" removal and slash conversion as the multi-key branch.
+                                        default_path = selectNode.InnerText.ToString().Replace("A:", "").Replace("\\", "/");
                                         return "1";
                                     }
                                     else
@@ -564,7 +564,7 @@ namespace VELSANIA.DashCam.Production
                                 return "0";
                             }
                         }
-                        else if (fetchType == ((int)FetchType.Text).ToString())
+                        else if (fetchType == ((int)FetchType.ByText).ToString())
                         {
                             // An empty expected value means any reply counts as a pass, and a
                             // reply equal to it as a whole also passes.
@@ -642,7 +642,7 @@ namespace VELSANIA.DashCam.Production
                                 return "0";
                             }
                         }
-                        else if (fetchType == ((int)FetchType.Json).ToString())
+                        else if (fetchType == ((int)FetchType.ByJson).ToString())
                         {
                             // A top-level ResultCode of "0" counts as a pass. "Result" holds a
                             // JSON string that is parsed again to read default_path and path, and
@@ -906,7 +906,7 @@ namespace VELSANIA.DashCam.Production
         {
             if (IP.Contains(fromip))
             {
-                if (int.Parse(fetchType) == Convert.ToInt32(FetchType.Xml))
+                if (int.Parse(fetchType) == Convert.ToInt32(FetchType.ByXml))
                 {
                     System.Xml.XmlDocument objxmldoc = new System.Xml.XmlDocument();
                     objxmldoc.LoadXml(message);
@@ -937,7 +937,7 @@ namespace VELSANIA.DashCam.Production
                         }
                     }
                 }
-                else if (int.Parse(fetchType) == Convert.ToInt32(FetchType.Text))
+                else if (int.Parse(fetchType) == Convert.ToInt32(FetchType.ByText))
                 {
                     string result = message;
                     if (result == okkeystr)
@@ -961,7 +961,7 @@ namespace VELSANIA.DashCam.Production
                         }));
                     }
                 }
-                else if (int.Parse(fetchType) == Convert.ToInt32(FetchType.Json))
+                else if (int.Parse(fetchType) == Convert.ToInt32(FetchType.ByJson))
                 {
                     string result = message;
                     if (result == okkeystr)

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.Data;
 using System.Drawing;
 using System.IO;
 using System.Net;
@@ -22,12 +21,10 @@ using Newtonsoft.Json;
 using LibVLCSharp.Shared;
 using System.Text.RegularExpressions;
 using System.Xml;
-using System.Net.Sockets;
 using SQL_OperateLib;
 
 namespace VELSANIA.DashCam.Production
 {
-    [System.Runtime.Versioning.SupportedOSPlatform("windows")]
     public class ProductTestComplex : Form, IMessageReceiver
     {
         #region private  
@@ -82,7 +79,7 @@ namespace VELSANIA.DashCam.Production
                 string strErrorMsg = "";
                 string strDBtype = "XA";
                 SQLfor70Mai = new SqlClass();
-                nRet = SQLfor70Mai.SQL_Init(strDBtype, _configuration["lanmeTorIP"], ref strErrorMsg);
+                nRet = SQLfor70Mai.SQL_Init(strDBtype, _configuration["lanmeTorIP"], out strErrorMsg);
                 // SQL_Init reports success with 1. Any other value is an error whose text is in
                 // strErrorMsg.
                 if (1 != nRet)
@@ -106,7 +103,7 @@ namespace VELSANIA.DashCam.Production
             string strParameterValue = "";
             string strErrorMsg = "";
 
-            nRet = SQLfor70Mai.SQL_AllocateProductInfo("82001001", sn, "DID;DID_KEY", ref strParameterValue, ref strErrorMsg);
+            nRet = SQLfor70Mai.SQL_AllocateProductInfo("82001001", sn, "DID;DID_KEY", out strParameterValue, out strErrorMsg);
             if (1 == nRet)
             {
                 DID_for70Mai = strParameterValue.Split(';')[0];
@@ -125,7 +122,7 @@ namespace VELSANIA.DashCam.Production
             int nRet = -1;
             string strErrorMsg = "";
 
-            nRet = SQLfor70Mai.SQL_Release(ref strErrorMsg);
+            nRet = SQLfor70Mai.SQL_Release(out strErrorMsg);
 
         }
 
@@ -221,11 +218,11 @@ namespace VELSANIA.DashCam.Production
                     {
                         lblProductId.Text = ipGridView.CurrentRow.Cells["DeviceID"].Value.ToString();
                         lblDeviceNo.Text = ipGridView.CurrentRow.Cells["DeviceBarNo"].Value.ToString();
-                        SetTestResult(TestMethod.auto);
+                        SetTestResult(TestMethod.Automatic);
 
                         dtGridView.Refresh();
 
-                        SetTestResult(TestMethod.manual);
+                        SetTestResult(TestMethod.ManualWork);
 
                         dtManual.Refresh();
                     }
@@ -246,7 +243,7 @@ namespace VELSANIA.DashCam.Production
             var httpClientFactory = _serviceProvider.GetService<IHttpClientFactory>();
             int procesId= Convert.ToInt32(ProcessId);
             
-            ProductProcess p = await _productProcessService.GetProductProcessDetailAsync(httpClientFactory, token, procesId);
+            ProductProcessModel p = await _productProcessService.GetProductProcessDetailAsync(httpClientFactory, token, procesId);
             // Automatic registration of unknown devices is allowed only when the process step's
             // Param1 is exactly "1".
             if (p.Param1 == "1")
@@ -347,21 +344,21 @@ namespace VELSANIA.DashCam.Production
 
                     // The external database is opened only for solutions that take serial data
                     // from it. It is released when the form closes.
-                    if (solution.WriteSNType == Convert.ToInt32(WriteSNType.GetFrom70Mai))
+                    if (solution.WriteSNType == Convert.ToInt32(WriteSNType.with70Mai))
                     {
                         init70MaiSQL();                       
                     }
 
                     // In address-range scan mode the shared IP list from socket discovery is
                     // cleared so old entries are not used.
-                    if (GlobalVars.scamtype == Convert.ToInt32(ScamType.Computer))
+                    if (GlobalVars.scamtype == Convert.ToInt32(ScamType.ByPCScam))
                     {
                         GlobalVars.deviceIPlist.Clear();
                     }
 
                     // In socket mode devices arrive through ReceiveIPMessage, and the manual scan
                     // button is hidden.
-                    if (GlobalVars.scamtype == Convert.ToInt32(ScamType.Socket))
+                    if (GlobalVars.scamtype == Convert.ToInt32(ScamType.BySocket))
                     {
                         IsSocketScam = true;
                         btnAdd.Visible = false;
@@ -499,7 +496,7 @@ namespace VELSANIA.DashCam.Production
                 // and differs from AutotestDevice's index-based numbering.
                 SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text), device.DeviceID, cmd.CmdName, cmd.SendCmd, result, value, Convert.ToInt32(dtGridView.CurrentRow.Cells["no"].Value), 1, device.DeviceBarNo);
 
-                SetTestResult(TestMethod.auto);
+                SetTestResult(TestMethod.Automatic);
 
                 SumTestOK(device);
              
@@ -712,7 +709,7 @@ namespace VELSANIA.DashCam.Production
                 {
                     try
                     {
-                        if (ifetchType == Convert.ToInt32(FetchType.Xml))
+                        if (ifetchType == Convert.ToInt32(FetchType.ByXml))
                         {
                             XmlDocument xml = new XmlDocument();
                             xml.LoadXml(result);
@@ -726,7 +723,7 @@ namespace VELSANIA.DashCam.Production
                                 return node.InnerText.ToString();
                             }
                         }
-                        else if (ifetchType == Convert.ToInt32(FetchType.Equation))
+                        else if (ifetchType == Convert.ToInt32(FetchType.ByText))
                         {
                             String[] strList = result.Split("\n");
                             foreach (String str in strList)
@@ -740,7 +737,7 @@ namespace VELSANIA.DashCam.Production
                                 }
                             }
                         }
-                        else if (ifetchType == Convert.ToInt32(FetchType.Dynamic))
+                        else if (ifetchType == Convert.ToInt32(FetchType.ByJson))
                         {
                             return "";
 
@@ -789,7 +786,7 @@ namespace VELSANIA.DashCam.Production
                 // answer that lacks that key is always judged "0", whatever cmdKey says.
                 if (result != null && result.ToUpper().Contains(QueryDeviceIDKey.ToUpper()))
                 {
-                    if (ifetchType == Convert.ToInt32(FetchType.Xml))
+                    if (ifetchType == Convert.ToInt32(FetchType.ByXml))
                     {
                         XmlDocument xml = new XmlDocument();
                         xml.LoadXml(result);
@@ -812,7 +809,7 @@ namespace VELSANIA.DashCam.Production
                             return "0";
                         }
                     }
-                    else if (ifetchType == Convert.ToInt32(FetchType.Equation))
+                    else if (ifetchType == Convert.ToInt32(FetchType.ByText))
                     {
                         String[] strList = result.Split("\n");
                         foreach (String str in strList)
@@ -838,7 +835,7 @@ namespace VELSANIA.DashCam.Production
 
                         return "0";
                     }
-                    else if (ifetchType == Convert.ToInt32(FetchType.Dynamic))
+                    else if (ifetchType == Convert.ToInt32(FetchType.ByJson))
                     {
                         return "0";
 
@@ -889,7 +886,7 @@ namespace VELSANIA.DashCam.Production
                 httpWebResponse.Close();
                 if (result != null)
                 {
-                    if (ifetchType == Convert.ToInt32(FetchType.Xml))
+                    if (ifetchType == Convert.ToInt32(FetchType.ByXml))
                     {
                         // Any text after the closing root tag is cut off before parsing, so
                         // LoadXml does not fail on trailing data. The root is expected to be
@@ -949,7 +946,7 @@ namespace VELSANIA.DashCam.Production
                             }
                         }
                     }
-                    else if (ifetchType == Convert.ToInt32(FetchType.Equation))
+                    else if (ifetchType == Convert.ToInt32(FetchType.ByText))
                     {
                         // With no expected value, any body that does not contain "error" passes.
                         // The recorded value is the text after the first '='. Without an '=' in
@@ -1052,7 +1049,7 @@ namespace VELSANIA.DashCam.Production
                         }
                         return "0";
                     }
-                    else if (ifetchType == Convert.ToInt32(FetchType.Dynamic))
+                    else if (ifetchType == Convert.ToInt32(FetchType.ByJson))
                     {
                         return "0";
 
@@ -1091,7 +1088,7 @@ namespace VELSANIA.DashCam.Production
                     httpWebResponse.Close();
                     if (result != null)
                     {
-                        if (ifetchType == Convert.ToInt32(FetchType.Xml))
+                        if (ifetchType == Convert.ToInt32(FetchType.ByXml))
                         {
                             XmlDocument xml = new XmlDocument();
                             xml.LoadXml(result);
@@ -1119,7 +1116,7 @@ namespace VELSANIA.DashCam.Production
                                 all = all + 0;
                             }
                         }
-                        else if (ifetchType == Convert.ToInt32(FetchType.Equation))
+                        else if (ifetchType == Convert.ToInt32(FetchType.ByText))
                         {
                             // With no expected value, the whole body is treated as a single
                             // "key=value" line and the text after the first '=' is added. Example:
@@ -1140,7 +1137,7 @@ namespace VELSANIA.DashCam.Production
                                 }
                             }
                         }
-                        else if (ifetchType == Convert.ToInt32(FetchType.Dynamic) )
+                        else if (ifetchType == Convert.ToInt32(FetchType.ByJson) )
                         {
                             all = all + 0;
                         }
@@ -1296,7 +1293,7 @@ namespace VELSANIA.DashCam.Production
                     // command's own sort value.
                     SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text), device.DeviceID, cmd.CmdName, cmd.SendCmd, result, value, (i + 1), test, device.DeviceBarNo);
 
-                    SetTestResult(TestMethod.auto);
+                    SetTestResult(TestMethod.Automatic);
                     // This Task.Delay is not awaited, so there is no pause between commands.
                     Task.Delay(200);
 
@@ -1774,9 +1771,9 @@ namespace VELSANIA.DashCam.Production
                     string strDeviceBarNo = ipGridView.CurrentRow.Cells["DeviceBarNo"].Value.ToString();
                     lblDeviceNo.Text = strDeviceBarNo;
 
-                    SetTestResult(TestMethod.auto);
+                    SetTestResult(TestMethod.Automatic);
 
-                    SetTestResult(TestMethod.manual);
+                    SetTestResult(TestMethod.ManualWork);
                     break;
                 }
             }
@@ -1982,7 +1979,7 @@ namespace VELSANIA.DashCam.Production
         private async void SetTestResult(TestMethod testMethod)
         {
             IList<LocalTestResult> result = await _localTestResultService.GetLocalTestResultListAsync(t => t.ProductId == lblProductId.Text && t.ProcessId == Convert.ToInt32(ProcessId));
-            if (testMethod == TestMethod.auto)
+            if (testMethod == TestMethod.Automatic)
             {
                 listResultModel = result.Where(t => t.TestMethod == 1).Select(t => new ResultModel
                 {
@@ -2250,7 +2247,7 @@ namespace VELSANIA.DashCam.Production
             string barCode = lblDeviceNo.Text;
 
             SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text), ProductId, rtspCmdName, rtsp, "1", "", rtspid, 2, barCode);
-            SetTestResult(TestMethod.manual);
+            SetTestResult(TestMethod.ManualWork);
             ManualTestNext();
         }
 
@@ -2260,7 +2257,7 @@ namespace VELSANIA.DashCam.Production
             string barCode = lblDeviceNo.Text;
 
             SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text), ProductId, rtspCmdName, rtsp, "0", "", rtspid, 2, barCode);
-            SetTestResult(TestMethod.manual);
+            SetTestResult(TestMethod.ManualWork);
         }
 
         //手动测试 按钮事件
@@ -2541,7 +2538,7 @@ namespace VELSANIA.DashCam.Production
                 if (result != null && result != "")
                 {
                     SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text), productId, cmdName, sendCmd1, result, errcmdvalue, sendCmdid, 2, deviceBarNo);
-                    SetTestResult(TestMethod.manual);
+                    SetTestResult(TestMethod.ManualWork);
 
                 }
 
@@ -2646,8 +2643,8 @@ namespace VELSANIA.DashCam.Production
                 string devicebarno= ipGridView.CurrentRow.Cells["DeviceBarNo"].Value.ToString();
                 lblDeviceNo.Text = devicebarno;
 
-                SetTestResult(TestMethod.auto);
-                SetTestResult(TestMethod.manual);
+                SetTestResult(TestMethod.Automatic);
+                SetTestResult(TestMethod.ManualWork);
             }
         }
 

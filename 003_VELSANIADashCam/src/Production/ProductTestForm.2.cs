@@ -1,25 +1,12 @@
-using AutoTest;
-using LibVLCSharp.Shared;
-using Microsoft.Extensions.Http;
-using Microsoft.Win32;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using VELSANIA.DashCam.Core;
 using VELSANIA.DashCam.Core.Models;
 using Serilog;
-using SQL_OperateLib;
 using System;
-using System.Data;
-using System.IO.Ports;
 using System.Linq;
 using System.Net;
-using System.Net.Http.Headers;
-using System.Net.NetworkInformation;
-using System.Net.Sockets;
-using System.Reflection;
-using System.Threading;
 using System.Xml;
-using static System.Collections.Specialized.BitVector32;
+using VELSANIA.DashCam.Comm;
 
 namespace VELSANIA.DashCam.Production
 {
@@ -338,7 +325,7 @@ namespace VELSANIA.DashCam.Production
                     device.Tested = 0;
                 }
                 ipGridView.CurrentRow.Cells["autotested"].Value = Convert.ToString(flag1);
-                ipGridView.CurrentRow.Cells["manualtested"].Value = Convert.ToString(flag2);
+                ipGridView.CurrentRow.Cells["manualTested"].Value = Convert.ToString(flag2);
                 SaveLocalDeviceResult(Convert.ToInt32(lblOrderId.Text), device.DeviceIP, device.DeviceID, device.DeviceBarNo, device.Tested, device.AutoTested, device.ManualTested);
             }
             catch (Exception ex)
@@ -482,6 +469,7 @@ namespace VELSANIA.DashCam.Production
                 Stream myResponseStream = response.GetResponseStream();
                 StreamReader myStreamReader = new(myResponseStream);
                 string gr = myStreamReader.ReadToEnd();
+                response.Close();
                 // The key is matched case-insensitively before parsing. This way only replies that
                 // mention QueryDeviceIDKey are treated as coming from a device.
                 if (gr != null && gr.ToUpper().Contains(QueryDeviceIDKey.ToUpper()))
@@ -489,7 +477,7 @@ namespace VELSANIA.DashCam.Production
                     #region 设备返回数据取得值:ifetchType
                     try
                     {
-                        if (ifetchType == Convert.ToInt32(FetchType.XML))
+                        if (ifetchType == Convert.ToInt32(FetchType.ByXml))
                         {
                             XmlDocument m = new XmlDocument();
                             m.LoadXml(gr);
@@ -512,7 +500,7 @@ namespace VELSANIA.DashCam.Production
                                 }
                             }
                         }
-                        else if (ifetchType == Convert.ToInt32(FetchType.INI))
+                        else if (ifetchType == Convert.ToInt32(FetchType.ByText))
                         {
                             string[] array = gr.Split("\n");
                             foreach (string x in array)
@@ -526,7 +514,7 @@ namespace VELSANIA.DashCam.Production
                                 }
                             }
                         }
-                        else if (ifetchType == Convert.ToInt32(FetchType.JSON))
+                        else if (ifetchType == Convert.ToInt32(FetchType.ByJson))
                         {
                             // The JSON reply carries a nested JSON text in "Result", and the ID is
                             // its "uuid" field.
@@ -581,7 +569,7 @@ namespace VELSANIA.DashCam.Production
                 if (gr != null && gr.ToUpper().Contains(QueryDeviceIDKey.ToUpper()))
                 {
 
-                    if (ifetchType == Convert.ToInt32(FetchType.XML))
+                    if (ifetchType == Convert.ToInt32(FetchType.ByXml))
                     {
                         XmlDocument m = new XmlDocument();
                         m.LoadXml(gr);
@@ -602,7 +590,7 @@ namespace VELSANIA.DashCam.Production
                         }
                         return "0";
                     }
-                    else if (ifetchType == Convert.ToInt32(FetchType.INI))
+                    else if (ifetchType == Convert.ToInt32(FetchType.ByText))
                     {
                         string[] array = gr.Split("\n");
                         for (int i = 0; i < array.Length; i++)
@@ -680,6 +668,7 @@ namespace VELSANIA.DashCam.Production
                 Stream myResponseStream = response.GetResponseStream();
                 StreamReader myStreamReader = new(myResponseStream);
                 result = myStreamReader.ReadToEnd();
+                response.Close();
             }
             catch (Exception ex) { throw ex; }
 
@@ -690,7 +679,7 @@ namespace VELSANIA.DashCam.Production
                     #region 要取得设备返回数据的部门Key
 
 
-                    if (ifetchType == Convert.ToInt32(FetchType.XML))
+                    if (ifetchType == Convert.ToInt32(FetchType.ByXml))
                     {
                         string endtag = "</Function>";
                         string startkey = "Function/";
@@ -779,7 +768,7 @@ namespace VELSANIA.DashCam.Production
 
                         }
                     }
-                    else if (ifetchType == Convert.ToInt32(FetchType.INI))
+                    else if (ifetchType == Convert.ToInt32(FetchType.ByText))
                     {
                         //异常判断
                         if (String.IsNullOrEmpty(okValue))
@@ -917,7 +906,7 @@ namespace VELSANIA.DashCam.Production
                             }
                         }
                     }
-                    else if (ifetchType == Convert.ToInt32(FetchType.JSON))
+                    else if (ifetchType == Convert.ToInt32(FetchType.ByJson))
                     {
                         if (String.IsNullOrEmpty(result))
                         {

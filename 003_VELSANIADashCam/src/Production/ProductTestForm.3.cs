@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Microsoft.Extensions.DependencyInjection;
-using VELSANIA.DashCam.Core;
 using VELSANIA.DashCam.Core.Entities;
 using VELSANIA.DashCam.Core.Models;
 using VELSANIA.DashCam.Core.Services;
@@ -14,12 +13,8 @@ using Newtonsoft.Json.Linq;
 using System.IO;
 using System.Linq;
 using Serilog;
-using System.ComponentModel.Design;
 using System.Windows.Forms;
-using Microsoft.Win32;
-using NPOI.SS.Formula.Functions;
-using DirectShowLib;
-using System.Net.Http.Json;
+using VELSANIA.DashCam.Comm;
 
 namespace VELSANIA.DashCam.Production
 {
@@ -46,6 +41,7 @@ namespace VELSANIA.DashCam.Production
                 StreamReader sr = new StreamReader(s);
 
                 result = sr.ReadToEnd();
+                wResp.Close();
             }
             catch (Exception ex)
             {
@@ -56,7 +52,7 @@ namespace VELSANIA.DashCam.Production
             {
                 if (result != null)
                 {
-                    if (ifetchType == Convert.ToInt32(FetchType.GetFile))
+                    if (ifetchType == Convert.ToInt32(FetchType.ByXml))
                     {
                         // The reply may carry bytes after the XML root. Cutting it at the closing
                         // tag of the root keeps LoadXml from rejecting that trailing content. The
@@ -134,7 +130,7 @@ namespace VELSANIA.DashCam.Production
                         }
 
                     }
-                    else if (ifetchType == Convert.ToInt32(FetchType.NoFile))
+                    else if (ifetchType == Convert.ToInt32(FetchType.ByText))
                     {
                         if (String.IsNullOrEmpty(okValue))
                         {
@@ -269,7 +265,7 @@ namespace VELSANIA.DashCam.Production
                             }
                         }
                     }
-                    else if (ifetchType == Convert.ToInt32(FetchType.GetSerialCmdJson))
+                    else if (ifetchType == Convert.ToInt32(FetchType.ByJson))
                     {
                         if (string.IsNullOrEmpty(result))
                         {
@@ -401,6 +397,7 @@ namespace VELSANIA.DashCam.Production
                     StreamReader sr = new StreamReader(s);
 
                     result = sr.ReadToEnd();
+                    wResp.Close();
                 }
                 catch (Exception)
                 {
@@ -415,7 +412,7 @@ namespace VELSANIA.DashCam.Production
                 {
                     if (result != null)
                     {
-                        if (ifetchType == Convert.ToInt32(FetchType.GetFile))
+                        if (ifetchType == Convert.ToInt32(FetchType.ByXml))
                         {
                             XmlDocument xd = new XmlDocument();
                             xd.LoadXml(result);
@@ -440,7 +437,7 @@ namespace VELSANIA.DashCam.Production
                                 sumnum = sumnum + 0;
                             }
                         }
-                        else if (ifetchType == Convert.ToInt32(FetchType.NoFile))
+                        else if (ifetchType == Convert.ToInt32(FetchType.ByText))
                         {
                             if (string.IsNullOrEmpty(okValue))
                             {
@@ -461,7 +458,7 @@ namespace VELSANIA.DashCam.Production
                                 }
                             }
                         }
-                        else if (ifetchType == Convert.ToInt32(FetchType.GetJson))
+                        else if (ifetchType == Convert.ToInt32(FetchType.ByJson))
                         {
                             sumnum = sumnum + 0;
                         }

@@ -1,4 +1,3 @@
-using DirectShowLib;
 using LibVLCSharp.Shared;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
@@ -487,8 +486,8 @@ namespace VELSANIA.DashCam.Production
                         lblDeviceNo.Text = b;
 
                     }
-                    SetTestResult(TestMethod.Auto);
-                    SetTestResult(TestMethod.manual);
+                    SetTestResult(TestMethod.Automatic);
+                    SetTestResult(TestMethod.ManualWork);
                     break;
                 }
             }
@@ -580,8 +579,8 @@ namespace VELSANIA.DashCam.Production
 
                         this.BeginInvoke(new MethodInvoker(() =>
                         {
-                            // barcode is still "" here, so the row is added without a barcode.
-                            updatedeviceList(IP, deviceId, barcode);
+                            // The row carries the barcode the product has in the order.
+                            updatedeviceList(IP, deviceId, pro.BarCode);
                         }));
                     }
                 }
@@ -732,7 +731,7 @@ namespace VELSANIA.DashCam.Production
 
 
 
-            if (testMethod == TestMethod.Auto)
+            if (testMethod == TestMethod.Automatic)
             {
 
                 listResultModel = Locallist.Where(t => t.TestMethod == 1).Select(t => new ResultModel() { Cmd = t.SendCmd, OrderSort = t.OrderSort, Value = t.Value, Cmdvalue = t.CmdValue, Cmdname = t.CmdName }).ToList();

@@ -1,20 +1,13 @@
 using System;
-using System.Collections.Concurrent;
 using System.Drawing;
 using System.Linq;
-using System.Net.NetworkInformation;
-using System.Net.Sockets;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Xml;
-using DirectShowLib;
-using Microsoft.Extensions.Configuration;
-using Newtonsoft.Json;
-using QRCoder;
 using VELSANIA.DashCam.Core.Entities;
 using VELSANIA.DashCam.Core.Models;
 using VELSANIA.DashCam.Core.Services;
-using Rectangle = System.Drawing.Rectangle;
+using VELSANIA.DashCam.Comm;
 
 namespace VELSANIA.DashCam.Production
 {
@@ -34,7 +27,7 @@ namespace VELSANIA.DashCam.Production
                     // Rows map to the auto-test commands by position: row N shows the Nth command
                     // whose TestMethod is 自动测试, so the grid rows must be bound in that same
                     // filtered order or values land on the wrong command.
-                    var cmd = Cmdlist.Where(t => t.TestMethod == (int)TestMethod.自动测试).ToList()[e.RowIndex];
+                    var cmd = Cmdlist.Where(t => t.TestMethod == (int)TestMethod.Automatic).ToList()[e.RowIndex];
                     var value = listResultModel.FirstOrDefault(t => t.Cmdname == cmd.CmdName);
                     e.Value = value != null ? value.Cmdvalue : "";
                 }
@@ -57,7 +50,7 @@ namespace VELSANIA.DashCam.Production
                         }
                     }
 
-                    var cmd = Cmdlist.Where(t => t.TestMethod == (int)TestMethod.自动测试).ToList()[e.RowIndex];
+                    var cmd = Cmdlist.Where(t => t.TestMethod == (int)TestMethod.Automatic).ToList()[e.RowIndex];
                     var value = listResultModel.FirstOrDefault(t => t.Cmdname == cmd.CmdName);
                     // When no result exists for the command, the value becomes an empty string and
                     // the block below is still entered, because the empty string is not null.
@@ -184,8 +177,8 @@ namespace VELSANIA.DashCam.Production
             string deviceBarNo = lblDeviceNo.Text;
             // A manual pass is stored with value "1" against the rtsp command, then the manual
             // grid is refreshed and the next manual test starts.
-            SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text), lblProductId.Text, rtspCmdName, rtsp, "1", "", rtspid, (int)TestMethod.手动今天手工, deviceBarNo);
-            SetTestResult(TestMethod.手动今天手工);
+            SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text), lblProductId.Text, rtspCmdName, rtsp, "1", "", rtspid, (int)TestMethod.ManualWork, deviceBarNo);
+            SetTestResult(TestMethod.ManualWork);
             ManualTestNext();
         }
 
@@ -195,8 +188,8 @@ namespace VELSANIA.DashCam.Production
             string deviceBarNo = lblDeviceNo.Text;
             // A fail is stored with "0"; unlike a pass, it does not advance to the next manual
             // test.
-            SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text), lblProductId.Text, rtspCmdName, rtsp, "0", "", rtspid, (int)TestMethod.手动今天手工, deviceBarNo);
-            SetTestResult(TestMethod.手动今天手工);
+            SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text), lblProductId.Text, rtspCmdName, rtsp, "0", "", rtspid, (int)TestMethod.ManualWork, deviceBarNo);
+            SetTestResult(TestMethod.ManualWork);
         }
 
         /// <summary>
@@ -214,7 +207,7 @@ namespace VELSANIA.DashCam.Production
                 {
                     // Same positional mapping as the auto grid, using the manual-test commands;
                     // dtManual rows must follow their filtered order.
-                    var cmd = Cmdlist.Where(t => t.TestMethod == (int)TestMethod.手动今天手工).ToList()[e.RowIndex];
+                    var cmd = Cmdlist.Where(t => t.TestMethod == (int)TestMethod.ManualWork).ToList()[e.RowIndex];
                     var value = listManulResultModel.FirstOrDefault(t => t.Cmdname == cmd.CmdName);
                     e.Value = value != null ? value.Value : "";
                     if (value != null && e.Value != null)
@@ -278,8 +271,8 @@ namespace VELSANIA.DashCam.Production
                     }
 
                     // Both result grids are reloaded for the newly selected device.
-                    SetTestResult(TestMethod.自动测试);
-                    SetTestResult(TestMethod.手动今天手工);
+                    SetTestResult(TestMethod.Automatic);
+                    SetTestResult(TestMethod.ManualWork);
             }
         }
 
@@ -329,7 +322,7 @@ namespace VELSANIA.DashCam.Production
                 return;
             if (ipGridView.RowCount == 0)
                 return;
-            if (ifetchType == Convert.ToInt32(FetchType.ONVIF))
+            if (ifetchType == Convert.ToInt32(FetchType.ByXml))
             {
                 //onvif时才用注册的，不然不能带文件，其他的话都是信令协议jason数据
                 XmlDocument doc = new XmlDocument();
@@ -374,8 +367,8 @@ namespace VELSANIA.DashCam.Production
                                         {
                                             deviceBarNo = ipGridView.CurrentRow.Cells["DeviceBarNo"].Value.ToString();
                                         }
-                                        SaveLocalTestResult(orderid, deviceMode, deviceID, cmdname, sendcmd, "1", "", cid, (int)TestMethod.手动今天手工, deviceBarNo);
-                                        SetTestResult(TestMethod.手动今天手工);
+                                        SaveLocalTestResult(orderid, deviceMode, deviceID, cmdname, sendcmd, "1", "", cid, (int)TestMethod.ManualWork, deviceBarNo);
+                                        SetTestResult(TestMethod.ManualWork);
 
                                         var device = new LocalDevice
                                         {
@@ -422,7 +415,7 @@ namespace VELSANIA.DashCam.Production
                     }
                 }
             }
-            else if (ifetchType == Convert.ToInt32(FetchType.Upload) || ifetchType == Convert.ToInt32(FetchType.GB28181))
+            else if (ifetchType == Convert.ToInt32(FetchType.ByText) || ifetchType == Convert.ToInt32(FetchType.ByJson))
             {
                 // For Upload and GB28181 the whole message text is compared with ListenValue,
                 // without XML parsing.
@@ -454,8 +447,8 @@ namespace VELSANIA.DashCam.Production
                                     {
                                         deviceBarNo = ipGridView.CurrentRow.Cells["DeviceBarNo"].Value.ToString();
                                     }
-                                    SaveLocalTestResult(orderid, deviceMode, deviceID, cmdname, sendcmd, "1", "", cid, (int)TestMethod.手动今天手工, deviceBarNo);
-                                    SetTestResult(TestMethod.手动今天手工);
+                                    SaveLocalTestResult(orderid, deviceMode, deviceID, cmdname, sendcmd, "1", "", cid, (int)TestMethod.ManualWork, deviceBarNo);
+                                    SetTestResult(TestMethod.ManualWork);
 
                                     var device = new LocalDevice
                                     {
@@ -618,9 +611,9 @@ namespace VELSANIA.DashCam.Production
                         {
                             lblDeviceNo.Text = ipGridView.CurrentRow.Cells["DeviceBarNo"].Value.ToString();
                         }
-                        SetTestResult(TestMethod.自动测试);
+                        SetTestResult(TestMethod.Automatic);
                         dtGridView.Refresh();
-                        SetTestResult(TestMethod.手动今天手工);
+                        SetTestResult(TestMethod.ManualWork);
                         dtManual.Refresh();
                     }
 

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using LibVLCSharp.WinForms;
+using VELSANIA.DashCam.Comm;
 
 namespace VELSANIA.DashCam.Production
 {
@@ -514,7 +515,7 @@ namespace VELSANIA.DashCam.Production
             deviceIP.FillWeight = 90F;
             deviceIP.HeaderText = "设备IP";
             deviceIP.MinimumWidth = 10;
-            deviceIP.Name = "deviceIP";
+            deviceIP.Name = "DeviceIP";
             deviceIP.ReadOnly = true;
             // 
             // autoTested
@@ -523,7 +524,7 @@ namespace VELSANIA.DashCam.Production
             autoTested.FillWeight = 80F;
             autoTested.HeaderText = "自动测试";
             autoTested.MinimumWidth = 10;
-            autoTested.Name = "autoTested";
+            autoTested.Name = "autotested";
             autoTested.ReadOnly = true;
             // 
             // manualTested

@@ -1,24 +1,11 @@
-using DirectShowLib;
-using Microsoft.Extensions.DependencyInjection;
-using Newtonsoft.Json;
-using NPOI.Util;
-using NPOI.XSSF.Streaming;
-using NPOI.XSSF.Util;
-using QRCoder;
-using VELSANIA.DashCam.Core.Entities;
 using VELSANIA.DashCam.Core.Models;
 using Serilog;
-using SharpDX.Direct3D11;
-using SharpDX.DXGI;
-using SimpleWifi;
 using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
-using System.Data;
-using System.IO.Ports;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using VELSANIA.DashCam.Comm;
 
 namespace VELSANIA.DashCam.Production
 {
@@ -36,7 +23,7 @@ namespace VELSANIA.DashCam.Production
         /// <param name="device"></param>
         /// <param name="filter"></param>
         /// <returns></returns>
-        public async Task<bool> AutoTestedDevice(LocalDevice device, bool filter)
+        private async Task<bool> AutotestDevice(LocalDevice device, bool filter)
         {
             if (String.IsNullOrEmpty(device.DeviceID) || String.IsNullOrEmpty(device.DeviceIP))
                 return false;
@@ -45,7 +32,7 @@ namespace VELSANIA.DashCam.Production
             if (!filter)
                 cmdlist = Cmdlist;
             else
-                cmdlist = Cmdlist.Where(t => t.TestMethod == TestMethod.AUTO).ToList();
+                cmdlist = Cmdlist.Where(t => t.TestMethod == (int)TestMethod.Automatic).ToList();
 
             var httpip = "http://" + device.DeviceIP;
 
@@ -75,13 +62,14 @@ namespace VELSANIA.DashCam.Production
                     try
                     {
                         // ---------- 根据 CmdAttr 选择调用方式 ----------
-                        if (cmdmodel.CmdAttr == TestAttributeEnum.GROUPED)        // 系统状态信息采集
+                        if (cmdmodel.CmdAttr == (int)CmdAttr.Average)        // 系统状态信息采集
                         {
-                            // The async call is awaited by blocking on Result, so each command
-                            // finishes before the next one is sent.
-                            testresult = (this.AutoTestAverageCMD(httpip, cmdmodel.SendCmd, cmdmodel.ReturnKey, cmdmodel.ReturnValue)).Result;
+                            // The async call runs on the pool and is awaited by blocking on Result,
+                            // so each command finishes before the next one is sent without its
+                            // continuation waiting for the UI thread this method holds.
+                            testresult = Task.Run(() => this.AutoTestAverageCMD(httpip, cmdmodel.SendCmd, cmdmodel.ReturnKey, cmdmodel.ReturnValue)).Result;
                         }
-                        else if (cmdmodel.CmdAttr == TestAttributeEnum.FW)       // 底层固件版本查询
+                        else if (cmdmodel.CmdAttr == (int)CmdAttr.DeviceMode)       // 底层固件版本查询
                         {
                             testresult = AutoTestGetFWVersionCMD(httpip, cmdmodel.SendCmd,
                                                                  cmdmodel.Param3,
@@ -146,7 +134,7 @@ namespace VELSANIA.DashCam.Production
                             filter ? 1 : 2,
                             device.DeviceBarNo);
 
-                        SetTestResult(TestMethod.AUTO);
+                        SetTestResult(TestMethod.Automatic);
                     }
 
                     // The returned task is not awaited, so this line does not pause between
@@ -197,45 +185,6 @@ namespace VELSANIA.DashCam.Production
             // The method always returns false. The outcome is reported through the device fields
             // and the saved records instead.
             return await Task.FromResult(false);
-        }
-
-        /// <summary>
-        /// 选择某一行设备后
-        /// </summary>
-        /// <param name="sender"></param>
-        /// <param name="e"></param>
-        private void ipGridView_SelectionChanged(object sender, DataGridViewCellEventArgs e)
-        {
-            // The grids stay disabled until the video display returns, so the operator cannot pick
-            // another device during loading.
-            dtGridView.Enabled = false;
-            ipGridView.Enabled = false;
-            dtManual.Enabled = false;
-
-            // 获取該行資料
-            if (ipGridView.CurrentRow.Cells["DeviceID"].Value != null)
-            {
-                selectDeviceID = ipGridView.CurrentRow.Cells["DeviceID"].Value.ToString();
-                lblProductId.Text = selectDeviceID; // 测试设备ID
-            }
-            // The label shows the deviceIP field, not a value from the selected row.
-            lblDeviceIP.Text = deviceIP; // 测试设备IP
-
-            if (ipGridView.CurrentRow.Cells["DeviceBarNo"].Value != null)
-            {
-                string devicebarno = ipGridView.CurrentRow.Cells["DeviceBarNo"].Value.ToString();
-                lblDeviceNo.Text = devicebarno;
-            }
-
-            // The video runs on a worker thread so the form stays responsive. The Enabled changes
-            // that follow are then made from that worker thread.
-            Task.Run(() =>
-            {
-                showRTSPvideo(deviceIP, rtspmodel); // 进入视频帘展示
-                dtGridView.Enabled = true;
-                ipGridView.Enabled = true;
-                dtManual.Enabled = true;
-            });
         }
 
         private void PressRtspOkIfVisible()

@@ -1,13 +1,9 @@
-using System.Collections.Concurrent;
 using System.Net.Http;
 using System.Windows.Forms;
 using Microsoft.Extensions.DependencyInjection;
-using Newtonsoft.Json;
 using VELSANIA.DashCam.Comm;
 using VELSANIA.DashCam.Core.Models;
 using VELSANIA.DashCam.Core.Services;
-using SimpleWifi;
-using SimpleWifi.Win32.Interop;
 
 
 namespace VELSANIA.DashCam.Production
@@ -20,7 +16,7 @@ namespace VELSANIA.DashCam.Production
         /// next manual test. The method is async void, so an exception thrown after an await is not
         /// returned to the grid; it goes to the UI synchronization context.
         /// </summary>
-        private async void DatagridviewIp_btn_Clicked(object? sender, DataGridViewCellEventArgs e)
+        private async void dtManual_CellContentClick(object? sender, DataGridViewCellEventArgs e)
         {
             // A device row must be selected and its IP text must be longer than two characters, or
             // the click does nothing. If the DeviceIP cell value is null, the ToString call throws
@@ -45,8 +41,8 @@ namespace VELSANIA.DashCam.Production
                     {
                         // Tells the shared test control window which device is under test and
                         // switches its testing button on, before any check window opens.
-                        VELSANIA.DashCam.Comm.Public.frmTestCtrl.DeviceTestingIP = deviceIP;
-                        VELSANIA.DashCam.Comm.Public.frmTestCtrl.SetbtnTesting(true);
+                        frmTestCtrl.DeviceTestingIP = deviceIP;
+                        frmTestCtrl.SetbtnTesting(true);
                     }));
 
                 // From here on the row data comes from dtManual.CurrentRow, not from e.RowIndex.
@@ -98,7 +94,7 @@ namespace VELSANIA.DashCam.Production
                         if (this.IsHandleCreated)
                             this.BeginInvoke(new MethodInvoker(() =>
                             {
-                                VELSANIA.DashCam.Comm.Public.frmTestCtrl.btnHead_RTSP.Text = cmGm;
+                                frmTestCtrl.btnHead_RTSP.Text = cmGm;
                             }));
                         // Only one ProductManualTest may be open at a time. A second click while
                         // one is open does nothing, and the video fields above have already been
@@ -897,9 +893,8 @@ namespace VELSANIA.DashCam.Production
                     // The labels are parsed again, as in the earlier ToInt32 calls. The literal 2
                     // is passed through unchanged to SaveLocalTestResult.
                     this.SaveLocalTestResult(Convert.ToInt32(this.lblOrderId.Text), Convert.ToInt32(this.lblDeviceMode.Text), ver, cmGm, text, ipanzhiResult, msg, ikey, 2, devno);
-                    // The totals are refreshed with TestMethod.autotest, even though the result
-                    // came from a manual test.
-                    this.SetTestResult(TestMethod.autotest);
+                    // The manual grid is refreshed, since the result came from a manual test.
+                    this.SetTestResult(TestMethod.ManualWork);
                 }
 
                 // The summary device is built from the labels, so it shows the SN written above

@@ -1,17 +1,6 @@
-using LibVLCSharp.Shared;
-using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
-using QRCoder;
-using VELSANIA.DashCam.Core;
-using VELSANIA.DashCam.Production;
-using SimpleWifi;
 using System;
-using System.ComponentModel.Design;
-using System.Management;
-using System.Runtime.ExceptionServices;
-using System.Runtime.Versioning;
 using System.Windows.Forms;
-using static System.Windows.Forms.VisualStyles.VisualStyleElement;
+using VELSANIA.DashCam.Comm;
 
 namespace VELSANIA.DashCam.Production
 {

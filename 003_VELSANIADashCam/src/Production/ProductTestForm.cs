@@ -1,11 +1,6 @@
 using LibVLCSharp.Shared;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
-using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
-using NPOI.HSSF.Util;
-using NPOI.SS.Formula.Functions;
-using NPOI.Util;
 using VELSANIA.DashCam.Comm;
 using VELSANIA.DashCam.Core.Entities;
 using VELSANIA.DashCam.Core.Models;
@@ -15,9 +10,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using System.Linq.Expressions;
 using System.Net.Http;
-using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
@@ -66,9 +59,8 @@ namespace VELSANIA.DashCam.Production
         private string rtspCmdName = "";
         private string okkeystr = "";
         private string nokeystr = "";
-        private static ProductTestForm frm = null;
         private bool canAutoAddDevice = false;
-        private int ifetchType = (int)FetchMethod.自动化监测;
+        private int ifetchType = (int)FetchType.ByText;
         bool is70Mail = false;
         bool dotesting = false;
         int dogetDeviceID = 0;
@@ -79,79 +71,10 @@ namespace VELSANIA.DashCam.Production
         private string ChannelJson_for70Mai = "devchannel";
         private string Channel_for70Mai = "";
         _lanmeTor dbfor70Mai;
+        private ScanORCodeAndWriteSN scanform;
+        private FrmTestCtrl frmTestCtrl = new FrmTestCtrl();
 
         private System.ComponentModel.IContainer components;
-        private System.Windows.Forms.TableLayoutPanel tlpAccount;
-        private System.Windows.Forms.TableLayoutPanel tlpBottom;
-        private System.Windows.Forms.Panel panel1;
-        private System.Windows.Forms.Label lblOder;
-        private System.Windows.Forms.TableLayoutPanel tableLayoutPanel1;
-        private System.Windows.Forms.Button button1;
-        private System.Windows.Forms.Label lblSolutionId;
-        private System.Windows.Forms.Button btnSearch;
-        private System.Windows.Forms.TextBox txtName;
-        private System.Windows.Forms.Label label2;
-        private System.Windows.Forms.Button btnClear;
-        private System.Windows.Forms.Label lblOrderId;
-        private System.Windows.Forms.Button btnAdd;
-        private System.Windows.Forms.TableLayoutPanel tableLayoutPanel3;
-        private System.Windows.Forms.DataGridView dtGridView;
-        private System.Windows.Forms.Label txtIP;
-        private System.Windows.Forms.Label lblOrderNo;
-        private System.Windows.Forms.TableLayoutPanel tableLayoutPanel4;
-        private System.Windows.Forms.Label lblDeviceMode;
-        private System.Windows.Forms.Label lblProductId;
-        private System.Windows.Forms.Label lblDeviceIP;
-        private System.Windows.Forms.Label lblDeviceNo;
-        private System.Windows.Forms.Panel panel5;
-        private System.Windows.Forms.Button btnSubmit;
-        private System.Windows.Forms.DataGridView dtManual;
-        private System.Windows.Forms.Panel panel6;
-        private System.Windows.Forms.Panel panel7;
-        private System.Windows.Forms.Panel panel8;
-        private System.Windows.Forms.Label label3;
-        private System.Windows.Forms.Label label4;
-        private System.Windows.Forms.Label lblFetchType;
-        private System.Windows.Forms.Label label1;
-        private System.Windows.Forms.DataGridView ipGridView;
-        private LibVLCSharp.WinForms.VideoView videoView1;
-        private System.Windows.Forms.Panel panelvideo;
-        private System.Windows.Forms.DataGridViewTextBoxColumn no;
-        private System.Windows.Forms.DataGridViewTextBoxColumn 测试内容;
-        private System.Windows.Forms.DataGridViewTextBoxColumn testvalue;
-        private System.Windows.Forms.DataGridViewTextBoxColumn testOK;
-        private System.Windows.Forms.DataGridViewButtonColumn btnInput;
-        private System.Windows.Forms.DataGridViewTextBoxColumn Id;
-        private System.Windows.Forms.DataGridViewTextBoxColumn SendCmd;
-        private System.Windows.Forms.Panel panel2;
-        private System.Windows.Forms.Button button2;
-        private System.Windows.Forms.Button btnclose;
-        private System.Windows.Forms.Button btnrtspNo;
-        private System.Windows.Forms.Button btnrtspOK;
-        private System.Windows.Forms.DataGridViewTextBoxColumn 序号;
-        private System.Windows.Forms.DataGridViewTextBoxColumn CmdName;
-        private System.Windows.Forms.DataGridViewTextBoxColumn testResult;
-        private System.Windows.Forms.DataGridViewButtonColumn btncInput;
-        private System.Windows.Forms.DataGridViewTextBoxColumn TestMode;
-        private System.Windows.Forms.DataGridViewTextBoxColumn cId;
-        private System.Windows.Forms.DataGridViewTextBoxColumn ReturnKey;
-        private System.Windows.Forms.DataGridViewTextBoxColumn ReturnValue;
-        private System.Windows.Forms.DataGridViewTextBoxColumn ListenKey;
-        private System.Windows.Forms.DataGridViewTextBoxColumn ListenValue;
-        private System.Windows.Forms.DataGridViewTextBoxColumn ImgSrc;
-        private System.Windows.Forms.DataGridViewTextBoxColumn Param1;
-        private System.Windows.Forms.DataGridViewTextBoxColumn Param2;
-        private System.Windows.Forms.DataGridViewTextBoxColumn SendCmd1;
-        private System.Windows.Forms.DataGridViewTextBoxColumn TestCmdAttr;
-        private System.Windows.Forms.DataGridViewTextBoxColumn DeviceID;
-        private System.Windows.Forms.DataGridViewTextBoxColumn DeviceBarNo;
-        private System.Windows.Forms.DataGridViewTextBoxColumn deviceIP;
-        private System.Windows.Forms.DataGridViewTextBoxColumn autoTested;
-        private System.Windows.Forms.DataGridViewTextBoxColumn manualTested;
-        private System.Windows.Forms.DataGridViewTextBoxColumn tested;
-        private System.Windows.Forms.Button button3;
-        private System.Windows.Forms.Button button4;
-        private System.Windows.Forms.TextBox textBox1;
 
         public ProductTestForm(ServiceProvider serviceProvider, string orderId, string processId)
         {
@@ -272,14 +195,14 @@ namespace VELSANIA.DashCam.Production
                 for (int i = 0; i < Cmdlist.Count; i++)
                 {
                     var item = Cmdlist[i];
-                    if (item.CmdAttr == (int)solutionCmdAttr.实时流)
+                    if (item.CmdAttr == (int)CmdAttr.RtspOrHttpPreview)
                     {
                         rtsp = item.SendCmd;
                         rtspCmdName = item.CmdName;
                         rtspid = item.Id;
                         rtspmodel = item.TestMode;
                     }
-                    else if (item.CmdAttr == (int)solutionCmdAttr.AI告警)
+                    else if (item.CmdAttr == (int)CmdAttr.SocketlistenKeyDown)
                     {
                         // For an AI alarm command, ImgSrc "ok" or "no" decides which key its
                         // ListenValue fills. Any other ImgSrc value is ignored.
@@ -316,19 +239,19 @@ namespace VELSANIA.DashCam.Production
                     GlobalVars.FetchType = solution.FetchType;
                     GlobalVars.scamtype = solution.ScamType;
                     ifetchType = solution.FetchType;
-                    if (solution.WriteSNType == Convert.ToInt32(WriteSNType.多媒体扫码写入))
+                    if (solution.WriteSNType == Convert.ToInt32(WriteSNType.with70Mai))
                     {
                         is70Mail = true;
                     }
                     // With scanning by specified IP, the global device IP list is emptied here, so
                     // addresses from a previous order are not scanned again.
-                    if (GlobalVars.scamtype == Convert.ToInt32(ScamType.指定IP扫描))
+                    if (GlobalVars.scamtype == Convert.ToInt32(ScamType.ByPCScam))
                     {
                         GlobalVars.deviceIPlist.Clear();
                     }
                     // Socket scanning finds devices by itself, so the manual add button is hidden.
                     // Every other scan type shows the button.
-                    if (GlobalVars.scamtype == Convert.ToInt32(ScamType.Socket))
+                    if (GlobalVars.scamtype == Convert.ToInt32(ScamType.BySocket))
                     {
                         IsSocketScam = true;
                         btnAdd.Visible = false;
@@ -434,7 +357,7 @@ namespace VELSANIA.DashCam.Production
                             lblDeviceIP.Text = ipGridView.CurrentRow.Cells["DeviceIP"].Value.ToString();
                             // The device record is built from the labels on the form, so those
                             // labels must already describe the selected row.
-                            LocalDevice device = new LocalDevice { DeviceIP = lblDeviceIP.Text, DeviceID = lblProductId.Text, DeviceBarNo = lblDeviceNo.Text, Tested = (int)TestResultFrom.NoTest };
+                            LocalDevice device = new LocalDevice { DeviceIP = lblDeviceIP.Text, DeviceID = lblProductId.Text, DeviceBarNo = lblDeviceNo.Text, Tested = -1 };
 
                             IHttpClientFactory httpClientFactory = _serviceProvider.GetService<IHttpClientFactory>();
                             SolutionCmdModel cmd = await _solutionService.GetSolutionCmdDetailAsync(httpClientFactory, token, cmdId, Public.IsDecrypt);
@@ -452,11 +375,11 @@ namespace VELSANIA.DashCam.Production
                             string retrunResult = "";
                             try
                             {
-                                if (cmd.CmdAttr == (int)solutionCmdAttr.多数平均值)
+                                if (cmd.CmdAttr == (int)CmdAttr.Average)
                                 {
                                     retrunResult = await this.AutoTestAverageCMD(host, testAgainCmd, cmd.ReturnKey, cmd.ReturnValue);
                                 }
-                                else if ((cmd.CmdAttr == (int)solutionCmdAttr.ap162设备名称))
+                                else if ((cmd.CmdAttr == (int)CmdAttr.DeviceMode))
                                 {
                                     retrunResult = AutoTestGetFWVersionCMD(host, testAgainCmd, cmd.Param3, cmd.ReturnKey, cmd.ReturnValue);
                                     // Unless ListenValue is "1", the pass flag from a device-name
@@ -500,11 +423,11 @@ namespace VELSANIA.DashCam.Production
                             // The "no" column of the command row gives the order number that is
                             // saved with the result. The order id and device mode labels must hold
                             // integers, or the conversion throws.
-                            SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text), device.DeviceID, cmd.CmdName, cmd.SendCmd, retrunResult, returnValue, Convert.ToInt32(dtGridView.CurrentRow.Cells["no"].Value), (int)TestMethod.自动检测, device.DeviceBarNo);
+                            SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text), device.DeviceID, cmd.CmdName, cmd.SendCmd, retrunResult, returnValue, Convert.ToInt32(dtGridView.CurrentRow.Cells["no"].Value), (int)TestMethod.Automatic, device.DeviceBarNo);
 
                             // The grid display is refreshed first, and only then is the device's
                             // overall pass state totalled from the saved results.
-                            SetTestResult(TestMethod.自动检测);
+                            SetTestResult(TestMethod.Automatic);
                             SumTestOK(device);
                             dtGridView.Enabled = true;
                             ipGridView.Enabled = true;
@@ -531,7 +454,7 @@ namespace VELSANIA.DashCam.Production
                     {
                         dtManual.Rows[0].Selected = true;
                         dtManual.CurrentCell = dtManual.SelectedRows[0].Cells[0];
-                        dtManual_CellContentClick(dtManual, new DataGridViewCellEventArgs((int)DataGridManualBtn.Input, dtManual.SelectedCells[0].RowIndex));
+                        dtManual_CellContentClick(dtManual, new DataGridViewCellEventArgs(3, dtManual.SelectedCells[0].RowIndex));
 
                     }
                 }));

@@ -1,11 +1,9 @@
 using Newtonsoft.Json.Linq;
 using VELSANIA.DashCam.Comm;
 using VELSANIA.DashCam.Core.Models;
-using VELSANIA.DashCam.Core.Services;
 using Serilog;
 using System.IO;
 using System.Net;
-using System.Net.NetworkInformation;
 using System.Xml;
 using static VELSANIA.DashCam.Comm.Public;
 
@@ -106,7 +104,7 @@ namespace VELSANIA.DashCam.Production
                             {
                                 // The lambda captures the loop variable i, which is safe only
                                 // because each task is awaited before i changes.
-                                await Task.Run(async () => await AutoTestCMD(httpip, cmdlists[i], "", "", ""));
+                                await Task.Run(() => AutoTestCMD(httpip, cmdlists[i], "", "", ""));
                             }
                         }
                         else
@@ -161,7 +159,7 @@ namespace VELSANIA.DashCam.Production
                             var cmdlist = listencmd.Split(';');
                             for (int i = 0; i < cmdlist.Count(); i++)
                             {
-                                await Task.Run(async () => await AutoTestCMD(httpip, cmdlist[i], "", "", ""));
+                                await Task.Run(() => AutoTestCMD(httpip, cmdlist[i], "", "", ""));
                             }
                         }
                         else
@@ -263,7 +261,7 @@ namespace VELSANIA.DashCam.Production
                             {
                                 // Each command is awaited in turn, which keeps the captured i
                                 // valid and the device's command order intact.
-                                await Task.Run(async () => await AutoTestCMD(httpip, cmdlists[i], "", "", ""));
+                                await Task.Run(() => AutoTestCMD(httpip, cmdlists[i], "", "", ""));
                             }
                         }
                         else
@@ -309,7 +307,7 @@ namespace VELSANIA.DashCam.Production
                             var cmdlist = listencmd.Split(';');
                             for (int i = 0; i < cmdlist.Count(); i++)
                             {
-                                await Task.Run(async () => await AutoTestCMD(httpip, cmdlist[i], "", "", ""));
+                                await Task.Run(() => AutoTestCMD(httpip, cmdlist[i], "", "", ""));
                             }
                         }
                         else
@@ -347,9 +345,9 @@ namespace VELSANIA.DashCam.Production
                     foreach (DataGridViewRow r in dtGridView1.Rows)
                     {
                         var result = r.Cells["testOK"].FormattedValue;
-                        // A row whose TestMode column formats as "1" counts toward the automatic
+                        // A row whose testMethod column formats as "1" counts toward the automatic
                         // result; every other row counts toward the manual result.
-                        if (r.Cells["TestMode1"].FormattedValue.ToString() == "1")
+                        if (r.Cells["testMethod"].FormattedValue.ToString() == "1")
                         {
                             if (result != null && !string.IsNullOrEmpty(result.ToString()))
                             {
@@ -376,7 +374,7 @@ namespace VELSANIA.DashCam.Production
                     foreach (DataGridViewRow r in dtGridView2.Rows)
                     {
                         var result = r.Cells["testOK2"].FormattedValue;
-                        if (r.Cells["TestMode2"].FormattedValue.ToString() == "1")
+                        if (r.Cells["testMethod2"].FormattedValue.ToString() == "1")
                         {
                             if (result != null && !string.IsNullOrEmpty(result.ToString()))
                             {
@@ -403,7 +401,7 @@ namespace VELSANIA.DashCam.Production
                     foreach (DataGridViewRow r in dtGridView3.Rows)
                     {
                         var result = r.Cells["testOK3"].FormattedValue;
-                        if (r.Cells["TestMode3"].FormattedValue.ToString() == "1")
+                        if (r.Cells["testMethod3"].FormattedValue.ToString() == "1")
                         {
                             if (result != null && !string.IsNullOrEmpty(result.ToString()))
                             {
@@ -548,13 +546,14 @@ namespace VELSANIA.DashCam.Production
                 Stream myRes = webRes.GetResponseStream();
                 StreamReader myStreamReader = new StreamReader(myRes);
                 string str = myStreamReader.ReadToEnd();
+                webRes.Close();
                 // The body must contain the ID key, compared case-insensitively, before it is
                 // parsed; any other reply counts as not a device.
                 if (str != null && str.ToUpper().Contains(QueryDeviceIDKey.ToUpper()))
                 {
                     try
                     {
-                        if (ifetchType == Convert.ToInt32(FetchType.Type1))//=="0"  //XML
+                        if (ifetchType == Convert.ToInt32(FetchType.ByXml))//=="0"  //XML
                         {
                             XmlDocument xmlResult = new XmlDocument();
                             xmlResult.LoadXml(str);
@@ -569,7 +568,7 @@ namespace VELSANIA.DashCam.Production
                             if (valueNode != null)
                                 return valueNode.InnerText.ToString();
                         }
-                        else if (ifetchType == Convert.ToInt32(FetchType.Type2))//=="1" //TEXT
+                        else if (ifetchType == Convert.ToInt32(FetchType.ByText))//=="1" //TEXT
                         {
                             var lines = str.Split("\n");
                             foreach (var item in lines)
@@ -583,7 +582,7 @@ namespace VELSANIA.DashCam.Production
                                 }
                             }
                         }
-                        else if (ifetchType == Convert.ToInt32(FetchType.Type3))//=="2" //JSON
+                        else if (ifetchType == Convert.ToInt32(FetchType.ByJson))//=="2" //JSON
                         {
                             var resjb = (JObject)Newtonsoft.Json.JsonConvert.DeserializeObject(str);
                             if (resjb.ContainsKey("Result"))
@@ -638,7 +637,7 @@ namespace VELSANIA.DashCam.Production
                 // QueryDeviceIDKey throws and gives "0".
                 if (responseBody != null && responseBody.ToUpper().Contains(QueryDeviceIDKey.ToUpper()))
                 {
-                    if (ifetchType == Convert.ToInt32(FetchType.Type1))//=="0"  //XML
+                    if (ifetchType == Convert.ToInt32(FetchType.ByXml))//=="0"  //XML
                     {
                         XmlDocument xmlResult = new XmlDocument();
                         xmlResult.LoadXml(responseBody);
@@ -658,7 +657,7 @@ namespace VELSANIA.DashCam.Production
                             return ("0");
 
                     }
-                    else if (ifetchType == Convert.ToInt32(FetchType.Type2))//=="1" //TEXT
+                    else if (ifetchType == Convert.ToInt32(FetchType.ByText))//=="1" //TEXT
                     {
                         var lines = responseBody.Split("\n");
                         foreach (var item in lines)

@@ -1,90 +1,20 @@
 using VELSANIA.DashCam.Comm;
 using VELSANIA.DashCam.Core.Models;
-using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
-using Microsoft.VisualBasic.ApplicationServices;
 using Newtonsoft.Json;
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
 using VELSANIA.DashCam.Core.Services;
-using VELSANIA.DashCam.Core.Extensions;
 using VELSANIA.DashCam.Core.Entities;
 using VELSANIA.DashCam.Core.RequestModel;
-using Microsoft.EntityFrameworkCore;
-using AutoTest;
-using static System.Windows.Forms.VisualStyles.VisualStyleElement.Window;
-using System.Net.NetworkInformation;
-using static System.Net.Mime.MediaTypeNames;
-using System.Reflection;
 using Serilog;
-using System.Security.Policy;
 namespace VELSANIA.DashCam.Production
 {
     public partial class ProductThreeTestForm : Form, IMessageReceiver
     {
-        private readonly ServiceProvider _serviceProvider;
-        private readonly ISolutionService _solutionService;
-        private readonly IProductService _productService;
-        private readonly ITestResultService _testResultService;
-        private readonly ILocalTestResultService _localTestResultService;
-        private string token ;
-        private string orderNO;
-
-        private List<VELSANIA.DashCam.Core.Models.SolutionCmdModel> Cmdlist;
-        #region 变量
-        private bool canAutoAddDevice = false;
-
-
-        #endregion
-        #region Control
-        private Label lblOrderId;
-        private DataGridView dtGridView2;
-        private DataGridView dtGridView3;
-        private DataGridView dtGridView1;
-        private DataGridViewTextBoxColumn CmdName;
-        private DataGridViewTextBoxColumn Id;
-        private DataGridViewTextBoxColumn SendCmd;
-        private DataGridViewTextBoxColumn ReturnKey;
-        #endregion
-
-        /// <summary>
-        /// 从数据采集平台设备
-        /// </summary>
-        private IList<LocalDevice> listdevice;
-
-        //获取产品ID命令
-        string QueryDeviceIDCMD = "";
-        string QueryDeviceIDKey = "";
-        //测试明细
-        private List<TestResultDetailModel> listDetail;
-        private List<ResultModel> listResultModel;
-        private List<ResultModel> listResultModel2;
-        private List<ResultModel> listResultModel3;
-        //产线ID
-        private string ProcessId;
-        //设备是否正在测试
-        private bool dotesting1 = false;
-        private bool dotesting2 = false;
-        private bool dotesting3 = false;
-        //被测试的设备的IP
-        private string testip1 = "";
-        private string testip2 = "";
-        private string testip3 = "";
-        //被测试设备的机器ID
-        private string deviceId1 = "";
-        private string deviceId2 = "";
-        private string deviceId3 = "";
-        //被测试产品的条码
-        private string barCode1 = "";
-        private string barCode2 = "";
-        private string barCode3 = "";
-
-       private static ProductThreeTestForm frm;
-        private static readonly object lockerDB = new object();
 
         private async Task SubmitLocalTestResult(int orderId, int deviceModelId,string productId,int indexgrid)
         {

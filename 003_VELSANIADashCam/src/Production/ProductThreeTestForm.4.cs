@@ -1,20 +1,7 @@
 using Microsoft.Extensions.DependencyInjection;
-using Microsoft.Extensions.Http;
 using VELSANIA.DashCam.Comm;
-using VELSANIA.DashCam.Core.Entities;
 using VELSANIA.DashCam.Core.Models;
 using VELSANIA.DashCam.Core.Services;
-using System.Collections.Concurrent;
-using System.IO.Ports;
-using System.Net.Http.Json;
-using System.Speech.Synthesis;
-using System.Text.Json;
-using LibVLCSharp.Shared;
-using MediaPlayer = LibVLCSharp.Shared.MediaPlayer;
-using Newtonsoft.Json;
-using SimpleWifi;
-using SimpleWifi.Win32.Interop;
-using System.Net.WebSockets;
 
 namespace VELSANIA.DashCam.Production
 {
@@ -192,7 +179,7 @@ namespace VELSANIA.DashCam.Production
                                 // Saves the result locally with test type 2 before the row display
                                 // is refreshed, so the refreshed grid reflects the stored result.
                                 SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text), deviceId1, CmdName, sendCmd, retValue, testvalue, sort, 2, barCode1);
-                                SetTestResult1(VELSANIA.DashCam.Core.Models.TestMethod.Manual, deviceId1);
+                                SetTestResult1(VELSANIA.DashCam.Core.Models.TestMethod.ManualWork, deviceId1);
                             }
                             //写本地,等待联网后，会再次上传
                             var device = new LocalDevice()
@@ -236,7 +223,7 @@ namespace VELSANIA.DashCam.Production
                             if (!string.IsNullOrEmpty(retValue))
                             {
                                 SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text), deviceId1, CmdName, sendCmd, retValue, testvalue, sort, 2, barCode1);
-                                SetTestResult1(VELSANIA.DashCam.Core.Models.TestMethod.Manual, deviceId1);
+                                SetTestResult1(VELSANIA.DashCam.Core.Models.TestMethod.ManualWork, deviceId1);
                             }
                             //写本地,等待联网后，会再次上传 
                             var device = new LocalDevice()
@@ -276,7 +263,7 @@ namespace VELSANIA.DashCam.Production
                             if (!string.IsNullOrEmpty(retValue))
                             {
                                 SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text), deviceId1, CmdName, sendCmd, retValue, testvalue, sort, 2, barCode1);
-                                SetTestResult1(VELSANIA.DashCam.Core.Models.TestMethod.Manual, deviceId1);
+                                SetTestResult1(VELSANIA.DashCam.Core.Models.TestMethod.ManualWork, deviceId1);
                             }
                             //写本地,等待联网后，会再次上传 
                             var device = new LocalDevice()
@@ -320,7 +307,7 @@ namespace VELSANIA.DashCam.Production
                             if (!string.IsNullOrEmpty(retValue))
                             {
                                 SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text), deviceId1, CmdName, sendCmd, retValue, testvalue, sort, 2, barCode1);
-                                SetTestResult1(VELSANIA.DashCam.Core.Models.TestMethod.Manual, deviceId1);
+                                SetTestResult1(VELSANIA.DashCam.Core.Models.TestMethod.ManualWork, deviceId1);
                             }
                             //写本地,等待联网后，会再次上传 
                             var device = new LocalDevice()
@@ -367,16 +354,16 @@ namespace VELSANIA.DashCam.Production
                             return;
                         }
                         // Unlike the CmdAttr 3 gate, only rows above the clicked row are checked,
-                        // and their "testResult" cell is used. For example, clicking row 4
+                        // and their "testOK" cell is used. For example, clicking row 4
                         // requires rows 0 to 3 to show 通过.
                         int chanageall = 1;
                         foreach (DataGridViewRow r in dtGridView1.Rows)
                         {
                             if (r.Index < e.RowIndex)
                             {
-                                if (r.Cells["testResult"].FormattedValue != null)
+                                if (r.Cells["testOK"].FormattedValue != null)
                                 {
-                                    if (r.Cells["testResult"].FormattedValue.ToString() != "通过")
+                                    if (r.Cells["testOK"].FormattedValue.ToString() != "通过")
                                     {
                                         chanageall = 0;
                                     }
@@ -432,9 +419,9 @@ namespace VELSANIA.DashCam.Production
                         {
                             if (r.Index < e.RowIndex)
                             {
-                                if (r.Cells["testResult"].FormattedValue != null)
+                                if (r.Cells["testOK"].FormattedValue != null)
                                 {
-                                    if (r.Cells["testResult"].FormattedValue.ToString() != "通过")
+                                    if (r.Cells["testOK"].FormattedValue.ToString() != "通过")
                                     {
                                         chanageall = 0;
                                     }
@@ -508,7 +495,7 @@ namespace VELSANIA.DashCam.Production
 
                             // The results are always refreshed here, because both branches above
                             // have already saved.
-                            SetTestResult1(VELSANIA.DashCam.Core.Models.TestMethod.Manual, deviceId1);
+                            SetTestResult1(VELSANIA.DashCam.Core.Models.TestMethod.ManualWork, deviceId1);
                             //写本地,等待联网后，会再次上传
                             var device = new LocalDevice()
                             {
@@ -553,7 +540,7 @@ namespace VELSANIA.DashCam.Production
                             if (!string.IsNullOrEmpty(retValue))
                             {
                                 SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text), deviceId1, CmdName, sendCmd, retValue, testvalue, sort, 2, barCode1);
-                                SetTestResult1(VELSANIA.DashCam.Core.Models.TestMethod.Manual, deviceId1);
+                                SetTestResult1(VELSANIA.DashCam.Core.Models.TestMethod.ManualWork, deviceId1);
                             }
                             //写本地,等待联网后，会再次上传
                             var device = new LocalDevice()
@@ -571,6 +558,14 @@ namespace VELSANIA.DashCam.Production
                         });
 
                         frmpp.Show(this);
+                    }
+                    // 模态窗口(ShowDialog)的结果在这里保存，再统计并跳到下一项；非模态窗口在回调里处理
+                    if (!string.IsNullOrEmpty(retValue))
+                    {
+                        SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text), deviceId1, CmdName, sendCmd, retValue, testvalue, sort, 2, barCode1);
+                        SetTestResult1(VELSANIA.DashCam.Core.Models.TestMethod.ManualWork, deviceId1);
+                        SumTestOK(new LocalDevice() { DeviceIP = testip1, DeviceID = deviceId1, DeviceBarNo = barCode1 }, 1);
+                        ManualTestGrid1Next(testip1);
                     }
 
                 }

@@ -2,11 +2,8 @@ using Microsoft.Extensions.DependencyInjection;
 using VELSANIA.DashCam.Core.Models;
 using System;
 using System.Drawing;
-using System.Linq;
 using System.Net.Http ;
 using System.Windows.Forms;
-using System.Xml.Linq;
-using Newtonsoft.Json.Linq;
 using VELSANIA.DashCam.Comm;
 
 
@@ -183,7 +180,7 @@ namespace VELSANIA.DashCam.Production
                             if (!string.IsNullOrEmpty(retValue))
                             {
                                 SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text), deviceId2, CmdName, sendCmd, retValue, testValue, sort, 2, barCode2);
-                                SetTestResult2(TestMethod.手动, deviceId2);
+                                SetTestResult2(TestMethod.ManualWork, deviceId2);
                             }
 
                             // The machine summary is submitted even when no verdict was given,
@@ -234,7 +231,7 @@ namespace VELSANIA.DashCam.Production
                             if (!string.IsNullOrEmpty(retValue))
                             {
                                 SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text), deviceId2, CmdName, sendCmd, retValue, testValue, sort, 2, barCode2);
-                                SetTestResult2(TestMethod.手动, deviceId2);
+                                SetTestResult2(TestMethod.ManualWork, deviceId2);
                             }
 
                             LocalDevice currenttestsituation = new LocalDevice()
@@ -276,7 +273,7 @@ namespace VELSANIA.DashCam.Production
                             if (!string.IsNullOrEmpty(retValue))
                             {
                                 SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text), deviceId2, CmdName, sendCmd, retValue, testValue, sort, 2, barCode2);
-                                SetTestResult2(TestMethod.手动, deviceId2);
+                                SetTestResult2(TestMethod.ManualWork, deviceId2);
                             }
 
                             LocalDevice currenttestsituation = new LocalDevice()
@@ -319,7 +316,7 @@ namespace VELSANIA.DashCam.Production
                             if (!string.IsNullOrEmpty(retValue))
                             {
                                 SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text), deviceId2, CmdName, sendCmd, retValue, testValue, sort, 2, barCode2);
-                                SetTestResult2(TestMethod.手动, deviceId2);
+                                SetTestResult2(TestMethod.ManualWork, deviceId2);
                             }
 
                             LocalDevice currenttestsituation = new LocalDevice()
@@ -397,7 +394,7 @@ namespace VELSANIA.DashCam.Production
                             }
                             // Unlike the other callbacks, the grid is marked every time, because
                             // both paths above always save a result.
-                            SetTestResult2(TestMethod.手动, deviceId2);
+                            SetTestResult2(TestMethod.ManualWork, deviceId2);
 
                             LocalDevice currenttestsituation = new LocalDevice()
                             {
@@ -442,7 +439,7 @@ namespace VELSANIA.DashCam.Production
                             if (!string.IsNullOrEmpty(retValue))
                             {
                                 SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text), deviceId2, CmdName, sendCmd, retValue, testValue, sort, 2, barCode2);
-                                SetTestResult2(TestMethod.手动, deviceId2);
+                                SetTestResult2(TestMethod.ManualWork, deviceId2);
                             }
 
                             LocalDevice currenttestsituation = new LocalDevice()
@@ -464,6 +461,14 @@ namespace VELSANIA.DashCam.Production
                         });
 
                         frm.Show(this);
+                    }
+                    // 模态窗口(ShowDialog)的结果在这里保存，再统计并跳到下一项；非模态窗口在回调里处理
+                    if (!string.IsNullOrEmpty(retValue))
+                    {
+                        SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text), deviceId2, CmdName, sendCmd, retValue, testValue, sort, 2, barCode2);
+                        SetTestResult2(TestMethod.ManualWork, deviceId2);
+                        SumTestOK(new LocalDevice() { DeviceIP = testip2, DeviceID = deviceId2, DeviceBarNo = barCode2 }, 2);
+                        ManualTestGrid2Next(testip2);
                     }
                 }
                 else
@@ -632,7 +637,7 @@ namespace VELSANIA.DashCam.Production
                                 // The argument after sort is 2 here as well, the same value the
                                 // second slot passes.
                                 SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text), deviceId3, CmdName, sendCmd, retValue, testValue, sort, 2, barCode3);
-                                SetTestResult3(TestMethod.手动, deviceId3);
+                                SetTestResult3(TestMethod.ManualWork, deviceId3);
                             }
 
                             LocalDevice currenttestsituation = new LocalDevice()
@@ -675,7 +680,7 @@ namespace VELSANIA.DashCam.Production
                             if (!string.IsNullOrEmpty(retValue))
                             {
                                 SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text), deviceId3, CmdName, sendCmd, retValue, testValue, sort, 2, barCode3);
-                                SetTestResult3(TestMethod.手动, deviceId3);
+                                SetTestResult3(TestMethod.ManualWork, deviceId3);
                             }
 
                             LocalDevice currenttestsituation = new LocalDevice()
@@ -717,7 +722,7 @@ namespace VELSANIA.DashCam.Production
                             if (!string.IsNullOrEmpty(retValue))
                             {
                                 SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text), deviceId3, CmdName, sendCmd, retValue, testValue, sort, 2, barCode3);
-                                SetTestResult3(TestMethod.手动, deviceId3);
+                                SetTestResult3(TestMethod.ManualWork, deviceId3);
                             }
 
                             LocalDevice currenttestsituation = new LocalDevice()
@@ -760,7 +765,7 @@ namespace VELSANIA.DashCam.Production
                             if (!string.IsNullOrEmpty(retValue))
                             {
                                 SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text), deviceId3, CmdName, sendCmd, retValue, testValue, sort, 2, barCode3);
-                                SetTestResult3(TestMethod.手动, deviceId3);
+                                SetTestResult3(TestMethod.ManualWork, deviceId3);
                             }
 
                             LocalDevice currenttestsituation = new LocalDevice()
@@ -831,7 +836,7 @@ namespace VELSANIA.DashCam.Production
                                 SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text), deviceId3, CmdName, sendCmd, retValue, defectNames, sort, 2, barCode3);
                             }
                             // Always marks the grid, because both paths above save a result.
-                            SetTestResult3(TestMethod.手动, deviceId3);
+                            SetTestResult3(TestMethod.ManualWork, deviceId3);
 
                             LocalDevice currenttestsituation = new LocalDevice()
                             {
@@ -875,7 +880,7 @@ namespace VELSANIA.DashCam.Production
                             if (!string.IsNullOrEmpty(retValue))
                             {
                                 SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text), deviceId3, CmdName, sendCmd, retValue, testValue, sort, 2, barCode3);
-                                SetTestResult3(TestMethod.手动, deviceId3);
+                                SetTestResult3(TestMethod.ManualWork, deviceId3);
                             }
 
                             LocalDevice currenttestsituation = new LocalDevice()
@@ -897,6 +902,14 @@ namespace VELSANIA.DashCam.Production
                         });
 
                         frm.Show(this);
+                    }
+                    // 模态窗口(ShowDialog)的结果在这里保存，再统计并跳到下一项；非模态窗口在回调里处理
+                    if (!string.IsNullOrEmpty(retValue))
+                    {
+                        SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text), deviceId3, CmdName, sendCmd, retValue, testValue, sort, 2, barCode3);
+                        SetTestResult3(TestMethod.ManualWork, deviceId3);
+                        SumTestOK(new LocalDevice() { DeviceIP = testip3, DeviceID = deviceId3, DeviceBarNo = barCode3 }, 3);
+                        ManualTestGrid3Next(testip3);
                     }
                 }
                 else

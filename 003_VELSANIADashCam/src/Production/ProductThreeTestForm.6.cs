@@ -1,25 +1,16 @@
-using DirectShowLib;
 using LibVLCSharp.Shared;
 using LibVLCSharp.WinForms;
-using Newtonsoft.Json;
-using QRCoder;
 using VELSANIA.DashCam.Comm;
 using VELSANIA.DashCam.Core.Models;
-using VELSANIA.DashCam.Properties;
 using Serilog;
-using SimpleWifi;
 using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Net.NetworkInformation;
-using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using static OpenCvSharp.Stitcher;
 
 
 
@@ -445,8 +436,8 @@ namespace VELSANIA.DashCam.Production
         }
 
         /// <summary>
-        /// Row e.RowIndex maps to the same index in Cmdlist. Results are matched by command name,
-        /// not by position.
+        /// Row e.RowIndex maps to the same index in the grid's TestMethod 1 and 2 commands. Results
+        /// are matched by command name, not by position.
         /// </summary>
         private void dtGridView1_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
         {
@@ -460,7 +451,7 @@ namespace VELSANIA.DashCam.Production
                     // row 2 is left as bound.
                     if (this.listResultModel.Count != 0 && listResultModel.Count >= e.RowIndex + 1 && Cmdlist.Count > 0)
                     {
-                        SolutionCmdModel cmdinfo = Cmdlist.ToList()[e.RowIndex];
+                        SolutionCmdModel cmdinfo = Cmdlist.Where(t => t.TestMethod == 1 || t.TestMethod == 2).ToList()[e.RowIndex];
                         var value1 = listResultModel.FirstOrDefault(t => t.Cmdname == cmdinfo.CmdName);
                         e.Value = value1 != null ? value1.Cmdvalue : "";
                     }
@@ -487,7 +478,7 @@ namespace VELSANIA.DashCam.Production
                         {
 
 
-                            SolutionCmdModel cmdinfo = Cmdlist.ToList()[e.RowIndex];
+                            SolutionCmdModel cmdinfo = Cmdlist.Where(t => t.TestMethod == 1 || t.TestMethod == 2).ToList()[e.RowIndex];
                             var valueInfo = listResultModel.FirstOrDefault(t => t.Cmdname == cmdinfo.CmdName);
                             e.Value = valueInfo != null ? valueInfo.Value : "";
                             if (valueInfo != null && e.Value != null)
@@ -535,7 +526,7 @@ namespace VELSANIA.DashCam.Production
                 {
                     if (this.listResultModel2.Count != 0 && listResultModel2.Count >= e.RowIndex + 1 && Cmdlist.Count > 0)
                     {
-                        SolutionCmdModel cmdinfo = Cmdlist.ToList()[e.RowIndex];
+                        SolutionCmdModel cmdinfo = Cmdlist.Where(t => t.TestMethod == 1 || t.TestMethod == 2).ToList()[e.RowIndex];
                         var value1 = listResultModel2.FirstOrDefault(t => t.Cmdname == cmdinfo.CmdName);
                         e.Value = value1 != null ? value1.Cmdvalue : "";
                     }
@@ -560,7 +551,7 @@ namespace VELSANIA.DashCam.Production
                         {
 
 
-                            SolutionCmdModel cmdinfo = Cmdlist.ToList()[e.RowIndex];
+                            SolutionCmdModel cmdinfo = Cmdlist.Where(t => t.TestMethod == 1 || t.TestMethod == 2).ToList()[e.RowIndex];
                             var valueInfo = listResultModel2.FirstOrDefault(t => t.Cmdname == cmdinfo.CmdName);
                             e.Value = valueInfo != null ? valueInfo.Value : "";
                             if (valueInfo != null && e.Value != null)
@@ -604,7 +595,7 @@ namespace VELSANIA.DashCam.Production
                 {
                     if (this.listResultModel3.Count != 0 && listResultModel3.Count >= e.RowIndex + 1 && Cmdlist.Count > 0)
                     {
-                        SolutionCmdModel cmdinfo = Cmdlist.ToList()[e.RowIndex];
+                        SolutionCmdModel cmdinfo = Cmdlist.Where(t => t.TestMethod == 1 || t.TestMethod == 2).ToList()[e.RowIndex];
                         var value1 = listResultModel3.FirstOrDefault(t => t.Cmdname == cmdinfo.CmdName);
                         e.Value = value1 != null ? value1.Cmdvalue : "";
                     }
@@ -629,7 +620,7 @@ namespace VELSANIA.DashCam.Production
                         {
 
 
-                            SolutionCmdModel cmdinfo = Cmdlist.ToList()[e.RowIndex];
+                            SolutionCmdModel cmdinfo = Cmdlist.Where(t => t.TestMethod == 1 || t.TestMethod == 2).ToList()[e.RowIndex];
                             var valueInfo = listResultModel3.FirstOrDefault(t => t.Cmdname == cmdinfo.CmdName);
                             e.Value = valueInfo != null ? valueInfo.Value : "";
                             if (valueInfo != null && e.Value != null)

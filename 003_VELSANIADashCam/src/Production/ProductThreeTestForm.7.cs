@@ -2,9 +2,9 @@ using VELSANIA.DashCam.Core.Services;
 using VELSANIA.DashCam.Production;
 using Serilog;
 using System;
-using System.IO.Ports;
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using VELSANIA.DashCam.Comm;
 
 namespace VELSANIA.DashCam.Production
 {

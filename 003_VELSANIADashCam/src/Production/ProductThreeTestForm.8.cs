@@ -1,19 +1,10 @@
-using VELSANIA.DashCam.Core.Entities;
 using VELSANIA.DashCam.Core.Models;
-using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
-using System.Data;
 using System.Linq;
-using System.Reflection;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using QRCoder;
-using System.Management;
-using System.Security.Cryptography;
-using Microsoft.Win32;
-using NAudio.Wave.Compression;
-using System.Text.Json;
+using VELSANIA.DashCam.Comm;
 
 namespace VELSANIA.DashCam.Production
 {
@@ -24,10 +15,10 @@ namespace VELSANIA.DashCam.Production
         static readonly object lockerCheck = new object();
 
         /// <summary>
-        /// 一次自动测试第一个设备的所有自动指令
+        /// 一次自动测试表格gridindex(1-3)里设备的所有自动指令
         /// </summary>
         /// <param name="device"></param>
-        private async Task<bool> BulkAutoTestGridDevice1(LocalDevice device, bool filter = false)
+        private async Task<bool> BulkAutoTestGridDevice(LocalDevice device, bool filter, int gridindex)
         {
             bool result = false;
             if (string.IsNullOrEmpty(device.DeviceID) || string.IsNullOrEmpty(device.DeviceIP))
@@ -35,9 +26,15 @@ namespace VELSANIA.DashCam.Production
                 return await Task.FromResult(result);
             }
 
-            if (this.IsHandleCreated)
+            // 方案里有实时流指令才打开视频
+            if (this.IsHandleCreated && rtsp != "")
             {
-                this.BeginInvoke(new System.Windows.Forms.MethodInvoker(() => showRTSPvideo(this.testip1, rtspmodel)));
+                this.BeginInvoke(new System.Windows.Forms.MethodInvoker(() =>
+                {
+                    if (gridindex == 1) showRTSPvideo(this.testip1, rtspmodel);
+                    else if (gridindex == 2) showRTSPvideo2(this.testip2, rtspmodel);
+                    else showRTSPvideo3(this.testip3, rtspmodel);
+                }));
             }
             List<SolutionCmdModel> lisCmd = filter ? this.Cmdlist.Where(t => t.TestMethod == 1).ToList() : this.Cmdlist;
             string httpip = "http://" + device.DeviceIP;
@@ -64,7 +61,7 @@ namespace VELSANIA.DashCam.Production
                     {
                         if (item.CmdAttr == 4)
                         {
-                            ret1 = AutoTestAverageCMD(httpip, item.SendCmd, item.ReturnKey, item.ReturnValue).Result;
+                            ret1 = Task.Run(() => AutoTestAverageCMD(httpip, item.SendCmd, item.ReturnKey, item.ReturnValue)).Result;
                         }
                         else if (item.CmdAttr == 0)
                         {
@@ -104,7 +101,9 @@ namespace VELSANIA.DashCam.Production
                         int testtype = filter ? 1 : 2;
                         SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text), device.DeviceID, item.CmdName, item.SendCmd, ret1, version, i + 1, testtype, device.DeviceBarNo);
 
-                        SetTestResult1(TestMethod.AutoTest, device.DeviceID);
+                        if (gridindex == 1) SetTestResult1(TestMethod.Automatic, device.DeviceID);
+                        else if (gridindex == 2) SetTestResult2(TestMethod.Automatic, device.DeviceID);
+                        else SetTestResult3(TestMethod.Automatic, device.DeviceID);
                     }
 
                     Task.Delay(200);
@@ -129,7 +128,12 @@ namespace VELSANIA.DashCam.Production
 
             if (this.IsHandleCreated)
             {
-                this.BeginInvoke(new System.Windows.Forms.MethodInvoker(() => ManualTestGrid1Next(device.DeviceIP)));
+                this.BeginInvoke(new System.Windows.Forms.MethodInvoker(() =>
+                {
+                    if (gridindex == 1) ManualTestGrid1Next(device.DeviceIP);
+                    else if (gridindex == 2) ManualTestGrid2Next(device.DeviceIP);
+                    else ManualTestGrid3Next(device.DeviceIP);
+                }));
             }
 
             // result is never set to true, so callers always receive false here.

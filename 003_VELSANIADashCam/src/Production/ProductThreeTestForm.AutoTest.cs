@@ -2,29 +2,14 @@ using VELSANIA.DashCam.Core.Entities;
 using System;
 using System.IO;
 using System.Linq;
-using System.Management;
 using System.Net;
-using System.Net.NetworkInformation;
-using System.Windows.Forms;
 using System.Xml;
-using NAudio.CoreAudioApi;
-using static System.Net.Mime.MediaTypeNames;
-using NPOI.HSSF.UserModel;
-using NPOI.SS.UserModel;
-using NPOI.XSSF.UserModel;
 using VELSANIA.DashCam.Core.Services;
-using Microsoft.Extensions.DependencyInjection;
-using Microsoft.Extensions.Configuration;
 
 using VELSANIA.DashCam.Core.Models;
-using System.IO.Ports;
 using Newtonsoft.Json;
 using System.Threading.Tasks;
-using System.Net.Http;
 using Serilog;
-using System.Linq.Expressions;
-using LibVLCSharp.WinForms;
-using LibVLCSharp.Shared;
 using Newtonsoft.Json.Linq;
 
 namespace VELSANIA.DashCam.Production
@@ -72,13 +57,14 @@ namespace VELSANIA.DashCam.Production
                 var webobj = (HttpWebResponse)webrequest.GetResponse();
                 StreamReader backResult = new StreamReader(webobj.GetResponseStream());
                 string returnParams = backResult.ReadToEnd();
+                webobj.Close();
                 // Results use one string shape throughout: "1;value" means pass, "0;value" means
                 // fail, and a bare "0" means no value could be read.
                 if (returnParams is not null)
                 {
                     // ifetchType decides how the reply is parsed, and the same setting applies to
                     // every command.
-                    if (ifetchType == Convert.ToInt32(FetchType.Xml))//xml
+                    if (ifetchType == Convert.ToInt32(FetchType.ByXml))//xml
                     {
 
                         string createstr = "</Function>";
@@ -162,7 +148,7 @@ namespace VELSANIA.DashCam.Production
                         }
                         #endregion
                     }
-                    else if (ifetchType == Convert.ToInt32(FetchType.Ini))//ini
+                    else if (ifetchType == Convert.ToInt32(FetchType.ByText))//ini
                     {
                         // When okValue is empty, the check only reads a value. Any reply
                         // containing "error" fails first.
@@ -289,7 +275,7 @@ namespace VELSANIA.DashCam.Production
                             return "0";
                         }
                     }
-                    else if (ifetchType == Convert.ToInt32(FetchType.Json))//json
+                    else if (ifetchType == Convert.ToInt32(FetchType.ByJson))//json
                     {
                         if (string.IsNullOrEmpty(returnParams))
                         {
@@ -407,9 +393,10 @@ namespace VELSANIA.DashCam.Production
                 var webobj = (HttpWebResponse)webrequest.GetResponse();
                 StreamReader backResult = new StreamReader(webobj.GetResponseStream());
                 string returnParams = backResult.ReadToEnd();
+                webobj.Close();
                 if (returnParams is not null)
                 {
-                    if (ifetchType == Convert.ToInt32(FetchType.Xml))//xml
+                    if (ifetchType == Convert.ToInt32(FetchType.ByXml))//xml
                     {
 
                         string createstr = "</Function>";
@@ -478,7 +465,7 @@ namespace VELSANIA.DashCam.Production
                         }
                         #endregion
                     }
-                    else if (ifetchType == Convert.ToInt32(FetchType.Ini))//ini
+                    else if (ifetchType == Convert.ToInt32(FetchType.ByText))//ini
                     {
                         if (string.IsNullOrEmpty(okValue))
                         {
@@ -588,7 +575,7 @@ namespace VELSANIA.DashCam.Production
                             return "0";
                         }
                     }
-                    else if (ifetchType == Convert.ToInt32(FetchType.Json))//json
+                    else if (ifetchType == Convert.ToInt32(FetchType.ByJson))//json
                     {
                         if (string.IsNullOrEmpty(returnParams))
                         {
@@ -699,6 +686,7 @@ namespace VELSANIA.DashCam.Production
                     var webobj = (HttpWebResponse)webrequest.GetResponse();
                     StreamReader backResult = new StreamReader(webobj.GetResponseStream());
                     returnParams = backResult.ReadToEnd();
+                    webobj.Close();
                 }
                 catch (Exception ex)
                 {
@@ -710,7 +698,7 @@ namespace VELSANIA.DashCam.Production
                 {
                     if (returnParams is not null)
                     {
-                        if (ifetchType == Convert.ToInt32(FetchType.Xml))//xml
+                        if (ifetchType == Convert.ToInt32(FetchType.ByXml))//xml
                         {
                             // The XML reply is parsed without trimming text after the root. Each
                             // reading adds 1 when the node equals okValue, so the average is the
@@ -736,7 +724,7 @@ namespace VELSANIA.DashCam.Production
                                 SumNum += 0;
                             }
                         }
-                        else if (ifetchType == Convert.ToInt32(FetchType.Ini))//ini
+                        else if (ifetchType == Convert.ToInt32(FetchType.ByText))//ini
                         {
                             // With an empty okValue, the number after the first '=' in the reply
                             // is added.
@@ -757,7 +745,7 @@ namespace VELSANIA.DashCam.Production
                                 }
                             }
                         }
-                        else if (ifetchType == Convert.ToInt32(FetchType.Json))//json
+                        else if (ifetchType == Convert.ToInt32(FetchType.ByJson))//json
                         {
                             // JSON replies always add 0, so the average for JSON is 0.
                             SumNum += 0;
@@ -827,14 +815,14 @@ namespace VELSANIA.DashCam.Production
         private async Task<bool> AutotestDevice1(LocalDevice device, bool filter)
         {
             //通过Web机测试
-            return false;
+            return await BulkAutoTestGridDevice(device, filter, 1);
         }
 
         private async Task<bool> AutotestDevice2(LocalDevice device, bool filter)
         {
             //通过SoC机接口测试
 
-            return false;
+            return await BulkAutoTestGridDevice(device, filter, 2);
 
         }
 
@@ -842,7 +830,7 @@ namespace VELSANIA.DashCam.Production
         {
             //通过摄像头机接口测试
 
-            return false;
+            return await BulkAutoTestGridDevice(device, filter, 3);
 
 
         }
@@ -868,11 +856,11 @@ namespace VELSANIA.DashCam.Production
             // two saves for the same device cannot both add a row.
             lock (lockerDB)
             {
-                var resultlist = _localTestResultService.GetLocalDeviceResultList(new Expression<Func<LocalDeviceResult, bool>>[] {
+                var resultlist = _localTestResultService.GetLocalDeviceResultList(
                 t=>t.DeviceId==deviceId
                  &&t.OrderId == orderId
                  && t.ProcessId == Convert.ToInt32(ProcessId)
-                });
+                );
                 // If several matching rows exist, all of them get the same values. CreatedOn on
                 // those rows is left unchanged.
                 if (resultlist != null && resultlist.Count > 0)
@@ -922,11 +910,11 @@ namespace VELSANIA.DashCam.Production
                 // the lock. The delete and add steps stay together under lockerDB.
                 lock (lockerDB)
                 {
-                    var results = _localTestResultService.GetLocalTestResultListAsync(new Expression<Func<LocalTestResult, bool>>[] {
+                    var results = _localTestResultService.GetLocalTestResultListAsync(
                     t=>t.ProductId==productId
                     &&t.CmdName==cmdName
                      && t.ProcessId == Convert.ToInt32(ProcessId)
-                    }).Result;
+                    ).Result;
                     foreach (var item in results)
                     {
                         _localTestResultService.DeleteLocalTestResult(item.Id);

@@ -1,11 +1,7 @@
-using Microsoft.EntityFrameworkCore.Metadata.Conventions;
-using NPOI.XSSF.Streaming.Values;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using System.Management;
 using VELSANIA.DashCam.Production;
-using static VELSANIA.DashCam.Production.ProductionForm;
 
 namespace VELSANIA.DashCam.Production
 {
@@ -532,7 +528,7 @@ namespace VELSANIA.DashCam.Production
             // 
             // ImgSrc2
             // 
-            this.ImgSrc2.DataPropertyName = "lmgSrc";
+            this.ImgSrc2.DataPropertyName = "ImgSrc";
             this.ImgSrc2.HeaderText = "lmgSrc";
             this.ImgSrc2.Name = "ImgSrc2";
             this.ImgSrc2.ReadOnly = true;

@@ -1,20 +1,13 @@
 using System.ComponentModel;
-using System.Net.Http.Json;
-using System.Text.Json;
-using System.Text.Json.Serialization;
 using LibVLCSharp.Shared;
 using LibVLCSharp.WinForms;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
-using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
-using NPOI.XSSF.Model;
 using VELSANIA.DashCam.Comm;
 using VELSANIA.DashCam.Core.Models;
 using VELSANIA.DashCam.Core.RequestModel;
 using VELSANIA.DashCam.Core.Services;
 using Serilog;
-using SimpleWifi;
 
 namespace VELSANIA.DashCam.Production;
 
@@ -351,23 +344,23 @@ public partial class ProductThreeTestForm : Form, IMessageReceiver
                 GlobalVars.FetchType = solutionInfo.FetchType;
                 GlobalVars.scamtype = solutionInfo.ScamType;
                 ifetchType = solutionInfo.FetchType;
-                // A solution whose WriteSNType is NoWiFI sets is70Mail.
-                if (solutionInfo.WriteSNType == Convert.ToInt32(WriteSNType.NoWiFI))
+                // A solution whose WriteSNType is with70Mai sets is70Mail.
+                if (solutionInfo.WriteSNType == Convert.ToInt32(WriteSNType.with70Mai))
                 {
                     is70Mail = true;
                 }
 
-                // In socket scan mode the shared device list is cleared so that devices from an
+                // In PC scan mode the shared device list is cleared so that devices from an
                 // earlier order are not reused.
-                if (GlobalVars.scamtype == Convert.ToInt32(ScamType.SocketScam))
+                if (GlobalVars.scamtype == Convert.ToInt32(ScamType.ByPCScam))
                 {
                     //还需要在tabpage3中显示扫描到的设备列表出来，列表数量相同
                     GlobalVars.deviceIPlist.Clear(); //扫描模式需要清空设备列表
                 }
 
-                // The HTTP scan path sets IsSocketScam to true and hides manual adding. Every
+                // The socket path sets IsSocketScam to true and hides manual adding. Every
                 // other scan type sets it to false and shows btnAdd.
-                if (GlobalVars.scamtype == Convert.ToInt32(ScamType.HttpScam))
+                if (GlobalVars.scamtype == Convert.ToInt32(ScamType.BySocket))
                 {
                     IsSocketScam = true;
                     btnAdd.Visible = false;

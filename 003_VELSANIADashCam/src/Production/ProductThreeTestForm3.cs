@@ -1,24 +1,15 @@
 using Microsoft.Extensions.DependencyInjection;
-using Newtonsoft.Json;
 using VELSANIA.DashCam.Comm;
 using VELSANIA.DashCam.Core.Entities;
 using VELSANIA.DashCam.Core.Models;
 using VELSANIA.DashCam.Core.Services;
 using System;
-using System.Buffers.Text;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
-using System.Data;
 using System.Drawing;
-using System.Drawing.Printing;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
-using System.Reflection;
-using System.Reflection.Emit;
-using System.Runtime.Versioning;
 using System.Threading.Tasks;
-using System.Web;
 using System.Windows.Forms;
 namespace VELSANIA.DashCam.Production
 {

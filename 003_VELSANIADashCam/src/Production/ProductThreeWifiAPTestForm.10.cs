@@ -1,3 +1,4 @@
+using VELSANIA.DashCam.Comm;
 using DirectShowLib;
 using LibVLCSharp.Shared;
 using Microsoft.Win32;
@@ -36,14 +37,17 @@ namespace VELSANIA.DashCam.Production
         /// </summary>
         private delegate void UpdateIPDelegate(string DeviceIP);
         /// <summary>
-        /// Static, so every instance of this form shares one reference; it stays null until
-        /// assigned.
-        /// </summary>
-        private static ProductThreeWifiAPTestForm frm = null;
-        /// <summary>
         /// Static and readonly, so all instances lock on one object that can never be replaced.
         /// </summary>
         private static readonly object lockerDB = new object();
         private static readonly object lockerCheck = new object();
+    }
+
+    /// <summary>
+    /// 测试表格的列号：Test 是测试项点击列
+    /// </summary>
+    public enum TestGridColumnIndex
+    {
+        Test = 3
     }
 }

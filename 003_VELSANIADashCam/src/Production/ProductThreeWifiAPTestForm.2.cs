@@ -1,3 +1,4 @@
+using VELSANIA.DashCam.Comm;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -731,7 +732,7 @@ namespace VELSANIA.DashCam.Production
                 {
                     try
                     {
-                        if (ifetchType == Convert.ToInt32(FetchType.XML))
+                        if (ifetchType == Convert.ToInt32(FetchType.ByXml))
                         {
                             XmlDocument xmlDocument = new XmlDocument();
                             xmlDocument.LoadXml(result);
@@ -751,7 +752,7 @@ namespace VELSANIA.DashCam.Production
                                 return xn.InnerText.ToString();
                             }
                         }
-                        else if (ifetchType == Convert.ToInt32(FetchType.PARAM))
+                        else if (ifetchType == Convert.ToInt32(FetchType.ByText))
                         {
                             // Takes the first line that contains the key in any case. It returns
                             // the text between that line's first and second "=". Trim drops a
@@ -766,7 +767,7 @@ namespace VELSANIA.DashCam.Production
                                 }
                             }
                         }
-                        else if (ifetchType == Convert.ToInt32(FetchType.JSON))
+                        else if (ifetchType == Convert.ToInt32(FetchType.ByJson))
                         {
                             // Here the key only decides whether parsing happens. The value always
                             // comes from the top-level "info" property, matched case-sensitively.

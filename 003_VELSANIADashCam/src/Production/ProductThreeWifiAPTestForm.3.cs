@@ -20,7 +20,6 @@ using System.Windows.Forms;
 using static System.Net.WebRequestMethods;
 using File = System.IO.File;
 using LibVLCSharp.Shared;
-using System.Speech.Synthesis;
 using System.IO.Ports;
 using ToolTip = System.Windows.Forms.ToolTip;
 using System.Threading;
@@ -404,7 +403,7 @@ namespace VELSANIA.DashCam.Production
             {
                 this.BeginInvoke(new MethodInvoker(() =>
                 {
-                    showRTSPvideo(testip2, rtspmodel);
+                    showRTSPvideo2(testip2, rtspmodel);
                 }));
             }
         }
@@ -415,7 +414,7 @@ namespace VELSANIA.DashCam.Production
             {
                 this.BeginInvoke(new MethodInvoker(() =>
                 {
-                    showRTSPvideo(testip3, rtspmodel);
+                    showRTSPvideo3(testip3, rtspmodel);
                 }));
             }
         }

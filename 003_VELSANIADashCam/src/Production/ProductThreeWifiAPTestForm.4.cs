@@ -1,3 +1,4 @@
+using VELSANIA.DashCam.Comm;
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -184,7 +185,7 @@ namespace VELSANIA.DashCam.Production
                                 this.RestoreParentForm();
                                 hidePanel1ctr();
                                 // This check form receives the full label text of device 1. The
-                                // key check form at 219 receives the short key instead.
+                                // key check form receives the device IP instead.
                                 productRecodingSoundCheckMicform1 = new ProductRecodingSoundCheckMic("-1", labeldeviceNo1.Text, manualTest);
                                 productRecodingSoundCheckMicform1.setlabdescfont();
                                 productRecodingSoundCheckMicform1.FormBorderStyle = FormBorderStyle.None;
@@ -239,10 +240,9 @@ namespace VELSANIA.DashCam.Production
                             this.Invoke(new Action(() =>
                             {
 
-                                // This marks the grid's current row as in progress, while the
-                                // outcome below is written to the matched row. The matched row
-                                // only becomes current in the final Invoke of this method.
-                                dtGridView1.CurrentRow.Cells["testOK"].Value = "正在测试";
+                                // This marks the matched row as in progress; the outcome below
+                                // is written to the same row.
+                                row.Cells["testOK"].Value = "正在测试";
                                 var manualTest = new SolutionCmdModel
                                 {
                                     Id = 0,
@@ -269,9 +269,9 @@ namespace VELSANIA.DashCam.Production
 
                                 this.RestoreParentForm();
                                 hidePanel1ctr();
-                                // The key form is given the short device key, such as "169_101",
-                                // rather than the label text.
-                                ProducKeyform1 = new ProducKeyON("2", testip, manualTest);
+                                // The key form is given the device IP, the sender its socket pushes
+                                // carry.
+                                ProducKeyform1 = new ProducKeyON("2", deviceIP, manualTest);
                                 ProducKeyform1.FormBorderStyle = FormBorderStyle.None;
                                 ProducKeyform1.TopLevel = false;
                                 ProducKeyform1.Dock = DockStyle.Fill;
@@ -783,7 +783,7 @@ namespace VELSANIA.DashCam.Production
 
                                 // Marks dtGridView2's current row, while the result below is
                                 // written to the matched row.
-                                dtGridView2.CurrentRow.Cells["testOK2"].Value = "正在测试";
+                                row.Cells["testOK2"].Value = "正在测试";
                                 var manualTest = new SolutionCmdModel
                                 {
                                     Id = 0,
@@ -808,8 +808,8 @@ namespace VELSANIA.DashCam.Production
 
                                 this.RestoreParentForm();
                                 hidePanel2ctr();
-                                // The key form receives the short device key, as in panel 1.
-                                ProducKeyform2 = new ProducKeyON("2", testip, manualTest);
+                                // The key form receives the device IP, as in panel 1.
+                                ProducKeyform2 = new ProducKeyON("2", deviceIP, manualTest);
                                 ProducKeyform2.FormBorderStyle = FormBorderStyle.None;
                                 ProducKeyform2.TopLevel = false;
                                 ProducKeyform2.Dock = DockStyle.Fill;
@@ -1032,7 +1032,7 @@ namespace VELSANIA.DashCam.Production
                                     dtGridView2.CurrentCell = row.Cells["testvalue2"];
                                     // Restarts device 2's stream from testip2 before the prompt
                                     // opens.
-                                    showRTSPvideo(testip2, rtspmodel);
+                                    showRTSPvideo2(testip2, rtspmodel);
                                     hidePanel2ctr();
                                     productFrmManualTest2 = new ProductFrmManualTest("正在刷新视频流，请确认视频画面是否显示正常？", "", null);
                                     productFrmManualTest2.FormBorderStyle = FormBorderStyle.None;
@@ -1288,7 +1288,7 @@ namespace VELSANIA.DashCam.Production
 
                                 // Marks dtGridView3's current row, while the result below is
                                 // written to the matched row.
-                                dtGridView3.CurrentRow.Cells["testOK3"].Value = "正在测试";
+                                row.Cells["testOK3"].Value = "正在测试";
                                 var manualTest = new SolutionCmdModel
                                 {
                                     Id = 0,
@@ -1313,7 +1313,7 @@ namespace VELSANIA.DashCam.Production
 
                                 this.RestoreParentForm();
                                 hidePanel3ctr();
-                                ProducKeyform3 = new ProducKeyON("2", testip, manualTest);
+                                ProducKeyform3 = new ProducKeyON("2", deviceIP, manualTest);
                                 ProducKeyform3.FormBorderStyle = FormBorderStyle.None;
                                 ProducKeyform3.TopLevel = false;
                                 ProducKeyform3.Dock = DockStyle.Fill;
@@ -1539,7 +1539,7 @@ namespace VELSANIA.DashCam.Production
                                     dtGridView3.CurrentCell = row.Cells["testvalue3"];
                                     // Restarts device 3's stream from testip3 before the prompt
                                     // opens.
-                                    showRTSPvideo(testip3, rtspmodel);
+                                    showRTSPvideo3(testip3, rtspmodel);
                                     hidePanel3ctr();
                                     productFrmManualTest3 = new ProductFrmManualTest("正在刷新视频流，请确认视频画面是否显示正常？", "", null);
                                     productFrmManualTest3.setlabdescfont();

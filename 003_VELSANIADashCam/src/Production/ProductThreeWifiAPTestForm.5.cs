@@ -1,3 +1,4 @@
+using VELSANIA.DashCam.Comm;
 using LibVLCSharp.Shared;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -25,6 +26,8 @@ namespace VELSANIA.DashCam.Production
    
         private async Task initDataGrid(string deviceIP, string idlist,  int keycount = 0)
         {
+            // 本窗口没有测试项选择框：设备上报的测试项就是要测的项
+            msgidlist = idlist;
             // With no test list, the prompt is shown only once; showtestlisting keeps later
             // devices from opening it again.
             if (msgidlist == "")
@@ -34,11 +37,10 @@ namespace VELSANIA.DashCam.Production
                     showtestlisting = true;
                     // Invoke waits for the modal dialog to close, so this device's setup stops
                     // until the operator closes it.
-                    Invoke(() =>
+                    Invoke(new Action(() =>
                     {
-                        var p = new PromptForm("当前没有任何自动化测试项目！");
-                        p.ShowDialog();
-                    });
+                        MessageBox.Show("当前没有任何自动化测试项目！");
+                    }));
 
                 }
                 return;
@@ -67,7 +69,8 @@ namespace VELSANIA.DashCam.Production
             // that contains the text takes the device.
             if (labeldeviceNo1.Text.Contains(wifissid))
             {
-                Testlists1 = Testlists;
+                Testlists1 = Testlists.ToDictionary(entry => entry.Key, entry => entry.Value);
+                presskeycount1 = keycount;
                 // The order counter restarts at 0 each time a device is assigned to this slot.
                 CurrentTestOrderSort1 = 0;
                 //删除不适合的测试
@@ -87,17 +90,31 @@ namespace VELSANIA.DashCam.Production
                 {
                     BeginInvoke(new MethodInvoker(delegate
                     {
+                        // 订单模式的表格绑定方案指令，不按 msgid 填行
+                        if (Cmdlist == null)
+                        {
+                            dtGridView1.Rows.Clear();
+                            foreach (var kv in Testlists1)
+                            {
+                                dtGridView1.Rows.Add(new object[] { kv.Key, kv.Value.Split(";")[0], kv.Value.Split(";")[1], "", "未开始" });
+                            }
+                        }
                     }));
                 }
                 await Task.Delay(1000);
                 await Task.Run(async () =>
                 {
+                    if (Cmdlist == null)
+                    {
+                        await StartAutoTest1(deviceIP);
+                    }
                 });
 
             }
             else if (labeldeviceNo2.Text.Contains(wifissid))
             {
-                Testlists2 = Testlists;
+                Testlists2 = Testlists.ToDictionary(entry => entry.Key, entry => entry.Value);
+                presskeycount2 = keycount;
                 CurrentTestOrderSort2 = 0;
                 //删除不适合的测试
                 HashSet<string> allowedKeys = new HashSet<string>(idlist.Split(' '));
@@ -116,17 +133,31 @@ namespace VELSANIA.DashCam.Production
                 {
                     BeginInvoke(new MethodInvoker(delegate
                     {
+                        // 订单模式的表格绑定方案指令，不按 msgid 填行
+                        if (Cmdlist == null)
+                        {
+                            dtGridView2.Rows.Clear();
+                            foreach (var kv in Testlists2)
+                            {
+                                dtGridView2.Rows.Add(new object[] { kv.Key, kv.Value.Split(";")[0], kv.Value.Split(";")[1], "", "未开始" });
+                            }
+                        }
                     }));
                 }
                 await Task.Delay(1000);
                 await Task.Run(async () =>
                 {
+                    if (Cmdlist == null)
+                    {
+                        await StartAutoTest2(deviceIP);
+                    }
                 });
 
             }
             else if (labeldeviceNo3.Text.Contains(wifissid))
             {
-                Testlists3 = Testlists;
+                Testlists3 = Testlists.ToDictionary(entry => entry.Key, entry => entry.Value);
+                presskeycount3 = keycount;
                 CurrentTestOrderSort3 = 0;
                 //删除不适合的测试
                 HashSet<string> allowedKeys = new HashSet<string>(idlist.Split(' '));
@@ -146,12 +177,24 @@ namespace VELSANIA.DashCam.Production
                 {
                     BeginInvoke(new MethodInvoker(delegate
                     {
+                        // 订单模式的表格绑定方案指令，不按 msgid 填行
+                        if (Cmdlist == null)
+                        {
+                            dtGridView3.Rows.Clear();
+                            foreach (var kv in Testlists3)
+                            {
+                                dtGridView3.Rows.Add(new object[] { kv.Key, kv.Value.Split(";")[0], kv.Value.Split(";")[1], "", "未开始" });
+                            }
+                        }
                     }));
                 }
-
                 await Task.Delay(1000);
                 await Task.Run(async () =>
                 {
+                    if (Cmdlist == null)
+                    {
+                        await StartAutoTest3(deviceIP);
+                    }
                 });
             }
         }

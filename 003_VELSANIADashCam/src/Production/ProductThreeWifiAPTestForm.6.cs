@@ -53,7 +53,7 @@ namespace VELSANIA.DashCam.Production
             int sort = Convert.ToInt32(dtGridView1.CurrentRow.Cells["Id"].Value.ToString());
             string testvalue = "";
             string retValue = "";
-            if (attr == (int)TestCmdAttr.实时取景)
+            if (attr == (int)CmdAttr.RtspOrHttpPreview)
             {
                 if (sendCmd != "")
                 {
@@ -112,7 +112,7 @@ namespace VELSANIA.DashCam.Production
                 #region 指令参数判断
                 // Every row of the grid must format its testOK cell as "通过". A null formatted
                 // value counts as not passed, and the message names the blocked command.
-                if (algCmd.CmdAttr == (int)TestCmdAttr.功能测试属性)
+                if (algCmd.CmdAttr == (int)CmdAttr.Burn)
                 {
                     int f = 1;
                     foreach (DataGridViewRow row in dtGridView1.Rows)
@@ -141,10 +141,10 @@ namespace VELSANIA.DashCam.Production
                         return;
                     }
                 }
-                else if (algCmd.CmdAttr == (int)TestCmdAttr.拍摄测试)
+                else if (algCmd.CmdAttr == (int)CmdAttr.TakePhotoAndCheckCamera)
                 {
                     string url = "http://" + testip1;
-                    // ShowDialog blocks until the dialog closes. OK gives "1", Cancel gives "0",
+                    // ShowDialog blocks until the dialog closes. OK gives "1", No gives "0",
                     // and any other result leaves retValue empty.
                     ProductTakePhotoAndCheckCamera form = new ProductTakePhotoAndCheckCamera(this.ifetchType.ToString() ?? "", url, algCmd);
                     form.okkeystr = okkeystr;
@@ -155,12 +155,12 @@ namespace VELSANIA.DashCam.Production
                     {
                         retValue = "1";
                     }
-                    else if (form.DialogResult == DialogResult.Cancel)
+                    else if (form.DialogResult == DialogResult.No)
                     {
                         retValue = "0";
                     }
                 }
-                else if (algCmd.CmdAttr == (int)TestCmdAttr.录像前删除视频)
+                else if (algCmd.CmdAttr == (int)CmdAttr.NTKTakeViodeGetFilelist)
                 {
                     string url = "http://" + testip1;
                     // The preview is restarted for every outcome of this dialog. The call is made
@@ -175,7 +175,7 @@ namespace VELSANIA.DashCam.Production
                         retValue = "1";
                         showRTSPvideo(testip1, rtspmodel);
                     }
-                    else if (form.DialogResult == DialogResult.Cancel)
+                    else if (form.DialogResult == DialogResult.No)
                     {
                         retValue = "0";
                         showRTSPvideo(testip1, rtspmodel);
@@ -185,7 +185,7 @@ namespace VELSANIA.DashCam.Production
                         showRTSPvideo(testip1, rtspmodel);
                     }
                 }
-                else if (algCmd.CmdAttr == (int)TestCmdAttr.录像后分析)
+                else if (algCmd.CmdAttr == (int)CmdAttr.OLMstarTakeViodeGetFilelist)
                 {
                     string url = "http://" + testip1;
                     ProductionTakeVideoSDCard form = ProductionTakeVideoSDCard.CreateInstrance(3, url, algCmd);
@@ -198,7 +198,7 @@ namespace VELSANIA.DashCam.Production
                         retValue = "1";
                         showRTSPvideo(testip1, rtspmodel);
                     }
-                    else if (form.DialogResult == DialogResult.Cancel)
+                    else if (form.DialogResult == DialogResult.No)
                     {
                         retValue = "0";
                         showRTSPvideo(testip1, rtspmodel);
@@ -209,7 +209,7 @@ namespace VELSANIA.DashCam.Production
                     }
 
                 }
-                else if (algCmd.CmdAttr == (int)TestCmdAttr.主键测试)
+                else if (algCmd.CmdAttr == (int)CmdAttr.SocketlistenKeyDown)
                 {
 
                     string url = "http://" + testip1;
@@ -226,17 +226,17 @@ namespace VELSANIA.DashCam.Production
                         {
                             retValue = "1";
                         }
-                        else if (form.FormResult == DialogResult.Cancel)
+                        else if (form.FormResult == DialogResult.No)
                         {
                             retValue = "0";
                         }
-                        // A result is saved only when the dialog ended with OK ("1") or Cancel
+                        // A result is saved only when the dialog ended with OK ("1") or No
                         // ("0"). SumTestOK runs either way, and the grid advances to the next test
                         // only when a result was recorded.
                         if (!string.IsNullOrEmpty(retValue))
                         {
                             SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text), deviceId1, CmdName, sendCmd, retValue, testvalue, sort, 2, barCode1);
-                            SetTestResult1(TestMethod.手工, deviceId1);
+                            SetTestResult1(TestMethod.ManualWork, deviceId1);
                         }
                         LocalDevice device1 = new LocalDevice();
                         device1.DeviceIP = testip1;
@@ -251,7 +251,7 @@ namespace VELSANIA.DashCam.Production
                     });
                     form.Show(this);
                 }
-                else if (algCmd.CmdAttr == (int)TestCmdAttr.GPS测试)
+                else if (algCmd.CmdAttr == (int)CmdAttr.GPSTest)
                 {
 
                     string url = "http://" + testip1;
@@ -262,14 +262,14 @@ namespace VELSANIA.DashCam.Production
                         {
                             retValue = "1";
                         }
-                        else if (form.FormResult == DialogResult.Cancel)
+                        else if (form.FormResult == DialogResult.No)
                         {
                             retValue = "0";
                         }
                         if (!string.IsNullOrEmpty(retValue))
                         {
                             SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text), deviceId1, CmdName, sendCmd, retValue, testvalue, sort, 2, barCode1);
-                            SetTestResult1(TestMethod.手工, deviceId1);
+                            SetTestResult1(TestMethod.ManualWork, deviceId1);
                         }
                         LocalDevice device1 = new LocalDevice();
                         device1.DeviceIP = testip1;
@@ -285,7 +285,7 @@ namespace VELSANIA.DashCam.Production
                     form.Show(this);
 
                 } 
-                else if (algCmd.CmdAttr == (int)TestCmdAttr.录音和麦克风测试)
+                else if (algCmd.CmdAttr == (int)CmdAttr.SoundRecordingAndCheckMic)
                 {
 
                     string url = "http://" + testip1;
@@ -299,14 +299,14 @@ namespace VELSANIA.DashCam.Production
                         {
                             retValue = "1";
                         }
-                        else if (form.FormResult == DialogResult.Cancel)
+                        else if (form.FormResult == DialogResult.No)
                         {
                             retValue = "0";
                         }
                         if (!string.IsNullOrEmpty(retValue))
                         {
                             SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text), deviceId1, CmdName, sendCmd, retValue, testvalue, sort, 2, barCode1);
-                            SetTestResult1(TestMethod.手工, deviceId1);
+                            SetTestResult1(TestMethod.ManualWork, deviceId1);
                         }
                         LocalDevice device1 = new LocalDevice();
                         device1.DeviceIP = testip1;
@@ -322,7 +322,7 @@ namespace VELSANIA.DashCam.Production
                     form.Show(this);
 
                 }
-                else if (algCmd.CmdAttr == (int)TestCmdAttr.电脑录音和麦克风测试)
+                else if (algCmd.CmdAttr == (int)CmdAttr.CheckMicByPCPlay)
                 {
                     string url = "http://" + testip1;
                     ProductRecodingSoundCheckMicByPC form = new ProductRecodingSoundCheckMicByPC(this.ifetchType.ToString() ?? "", url, algCmd);
@@ -334,12 +334,12 @@ namespace VELSANIA.DashCam.Production
                     {
                         retValue = "1";
                     }
-                    else if (form.DialogResult == DialogResult.Cancel)
+                    else if (form.DialogResult == DialogResult.No)
                     {
                         retValue = "0";
                     }
                 }
-                else if (algCmd.CmdAttr == (int)TestCmdAttr.EMMC固件写入测试)
+                else if (algCmd.CmdAttr == (int)CmdAttr.WriteDIDfor70Mai)
                 {
                     // Firmware writing needs the channel value reported by the device. If it is
                     // empty, the operator is told to run all automatic test items first, and
@@ -353,14 +353,13 @@ namespace VELSANIA.DashCam.Production
                     int f = 1;
                     foreach (DataGridViewRow row in dtGridView1.Rows)
                     {
-                        // Only rows above the clicked row count, and they are checked in the
-                        // testResult column. The 功能测试属性 gate checks every row in the testOK
-                        // column.
+                        // Only rows above the clicked row count. The 功能测试属性 gate checks every
+                        // row.
                         if (row.Index < e.RowIndex)
                         {
-                            if (row.Cells["testResult"].FormattedValue != null)
+                            if (row.Cells["testOK"].FormattedValue != null)
                             {
-                                if (row.Cells["testResult"].FormattedValue.ToString() != "通过")
+                                if (row.Cells["testOK"].FormattedValue.ToString() != "通过")
                                 {
                                     f = 0;
                                 }
@@ -392,11 +391,11 @@ namespace VELSANIA.DashCam.Production
                         if (form.DialogResult == DialogResult.OK)
                         {
                             retValue = "1";
-                            // On OK the dialog's returnKey becomes testvalue, and Cancel clears
+                            // On OK the dialog's returnKey becomes testvalue, and No clears
                             // it.
                             testvalue = form.returnKey;
                         }
-                        else if (form.DialogResult == DialogResult.Cancel)
+                        else if (form.DialogResult == DialogResult.No)
                         {
                             retValue = "0";
                             testvalue = "";
@@ -408,7 +407,7 @@ namespace VELSANIA.DashCam.Production
                         return;
                     }
                 }
-                else if (algCmd.CmdAttr == (int)TestCmdAttr.扫描二维码和写入)
+                else if (algCmd.CmdAttr == (int)CmdAttr.ScanORCodeAndWriteSN)
                 {
                     //查看是否已经测试通过
                     int f = 1;
@@ -416,9 +415,9 @@ namespace VELSANIA.DashCam.Production
                     {
                         if (row.Index < e.RowIndex)
                         {
-                            if (row.Cells["testResult"].FormattedValue != null)
+                            if (row.Cells["testOK"].FormattedValue != null)
                             {
-                                if (row.Cells["testResult"].FormattedValue.ToString() != "通过")
+                                if (row.Cells["testOK"].FormattedValue.ToString() != "通过")
                                 {
                                     f = 0;
                                 }
@@ -452,10 +451,10 @@ namespace VELSANIA.DashCam.Production
                         {
                             retValue = "1";
                             // testvalue carries the dialog's returnKey on OK and is empty on
-                            // Cancel.
+                            // No.
                             testvalue = form.returnKey;
                         }
-                        else if (form.DialogResult == DialogResult.Cancel)
+                        else if (form.DialogResult == DialogResult.No)
                         {
                             retValue = "0";
                             testvalue = "";
@@ -488,14 +487,14 @@ namespace VELSANIA.DashCam.Production
                         {
                             retValue = "1";
                         }
-                        else if (form.FormResult == DialogResult.Cancel)
+                        else if (form.FormResult == DialogResult.No)
                         {
                             retValue = "0";
                         }
                         if (!string.IsNullOrEmpty(retValue))
                         {
                             SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text), deviceId1, CmdName, sendCmd, retValue, testvalue, sort, 2, barCode1);
-                            SetTestResult1(TestMethod.手工, deviceId1);
+                            SetTestResult1(TestMethod.ManualWork, deviceId1);
                         }
                         LocalDevice device1 = new LocalDevice();
                         device1.DeviceIP = testip1;
@@ -554,7 +553,7 @@ namespace VELSANIA.DashCam.Production
                 return;
             }
 
-            if (attr == (int)TestCmdAttr.实时取景)
+            if (attr == (int)CmdAttr.RtspOrHttpPreview)
             {
                 if (sendCmd != "")
                 {
@@ -595,14 +594,14 @@ namespace VELSANIA.DashCam.Production
                 IHttpClientFactory? httpService = _serviceProvider.GetService<IHttpClientFactory>();
                 SolutionCmdModel? algCmd = await _solutionService.GetSolutionCmdDetailAsync(httpService, token, sort, Public.IsDecrypt);
                 #region 指令参数判断
-                if (algCmd.CmdAttr == (int)TestCmdAttr.功能测试属性)
+                if (algCmd.CmdAttr == (int)CmdAttr.Burn)
                 {
                     int f = 1;
-                    foreach (DataGridViewRow row in dtGridView1.Rows)
+                    foreach (DataGridViewRow row in dtGridView2.Rows)
                     {
-                        if (row.Cells["testOK"].FormattedValue != null)
+                        if (row.Cells["testOK2"].FormattedValue != null)
                         {
-                            if (row.Cells["testOK"].FormattedValue.ToString() != "通过")
+                            if (row.Cells["testOK2"].FormattedValue.ToString() != "通过")
                             {
                                 f = 0;
                             }
@@ -624,7 +623,7 @@ namespace VELSANIA.DashCam.Production
                         return;
                     }
                 }
-                else if (algCmd.CmdAttr == (int)TestCmdAttr.拍摄测试)
+                else if (algCmd.CmdAttr == (int)CmdAttr.TakePhotoAndCheckCamera)
                 {
                     string url = "http://" + testip2;
                     ProductTakePhotoAndCheckCamera form = new ProductTakePhotoAndCheckCamera(this.ifetchType.ToString() ?? "", url, algCmd);
@@ -636,12 +635,12 @@ namespace VELSANIA.DashCam.Production
                     {
                         retValue = "1";
                     }
-                    else if (form.DialogResult == DialogResult.Cancel)
+                    else if (form.DialogResult == DialogResult.No)
                     {
                         retValue = "0";
                     }
                 }
-                else if (algCmd.CmdAttr == (int)TestCmdAttr.录像前删除视频)
+                else if (algCmd.CmdAttr == (int)CmdAttr.NTKTakeViodeGetFilelist)
                 {
                     string url = "http://" + testip2;
                     // This video dialog gets no okkeystr or nokeystr here, unlike the first
@@ -654,7 +653,7 @@ namespace VELSANIA.DashCam.Production
                         retValue = "1";
                         showRTSPvideo2(testip2, rtspmodel);
                     }
-                    else if (form.DialogResult == DialogResult.Cancel)
+                    else if (form.DialogResult == DialogResult.No)
                     {
                         retValue = "0";
                         showRTSPvideo2(testip2, rtspmodel);
@@ -664,7 +663,7 @@ namespace VELSANIA.DashCam.Production
                         showRTSPvideo2(testip2, rtspmodel);
                     }
                 }
-                else if (algCmd.CmdAttr == (int)TestCmdAttr.录像后分析)
+                else if (algCmd.CmdAttr == (int)CmdAttr.OLMstarTakeViodeGetFilelist)
                 {
                     string url = "http://" + testip2;
                     ProductionTakeVideoSDCard form = ProductionTakeVideoSDCard.CreateInstrance(3, url, algCmd);
@@ -675,7 +674,7 @@ namespace VELSANIA.DashCam.Production
                         retValue = "1";
                         showRTSPvideo2(testip2, rtspmodel);
                     }
-                    else if (form.DialogResult == DialogResult.Cancel)
+                    else if (form.DialogResult == DialogResult.No)
                     {
                         retValue = "0";
                         showRTSPvideo2(testip2, rtspmodel);
@@ -685,7 +684,7 @@ namespace VELSANIA.DashCam.Production
                         showRTSPvideo2(testip2, rtspmodel);
                     }
                 }
-                else if (algCmd.CmdAttr == (int)TestCmdAttr.主键测试)
+                else if (algCmd.CmdAttr == (int)CmdAttr.SocketlistenKeyDown)
                 {
                     string url = "http://" + testip2;
                     ProducKeyON form = new ProducKeyON("2", url, algCmd);
@@ -699,16 +698,16 @@ namespace VELSANIA.DashCam.Production
                         {
                             retValue = "1";
                         }
-                        else if (form.FormResult == DialogResult.Cancel)
+                        else if (form.FormResult == DialogResult.No)
                         {
                             retValue = "0";
                         }
-                        // A result is saved only for OK or Cancel. SumTestOK for unit 2 always
+                        // A result is saved only for OK or No. SumTestOK for unit 2 always
                         // runs, and the grid advances only after a recorded result.
                         if (!string.IsNullOrEmpty(retValue))
                         {
                             SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text), deviceId2, CmdName, sendCmd, retValue, testvalue, sort, 2, barCode2);
-                            SetTestResult2(TestMethod.手工, deviceId2);
+                            SetTestResult2(TestMethod.ManualWork, deviceId2);
                         }
                         LocalDevice device1 = new LocalDevice();
                         device1.DeviceIP = testip2;
@@ -723,7 +722,7 @@ namespace VELSANIA.DashCam.Production
                     });
                     form.Show(this);
                 }
-                else if (algCmd.CmdAttr == (int)TestCmdAttr.GPS测试)
+                else if (algCmd.CmdAttr == (int)CmdAttr.GPSTest)
                 {
 
                     string url = "http://" + testip2;
@@ -734,14 +733,14 @@ namespace VELSANIA.DashCam.Production
                         {
                             retValue = "1";
                         }
-                        else if (form.FormResult == DialogResult.Cancel)
+                        else if (form.FormResult == DialogResult.No)
                         {
                             retValue = "0";
                         }
                         if (!string.IsNullOrEmpty(retValue))
                         {
                             SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text), deviceId2, CmdName, sendCmd, retValue, testvalue, sort, 2, barCode2);
-                            SetTestResult2(TestMethod.手工, deviceId2);
+                            SetTestResult2(TestMethod.ManualWork, deviceId2);
                         }
                         LocalDevice device1 = new LocalDevice();
                         device1.DeviceIP = testip2;
@@ -757,7 +756,7 @@ namespace VELSANIA.DashCam.Production
                     form.Show(this);
 
                 }
-                else if (algCmd.CmdAttr == (int)TestCmdAttr.录音和麦克风测试)
+                else if (algCmd.CmdAttr == (int)CmdAttr.SoundRecordingAndCheckMic)
                 {
 
                     string url = "http://" + testip2;
@@ -770,14 +769,14 @@ namespace VELSANIA.DashCam.Production
                         {
                             retValue = "1";
                         }
-                        else if (form.FormResult == DialogResult.Cancel)
+                        else if (form.FormResult == DialogResult.No)
                         {
                             retValue = "0";
                         }
                         if (!string.IsNullOrEmpty(retValue))
                         {
                             SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text), deviceId2, CmdName, sendCmd, retValue, testvalue, sort, 2, barCode2);
-                            SetTestResult2(TestMethod.手工, deviceId2);
+                            SetTestResult2(TestMethod.ManualWork, deviceId2);
                         }
                         LocalDevice device1 = new LocalDevice();
                         device1.DeviceIP = testip2;
@@ -793,7 +792,7 @@ namespace VELSANIA.DashCam.Production
                     form.Show(this);
 
                 }
-                else if (algCmd.CmdAttr == (int)TestCmdAttr.电脑录音和麦克风测试)
+                else if (algCmd.CmdAttr == (int)CmdAttr.CheckMicByPCPlay)
                 {
 
                     string url = "http://" + testip2;
@@ -802,13 +801,13 @@ namespace VELSANIA.DashCam.Production
                     form.nokeystr = nokeystr;
                     form.Location = new Point(10, 40);
                     // ShowDialog blocks until the PC-side audio dialog closes. OK gives "1",
-                    // Cancel gives "0", and anything else leaves retValue empty.
+                    // No gives "0", and anything else leaves retValue empty.
                     form.ShowDialog();
                     if (form.DialogResult == DialogResult.OK)
                     {
                         retValue = "1";
                     }
-                    else if (form.DialogResult == DialogResult.Cancel)
+                    else if (form.DialogResult == DialogResult.No)
                     {
                         retValue = "0";
                     }
@@ -831,14 +830,14 @@ namespace VELSANIA.DashCam.Production
                         {
                             retValue = "1";
                         }
-                        else if (form.FormResult == DialogResult.Cancel)
+                        else if (form.FormResult == DialogResult.No)
                         {
                             retValue = "0";
                         }
                         if (!string.IsNullOrEmpty(retValue))
                         {
                             SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text), deviceId2, CmdName, sendCmd, retValue, testvalue, sort, 2, barCode2);
-                            SetTestResult2(TestMethod.手工, deviceId2);
+                            SetTestResult2(TestMethod.ManualWork, deviceId2);
                         }
                         LocalDevice device1 = new LocalDevice();
                         device1.DeviceIP = testip2;

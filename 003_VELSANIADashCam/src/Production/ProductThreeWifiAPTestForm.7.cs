@@ -17,8 +17,8 @@ using System.Net.Http;
 using System.Net.NetworkInformation;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using WifiConnector;
 using WifiScan;
+using DeviceModel = AutoTest.dev_RunningLog.DeviceModel;
 
 
 
@@ -67,7 +67,7 @@ namespace VELSANIA.DashCam.Production
             // A stream row replaces the stream URL, name, id and model kept in fields. rtspmodel
             // is shared by all three slots, so later video starts in slots 1 and 2 also use this
             // model.
-            if (cmdAttr == (int)TestCmdAttr.RTSPStream_Test)
+            if (cmdAttr == (int)CmdAttr.RtspOrHttpPreview)
             {
                 if (sendCmd != "")
                 {
@@ -111,18 +111,18 @@ namespace VELSANIA.DashCam.Production
                 var s1 = _serviceProvider.GetService<IHttpClientFactory>();
                 var solutionCmd = await _solutionService.GetSolutionCmdDetailAsync(s1, token, sort, Public.IsDecrypt);
 
-                if (solutionCmd.CmdAttr == (Int32)(TestCmdAttr.TF_Card_Test))
+                if (solutionCmd.CmdAttr == (Int32)(CmdAttr.Burn))
                 {
 
                     // The card test may start only when every row's testOK cell shows the pass
                     // text "通过". A null formatted value counts as not passed, and so does a row
                     // that is still testing.
                     int IsAllPass = 1;
-                    foreach (DataGridViewRow dr in this.dtGridView1.Rows)
+                    foreach (DataGridViewRow dr in this.dtGridView3.Rows)
                     {
-                        if (dr.Cells["testOK"].FormattedValue != null)
+                        if (dr.Cells["testOK3"].FormattedValue != null)
                         {
-                            if (dr.Cells["testOK"].FormattedValue.ToString() != "通过")
+                            if (dr.Cells["testOK3"].FormattedValue.ToString() != "通过")
                             {
                                 IsAllPass = 0;
                             }
@@ -143,7 +143,7 @@ namespace VELSANIA.DashCam.Production
                         return;
                     }
                 }
-                else if (solutionCmd.CmdAttr == (Int32)(TestCmdAttr.TakePhotoAndCheck_Picture))
+                else if (solutionCmd.CmdAttr == (Int32)(CmdAttr.TakePhotoAndCheckCamera))
                 {
                     var url =  "http://" + testip3;
                     // Modal. retValue is "1" for OK, "0" for No, and stays empty for any other
@@ -163,7 +163,7 @@ namespace VELSANIA.DashCam.Production
                         retValue = "0";
                     }
                 }
-                else if (solutionCmd.CmdAttr == (Int32)(TestCmdAttr.SDVideo))
+                else if (solutionCmd.CmdAttr == (Int32)(CmdAttr.NTKTakeViodeGetFilelist))
                 {
                     var url = "http://" + testip3;
                     // Mode argument 1 is used here; the 360 branch uses 3.
@@ -187,7 +187,7 @@ namespace VELSANIA.DashCam.Production
                         showRTSPvideo3(testip3, rtspmodel);
                     }
                 }
-                else if (solutionCmd.CmdAttr == (Int32)(TestCmdAttr.SDVideo360))
+                else if (solutionCmd.CmdAttr == (Int32)(CmdAttr.OLMstarTakeViodeGetFilelist))
                 {
                     var url = "http://" + testip3;
                     var form2 = ProductionTakeVideoSDCard.CreateInstrance(3, url, solutionCmd);
@@ -209,7 +209,7 @@ namespace VELSANIA.DashCam.Production
                     }
                 }              
                 
-                else if (solutionCmd.CmdAttr==(Int32)(TestCmdAttr.BUTTON_CTG_MANUAL))
+                else if (solutionCmd.CmdAttr==(Int32)(CmdAttr.SocketlistenKeyDown))
                 {
                     var url = "http://" + testip3;
                     // Shown without blocking, with this form as owner, so the operator can keep
@@ -235,8 +235,8 @@ namespace VELSANIA.DashCam.Production
                         {
                             // Order id and device model are parsed from the labels when the
                             // callback fires, not when the row was clicked.
-                            SaveLocalTestResult(Convert.ToInt32(this.lblOrderId.Text), Convert.ToInt32(this.lblDeviceMode.Text), deviceId3, CmdName, sendCmd, retValue, testvalue, sort, (int)TestMethod.PC, barCode3);
-                            SetTestResult3(TestMethod.PC, deviceId3);
+                            SaveLocalTestResult(Convert.ToInt32(this.lblOrderId.Text), Convert.ToInt32(this.lblDeviceMode.Text), deviceId3, CmdName, sendCmd, retValue, testvalue, sort, (int)TestMethod.ManualWork, barCode3);
+                            SetTestResult3(TestMethod.ManualWork, deviceId3);
                         }
 
                         LocalDevice device = new LocalDevice()
@@ -259,7 +259,7 @@ namespace VELSANIA.DashCam.Production
 
                     form2.Show(this);
                 }
-                else if (solutionCmd.CmdAttr == (Int32)(TestCmdAttr.SelfDefine_GPS_Test))
+                else if (solutionCmd.CmdAttr == (Int32)(CmdAttr.GPSTest))
                 {
                     var url = "http://" + testip3;
                     ProducGPSTest form2 = new ProducGPSTest(ifetchType + "", url, solutionCmd);
@@ -279,8 +279,8 @@ namespace VELSANIA.DashCam.Production
 
                         if (!string.IsNullOrEmpty(retValue))
                         {
-                            SaveLocalTestResult(Convert.ToInt32(this.lblOrderId.Text), Convert.ToInt32(this.lblDeviceMode.Text), deviceId3, CmdName, sendCmd, retValue, testvalue, sort, (int)TestMethod.PC, barCode3);
-                            SetTestResult3(TestMethod.PC, deviceId3);
+                            SaveLocalTestResult(Convert.ToInt32(this.lblOrderId.Text), Convert.ToInt32(this.lblDeviceMode.Text), deviceId3, CmdName, sendCmd, retValue, testvalue, sort, (int)TestMethod.ManualWork, barCode3);
+                            SetTestResult3(TestMethod.ManualWork, deviceId3);
                         }
 
                         LocalDevice device = new LocalDevice()
@@ -301,7 +301,7 @@ namespace VELSANIA.DashCam.Production
 
                     form2.Show(this);
                 }
-                else if (solutionCmd.CmdAttr == (Int32)(TestCmdAttr.RecordVideoAndListenAudio))
+                else if (solutionCmd.CmdAttr == (Int32)(CmdAttr.SoundRecordingAndCheckMic))
                 {
                     var url = "http://" + testip3;
                     ProductRecodingSoundCheckMic form2 = new ProductRecodingSoundCheckMic(ifetchType + "", url, solutionCmd);
@@ -323,8 +323,8 @@ namespace VELSANIA.DashCam.Production
 
                         if (!string.IsNullOrEmpty(retValue))
                         {
-                            SaveLocalTestResult(Convert.ToInt32(this.lblOrderId.Text), Convert.ToInt32(this.lblDeviceMode.Text), deviceId3, CmdName, sendCmd, retValue, testvalue, sort, (int)TestMethod.PC, barCode3);
-                            SetTestResult3(TestMethod.PC, deviceId3);
+                            SaveLocalTestResult(Convert.ToInt32(this.lblOrderId.Text), Convert.ToInt32(this.lblDeviceMode.Text), deviceId3, CmdName, sendCmd, retValue, testvalue, sort, (int)TestMethod.ManualWork, barCode3);
+                            SetTestResult3(TestMethod.ManualWork, deviceId3);
                         }
 
                         LocalDevice device = new LocalDevice()
@@ -347,7 +347,7 @@ namespace VELSANIA.DashCam.Production
                     form2.Show(this);
 
                 }
-                 else if (solutionCmd.CmdAttr == (Int32)(TestCmdAttr.RecordVideoAndListenAudio_PC))
+                 else if (solutionCmd.CmdAttr == (Int32)(CmdAttr.CheckMicByPCPlay))
                 {
                     var url = "http://" + testip3;
                     ProductRecodingSoundCheckMicByPC form2 = new ProductRecodingSoundCheckMicByPC(ifetchType + "", url, solutionCmd);
@@ -394,8 +394,8 @@ namespace VELSANIA.DashCam.Production
 
                         if (!string.IsNullOrEmpty(retValue))
                         {
-                            SaveLocalTestResult(Convert.ToInt32(this.lblOrderId.Text), Convert.ToInt32(this.lblDeviceMode.Text), deviceId3, CmdName, sendCmd, retValue, testvalue, sort, (int)TestMethod.PC, barCode3);
-                            SetTestResult3(TestMethod.PC, deviceId3);
+                            SaveLocalTestResult(Convert.ToInt32(this.lblOrderId.Text), Convert.ToInt32(this.lblDeviceMode.Text), deviceId3, CmdName, sendCmd, retValue, testvalue, sort, (int)TestMethod.ManualWork, barCode3);
+                            SetTestResult3(TestMethod.ManualWork, deviceId3);
                         }
 
                         LocalDevice device = new LocalDevice()
@@ -456,6 +456,7 @@ namespace VELSANIA.DashCam.Production
             dotesting1 = true;
             testip1 = ip;
             testSSID1 = ssids;
+            deviceId1 = await GetDeviceIDAsync(null, "http://" + ip + QueryDeviceIDCMD);
 
             // The previous client is disposed before a new one is created, so only one socket per
             // slot talks to the device on port 5000. The connect is started without waiting for
@@ -486,6 +487,7 @@ namespace VELSANIA.DashCam.Production
             dotesting2 = true;
             testip2 = ip;
             testSSID2 = ssids;
+            deviceId2 = await GetDeviceIDAsync(null, "http://" + ip + QueryDeviceIDCMD);
             if (socket2 != null)
                 socket2.Dispose();
             socket2 = new SocketClient();
@@ -513,6 +515,7 @@ namespace VELSANIA.DashCam.Production
             dotesting3 = true;
             testip3 = ip;
             testSSID3 = ssids;
+            deviceId3 = await GetDeviceIDAsync(null, "http://" + ip + QueryDeviceIDCMD);
             if (socket3 != null)
                 socket3.Dispose();
             socket3 = new SocketClient();
@@ -856,7 +859,7 @@ namespace VELSANIA.DashCam.Production
             // Order and test data are bound only when a process id is set.
             if (ProcessId != "")
             {
-                BindData();
+                await BindData();
                 BindOrder();
             }
 

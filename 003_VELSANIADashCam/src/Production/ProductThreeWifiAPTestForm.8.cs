@@ -1,3 +1,4 @@
+using VELSANIA.DashCam.Comm;
 using System;
 using System.Collections.Generic;
 using System.Collections.Concurrent;
@@ -27,7 +28,6 @@ using SoundFingerprinting.Builder;
 using SoundFingerprinting.Audio;
 using System.Collections.Generic;
 using Microsoft.Extensions.Configuration;
-using SystemControl;
 using static System.Net.WebRequestMethods;
 using System.Security.Cryptography;
 using System.Threading;
@@ -59,7 +59,6 @@ using System.Runtime.InteropServices;
 using Microsoft.Win32;
 using Serilog;
 using System.Windows.Forms;
-using SystemControl;
 using System.Net.NetworkInformation;
 using System.Reflection;
 using System.Runtime.InteropServices;
@@ -277,7 +276,7 @@ namespace VELSANIA.DashCam.Production
                 IList<WifiConnector.WirelessNetworkInterface> currentLocalWifiNames = WifiConnector.GetLocalNetworkInterfaceNames(_configuration.GetSection("wwwwifi")["ssid"].ToString());
                 for (int i = 0; i < currentLocalWifiNames.Count; i++)
                 {
-                    if (currentLocalWifiNames[i].Name == LocalnetworkInterfacelist[0].Name)
+                    if (currentLocalWifiNames[i].Name == LocalnetworkInterfacelist[1].Name)
                     {
                         if (currentLocalWifiNames[i].SSID != testSSID1)
                         {
@@ -289,7 +288,7 @@ namespace VELSANIA.DashCam.Production
                             dotry1 += 1;
                             if (dotry1 >= 3)
                             {
-                                LocalnetworkInterfacelist[0].SSID = "";
+                                LocalnetworkInterfacelist[1].SSID = "";
                                 dotesting1 = false;
                                 deviceModel1.wifiname = "";
                                 deviceModel1.state = 0;
@@ -312,14 +311,14 @@ namespace VELSANIA.DashCam.Production
                 IList<WifiConnector.WirelessNetworkInterface> currentLocalWifiNames = WifiConnector.GetLocalNetworkInterfaceNames(_configuration.GetSection("wwwwifi")["ssid"].ToString());
                 for (int i = 0; i < currentLocalWifiNames.Count; i++)
                 {
-                    if (currentLocalWifiNames[i].Name == LocalnetworkInterfacelist[1].Name)
+                    if (currentLocalWifiNames[i].Name == LocalnetworkInterfacelist[2].Name)
                     {
                         if (currentLocalWifiNames[i].SSID != testSSID2)
                         {
                             dotry2 += 1;
                             if (dotry2 >= 3)
                             {
-                                LocalnetworkInterfacelist[1].SSID = "";
+                                LocalnetworkInterfacelist[2].SSID = "";
                                 dotesting2 = false;
                                 deviceModel2.wifiname = "";
                                 deviceModel2.state = 0;
@@ -342,14 +341,14 @@ namespace VELSANIA.DashCam.Production
                 IList<WifiConnector.WirelessNetworkInterface> currentLocalWifiNames = WifiConnector.GetLocalNetworkInterfaceNames(_configuration.GetSection("wwwwifi")["ssid"].ToString());
                 for (int i = 0; i < currentLocalWifiNames.Count; i++)
                 {
-                    if (currentLocalWifiNames[i].Name == LocalnetworkInterfacelist[2].Name)
+                    if (currentLocalWifiNames[i].Name == LocalnetworkInterfacelist[3].Name)
                     {
                         if (currentLocalWifiNames[i].SSID != testSSID3)
                         {
                             dotry3 += 1;
                             if (dotry3 >= 3)
                             {
-                                LocalnetworkInterfacelist[2].SSID = "";
+                                LocalnetworkInterfacelist[3].SSID = "";
                                 dotesting3 = false;
                                 deviceModel3.wifiname = "";
                                 deviceModel3.state = 0;
@@ -430,7 +429,7 @@ namespace VELSANIA.DashCam.Production
                                             {
                                                 int part2 = int.Parse(ssidpart[1]);
                                                 int part3 = int.Parse(ssidpart[2]);
-                                                ip = "192.168." + part2.ToString() + "." + part3.ToString();
+                                                ip = Public.DeviceHost("192.168." + part2.ToString() + "." + part3.ToString());
                                             }
                                             catch (Exception)
                                             {
@@ -501,7 +500,7 @@ namespace VELSANIA.DashCam.Production
                                             {
                                                 int part2 = int.Parse(ssidpart[1]);
                                                 int part3 = int.Parse(ssidpart[2]);
-                                                ip = "192.168." + part2.ToString() + "." + part3.ToString();
+                                                ip = Public.DeviceHost("192.168." + part2.ToString() + "." + part3.ToString());
                                             }
                                             catch (Exception)
                                             {
@@ -559,7 +558,7 @@ namespace VELSANIA.DashCam.Production
                                             {
                                                 int part2 = int.Parse(ssidpart[1]);
                                                 int part3 = int.Parse(ssidpart[2]);
-                                                ip = "192.168." + part2.ToString() + "." + part3.ToString();
+                                                ip = Public.DeviceHost("192.168." + part2.ToString() + "." + part3.ToString());
                                             }
                                             catch (Exception)
                                             {
@@ -607,7 +606,6 @@ namespace VELSANIA.DashCam.Production
             await Task.Run(() => CheckDoConnetWifiAndTest());
         }
 
-        private SemaphoreSlim _semaphore = new SemaphoreSlim(1, 1); // 初始化信号量，初始计数为1，最大计数为1
 
         /// <summary>
         /// Starts one connect pass per tick, and never more than one from this timer at a time.

@@ -1,3 +1,4 @@
+using VELSANIA.DashCam.Comm;
 using VELSANIA.DashCam.Core;
 using VELSANIA.DashCam.Core.Models;
 using VELSANIA.DashCam.Core.Services;
@@ -70,7 +71,7 @@ namespace VELSANIA.DashCam.Production
                 }
                 #endregion 
                 #region 
-                // The in-progress text stays until the embedded form reports OK or Abort.
+                // The in-progress text stays until the embedded form reports OK or No.
                 dtGridView2.CurrentRow.Cells["testOK2"].Value = "正在测试"; 
                 SolutionCmdModel solutionCmdModel2 = new SolutionCmdModel()
                 {
@@ -115,7 +116,7 @@ namespace VELSANIA.DashCam.Production
                 // client area.
                 ProducKeyform2.Size = splitContainer3.Panel1.ClientSize; 
                 ProducKeyform2.SetCallback((result) => { 
-                    // Only OK and Abort change the cell. Any other FormResult leaves it at 正在测试
+                    // Only OK and No change the cell. Any other FormResult leaves it at 正在测试
                     // and does not call doManualtest2.
                     if (ProducKeyform2.FormResult == DialogResult.OK)
                     {
@@ -126,7 +127,7 @@ namespace VELSANIA.DashCam.Production
                         doManualtest2();
                         return;
                     }
-                    if (ProducKeyform2.FormResult == DialogResult.Abort)
+                    if (ProducKeyform2.FormResult == DialogResult.No)
                     {
                         dtGridView2.CurrentRow.Cells["testOK2"].Value = "失败";
                         dtGridView2.CurrentRow.Cells["testOK2"].Style = errorstyle;
@@ -206,7 +207,7 @@ namespace VELSANIA.DashCam.Production
                         doManualtest2();
                         return;
                     }
-                    if (ProducAccTestform2.FormResult == DialogResult.Abort)
+                    if (ProducAccTestform2.FormResult == DialogResult.No)
                     {
                         dtGridView2.CurrentRow.Cells["testOK2"].Value = "失败";
                         dtGridView2.CurrentRow.Cells["testOK2"].Style = errorstyle;
@@ -337,7 +338,7 @@ namespace VELSANIA.DashCam.Production
                         doManualtest3();
                         return;
                     }
-                    if (ProducAccTestform3.FormResult == DialogResult.Abort)
+                    if (ProducAccTestform3.FormResult == DialogResult.No)
                     {
                         dtGridView3.CurrentRow.Cells["testOK3"].Value = "失败";
                         dtGridView3.CurrentRow.Cells["testOK3"].Style = errorstyle;
@@ -411,7 +412,7 @@ namespace VELSANIA.DashCam.Production
                         doManualtest3();
                         return;
                     }
-                    if (ProducKeyform3.FormResult == DialogResult.Abort)
+                    if (ProducKeyform3.FormResult == DialogResult.No)
                     {
                         dtGridView3.CurrentRow.Cells["testOK3"].Value = "失败";
                         dtGridView3.CurrentRow.Cells["testOK3"].Style = errorstyle;

@@ -72,7 +72,7 @@ namespace VELSANIA.DashCam.Production
                 #endregion
                 if (result != null)
                 {
-                    if (ifetchType == Convert.ToInt32(FetchType.Function))
+                    if (ifetchType == Convert.ToInt32(FetchType.ByXml))
                     {
                         string stopMark = "</Function>";
                         // startFlag is the XPath prefix, so keys are looked up as direct children
@@ -164,7 +164,7 @@ namespace VELSANIA.DashCam.Production
 
                         #endregion
                     }
-                    else if (ifetchType == Convert.ToInt32(FetchType.Uppercase))
+                    else if (ifetchType == Convert.ToInt32(FetchType.ByText))
                     {
                         if (string.IsNullOrEmpty(okValue))
                         {
@@ -299,7 +299,7 @@ namespace VELSANIA.DashCam.Production
                             }
                         }
                     }
-                    else if (ifetchType == Convert.ToInt32(FetchType.Json))
+                    else if (ifetchType == Convert.ToInt32(FetchType.ByJson))
                     {
                         // An empty reply fails with "0" before any parsing.
                         if (string.IsNullOrEmpty(result))
@@ -379,7 +379,7 @@ namespace VELSANIA.DashCam.Production
                 #endregion
                 if (result != null)
                 {
-                    if (ifetchType == Convert.ToInt32(FetchType.Function))
+                    if (ifetchType == Convert.ToInt32(FetchType.ByXml))
                     {
                         string stopMark = "</Function>";
                         string startFlag = "Function/";
@@ -455,7 +455,7 @@ namespace VELSANIA.DashCam.Production
 
                         #endregion
                     }
-                    else if (ifetchType == Convert.ToInt32(FetchType.Uppercase))
+                    else if (ifetchType == Convert.ToInt32(FetchType.ByText))
                     {
                         if (string.IsNullOrEmpty(okValue))
                         {
@@ -562,7 +562,7 @@ namespace VELSANIA.DashCam.Production
                             }
                         }
                     }
-                    else if (ifetchType == Convert.ToInt32(FetchType.Json))
+                    else if (ifetchType == Convert.ToInt32(FetchType.ByJson))
                     {
                         if (string.IsNullOrEmpty(result))
                         {
@@ -654,7 +654,7 @@ namespace VELSANIA.DashCam.Production
                         // The average is therefore the share of matching readings, e.g. 4 of 5
                         // gives 0.8. The whole reply goes to LoadXml here, without cutting at the
                         // closing tag.
-                        if (ifetchType == Convert.ToInt32(FetchType.Function))
+                        if (ifetchType == Convert.ToInt32(FetchType.ByXml))
                         {
                             XmlDocument mydoc = new XmlDocument();
                             mydoc.LoadXml(result);
@@ -679,7 +679,7 @@ namespace VELSANIA.DashCam.Production
                             }
                             #endregion
                         }
-                        else if (ifetchType == Convert.ToInt32(FetchType.Uppercase))
+                        else if (ifetchType == Convert.ToInt32(FetchType.ByText))
                         {
                             if (string.IsNullOrEmpty(okValue))
                             {
@@ -700,7 +700,7 @@ namespace VELSANIA.DashCam.Production
                                 }
                             }
                         }
-                        else if (ifetchType == Convert.ToInt32(FetchType.Json))
+                        else if (ifetchType == Convert.ToInt32(FetchType.ByJson))
                         {
                             // JSON replies always score 0 here.
                             totalValue += 0;

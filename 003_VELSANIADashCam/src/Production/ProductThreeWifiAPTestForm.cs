@@ -1,7 +1,6 @@
 using NAudio.CoreAudioApi;
 using OpenCvSharp;
 using OpenCvSharp.Aruco;
-using OpenCvSharp.Extensions;
 using VELSANIA.DashCam.Comm;
 using VELSANIA.DashCam.Core;
 using VELSANIA.DashCam.Core.Entities;
@@ -23,13 +22,13 @@ using System.Runtime.InteropServices;
 using System.Security.Cryptography;
 using System.Text.Json;
 using System.Threading;
-using static VELSANIA.DashCam.Production.WifiScan;
+using WifiScan;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using SQL_OperateLib;
 using static System.Windows.Forms.VisualStyles.VisualStyleElement;
 using System.ComponentModel;
-using WifiConnector;
+using static VELSANIA.DashCam.Production.WifiConnector;
 using Newtonsoft.Json;
 
 namespace VELSANIA.DashCam.Production
@@ -225,9 +224,9 @@ namespace VELSANIA.DashCam.Production
         Dictionary<string, string> Testlists1;
         Dictionary<string, string> Testlists2;
         Dictionary<string, string> Testlists3;
-        DeviceModel deviceModel1;
-        DeviceModel deviceModel2;
-        DeviceModel deviceModel3;
+        AutoTest.dev_RunningLog.DeviceModel deviceModel1;
+        AutoTest.dev_RunningLog.DeviceModel deviceModel2;
+        AutoTest.dev_RunningLog.DeviceModel deviceModel3;
         IList<WifiConnector.WirelessNetworkInterface> LocalnetworkInterfacelist = new List<WifiConnector.WirelessNetworkInterface>();
         IList<WifiNetworkInfo> wifiDevicelist = new List<WifiNetworkInfo>();
 
@@ -476,7 +475,7 @@ namespace VELSANIA.DashCam.Production
         /// <summary>
         /// 绑定
         /// </summary>
-        private async void BindData()
+        private async Task BindData()
         {
             //有流程才加载指令列表
             if (ProcessId != "")
@@ -485,8 +484,7 @@ namespace VELSANIA.DashCam.Production
                 UserInfo userInfo = await _userInfoService.GetUserInfo();
                 if (userInfo != null)
                 {
-                    // BindOrder sends this token as well, so it stays null there until this method
-                    // has passed the user lookup.
+                    // BindOrder sends this token as well; Shown awaits this method before BindOrder.
                     token = userInfo.AccessToken;
                     IHttpClientFactory httpClientFactory = _serviceProvider.GetService<IHttpClientFactory>();
                     string orderId = lblOrderId.Text;
@@ -507,6 +505,14 @@ namespace VELSANIA.DashCam.Production
 
                     dtGridView3.AutoGenerateColumns = false;
                     this.dtGridView3.DataSource = Cmdlist.Where(t => t.TestMethod == 1 || t.TestMethod == 2).ToList();
+
+                    // 订单模式：表格是方案指令，点击测试项走方案指令的测试
+                    dtGridView1.CellContentClick -= dtGridView1_CellContentClick;
+                    dtGridView1.CellContentClick += dtManual_CellContentClick;
+                    dtGridView2.CellContentClick -= dtGridView2_CellContentClick;
+                    dtGridView2.CellContentClick += dtManual2_CellContentClick;
+                    dtGridView3.CellContentClick -= dtGridView3_CellContentClick;
+                    dtGridView3.CellContentClick += dtManual3_CellContentClick;
 
                     for (int i = 0; i < Cmdlist.Count; i++)
                     {
@@ -570,15 +576,15 @@ namespace VELSANIA.DashCam.Production
                     this.ifetchType = smodel.FetchType;
                     // Compares the stored int with the enum's numeric value. The device IP list is
                     // emptied only for SocketScam.
-                    if (GlobalVars.scamtype == Convert.ToInt32(ScamType.SocketScam))
+                    if (GlobalVars.scamtype == Convert.ToInt32(ScamType.BySocket))
                     {
                         //清空IP
                         GlobalVars.deviceIPlist.Clear();
 
                     }
-                    // IsSocketScam ends up true only for ScamType.SearchScam and false for every
+                    // IsSocketScam ends up true only for ScamType.ByPCScam and false for every
                     // other scan type.
-                    if (GlobalVars.scamtype == Convert.ToInt32(ScamType.SearchScam))
+                    if (GlobalVars.scamtype == Convert.ToInt32(ScamType.ByPCScam))
                     {
                         IsSocketScam = true;
                     }

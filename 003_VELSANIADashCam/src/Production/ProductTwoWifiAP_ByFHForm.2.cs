@@ -70,7 +70,7 @@ public partial class ProductTwoWifiAP_ByFHForm : Form, IMessageReceiver
             if (jsonString != null)
             {
                 // The reply format comes from ifetchType, not from the reply content.
-                if (ifetchType == Convert.ToInt32(FetchType.HttpXml))
+                if (ifetchType == Convert.ToInt32(FetchType.ByXml))
                 {
                     // The reply is cut just after the first closing </Function>, or else the first
                     // </LIST>, so bytes after the root element do not reach LoadXml. The XPath
@@ -156,7 +156,7 @@ public partial class ProductTwoWifiAP_ByFHForm : Form, IMessageReceiver
                         }
                     }
                 }
-                else if (ifetchType == Convert.ToInt32(FetchType.HttpText))
+                else if (ifetchType == Convert.ToInt32(FetchType.ByText))
                 {
                     if (string.IsNullOrEmpty(okValue))
                     {
@@ -289,7 +289,7 @@ public partial class ProductTwoWifiAP_ByFHForm : Form, IMessageReceiver
                     }
 
                 }
-                else if (ifetchType == Convert.ToInt32(FetchType.HttpJson))
+                else if (ifetchType == Convert.ToInt32(FetchType.ByJson))
                 {
                     // 定义要查找的关键字
                     if (string.IsNullOrEmpty(jsonString))
@@ -393,7 +393,7 @@ public partial class ProductTwoWifiAP_ByFHForm : Form, IMessageReceiver
                 {
                     // For XML, each matching reading adds 1, so the average is the match fraction.
                     // For example, 3 matches out of 5 gives 0.6. JSON readings add nothing.
-                    if (ifetchType == Convert.ToInt32(FetchType.HttpXml))
+                    if (ifetchType == Convert.ToInt32(FetchType.ByXml))
                     {
                         // 创建XmlDocument对象并加载XML字符串
                         XmlDocument doc = new XmlDocument();
@@ -419,7 +419,7 @@ public partial class ProductTwoWifiAP_ByFHForm : Form, IMessageReceiver
                             total += 0;
                         }
                     }
-                    else if (ifetchType == Convert.ToInt32(FetchType.HttpText))
+                    else if (ifetchType == Convert.ToInt32(FetchType.ByText))
                     {
                         if (string.IsNullOrEmpty(okValue))
                         {
@@ -439,7 +439,7 @@ public partial class ProductTwoWifiAP_ByFHForm : Form, IMessageReceiver
                             }
                         }
                     }
-                    else if (ifetchType == Convert.ToInt32(FetchType.HttpJson))
+                    else if (ifetchType == Convert.ToInt32(FetchType.ByJson))
                     {
                         total += 0;
                     }

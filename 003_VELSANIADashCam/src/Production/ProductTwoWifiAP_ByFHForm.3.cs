@@ -1,3 +1,4 @@
+using VELSANIA.DashCam.Comm;
 using DirectShowLib;
 using LibVLCSharp.Shared;
 using LibVLCSharp.WinForms;
@@ -142,11 +143,8 @@ namespace VELSANIA.DashCam.Production
 			this.stopScam = true;
 		}
 
-		string rtsp = "";
 		string userid = "";
 		string checkSurface = "";
-		LibVLC libVLC = null;
-		MediaPlayer mp = null, mp2 = null, mp3 = null;
 		private async void btnSubmit_Click(object sender, EventArgs e)
 		{
 		}
@@ -814,6 +812,49 @@ namespace VELSANIA.DashCam.Production
 			public int keycount;
 		}
 		/// <summary>
+		/// 1号表格的一行测试项
+		/// </summary>
+		class TestItemModel
+		{
+			public string msgid { get; set; }
+			public string OrderSort { get; set; }
+			public string TestItemName { get; set; }
+			public string testvalue { get; set; }
+			public string testOK { get; set; }
+			public string testMethod { get; set; }
+		}
+		/// <summary>
+		/// 2号表格的一行测试项
+		/// </summary>
+		class TestItemModel2
+		{
+			public string msgid2 { get; set; }
+			public string OrderSort2 { get; set; }
+			public string TestItemName2 { get; set; }
+			public string testvalue2 { get; set; }
+			public string testOK2 { get; set; }
+			public string testMethod2 { get; set; }
+		}
+		List<TestItemModel> listResultModel1 = new List<TestItemModel>();
+		List<TestItemModel2> listTestItem2 = new List<TestItemModel2>();
+		/// <summary>
+		/// 绑定后按行号填写步骤序号
+		/// </summary>
+		private void initbindingdata_zifu1()
+		{
+			foreach (DataGridViewRow row in dtGridView1.Rows)
+			{
+				row.Cells["OrderSort"].Value = (row.Index + 1).ToString();
+			}
+		}
+		private void initbindingdata_zifu2()
+		{
+			foreach (DataGridViewRow row in dtGridView2.Rows)
+			{
+				row.Cells["OrderSort2"].Value = (row.Index + 1).ToString();
+			}
+		}
+		/// <summary>
 		/// Loads the items the unit reports into its grid, opens its socket and runs the automatic
 		/// items.
 		/// </summary>
@@ -823,6 +864,8 @@ namespace VELSANIA.DashCam.Production
 			igk.idlist = idlist;
 			igk.deviceIP = deviceIP;
 			igk.keycount = keycount;
+			// 本窗口没有测试项选择框：设备上报的测试项就是要测的项
+			msgidlist = idlist;
 			// An empty msgidlist is reported only once, guarded by showtestlisting. Later calls
 			// with an empty list do nothing.
 			if (msgidlist == "")
@@ -871,13 +914,14 @@ namespace VELSANIA.DashCam.Production
 				}
 				if (labeldeviceNo1.Text.Contains(Wifiname))
 				{
-					Testlists1 = Testlists;
+					Testlists1 = Testlists.ToDictionary(entry => entry.Key, entry => entry.Value);
+					presskeycount1 = igk.keycount;
 					CurrentTestOrderSort1 = 0;
-					// Keys listed in the unit's space-separated idlist are removed from the list,
+					// Keys not listed in the unit's space-separated idlist are removed from the list,
 					// except 2 and 99, which are kept.
 					HashSet<string> allowedKeys = new HashSet<string>(igk.idlist.Split(' '));
 					// 检查并删除字典中包含的键
-					foreach (var key in Testlists1.Keys.Where(t => allowedKeys.Contains(t)).ToList())
+					foreach (var key in Testlists1.Keys.Where(t => !allowedKeys.Contains(t)).ToList())
 					{
 						if (key != "2" && key != "99")
 						{
@@ -903,12 +947,13 @@ namespace VELSANIA.DashCam.Production
 							// Each row pairs the nth key with the nth value, so Keys and Values
 							// must enumerate in the same order.
 							List<string> list = Testlists1.Values.ToList(); // 获取所有值
-							List<ResultModel> li = new List<ResultModel>();
+							List<TestItemModel> li = new List<TestItemModel>();
 							foreach (var t in Testlists1.Keys.ToList())
 							{
-								ResultModel resultModel = new ResultModel();
+								TestItemModel resultModel = new TestItemModel();
 								resultModel.msgid = t;
-								resultModel.TestItemName = list[xdd];
+								resultModel.TestItemName = list[xdd].Split(";")[0];
+								resultModel.testMethod = list[xdd].Split(";")[1];
 								resultModel.OrderSort = "";
 								resultModel.testOK = "未开始";
 								li.Add(resultModel);
@@ -943,11 +988,12 @@ namespace VELSANIA.DashCam.Production
 				{
 					// Follows the same steps as unit 1, using Testlists2, dtGridView2, socket 2
 					// and StartAutoTest2.
-					Testlists2 = Testlists;
+					Testlists2 = Testlists.ToDictionary(entry => entry.Key, entry => entry.Value);
+					presskeycount2 = igk.keycount;
 					CurrentTestOrderSort2 = 0;
 					HashSet<string> allowedKeys = new HashSet<string>(igk.idlist.Split(' '));
 					// 检查并删除字典中包含的键
-					foreach (var key in Testlists2.Keys.Where(t => allowedKeys.Contains(t)).ToList())
+					foreach (var key in Testlists2.Keys.Where(t => !allowedKeys.Contains(t)).ToList())
 					{
 						if (key != "2" && key != "99")
 						{
@@ -970,19 +1016,20 @@ namespace VELSANIA.DashCam.Production
 							int xdd = 0;
 
 							List<string> list = Testlists2.Values.ToList(); // 获取所有值
-							List<ResultModel> li = new List<ResultModel>();
+							List<TestItemModel2> li = new List<TestItemModel2>();
 							foreach (var t in Testlists2.Keys.ToList())
 							{
-								ResultModel resultModel = new ResultModel();
+								TestItemModel2 resultModel = new TestItemModel2();
 								resultModel.msgid2 = t;
-								resultModel.TestItemName2 = list[xdd];
+								resultModel.TestItemName2 = list[xdd].Split(";")[0];
+								resultModel.testMethod2 = list[xdd].Split(";")[1];
 								resultModel.OrderSort2 = "";
 								resultModel.testOK2 = "未开始";
 								li.Add(resultModel);
 								xdd += 1;
 							}
-							listResultModel2 = li;
-							dtGridView2.DataSource = listResultModel2;
+							listTestItem2 = li;
+							dtGridView2.DataSource = listTestItem2;
 							dtGridView2.Columns[1].Width = 60;
 
 							dtGridView2.Columns[2].Width = dtGridView1.Columns[2].Width;

@@ -1,5 +1,5 @@
+using VELSANIA.DashCam.Comm;
 using DirectShowLib;
-using OpenCvSharp.Extensions;
 using VELSANIA.DashCam.Core;
 using VELSANIA.DashCam.Core.Models;
 using VELSANIA.DashCam.UsbTest;
@@ -12,8 +12,8 @@ using System.Management;
 using System.Net.NetworkInformation;
 using System.Windows.Forms;
 using WifiScan;
-using static WifiConnector.Wifi;
 using static WifiScan.WinAPI;
+using DeviceModel = AutoTest.dev_RunningLog.DeviceModel;
 
 namespace VELSANIA.DashCam.Production;
 
@@ -175,7 +175,7 @@ public partial class ProductTwoWifiAP_ByFHForm : Form, IMessageReceiver
     }
     private void PlayStream(LibVLCSharp.Shared.MediaPlayer player, LibVLCSharp.WinForms.VideoView view, string deviceIP,string mode)
     {
-        string url = rtsp.ReplaceRtspIp(deviceIP);
+        string url = Tools.ReplaceRtspIp(rtsp, deviceIP);
         if (mode.Contains("://") == false)
         {
             url = $"{mode}://{deviceIP}{rtsp}"; 
@@ -384,7 +384,7 @@ public partial class ProductTwoWifiAP_ByFHForm : Form, IMessageReceiver
 
         try
         {
-            await socket1.StartClientAsync(ip);
+            await socket1.StartClientAsync(ip, 5000);
 
             Console.WriteLine("Socket客户端已启动");
         }
@@ -413,7 +413,7 @@ public partial class ProductTwoWifiAP_ByFHForm : Form, IMessageReceiver
 
         try
         {
-            await socket2.StartClientAsync(ip);
+            await socket2.StartClientAsync(ip, 5000);
 
             Console.WriteLine("Socket客户端已启动");
         }
@@ -742,7 +742,7 @@ public partial class ProductTwoWifiAP_ByFHForm : Form, IMessageReceiver
         // needed for each camera slot.
         if (LocalnetworkInterfacelist.Count <= 1)
         {
-            AutoClosingMessageBox.Show("至少要有2个无线网卡才能测试", "提示");
+            AutoClosingMessageBox.Show("至少要有2个无线网卡才能测试", "提示", 5000);
 
             System.Diagnostics.Process.Start("control.exe", "ncpa.cpl"); // 打开网络连接设置 
             this.Close();

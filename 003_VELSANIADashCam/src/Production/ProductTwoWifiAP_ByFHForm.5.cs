@@ -1,3 +1,4 @@
+using VELSANIA.DashCam.Comm;
 using AutoTest;
 using Newtonsoft.Json;
 using VELSANIA.DashCam.Core.Models;
@@ -16,12 +17,9 @@ using System.Runtime.Versioning;
 using Newtonsoft.Json.Linq;
 using System.Text.Json.Nodes;
 using LibVLCSharp.Shared;
-using System.Speech.Synthesis;
 using System.Windows.Forms.Design;
 using System.Drawing.Drawing2D;
-using NAudio.CoreAudioApi;
 using WifiScan;
-using WifiConnector;
 using Microsoft.Extensions.Configuration;
 using DirectShowLib;
 using Serilog;
@@ -117,17 +115,17 @@ namespace VELSANIA.DashCam.Production
         {
             if (dotesting1 && LocalnetworkInterfacelist.Count > 1 && LocalnetworkInterfacelist[1].SSID == testSSID1)
             {
-                var templist = WifiConnector.WifiConnector.GetLocalNetworkInterfaceNames(_configuration.GetSection("wwwwifi")["ssid"].ToString());
+                var templist = WifiConnector.GetLocalNetworkInterfaceNames(_configuration.GetSection("wwwwifi")["ssid"].ToString());
                 for (int i = 0; i < templist.Count; i++)
                 {
-                    if (templist[i].Name == LocalnetworkInterfacelist[0].Name)
+                    if (templist[i].Name == LocalnetworkInterfacelist[1].Name)
                     {
                         if (templist[i].SSID != testSSID1)
                         {
                             dotry1++;
                             if (dotry1 >= 3)
                             {
-                                LocalnetworkInterfacelist[0].SSID = "";
+                                LocalnetworkInterfacelist[1].SSID = "";
                                 dotesting1 = false;
                                 deviceModel1.wifiname = "";
                                 deviceModel1.state = (int)DeviceState.Offline;
@@ -149,17 +147,17 @@ namespace VELSANIA.DashCam.Production
             }
             if (dotesting2 && LocalnetworkInterfacelist.Count > 2 && LocalnetworkInterfacelist[2].SSID == testSSID2)
             {
-                var templist = WifiConnector.WifiConnector.GetLocalNetworkInterfaceNames(_configuration.GetSection("wwwwifi")["ssid"].ToString());
+                var templist = WifiConnector.GetLocalNetworkInterfaceNames(_configuration.GetSection("wwwwifi")["ssid"].ToString());
                 for (int i = 0; i < templist.Count; i++)
                 {
-                    if (templist[i].Name == LocalnetworkInterfacelist[1].Name)
+                    if (templist[i].Name == LocalnetworkInterfacelist[2].Name)
                     {
                         if (templist[i].SSID != testSSID2)
                         {
                             dotry2++;
                             if (dotry2 >= 3)
                             {
-                                LocalnetworkInterfacelist[1].SSID = "";
+                                LocalnetworkInterfacelist[2].SSID = "";
                                 dotesting2 = false;
                                 deviceModel2.wifiname = "";
                                 deviceModel2.state = (int)DeviceState.Offline;
@@ -229,7 +227,7 @@ namespace VELSANIA.DashCam.Production
                             if (LocalnetworkInterfacelist.Count() > 1)
                             {
                                 Log.Error("系统断开 wifi" + LocalnetworkInterfacelist[1].Name);
-                                WifiConnector.WifiConnector.DisconnectToWifiByCmd(LocalnetworkInterfacelist[1].Name);
+                                WifiConnector.DisconnectToWifiByCmd(LocalnetworkInterfacelist[1].Name);
                             }
                         }
 
@@ -237,7 +235,7 @@ namespace VELSANIA.DashCam.Production
                         // Every unit's access point is joined with the same fixed passphrase. If
                         // the join fails, that SSID is dropped from the candidates instead of
                         // being retried.
-                        if (WifiConnector.WifiConnector.ConnectToWifiByAPI(inter.Name, ssid, "12345678"))
+                        if (WifiConnector.ConnectToWifiByAPI(inter.Name, ssid, "12345678"))
                         {
                             Log.Error("ConnectToWifiByAPI 完成");
                             LocalnetworkInterfacelist[1].SSID = ssid;
@@ -253,7 +251,7 @@ namespace VELSANIA.DashCam.Production
                                 {
                                     int wifiip1 = int.Parse(wifiids[1]);
                                     int wifiip2 = int.Parse(wifiids[2]);
-                                    testip = "192.168." + wifiip1.ToString() + "." + wifiip2.ToString();
+                                    testip = Public.DeviceHost("192.168." + wifiip1.ToString() + "." + wifiip2.ToString());
                                 }
                                 catch (Exception)
                                 {
@@ -322,12 +320,12 @@ namespace VELSANIA.DashCam.Production
                             if (LocalnetworkInterfacelist.Count() > 2)
                             {
                                 Log.Error("系统断开 wifi " + LocalnetworkInterfacelist[2].Name);
-                                WifiConnector.WifiConnector.DisconnectToWifiByCmd(LocalnetworkInterfacelist[2].Name);
+                                WifiConnector.DisconnectToWifiByCmd(LocalnetworkInterfacelist[2].Name);
                             }
                         }
 
 
-                        if (WifiConnector.WifiConnector.ConnectToWifiByAPI(inter.Name, ssid, "12345678"))
+                        if (WifiConnector.ConnectToWifiByAPI(inter.Name, ssid, "12345678"))
                         {
                             LocalnetworkInterfacelist[2].SSID = ssid;
 
@@ -339,7 +337,7 @@ namespace VELSANIA.DashCam.Production
                                 {
                                     int wifiip1 = int.Parse(wifiids[1]);
                                     int wifiip2 = int.Parse(wifiids[2]);
-                                    testip = "192.168." + wifiip1.ToString() + "." + wifiip2.ToString();
+                                    testip = Public.DeviceHost("192.168." + wifiip1.ToString() + "." + wifiip2.ToString());
                                 }
                                 catch (Exception)
                                 {
@@ -456,7 +454,7 @@ namespace VELSANIA.DashCam.Production
                 wifipre = textBoxwifi.Text;
                 // Saved profiles matching the prefix are removed before a new search. If this
                 // throws, the search is aborted.
-                WifiConnector.WifiConnector.DeleteAllwifi(wifipre);
+                WifiConnector.DeleteAllwifi(wifipre);
             }
             catch (Exception ex)
             {
@@ -592,7 +590,7 @@ namespace VELSANIA.DashCam.Production
             if (LocalnetworkInterfacelist.Count() > 1)
             {
                 Log.Error("手动断开了wifi " + LocalnetworkInterfacelist[1].Name);
-                WifiConnector.WifiConnector.DisconnectToWifiByCmd(LocalnetworkInterfacelist[1].Name);
+                WifiConnector.DisconnectToWifiByCmd(LocalnetworkInterfacelist[1].Name);
                 // Clearing the recorded SSID makes the next connect pass treat the adapter as
                 // free.
                 LocalnetworkInterfacelist[1].SSID = "";
@@ -629,7 +627,7 @@ namespace VELSANIA.DashCam.Production
             if (LocalnetworkInterfacelist.Count() > 1)
             {
                 Log.Error("手动断开了wifi " + LocalnetworkInterfacelist[1].Name);
-                WifiConnector.WifiConnector.DisconnectToWifiByCmd(LocalnetworkInterfacelist[1].Name);
+                WifiConnector.DisconnectToWifiByCmd(LocalnetworkInterfacelist[1].Name);
                 LocalnetworkInterfacelist[1].SSID = "";
             }
 
@@ -660,7 +658,7 @@ namespace VELSANIA.DashCam.Production
             if (LocalnetworkInterfacelist.Count() > 2)
             {
                 Log.Error("手动断开了wifi " + LocalnetworkInterfacelist[2].Name);
-                WifiConnector.WifiConnector.DisconnectToWifiByCmd(LocalnetworkInterfacelist[2].Name);
+                WifiConnector.DisconnectToWifiByCmd(LocalnetworkInterfacelist[2].Name);
                 LocalnetworkInterfacelist[2].SSID = "";
             }
 
@@ -691,7 +689,7 @@ namespace VELSANIA.DashCam.Production
             if (LocalnetworkInterfacelist.Count() > 2)
             {
                 Log.Error("手动断开了wifi " + LocalnetworkInterfacelist[2].Name);
-                WifiConnector.WifiConnector.DisconnectToWifiByCmd(LocalnetworkInterfacelist[2].Name);
+                WifiConnector.DisconnectToWifiByCmd(LocalnetworkInterfacelist[2].Name);
                 LocalnetworkInterfacelist[2].SSID = "";
             }
             dotesting2 = false;
@@ -872,7 +870,7 @@ namespace VELSANIA.DashCam.Production
                             {
                                 ctl.Visible = true;
                             }
-                            dtGridView1.Rows.Clear();
+                            dtGridView1.DataSource = null;
                             labeldeviceNo1.Text = "";
                         }));
                     // With needReTest set, the SSID stays out of testedList and stays in
@@ -913,7 +911,7 @@ namespace VELSANIA.DashCam.Production
                     // slot 2).
                     if (LocalnetworkInterfacelist.Count() == 2)
                     {
-                        WifiConnector.WifiConnector.DisconnectToWifiByCmd(LocalnetworkInterfacelist[1].Name);
+                        WifiConnector.DisconnectToWifiByCmd(LocalnetworkInterfacelist[1].Name);
                     }
                     StopPlayer1();
                 }
@@ -928,7 +926,7 @@ namespace VELSANIA.DashCam.Production
                             {
                                 ctl.Visible = true;
                             }
-                            dtGridView2.Rows.Clear();
+                            dtGridView2.DataSource = null;
                             labeldeviceNo2.Text = "";
                         }));
                     if (!needReTest)
@@ -962,7 +960,7 @@ namespace VELSANIA.DashCam.Production
                     deviceModel2.state = (int)DeviceState.Offline;
                     if (LocalnetworkInterfacelist.Count() == 3)
                     {
-                        WifiConnector.WifiConnector.DisconnectToWifiByCmd(LocalnetworkInterfacelist[2].Name);
+                        WifiConnector.DisconnectToWifiByCmd(LocalnetworkInterfacelist[2].Name);
                     }
 
                     StopPlayer2();

@@ -1,3 +1,4 @@
+using VELSANIA.DashCam.Comm;
 using System;
 using Newtonsoft.Json.Linq;
 using VELSANIA.DashCam.Core.Models;

@@ -1,3 +1,4 @@
+using VELSANIA.DashCam.Comm;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using OpenCvSharp.Dnn;
@@ -8,7 +9,6 @@ using System;
 using System.Drawing;
 using System.Linq;
 using System.Management;
-using System.Speech.Synthesis;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 
@@ -557,6 +557,293 @@ namespace VELSANIA.DashCam.Production
                     row.Cells["testOK2"].Value = "失败";
                     row.Cells["testOK2"].Style = stylerror;
 
+                    doManualtest2();
+                }
+            }
+        }
+        /// <summary>
+        /// 按设备IP找到它所在的测试表格（与 showautotestResult 相同：wifi 名 XXXX_169_101 的后两段）
+        /// </summary>
+        private int testSlotOf(string deviceIP)
+        {
+            string[] parts = deviceIP.Split(".");
+            string Wifiname = parts.Count() == 4 ? int.Parse(parts[2]) + "_" + int.Parse(parts[3]) : "";
+            return labeldeviceNo1.Text.Contains(Wifiname) ? 1 : 2;
+        }
+
+        /// <summary>
+        /// 取测试行并设为当前行：按 msgid 找，msgid 为空时取当前行
+        /// </summary>
+        private DataGridViewRow testRowOf(int slot, string msgid)
+        {
+            DataGridView grid = slot == 1 ? this.dtGridView1 : this.dtGridView2;
+            DataGridViewRow row = msgid == "" ? grid.CurrentRow
+                : grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.Cells[slot == 1 ? "msgid" : "msgid2"].Value?.ToString() == msgid);
+            grid.CurrentCell = row.Cells[slot == 1 ? "testvalue" : "testvalue2"];
+            return row;
+        }
+
+        private DataGridViewCellStyle testStyle(int slot, Color color)
+        {
+            return new DataGridViewCellStyle { ForeColor = color, Font = new Font((slot == 1 ? this.dtGridView1 : this.dtGridView2).Font, FontStyle.Bold) };
+        }
+
+        /// <summary>
+        /// 麦克风和喇叭测试（msgid 31）
+        /// </summary>
+        private void playvideo(string deviceIP)
+        {
+            int slot = testSlotOf(deviceIP);
+            if (slot == 1) doMicSpeakerTest1(testRowOf(1, "31"), testStyle(1, Color.Green), testStyle(1, Color.Red));
+            else doMicSpeakerTest2(testRowOf(2, "31"), testStyle(2, Color.Green), testStyle(2, Color.Red));
+        }
+
+        /// <summary>
+        /// 按键测试（msgid 32）
+        /// </summary>
+        private void ShowPlay2(string deviceIP)
+        {
+            int slot = testSlotOf(deviceIP);
+            if (slot == 1) doPressKeyTest1(testRowOf(1, "32"), testStyle(1, Color.Green), testStyle(1, Color.Red), "32", deviceIP);
+            else doPressKeyTest2(testRowOf(2, "32"), testStyle(2, Color.Green), testStyle(2, Color.Red), "32", deviceIP);
+        }
+
+        /// <summary>
+        /// 开启红外灯测试（msgid 33）
+        /// </summary>
+        private void ShowPlay3(string deviceIP)
+        {
+            int slot = testSlotOf(deviceIP);
+            if (slot == 1) doInfraredOnTest1(testRowOf(1, "33"), testStyle(1, Color.Green), testStyle(1, Color.Red));
+            else doInfraredOnTest2(testRowOf(2, "33"), testStyle(2, Color.Green), testStyle(2, Color.Red));
+        }
+
+        /// <summary>
+        /// 关闭红外灯测试（msgid 34）
+        /// </summary>
+        private void ShowPlay4(string deviceIP)
+        {
+            int slot = testSlotOf(deviceIP);
+            if (slot == 1) doInfraredOffTest1(testRowOf(1, "34"), testStyle(1, Color.Green), testStyle(1, Color.Red));
+            else doInfraredOffTest2(testRowOf(2, "34"), testStyle(2, Color.Green), testStyle(2, Color.Red));
+        }
+
+        /// <summary>
+        /// Led灯测试（msgid 35）
+        /// </summary>
+        private void ShowPlay5(string deviceIP)
+        {
+            int slot = testSlotOf(deviceIP);
+            if (slot == 1) doLedTest1(testRowOf(1, "35"), testStyle(1, Color.Green), testStyle(1, Color.Red));
+            else doLedTest2(testRowOf(2, "35"), testStyle(2, Color.Green), testStyle(2, Color.Red));
+        }
+
+        /// <summary>
+        /// 摄像头已切换：刷新视频流后人工确认画面（msgid 51-58，当前行）
+        /// </summary>
+        private void ShowSwitchText(string deviceIP)
+        {
+            int slot = testSlotOf(deviceIP);
+            if (slot == 1) doVideoTest1(testRowOf(1, ""), testStyle(1, Color.Green), testStyle(1, Color.Red));
+            else doVideoTest2(testRowOf(2, ""), testStyle(2, Color.Green), testStyle(2, Color.Red));
+        }
+
+        /// <summary>
+        /// 同一个摄像头：直接人工确认画面（msgid 51-58，当前行）
+        /// </summary>
+        private void ShowSwitchText2(string deviceIP)
+        {
+            int slot = testSlotOf(deviceIP);
+            if (slot == 1) doVideoConfirm1(testRowOf(1, ""), testStyle(1, Color.Green), testStyle(1, Color.Red));
+            else doVideoConfirm2(testRowOf(2, ""), testStyle(2, Color.Green), testStyle(2, Color.Red));
+        }
+
+        /// <summary>
+        /// 2号机器的人工确认框：放进 splitContainer3，通过或失败后继续下一项
+        /// </summary>
+        private void showCheckForm2(DataGridViewRow row, DataGridViewCellStyle style, DataGridViewCellStyle stylerror, string cmdName, string question, bool lightoff)
+        {
+            SolutionCmdModel cmd = new SolutionCmdModel()
+            {
+                Id = 0,
+                CmdName = cmdName,
+                TestMethod = 2,
+                TestMode = null,
+                CmdAttr = 2,
+                ImgSrc = null,
+                ListenKey = "15",
+                ListenValue = "15",
+                OrderSort = 1,
+                Param1 = "",
+                Param2 = question,
+                ReturnKey = "",
+                ReturnValue = "",
+                SendCmd = "",
+            };
+            row.Cells["testOK2"].Value = "正在测试";
+
+            if (productRecodingSoundCheckMicform2 != null && productRecodingSoundCheckMicform2.Visible) { productRecodingSoundCheckMicform2.Close(); }
+
+            this.RestoreParentForm();
+            this.hidePanel2ctr();
+            productRecodingSoundCheckMicform2 = new ProductRecodingSoundCheckMic("-1", this.labeldeviceNo2.Text, cmd);
+            productRecodingSoundCheckMicform2.FormBorderStyle = FormBorderStyle.None;
+            productRecodingSoundCheckMicform2.TopLevel = false;
+            productRecodingSoundCheckMicform2.Dock = DockStyle.Fill;
+            productRecodingSoundCheckMicform2.Location = new Point(0, 0);
+            this.splitContainer3.Panel1.Controls.Add(productRecodingSoundCheckMicform2);
+            productRecodingSoundCheckMicform2.Size = this.splitContainer3.Panel1.ClientSize;
+            productRecodingSoundCheckMicform2.notshowtimer();
+            productRecodingSoundCheckMicform2.SetCallback(pinfocallback2);
+            productRecodingSoundCheckMicform2.Show();
+
+            void pinfocallback2(string result)
+            {
+                if (productRecodingSoundCheckMicform2.FormResult == DialogResult.OK)
+                {
+                    row.Cells["testOK2"].Value = "通过";
+                    row.Cells["testOK2"].Style = style;
+                }
+                else if (productRecodingSoundCheckMicform2.FormResult == DialogResult.No)
+                {
+                    row.Cells["testOK2"].Value = "失败";
+                    row.Cells["testOK2"].Style = stylerror;
+                }
+                else
+                {
+                    return;
+                }
+                if (lightoff)
+                {
+                    closelight(testip2);
+                }
+                doManualtest2();
+            }
+        }
+
+        private void doInfraredOnTest2(DataGridViewRow row, DataGridViewCellStyle style, DataGridViewCellStyle stylerror)
+        {
+            showCheckForm2(row, style, stylerror, "开启红外灯测试", "红外灯开启后是否有明显效果？", true);
+        }
+
+        private void doInfraredOffTest2(DataGridViewRow row, DataGridViewCellStyle style, DataGridViewCellStyle stylerror)
+        {
+            showCheckForm2(row, style, stylerror, "开启红外灯测试", "红外灯关闭后是否有明显效果？", false);
+        }
+
+        private void doLedTest2(DataGridViewRow row, DataGridViewCellStyle style, DataGridViewCellStyle stylerror)
+        {
+            showCheckForm2(row, style, stylerror, "Led灯测试", "是否有看到Led灯在闪烁？", false);
+        }
+
+        /// <summary>
+        /// 按键测试（2号机器）
+        /// </summary>
+        private void doPressKeyTest2(DataGridViewRow row, DataGridViewCellStyle style, DataGridViewCellStyle stylerror, string msgid, string deviceIP)
+        {
+            row.Cells["testOK2"].Value = "正在测试";
+            SolutionCmdModel cmd = new SolutionCmdModel()
+            {
+                Id = 0,
+                CmdName = "按键测试",
+                TestMethod = 2,
+                TestMode = null,
+                CmdAttr = 2,
+                ImgSrc = null,
+                ListenKey = "msg_id",
+                ListenValue = msgid,
+                OrderSort = 1,
+                Param1 = "",
+                Param2 = "按键测试",
+                ReturnKey = "info",
+                ReturnValue = "",
+                SendCmd = this.presskeycount2 + "",
+            };
+
+            if (ProducKeyform2 != null && ProducKeyform2.Visible) { ProducKeyform2.Close(); }
+
+            this.RestoreParentForm();
+            this.hidePanel2ctr();
+            ProducKeyform2 = new ProducKeyON("2", deviceIP, cmd);
+            ProducKeyform2.FormBorderStyle = FormBorderStyle.None;
+            ProducKeyform2.TopLevel = false;
+            ProducKeyform2.Dock = DockStyle.Fill;
+            ProducKeyform2.Location = new Point(0, 0);
+            this.splitContainer3.Panel1.Controls.Add(ProducKeyform2);
+            ProducKeyform2.Size = this.splitContainer3.Panel1.ClientSize;
+            ProducKeyform2.SetCallback(pinfokeycallback2);
+            ProducKeyform2.Show();
+
+            void pinfokeycallback2(string result)
+            {
+                if (ProducKeyform2.FormResult == DialogResult.OK)
+                {
+                    if (result != "close")
+                    {
+                        row.Cells["testvalue2"].Value = result;
+                    }
+                    row.Cells["testOK2"].Value = "通过";
+                    row.Cells["testOK2"].Style = style;
+                    doManualtest2();
+                }
+                else if (ProducKeyform2.FormResult == DialogResult.No)
+                {
+                    if (result != "close")
+                    {
+                        row.Cells["testvalue2"].Value = result;
+                    }
+                    row.Cells["testOK2"].Value = "失败";
+                    row.Cells["testOK2"].Style = stylerror;
+                    doManualtest2();
+                }
+            }
+        }
+
+        /// <summary>
+        /// 刷新视频流并人工确认画面（2号机器）
+        /// </summary>
+        private async void doVideoTest2(DataGridViewRow row, DataGridViewCellStyle style, DataGridViewCellStyle stylerror)
+        {
+            row.Selected = true;
+            this.hidePanel2ctr();
+            await showRTSPvideo2(this.testip2, this.rtspmodel);
+            showVideoConfirm2(row, style, stylerror, "正在刷新视频流，请确认视频画面是否显示正常？");
+        }
+
+        /// <summary>
+        /// 人工确认视频画面（2号机器）
+        /// </summary>
+        private void doVideoConfirm2(DataGridViewRow row, DataGridViewCellStyle style, DataGridViewCellStyle stylerror)
+        {
+            row.Selected = true;
+            this.hidePanel2ctr();
+            showVideoConfirm2(row, style, stylerror, "请确认视频画面是否显示正常？");
+        }
+
+        private void showVideoConfirm2(DataGridViewRow row, DataGridViewCellStyle style, DataGridViewCellStyle stylerror, string question)
+        {
+            productFrmManualTest2 = new ProductFrmManualTest(question, "", null);
+            productFrmManualTest2.FormBorderStyle = FormBorderStyle.None;
+            productFrmManualTest2.TopLevel = false;
+            productFrmManualTest2.Dock = DockStyle.Fill;
+            productFrmManualTest2.Location = new Point(0, 0);
+            this.splitContainer3.Panel1.Controls.Add(productFrmManualTest2);
+            productFrmManualTest2.Size = this.splitContainer3.Panel1.ClientSize;
+            productFrmManualTest2.SetCallback(pinfovideocallback2);
+            productFrmManualTest2.Show();
+
+            void pinfovideocallback2(string result)
+            {
+                if (productFrmManualTest2.FormResult == DialogResult.OK)
+                {
+                    row.Cells["testOK2"].Value = "通过";
+                    row.Cells["testOK2"].Style = style;
+                    doManualtest2();
+                }
+                else if (productFrmManualTest2.FormResult == DialogResult.No)
+                {
+                    row.Cells["testOK2"].Value = "失败";
+                    row.Cells["testOK2"].Style = stylerror;
                     doManualtest2();
                 }
             }

@@ -1,3 +1,4 @@
+using VELSANIA.DashCam.Comm;
 using DirectShowLib;
 using LibVLCSharp.Shared;
 using Newtonsoft.Json;
@@ -30,5 +31,23 @@ namespace VELSANIA.DashCam.Production
         /// </summary>
         private delegate void MyDelegate(string DeviceIP,string deviceId,string devicebarno);
 
+    }
+
+    /// <summary>
+    /// 测试位（连上的机器）的状态
+    /// </summary>
+    public enum DeviceState
+    {
+        Offline = 0,
+        Connected = 1,
+        Cmplate = 3
+    }
+
+    /// <summary>
+    /// UpdateTestStatus 的测试状态
+    /// </summary>
+    public enum TestState
+    {
+        Error = -1
     }
 }

@@ -22,8 +22,9 @@ using System.Net.Sockets;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using System.Xml;
-using WifiConnector;
+using static VELSANIA.DashCam.Production.WifiConnector;
 using WifiScan;
+using DeviceModel = AutoTest.dev_RunningLog.DeviceModel;
 
 namespace VELSANIA.DashCam.Production
 {
@@ -180,7 +181,7 @@ namespace VELSANIA.DashCam.Production
         /// <summary>
         /// Chooses which parser AutoTestCMD applies to every reply. It is JSON unless changed.
         /// </summary>
-        private int ifetchType = (int)FetchType.JSON;
+        private int ifetchType = (int)FetchType.ByJson;
         private string msgidlist = "";
         private string ChannelJson_for70Mai = "devchannel";
         private string Channel_for70Mai = "";
@@ -472,7 +473,7 @@ namespace VELSANIA.DashCam.Production
 
                 if (result != null)
                 {
-                    if (ifetchType == Convert.ToInt32(FetchType.XML))
+                    if (ifetchType == Convert.ToInt32(FetchType.ByXml))
                     {
                         //处理XML部分
                         string xmlstr = "</Function>";
@@ -560,7 +561,7 @@ namespace VELSANIA.DashCam.Production
                             returnvalue = "0";
                         }
                     }
-                    else if (ifetchType == Convert.ToInt32(VELSANIA.DashCam.Core.Models.FetchType.TEXT))
+                    else if (ifetchType == Convert.ToInt32(VELSANIA.DashCam.Core.Models.FetchType.ByText))
                     {
                         if (string.IsNullOrEmpty(okValue))
                         {
@@ -708,7 +709,7 @@ namespace VELSANIA.DashCam.Production
                         }
 
                     }
-                    else if (ifetchType == Convert.ToInt32(VELSANIA.DashCam.Core.Models.FetchType.JSON))
+                    else if (ifetchType == Convert.ToInt32(VELSANIA.DashCam.Core.Models.FetchType.ByJson))
                     {
                         if (string.IsNullOrEmpty(result))
                         {

@@ -23,7 +23,7 @@ namespace VELSANIA.DashCam.Production
         public ProductVlcPlayerRtsp(string rtspurl)
         {
             if (!this.DesignMode)
-                Core.Initialize();
+                LibVLCSharp.Shared.Core.Initialize();
             url = rtspurl;
             InitializeComponent();
 

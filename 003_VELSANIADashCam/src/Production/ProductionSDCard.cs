@@ -10,8 +10,8 @@ using System.Threading.Tasks;
 using System.Timers;
 using System.Windows.Forms;
 using System.Xml;
-using DirectShowLib;
 using LibVLCSharp.Shared;
+using VELSANIA.DashCam.Comm;
 using LibVLCSharp.WinForms;
 using Newtonsoft.Json;
 using Serilog;
@@ -399,7 +399,7 @@ namespace VELSANIA.DashCam.Production
 
                 if (!DesignMode)
                 {
-                    Core.Initialize();
+                    LibVLCSharp.Shared.Core.Initialize();
                 }
 
                 if (libVLC == null)
@@ -426,9 +426,9 @@ namespace VELSANIA.DashCam.Production
                 // This switches the device into playback mode first, and the 500 ms wait gives it
                 // time before the file list is requested. The result of the command is not
                 // checked.
-                SendCMD("http://192.168.1.254", @"/?custom=1&cmd=3001&par=2", "Status", "0", "0");
+                SendCMD(Public.DeviceHost("http://192.168.1.254"), @"/?custom=1&cmd=3001&par=2", "Status", "0", "0");
                 await Task.Delay(500);
-                FileList = NTKGetFilelist("http://192.168.1.254", @"/?custom=1&cmd=3015");
+                FileList = NTKGetFilelist(Public.DeviceHost("http://192.168.1.254"), @"/?custom=1&cmd=3015");
                 if (FileList != null)
                 {
                     // The list is walked from the end, so the last entry the device returned is
@@ -449,7 +449,7 @@ namespace VELSANIA.DashCam.Production
                         pictureBox1.Tag = FileList[i].FPATH;
                         // Thumbnails load asynchronously. The wait cursor stays on until
                         // LoadCompleted clears it.
-                        pictureBox1.LoadAsync("http://192.168.1.254/" + FileList[i].FPATH + "?custom=1&cmd=4001");
+                        pictureBox1.LoadAsync(Public.DeviceHost("http://192.168.1.254/" + FileList[i].FPATH + "?custom=1&cmd=4001"));
                         pictureBox1.SizeMode = PictureBoxSizeMode.CenterImage;
                         panel1.Controls.Add(pictureBox1);
                         Label FileLabel = new Label();
@@ -475,9 +475,9 @@ namespace VELSANIA.DashCam.Production
             }
             else if (chipmodel == 2)
             {
-                SendCMD("http://192.168.169.1", @"/app/playback?param=enter", "info", "success", "2");
+                SendCMD(Public.DeviceHost("http://192.168.169.1"), @"/app/playback?param=enter", "info", "success", "2");
                 await Task.Delay(500);
-                FileList = YZGetFilelist("http://192.168.169.1", @"/app/getfilelist");
+                FileList = YZGetFilelist(Public.DeviceHost("http://192.168.169.1"), @"/app/getfilelist");
                 if (FileList != null)
                 {
                     for (int i = FileList.Count - 1; i >= 0; i--)
@@ -494,7 +494,7 @@ namespace VELSANIA.DashCam.Production
                         pictureBox1.UseWaitCursor = true;
                         pictureBox1.WaitOnLoad = false;
                         pictureBox1.Tag = FileList[i].FPATH;
-                        pictureBox1.LoadAsync("http://192.168.169.1/app/getthumbnail?file=" + FileList[i].FPATH);
+                        pictureBox1.LoadAsync(Public.DeviceHost("http://192.168.169.1/app/getthumbnail?file=" + FileList[i].FPATH));
                         pictureBox1.SizeMode = PictureBoxSizeMode.CenterImage;
                         panel1.Controls.Add(pictureBox1);
                         Label FileLabel = new Label();
@@ -533,11 +533,11 @@ namespace VELSANIA.DashCam.Production
             labelfilename.TextAlign = ContentAlignment.MiddleCenter;
             if (chipmodel == 1)
             {
-                showRTSPvideo(@"http://192.168.1.254/" + (sender as PictureBox).Tag?.ToString());
+                showRTSPvideo(Public.DeviceHost(@"http://192.168.1.254/" + (sender as PictureBox).Tag?.ToString()));
             }
             else if (chipmodel == 2)
             {
-                showRTSPvideo(@"http://192.168.169.1/" + (sender as PictureBox).Tag?.ToString());
+                showRTSPvideo(Public.DeviceHost(@"http://192.168.169.1/" + (sender as PictureBox).Tag?.ToString()));
             }
 
         }
@@ -588,11 +588,11 @@ namespace VELSANIA.DashCam.Production
             {
                 // This takes the device out of playback mode. The call blocks the closing for up
                 // to the 5000 ms timeout.
-                SendCMD("http://192.168.1.254", @"/?custom=1&cmd=3001&par=1", "Status", "0", "0");
+                SendCMD(Public.DeviceHost("http://192.168.1.254"), @"/?custom=1&cmd=3001&par=1", "Status", "0", "0");
             }
             else if (chipmodel == 2)
             {
-                SendCMD("http://192.168.169.1", @"/app/playback?param=exit", "info", "success", "2");
+                SendCMD(Public.DeviceHost("http://192.168.169.1"), @"/app/playback?param=exit", "info", "success", "2");
             }
 
         }

@@ -2,6 +2,7 @@ using LibVLCSharp.Shared;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using VELSANIA.DashCam.Core.Models;
+using VELSANIA.DashCam.Comm;
 using VELSANIA.DashCam.Core.Services;
 using Serilog;
 using System;
@@ -14,7 +15,6 @@ using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using System.Windows.Forms.VisualStyles;
 using System.Xml;
 
 namespace VELSANIA.DashCam.Production
@@ -612,7 +612,7 @@ namespace VELSANIA.DashCam.Production
                 {
                     if (!DesignMode)
                     {
-                        Core.Initialize();
+                        LibVLCSharp.Shared.Core.Initialize();
                     }
                     if (libVLC == null)
                     {

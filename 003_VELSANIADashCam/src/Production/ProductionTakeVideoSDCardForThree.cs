@@ -13,6 +13,7 @@ using LibVLCSharp.Shared;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using VELSANIA.DashCam.Core.Models;
+using VELSANIA.DashCam.Comm;
 using Serilog;
 using DateTime = System.DateTime;
 using Type = System.Type;
@@ -533,7 +534,7 @@ namespace VELSANIA.DashCam.Production
                 this.BeginInvoke((MethodInvoker)delegate
                 {
                     if (!DesignMode)
-                        Core.Initialize();
+                        LibVLCSharp.Shared.Core.Initialize();
                     if (libVLC == null)
                     {
                         libVLC = new LibVLC(enableDebugLogs: false);

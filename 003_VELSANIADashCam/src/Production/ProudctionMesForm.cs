@@ -1,4 +1,3 @@
-using VELSANIA.DashCam.Core;
 using VELSANIA.DashCam.Core.Models;
 using VELSANIA.DashCam.Core.RequestModel;
 using VELSANIA.DashCam.Core.Services;
@@ -22,7 +21,7 @@ namespace VELSANIA.DashCam.Production
         private readonly IConfiguration _configuration;
         private readonly ProductMesRequestModel requestModel;
         private static ProudctionMesForm frm;
-        private static ProudctionWeightForm frmweight;
+        private static ProudctionVoltageForm frmweight;
         private string token;
 
         public ProudctionMesForm(ServiceProvider serviceProvider, string orderId, string processName, string processId)

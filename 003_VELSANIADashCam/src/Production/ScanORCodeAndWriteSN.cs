@@ -301,9 +301,15 @@ namespace VELSANIA.DashCam.Production
                             {
                                 //读取看看是否一样
                                 String tempSN1 = AutoTestCMD(IP, myCmd.ListenKey, "", myCmd.ListenValue, "");
-                                // The comparison only happens when the reply holds a ';'. A
-                                // read-back that fails outright still goes on to the server save.
-                                if (!String.IsNullOrEmpty(tempSN1) && tempSN1.Contains(";"))
+                                // A read-back without a ';' (no answer, e.g. an unreachable
+                                // device) fails the write, so nothing is saved on the server.
+                                if (String.IsNullOrEmpty(tempSN1) || !tempSN1.Contains(";"))
+                                {
+                                    btnok.Text = "失败";
+                                    btnok.Visible = true;
+                                    return;
+                                }
+                                else
                                 {
                                     // A U+FFFD character means the device reply was not valid text
                                     // in the reader's encoding, so the read-back is reported
@@ -419,11 +425,11 @@ namespace VELSANIA.DashCam.Production
                 response.Close();
                 if (responseText != null)
                 {
-                    if (fetchType == Convert.ToInt32(FetchType.CMD))//CMD
+                    if (fetchType == Convert.ToInt32(FetchType.ByXml))//CMD
                     {
 
                     }
-                    else if (fetchType == Convert.ToInt32(FetchType.系统))//系统
+                    else if (fetchType == Convert.ToInt32(FetchType.ByText))//系统
                     {
                         if (cmdKey != "")
                         {
@@ -440,7 +446,7 @@ namespace VELSANIA.DashCam.Production
                             }
                         }
                     }
-                    else if (fetchType == Convert.ToInt32(FetchType.Https))//Https
+                    else if (fetchType == Convert.ToInt32(FetchType.ByJson))//Https
                     {
                         if (string.IsNullOrEmpty(responseText))
                         {
@@ -681,7 +687,6 @@ namespace VELSANIA.DashCam.Production
             this.Controls.Add(this.btnok);
             this.Controls.Add(this.label3);
             this.MaximizeBox = false;
-            this.MdiChildrenMinimizedAnchorBottom = false;
             this.MinimizeBox = false;
             this.Name = "ScanORCodeAndWriteSN";
             this.Text = "ScanORCodeAndWriteSN";

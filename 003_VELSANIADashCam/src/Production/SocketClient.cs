@@ -1,5 +1,6 @@
 using System.Net.Sockets;
 using System.Text;
+using VELSANIA.DashCam.Comm;
 
 namespace VELSANIA.DashCam.Production
 {
@@ -30,8 +31,8 @@ namespace VELSANIA.DashCam.Production
         /// 启动TCP客户端连接
         /// </summary>
         /// <param name="serverIp">服务器IP地址</param>
-        /// <param name="port">服务器端口</param>
-        public async Task StartClientAsync(string serverIp, int port, bool needHeartbeat = false)
+        /// <param name="port">服务器端口（FH 设备推送口 5000）</param>
+        public async Task StartClientAsync(string serverIp, int port = 5000, bool needHeartbeat = false)
         {
             // 初始化参数
             Serilog.Log.Information($"Socket 启动连接：{serverIp}:{port}");
@@ -111,15 +112,8 @@ namespace VELSANIA.DashCam.Production
             {
                 try
                 {
-                    // 创建带取消令牌的接收任务
-                    using var receiveCts = new CancellationTokenSource();
-                    using var linkedCts = CancellationTokenSource.CreateLinkedTokenSource(
-                        cancellationToken, receiveCts.Token);
-
-                    // The 100 ms cancel turns each receive into a short poll, so _isRunning and
-                    // the outer token are rechecked about ten times a second.
-                    receiveCts.CancelAfter(TimeSpan.FromMilliseconds(100));
-                    var receiveTask = _client.ReceiveAsync(new ArraySegment<byte>(buffer), SocketFlags.None, linkedCts.Token);
+                    // net48 的 ReceiveAsync 不带取消令牌：收到数据或连接关闭时返回，StopClient 关闭 Socket 使其结束
+                    var receiveTask = _client.ReceiveAsync(new ArraySegment<byte>(buffer), SocketFlags.None);
 
                     // 等待接收数据或超时
                     int bytesRead = await receiveTask;

@@ -59,7 +59,6 @@ namespace VELSANIA.DashCam.Production
             this.Controls.Add(this.btnok);
             this.Controls.Add(this.label3);
             this.MaximizeBox = false;
-            this.MdiChildrenMinimizedAnchorBottom = false;
             this.MinimizeBox = false;
             this.Name = "WriteSNFor70Mai";
             this.Text = "70Mai机器烧录";

@@ -322,11 +322,11 @@ namespace VELSANIA.DashCam.Production
                 {
                     // Only the JSON fetch type produces a "1;..." result; HTML and XML responses
                     // fall through to "0".
-                    if (fetchType == Convert.ToInt32(FetchType.HTML) || fetchType == Convert.ToInt32(FetchType.XML))
+                    if (fetchType == Convert.ToInt32(FetchType.ByXml))
                     {
 
                     }
-                    else if (fetchType == Convert.ToInt32(FetchType.JSON))
+                    else if (fetchType == Convert.ToInt32(FetchType.ByJson))
                     {
                         if (String.IsNullOrEmpty(result1))
                         {

@@ -1,0 +1,611 @@
+using System.Diagnostics;
+using System.Reflection;
+using System.Windows.Forms;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
+using VELSANIA.DashCam.Core;
+using VELSANIA.DashCam.Core.Entities;
+using VELSANIA.DashCam.Core.Models;
+using VELSANIA.DashCam.Core.Services;
+using VELSANIA.DashCam.Production;
+using Xunit;
+
+namespace VELSANIA.DashCam.Tests
+{
+    /// <summary>
+    /// The test-step dialogs the stations open, each opened as its caller opens it (Show with a
+    /// callback, or ShowDialog) on a UI thread of its own, and driven as the operator or the unit
+    /// would drive it.
+    /// </summary>
+    [Collection("Dialogs")]
+    public class DialogTests : IClassFixture<DialogTests.Rig>, IClassFixture<WebApiStandIn>
+    {
+        // The cameras of this class: FH (pushes on 5000, /app/ JSON), LAN answering JSON, Mstar
+        // (Config.cgi text), LAN answering XML, Novatek.
+        private const string Fh = "127.0.66.1", Lan = "127.0.66.2", Mstar = "127.0.66.3", LanXml = "127.0.66.4", Ntk = "127.0.66.5";
+
+        /// <summary>The camera stand-in with this class's cameras, and the 70mai DID database.</summary>
+        public sealed class Rig : IDisposable
+        {
+            public readonly CameraStandIn Cameras = new CameraStandIn(("D_FH", Fh, "FH"), ("D_LAN", Lan, "LAN"), ("D_MSTAR", Mstar, "Mstar"), ("D_LANX", LanXml, "LAN"), ("D_NTK", Ntk, "NTK"));
+            public readonly MariaDb Db = new MariaDb();
+
+            public Rig()
+            {
+                Cameras.Post("D_LANX", "", "{\"fetch\":\"xml\"}");
+            }
+
+            public void Dispose()
+            {
+                Cameras.Dispose();
+                Db.Dispose();
+            }
+        }
+
+        private readonly MariaDb _db;
+        private readonly CameraStandIn _cams;
+
+        public DialogTests(Rig rig)
+        {
+            _db = rig.Db;
+            _cams = rig.Cameras;
+        }
+
+        private static string Ssid(string ip) => ip == Fh ? "D_FH" : ip == Lan ? "D_LAN" : ip == Mstar ? "D_MSTAR" : "D_LANX";
+
+        private string State(string ip) => _cams.State(Ssid(ip)).ToString(Newtonsoft.Json.Formatting.None);
+
+        private static string Get(string url)
+        {
+            using (var http = new HttpClient())
+                return http.GetStringAsync(url).Result;
+        }
+
+        /// <summary>Program.ConfigureServices for what these dialogs resolve, on a store of the test's own.</summary>
+        private static ServiceProvider Services(string token = null)
+        {
+            var config = new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string> { ["lanmeTorIP"] = MariaDb.Host }).Build();
+            var services = new ServiceCollection();
+            services.AddSingleton<IConfiguration>(config);
+            string file = Path.Combine(Path.GetTempPath(), "dashcam-dialog-" + Guid.NewGuid().ToString("N") + ".db");
+            services.AddDbContext<SqLiteDbContext>(o => o.UseSqlite("Data Source=" + file));
+            services.AddHttpClient();
+            services.AddScoped<IUserInfoService, UserInfoService>();
+            services.AddScoped<IProductService>(x => new ProductService(config));
+            var provider = services.BuildServiceProvider();
+            if (token != null)
+                provider.GetService<IUserInfoService>().AddUserInfo(new UserInfo { UserName = "admin", AccessToken = token }).Wait();
+            return provider;
+        }
+
+        /// <summary>Closes the message box the dialog raised and answers its caption.</summary>
+        private static string CloseMessageBox()
+        {
+            Form box = null;
+            Until(() => (box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name.Contains("MessageBox"))) != null, "a message box");
+            string text = Field<string>(box, "msgbox_text");
+            box.Invoke((MethodInvoker)box.Close);
+            return text;
+        }
+        /// <summary>A dialog running on its own UI thread; Closed completes when it closes.</summary>
+        private sealed class Ui<T> where T : Form
+        {
+            public T Form;
+            public readonly TaskCompletionSource<DialogResult> Closed = new TaskCompletionSource<DialogResult>();
+
+            public void Do(Action<T> action) => Form.Invoke((MethodInvoker)(() => action(Form)));
+
+            /// <summary>Without waiting: for input that raises a message box.</summary>
+            public void Post(Action<T> action) => Form.BeginInvoke((MethodInvoker)(() => action(Form)));
+
+            public DialogResult Wait(int seconds = 30)
+            {
+                if (!Closed.Task.Wait(seconds * 1000))
+                {
+                    // Leaves nothing open (a message box, the dialog) for the tests after this one.
+                    UiThread.Post(() => { foreach (var form in Application.OpenForms.Cast<Form>().ToList()) form.Close(); });
+                    Assert.Fail(typeof(T).Name + " did not close");
+                }
+                return Closed.Task.Result;
+            }
+        }
+
+        /// <summary>
+        /// The one UI thread all these dialogs run on, pumping for the whole run. Mono posts every
+        /// await continuation in WinForms code to the thread of WindowsFormsSynchronizationContext's
+        /// invoke control (the first thread that made a control), so that control is pointed here.
+        /// </summary>
+        private static class UiThread
+        {
+            public static Action<Exception> Failed;
+            private static readonly Control Pump = Start();
+
+            private static Control Start()
+            {
+                Control pump = null;
+                var ready = new ManualResetEventSlim();
+                var thread = new Thread(() =>
+                {
+                    pump = new Control();
+                    pump.CreateControl();
+                    typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", BindingFlags.NonPublic | BindingFlags.Static)?.SetValue(null, pump);
+                    // An exception in a handler fails the test instead of opening an error dialog.
+                    Application.ThreadException += (s, e) => Failed?.Invoke(e.Exception);
+                    ready.Set();
+                    Application.Run();
+                });
+                thread.SetApartmentState(ApartmentState.STA);
+                thread.IsBackground = true;
+                thread.Start();
+                ready.Wait();
+                return pump;
+            }
+
+            public static void Post(Action action) => Pump.BeginInvoke(action);
+        }
+
+        private static Ui<T> Open<T>(Func<T> create, bool modal) where T : Form
+        {
+            var ui = new Ui<T>();
+            var shown = new ManualResetEventSlim();
+            UiThread.Failed = ex => ui.Closed.TrySetException(ex);
+            UiThread.Post(() =>
+            {
+                try
+                {
+                    ui.Form = create();
+                    ui.Form.Load += (s, e) => shown.Set();
+                    if (modal)
+                    {
+                        ui.Closed.TrySetResult(ui.Form.ShowDialog());
+                    }
+                    else
+                    {
+                        // Completed after the handler that closed the form (and called back) is done.
+                        ui.Form.FormClosed += (s, e) => UiThread.Post(() => ui.Closed.TrySetResult(ui.Form.DialogResult));
+                        ui.Form.Show();
+                    }
+                }
+                catch (Exception ex)
+                {
+                    ui.Closed.TrySetException(ex);
+                    shown.Set();
+                }
+            });
+            Assert.True(shown.Wait(30000), typeof(T).Name + " was not shown");
+            return ui;
+        }
+
+        private static TV Field<TV>(object o, string name) =>
+            (TV)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).GetValue(o);
+
+        private static void SetField(object o, string name, object value) =>
+            o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(o, value);
+
+        private static void Until(Func<bool> condition, string what, int seconds = 20)
+        {
+            var watch = Stopwatch.StartNew();
+            while (!condition())
+            {
+                Assert.True(watch.Elapsed.TotalSeconds < seconds, "timed out waiting for " + what);
+                Thread.Sleep(50);
+            }
+        }
+
+        // ProductTwoWifiAP_ByFHForm.6: the FH unit's ACC step (msg_id 98), opened with fetch type "2".
+        private static SolutionCmdModel AccStep() => new SolutionCmdModel
+        {
+            Id = 98, CmdName = "ACC测试", TestMethod = 2, CmdAttr = 2, ListenKey = "msg_id", ListenValue = "98", OrderSort = 1,
+            Param1 = "请拔掉电源红线", Param2 = "ACC已离线,请接上电源红线", ReturnKey = "info", ReturnValue = "", SendCmd = ""
+        };
+
+        private static Ui<ProducAccTest> OpenAcc(string ip, List<string> calls)
+        {
+            return Open(() =>
+            {
+                var form = new ProducAccTest("2", ip, AccStep());
+                form.SetCallback(r => calls.Add(r));
+                return form;
+            }, false);
+        }
+
+        [Fact]
+        public void Manual_confirm_prompt_reports_the_operators_pass_and_F1_fail_through_the_callback()
+        {
+            // ProductTwoWifiAP_ByFHForm.6.showTestisOKForm: text only, no device, callback.
+            foreach (var (press, expected) in new[] { ("btn1", DialogResult.OK), ("F1", DialogResult.No) })
+            {
+                var calls = new List<string>();
+                var ui = Open(() =>
+                {
+                    var form = new ProductFrmManualTest("测试完毕请检查测试结果", "", null);
+                    form.SetCallback(r => calls.Add(r));
+                    return form;
+                }, false);
+                Assert.Equal("人工确认", ui.Form.Text);
+                if (press == "btn1")
+                    ui.Do(f => Field<Button>(f, "btn1").PerformClick());
+                else
+                    ui.Do(f => f.GetType().GetMethod("ProductManualTest_KeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, new object[] { f, new KeyEventArgs(Keys.F1) }));
+                ui.Wait();
+                Assert.Equal(expected, ui.Form.FormResult);
+                Assert.Equal(new[] { "Close" }, calls);
+            }
+        }
+
+        [Fact]
+        public void Visual_check_hands_back_the_ticked_defects_names_and_codes_or_empty_for_a_pass()
+        {
+            // ProductThreeTestForm.5 (CmdAttr 41): callback(names, codes); empty means pass.
+            foreach (var ticks in new[] { new[] { "屏暗", "屏白印" }, new string[0] })
+            {
+                (string names, string codes) result = (null, null);
+                var ui = Open(() =>
+                {
+                    var form = new FrmProductionTestVisual("2", "http://127.0.169.101");
+                    form.SetCallback((n, c) => result = (n, c));
+                    return form;
+                }, false);
+                ui.Do(f =>
+                {
+                    var grid = Field<DataGridView>(f, "dataGridView1");
+                    Field<RadioButton>(f, "radioButtonError").Checked = ticks.Length > 0;
+                    var click = f.GetType().GetMethod("dataGridView1_CellClick", BindingFlags.NonPublic | BindingFlags.Instance);
+                    foreach (DataGridViewRow row in grid.Rows)
+                        if (ticks.Contains(row.Cells[1].Value))
+                            click.Invoke(f, new object[] { grid, new DataGridViewCellEventArgs(0, row.Index) });
+                    Field<Button>(f, "buttonOK").PerformClick();
+                });
+                ui.Wait();
+                Assert.Equal(string.Join(",", ticks), result.names);
+                Assert.Equal(ticks.Length > 0 ? "PA,PBY" : "", result.codes);
+            }
+        }
+
+        [Fact]
+        public void Tip_closes_itself_after_its_timeout_and_shows_failures_in_red()
+        {
+            // ProductThreeWifiAP_ByFHForm: new TipMessage(text, title, 3000, x, y).Show()
+            var watch = Stopwatch.StartNew();
+            var ui = Open(() => new TipMessage("表格1机器测试失败!", "失败", 1000, 400, 300), false);
+            Assert.Equal(Color.Red, Field<Label>(ui.Form, "labdesc").ForeColor);
+            ui.Wait(10);
+            Assert.InRange(watch.ElapsedMilliseconds, 900, 8000);
+            ui = Open(() => new TipMessage("表格1机器测试通过!", "成功", 1000, 400, 300), false);
+            Assert.NotEqual(Color.Red, Field<Label>(ui.Form, "labdesc").ForeColor);
+            ui.Wait(10);
+        }
+
+        [Fact]
+        public void Didkey_dialog_writes_the_DID_MariaDB_allocates_for_the_SN_and_reads_it_back()
+        {
+            // ProductThreeWifiAP_ByFHForm.6 (CmdAttr 25): CreateInstrance(...).ShowDialog(), OK + returnKey.
+            string channel = "CH" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            _db.Sql($"INSERT INTO channel_import_detail (channel, number) VALUES ('{channel}', 2);" +
+                    $"INSERT INTO did_key_allocate_pool (import_id, channel, did, did_key) SELECT import_id, '{channel}', CONCAT('DID-{channel}-', n), CONCAT('KEY-', n) " +
+                    $"FROM channel_import_detail, (SELECT 1 n UNION SELECT 2) t WHERE channel = '{channel}';");
+            var step = new SolutionCmdModel
+            {
+                CmdName = "写DID", CmdAttr = 25, Param3 = "did()", Param1 = "sn", ImgSrc = "/app/getparamvalue?param=sn",
+                ListenKey = "/app/getparamvalue?param=did", ListenValue = "did", SendCmd = "/app/setparamvalue?param=did&value=did()",
+                ReturnKey = "info", ReturnValue = "success.", TestMode = "2"
+            };
+            Get($"http://{Lan}/app/setparamvalue?param=did&value=");
+            Func<WriteSNFor70Mai> create = () => WriteSNFor70Mai.CreateInstrance(Services(), "2", "http://" + Lan, step, "P1", 1, channel);
+
+            // An SN that is not 18 characters long stops the dialog before any DID is taken.
+            Get($"http://{Lan}/app/setparamvalue?param=sn&value=SN0001");
+            var ui = Open(create, true);
+            Assert.Equal("机器没有SN号，请烧录SN号", CloseMessageBox());
+            ui.Do(f => f.Close());
+            Assert.NotEqual(DialogResult.OK, ui.Wait());
+            Assert.Equal("0", _db.Sql("SELECT COUNT(*) FROM data_bind_detail WHERE sn = 'SN0001'"));
+
+            string sn = "SN" + channel.Substring(2) + "00000000";
+            Get($"http://{Lan}/app/setparamvalue?param=sn&value={sn}");
+            ui = Open(create, true);
+            Assert.Equal(DialogResult.OK, ui.Wait());
+            string did = $"DID-{channel}-1";
+            Assert.Equal(did, ui.Form.returnKey);
+            Assert.Contains("\"did\":\"" + did + "\"", State(Lan));
+            Assert.Equal(did + "\tKEY-1", _db.Sql($"SELECT did, did_key FROM data_bind_detail WHERE sn = '{sn}'"));
+            Assert.Equal("1\n0", _db.Sql($"SELECT status FROM did_key_allocate_pool WHERE channel = '{channel}' ORDER BY allocate_id"));
+
+            // Run again on the same unit: the DID it holds is the one bound to its SN, nothing new is taken.
+            ui = Open(create, true);
+            Assert.Equal(DialogResult.OK, ui.Wait());
+            Assert.Equal(did, ui.Form.returnKey);
+            Assert.Equal("1\n0", _db.Sql($"SELECT status FROM did_key_allocate_pool WHERE channel = '{channel}' ORDER BY allocate_id"));
+        }
+
+        [Fact]
+        public void Scan_dialog_writes_a_whitelisted_SN_reads_it_back_saves_it_and_refuses_a_wrong_prefix_or_a_used_code()
+        {
+            // ProductThreeWifiAP_ByFHForm.6 (CmdAttr 24): CreateInstrance(...).ShowDialog(), OK + returnKey.
+            string token = WebApiStandIn.TokenAsync().Result;
+            var step = new SolutionCmdModel
+            {
+                CmdName = "扫码烧录SN", CmdAttr = 24, Param1 = "20", ListenKey = "/app/getparamvalue?param=sn", ListenValue = "sn",
+                SendCmd = "/app/setparamvalue?param=sn&value=sn()", ReturnKey = "", ReturnValue = "", Param2 = "", Param3 = "", ImgSrc = ""
+            };
+            Get($"http://{Lan}/app/setparamvalue?param=sn&value=");
+            string product = "P" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            Func<ScanORCodeAndWriteSN> create = () => ScanORCodeAndWriteSN.CreateInstrance(Services(token), "2", "http://" + Lan, step, product, 1);
+
+            var ui = Open(create, true);
+            ui.Post(f => Field<TextBox>(f, "textBoxCode").Text = "X6500A01OLL000000001");
+            Assert.Equal("该条码不对,请删除重新扫描!", CloseMessageBox());
+            Until(() => ui.Form.Invoke((Func<string>)(() => Field<TextBox>(ui.Form, "textBoxCode").Text)) as string == "", "the box to clear");
+            Assert.Contains("\"sn\":\"\"", State(Lan));
+
+            string sn = "D6500A01OLL" + DateTime.Now.ToString("HHmmssfff");
+            ui.Do(f => Field<TextBox>(f, "textBoxCode").Text = sn);
+            Assert.Equal(DialogResult.OK, ui.Wait());
+            Assert.Equal(sn, ui.Form.returnKey);
+            Assert.Contains("\"sn\":\"" + sn + "\"", State(Lan));
+
+            // The next unit scanned with the same code: the server already has it.
+            Get($"http://{Lan}/app/setparamvalue?param=sn&value=");
+            ui = Open(create, true);
+            ui.Post(f => Field<TextBox>(f, "textBoxCode").Text = sn);
+            Assert.Equal("该条码已经录入过，不能再使用了!", CloseMessageBox());
+            ui.Do(f => f.Close());
+            Assert.NotEqual(DialogResult.OK, ui.Wait());
+            Assert.Contains("\"sn\":\"\"", State(Lan));
+        }
+
+        [Fact]
+        public void Gps_passes_with_enough_satellites_over_the_threshold_and_fails_with_too_few()
+        {
+            // ProductThreeWifiAPTestForm.6 (CmdAttr 28): Show + callback, FormResult.
+            foreach (var (fetch, ip, cmd) in new[] { ("1", Mstar, "/cgi-bin/Config.cgi?action=get&property=gps"), ("0", LanXml, "/app/getgps") })
+            {
+                foreach (var (count, expected) in new[] { ("3", DialogResult.OK), ("4", DialogResult.No) })
+                {
+                    var step = new SolutionCmdModel { CmdName = "GPS测试", CmdAttr = 28, SendCmd = cmd, ListenKey = "", ReturnKey = "40", ReturnValue = count, Param1 = "", Param2 = "GPS" };
+                    var calls = new List<string>();
+                    var ui = Open(() =>
+                    {
+                        var form = new ProducGPSTest(fetch, "http://" + ip, step);
+                        form.SetCallback(r => calls.Add(r));
+                        return form;
+                    }, false);
+                    ui.Wait();
+                    Assert.Equal(expected, ui.Form.FormResult);
+                    Assert.Equal(new[] { "Close" }, calls);
+                }
+            }
+        }
+
+        [Fact]
+        public void Photo_step_shows_the_picture_the_unit_took_for_the_operators_pass_and_fails_when_none_is_taken()
+        {
+            // ProductThreeWifiAP_ByQZForm.5 (CmdAttr 21): ShowDialog, DialogResult.
+            var step = new SolutionCmdModel { CmdName = "拍照测试", CmdAttr = 21, SendCmd = "/app/takephoto", ListenKey = "", ListenValue = "", ReturnKey = "default_path", ReturnValue = "", Param1 = "", Param2 = "" };
+            var ui = Open(() => new ProductTakePhotoAndCheckCamera("2", "http://" + Lan, step), true);
+            Until(() => ui.Form.Invoke((Func<bool>)(() => Field<PictureBox>(ui.Form, "pictureBox1").Image != null)) is true, "the photo");
+            ui.Do(f => Field<Button>(f, "btn1").PerformClick());
+            Assert.Equal(DialogResult.OK, ui.Wait());
+
+            _cams.Post("D_LAN", "", "{\"card\":\"bad\"}");
+            ui = Open(() => new ProductTakePhotoAndCheckCamera("2", "http://" + Lan, step), true);
+            Assert.Equal(DialogResult.No, ui.Wait());
+            _cams.Post("D_LAN", "", "{\"card\":\"ok\"}");
+        }
+
+        [Fact]
+        public void Video_step_records_a_clip_on_the_card_and_passes_once_the_newest_plays_or_the_operator_fails_it()
+        {
+            // ProductThreeWifiAP_ByQZForm.5 (CmdAttr 29, Novatek): CreateInstrance(1, ...).ShowDialog().
+            var step = new SolutionCmdModel { CmdName = "录像测试", CmdAttr = 29, ListenKey = "3", ListenValue = "", SendCmd = "", ReturnKey = "", ReturnValue = "" };
+            int files = _cams.State("D_NTK")["files"].Count();
+            var ui = Open(() => ProductionTakeVideoSDCard.CreateInstrance(1, "http://" + Ntk, step), true);
+            Assert.Equal(DialogResult.OK, ui.Wait(60));
+            Assert.Equal(files + 1, _cams.State("D_NTK")["files"].Count());
+
+            _cams.Post("D_NTK", "", "{\"card\":\"bad\"}");
+            ui = Open(() => ProductionTakeVideoSDCard.CreateInstrance(1, "http://" + Ntk, step), true);
+            Until(() => ui.Form.Invoke((Func<bool>)(() => Field<Button>(ui.Form, "btnrtspNo").Visible)) is true, "the fail button");
+            ui.Do(f => Field<Button>(f, "btnrtspNo").PerformClick());
+            Assert.Equal(DialogResult.No, ui.Wait());
+            _cams.Post("D_NTK", "", "{\"card\":\"ok\"}");
+        }
+
+        /// <summary>The station's TCP link to the FH unit (SocketClient on port 5000), once it is up.</summary>
+        private SocketClient Link()
+        {
+            var client = new SocketClient();
+            _ = client.StartClientAsync(Fh, 5000);
+            Until(() => (int)_cams.State("D_FH")["pushClients"] > 0, "the unit link");
+            return client;
+        }
+
+        [Fact]
+        public void Acc_passes_on_out_then_in_pushed_over_the_unit_link_and_fails_when_nothing_comes()
+        {
+            using (var link = Link())
+            {
+                var calls = new List<string>();
+                var acc = OpenAcc(Fh, calls);
+                _cams.Post("D_FH", "acc?plugged=false");
+                Thread.Sleep(500);
+                Assert.Empty(calls);
+                _cams.Post("D_FH", "acc?plugged=true");
+                acc.Wait();
+                Assert.Equal(DialogResult.OK, acc.Form.FormResult);
+                Assert.Equal(new[] { "Close" }, calls);
+
+                // No push at all: the 60 s window (shortened here) runs out and the step fails.
+                calls.Clear();
+                acc = OpenAcc(Fh, calls);
+                Until(() => Field<System.Threading.Timer>(acc.Form, "t3") != null, "the countdown");
+                acc.Do(f => SetField(f, "leavetime", 2));
+                acc.Wait();
+                Assert.Equal(DialogResult.No, acc.Form.FormResult);
+                Assert.Equal(new[] { "Close" }, calls);
+            }
+        }
+
+        [Fact]
+        public void Key_step_passes_when_the_unit_reports_as_many_keys_as_asked_and_the_operator_fails_fewer()
+        {
+            // ProductTwoWifiAP_ByFHForm.6 (msg_id 32): ProducKeyON("2", ip, ...) with a callback.
+            using (var link = Link())
+            {
+                foreach (var (keys, expected) in new[] { ("K1 K2", DialogResult.OK), ("K1", DialogResult.No) })
+                {
+                    var step = new SolutionCmdModel { Id = 32, CmdName = "按键测试", TestMethod = 2, CmdAttr = 2, ListenKey = "msg_id", ListenValue = "32", Param1 = "", Param2 = "按键测试", ReturnKey = "info", ReturnValue = "", SendCmd = "2" };
+                    var calls = new List<string>();
+                    var ui = Open(() =>
+                    {
+                        var form = new ProducKeyON("2", Fh, step);
+                        form.SetCallback(r => calls.Add(r));
+                        return form;
+                    }, false);
+                    _cams.Post("D_FH", "keys?k=" + Uri.EscapeDataString(keys));
+                    if (expected == DialogResult.No)
+                    {
+                        Until(() => ui.Form.Invoke((Func<bool>)(() => Field<Button>(ui.Form, "btn2").Enabled)) is true, "the key report");
+                        Assert.False(ui.Closed.Task.IsCompleted);
+                        ui.Do(f => Field<Button>(f, "btn2").PerformClick());
+                    }
+                    ui.Wait();
+                    Assert.Equal(expected, ui.Form.FormResult);
+                    Assert.Equal(new[] { keys }, calls);
+                }
+            }
+        }
+
+        [Fact]
+        public void Mic_step_records_on_the_unit_downloads_the_voice_and_leaves_the_verdict_to_the_operator()
+        {
+            // ProductThreeWifiAPTestForm.6 (CmdAttr 22): ProductRecodingSoundCheckMic(fetch, url, ...) with a callback.
+            // No sound device here: the playback fails quietly and the buttons still come up.
+            var step = new SolutionCmdModel
+            {
+                CmdName = "录音测试", CmdAttr = 22, SendCmd = "/app/setparamvalue?param=rec&value=1", ListenKey = "/app/setparamvalue?param=rec&value=0",
+                ListenValue = "1", ReturnKey = "result", ReturnValue = "0", Param1 = "请对着麦克风说话", Param2 = "请听回放"
+            };
+            foreach (var card in new[] { "ok", "bad" })
+            {
+                _cams.Post("D_FH", "", "{\"card\":\"" + card + "\"}");
+                var calls = new List<string>();
+                var ui = Open(() =>
+                {
+                    var form = new ProductRecodingSoundCheckMic("2", "http://" + Fh, step);
+                    form.SetCallback(r => calls.Add(r));
+                    return form;
+                }, false);
+                string done = card == "ok" ? "请听回放" : "录音测试失败";
+                Until(() => ui.Form.Invoke((Func<string>)(() => Field<Label>(ui.Form, "labdesc").Text)) as string == done, done);
+                Until(() => ui.Form.Invoke((Func<bool>)(() => Field<Button>(ui.Form, "btn2").Enabled)) is true, "the verdict buttons");
+                bool canPass = (bool)ui.Form.Invoke((Func<bool>)(() => Field<Button>(ui.Form, "btn1").Enabled));
+                Assert.Equal(card == "ok", canPass);
+                ui.Do(f => Field<Button>(f, canPass ? "btn1" : "btn2").PerformClick());
+                ui.Wait();
+                Assert.Equal(card == "ok" ? DialogResult.OK : DialogResult.No, ui.Form.FormResult);
+            }
+            _cams.Post("D_FH", "", "{\"card\":\"ok\"}");
+            Assert.False((bool)_cams.State("D_FH")["recording"]);
+        }
+
+        [Fact]
+        public void Command_step_passes_or_fails_on_the_units_reply_in_both_step_dialogs()
+        {
+            // ProductThreeWifiAPTestForm.6 (other CmdAttr): ProductFrmManualTest with a callback;
+            // ProductTestForm.8: the older ProductManualTest with ShowDialog.
+            foreach (var card in new[] { "ok", "bad" })
+            {
+                _cams.Post("D_FH", "", "{\"card\":\"" + card + "\"}");
+                var step = new SolutionCmdModel { CmdName = "格式化", CmdAttr = 2, SendCmd = "/app/sdformat", ListenKey = "", ListenValue = "", ReturnKey = "result", ReturnValue = "0", Param1 = "", Param2 = "格式化" };
+                var expected = card == "ok" ? DialogResult.OK : DialogResult.No;
+                var calls = new List<string>();
+                var ui = Open(() =>
+                {
+                    var form = new ProductFrmManualTest("2", "http://" + Fh, step);
+                    form.SetCallback(r => calls.Add(r));
+                    return form;
+                }, false);
+                ui.Wait();
+                Assert.Equal(expected, ui.Form.FormResult);
+                Assert.Equal(new[] { "Close" }, calls);
+
+                var modal = Open(() => new ProductManualTest("2", "http://" + Fh, step), true);
+                Assert.Equal(expected, modal.Wait());
+            }
+            _cams.Post("D_FH", "", "{\"card\":\"ok\"}");
+        }
+
+    }
+
+    /// <summary>
+    /// A private MariaDB server for the 70mai DID tables (004_SQLOperateLib/schema.sql): its own
+    /// data directory and socket under /tmp, listening on 127.0.3.6 at the port MySqlClass uses,
+    /// with the user and password MySqlClass connects with. Stopped and removed at the end.
+    /// </summary>
+    public sealed class MariaDb : IDisposable
+    {
+        public const string Host = "127.0.3.6";
+        private readonly string _dir = Path.Combine(Path.GetTempPath(), "dashcam-mariadb-" + Guid.NewGuid().ToString("N"));
+        private readonly Process _server;
+
+        private string Socket => Path.Combine(_dir, "sock");
+
+        public MariaDb()
+        {
+            string user = Environment.UserName;
+            Run("mysql_install_db", $"--no-defaults --datadir={_dir}/data --user={user} --auth-root-authentication-method=normal --skip-test-db", null);
+            _server = Process.Start(new ProcessStartInfo("mysqld",
+                $"--no-defaults --datadir={_dir}/data --user={user} --socket={Socket} --bind-address={Host} --port=3306 " +
+                $"--skip-name-resolve --pid-file={_dir}/pid --log-error={_dir}/error.log") { UseShellExecute = false });
+            try
+            {
+                var watch = Stopwatch.StartNew();
+                while (!TrySql("SELECT 1", ""))
+                {
+                    if (watch.Elapsed.TotalSeconds > 30 || _server.HasExited)
+                        throw new InvalidOperationException("mysqld did not start: " + File.ReadAllText(Path.Combine(_dir, "error.log")));
+                    Thread.Sleep(200);
+                }
+                Sql(File.ReadAllText(Path.Combine(Path.GetDirectoryName(SourceFile()), "..", "..", "004_SQLOperateLib", "schema.sql")) +
+                    "CREATE OR REPLACE USER 'root'@'127.0.0.1' IDENTIFIED BY '<DB_PASSWORD>'; GRANT ALL ON *.* TO 'root'@'127.0.0.1';", "");
+            }
+            catch
+            {
+                Dispose();
+                throw;
+            }
+        }
+
+        private static string SourceFile([System.Runtime.CompilerServices.CallerFilePath] string path = "") => path;
+
+        private static string Run(string file, string args, string input)
+        {
+            var p = Process.Start(new ProcessStartInfo(file, args)
+            { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true });
+            p.StandardInput.Write(input ?? "");
+            p.StandardInput.Close();
+            string output = p.StandardOutput.ReadToEnd();
+            string error = p.StandardError.ReadToEnd();
+            p.WaitForExit();
+            if (p.ExitCode != 0) throw new InvalidOperationException(file + ": " + error);
+            return output;
+        }
+
+        private bool TrySql(string sql, string db)
+        {
+            try { Sql(sql, db); return true; } catch (InvalidOperationException) { return false; }
+        }
+
+        /// <summary>Runs SQL as the local root and answers the rows, tab-separated.</summary>
+        public string Sql(string sql, string db = "xinan") => Run("mysql", $"--no-defaults -S {Socket} -u root -N -B {db}", sql).Trim();
+
+        public void Dispose()
+        {
+            if (!_server.HasExited) _server.Kill();
+            _server.WaitForExit();
+            Directory.Delete(_dir, true);
+        }
+    }
+}

@@ -9,7 +9,6 @@ namespace VELSANIA.DashCam
             // Must run before any window is created, or these settings cannot take effect.
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
-            Application.SetHighDpiMode(HighDpiMode.SystemAware);
         }
     }
 }

@@ -13,7 +13,6 @@ using System.Windows.Forms;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Win32;
-using Newtonsoft.Json;
 using VELSANIA.DashCam.Comm;
 using VELSANIA.DashCam.Core.Entities;
 using VELSANIA.DashCam.Core.Services;
@@ -307,7 +306,7 @@ namespace VELSANIA.DashCam
 
             var webResult = await GetToken(txtName.Text.Trim(), txtPassword.Text);
             List<KeyValuePair<string, string>> pairAccessToken = webResult.Where(d => d.Key.Equals("access_token")).ToList();
-            if (pairAccessToken.Count > 0 && await sumitPCInfo() == true)
+            if (pairAccessToken.Count > 0 && await sumitPCInfo(pairAccessToken.FirstOrDefault().Value) == true)
             {
                 List<KeyValuePair<string, string>> pairId = webResult.Where(d => d.Key.Equals("id")).ToList();
                 List<KeyValuePair<string, string>> pairDisplayName = webResult.Where(d => d.Key.Equals("displayname")).ToList();
@@ -324,7 +323,7 @@ namespace VELSANIA.DashCam
                 {
                     flag = true;
                 }
-                else if (info.Name != txtName.Text.Trim())
+                else if (info.UserName != txtName.Text.Trim())
                 {
                     flag = true;
                 }
@@ -336,20 +335,22 @@ namespace VELSANIA.DashCam
                     await _userInfoService.AddUserInfo(
             new UserInfo()
             {
-                Name = txtName.Text.Trim(),
+                UserName = txtName.Text.Trim(),
                 AccessToken = pairAccessToken.Count > 0 ? pairAccessToken.FirstOrDefault().Value : "",
-                UserID = pairId.Count > 0 ? pairId.FirstOrDefault().Value : "",
+                UserId = pairId.Count > 0 ? pairId.FirstOrDefault().Value : "",
                 DisplayName = pairDisplayName.Count > 0 ? pairDisplayName.FirstOrDefault().Value : "",
                 ExpiresIn = pairExpiresIn.Count > 0 ? pairExpiresIn.FirstOrDefault().Value : "",
                 Expires = pairExpires.Count > 0 ? pairExpires.FirstOrDefault().Value : "",
                 Issued = pairIssued.Count > 0 ? pairIssued.FirstOrDefault().Value : "",
                 Phone = pairPhone.Count > 0 ? pairPhone.FirstOrDefault().Value : "",
-                IsAdministrator = pairIsAdministrator.Count > 0 ? pairIsAdministrator.FirstOrDefault().Value : "",
+                IsAdministrator = pairIsAdministrator.Count > 0 ? Convert.ToBoolean(pairIsAdministrator.FirstOrDefault().Value) : false,
                 Roles = pairRoles.Count > 0 ? pairRoles.FirstOrDefault().Value : "",
-                IsSelfCreate = pairIsSelfCreate.Count > 0 ? pairIsSelfCreate.FirstOrDefault().Value : ""
+                IsSelfCreate = pairIsSelfCreate.Count > 0 ? Convert.ToBoolean(pairIsSelfCreate.FirstOrDefault().Value) : false
             }
         );
                 }
+                GlobalVars.AccessToken = pairAccessToken.FirstOrDefault().Value;
+                GlobalVars.IsSelfCreate = pairIsSelfCreate.Count > 0 ? Convert.ToBoolean(pairIsSelfCreate.FirstOrDefault().Value) : false;
                 writeloginuser(txtName.Text.Trim());
                 writeloginpaswd(txtPassword.Text);
 
@@ -358,6 +359,7 @@ namespace VELSANIA.DashCam
                     this.LocationChanged -= handler;
                     TestSettingInit testSettingInfo = new TestSettingInit(_serviceProvider, isExit);
                     testSettingInfo.Show();
+                    DialogResult = DialogResult.OK;
                     Hide();
                     SplashScreen.Close();
                 }
@@ -415,13 +417,12 @@ namespace VELSANIA.DashCam
         /// 提交主机信息
         /// </summary>
         /// <returns></returns>
-        private async Task<Boolean> sumitPCInfo()
+        private async Task<Boolean> sumitPCInfo(string accessToken)
         {
-            UserInfo info = await _userInfoService.GetUserInfo();
-            if (info != null)
+            if (!string.IsNullOrEmpty(accessToken))
             {
                 IHttpClientFactory httpClientFactory = _serviceProvider.GetService<IHttpClientFactory>();
-                var tokenstr = await _accountService.GetPCTokenAsync(httpClientFactory, info.AccessToken, pcinfo);
+                var tokenstr = await _accountService.GetPCTokenAsync(httpClientFactory, accessToken, pcinfo);
                 if (tokenstr == "noauthorization")
                 {
                     MessageBox.Show("请联系管理员授权：400-000-0000", "提示");
@@ -584,7 +585,7 @@ namespace VELSANIA.DashCam
             }
             try
             {
-                Process.Start(new ProcessStartInfo { FileName = helpPath, UseShellExecute = true });
+                System.Diagnostics.Process.Start(new ProcessStartInfo { FileName = helpPath, UseShellExecute = true });
             }
             catch (Exception ex)
             {

@@ -38,7 +38,7 @@ namespace SoundFingerprinting.Audio
         {
             var wav = WavFile.Read(pathToSourceFile);
             int from = Math.Min(wav.Samples.Length, (int)(startAt * wav.SampleRate));
-            int count = Math.Min(wav.Samples.Length - from, (int)Math.Ceiling(seconds * wav.SampleRate));
+            int count = (int)Math.Min(wav.Samples.Length - from, Math.Ceiling(seconds * wav.SampleRate));
             var part = new float[count];
             Array.Copy(wav.Samples, from, part, 0, count);
             return new AudioSamples(Resample(part, wav.SampleRate, sampleRate), sampleRate);

@@ -19,7 +19,7 @@ namespace SoundFingerprinting.Builder
     public class FingerprintCommand
     {
         private string file;
-        private double seconds = double.MaxValue / 2;
+        private double seconds = double.MaxValue;
         private double startAt;
         private AudioSamples samples;
         private IAudioService audioService = new SoundFingerprintingAudioService();

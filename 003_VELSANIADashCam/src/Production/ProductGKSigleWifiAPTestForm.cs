@@ -1,17 +1,15 @@
-using DirectShowLib;
 using LibVLCSharp.Shared;
 using LibVLCSharp.WinForms;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json;
 using VELSANIA.DashCam.Comm;
-using VELSANIA.DashCam.Core;
+using DeviceModel = AutoTest.dev_RunningLog.DeviceModel;
 using VELSANIA.DashCam.Core.Entities;
 using VELSANIA.DashCam.Core.Models;
 using VELSANIA.DashCam.Core.Services;
 using Serilog;
 using System.ComponentModel;
-using System.IO.Ports;
 using System.Net;
 using System.Net.NetworkInformation;
 using System.Net.Sockets;
@@ -31,6 +29,7 @@ namespace VELSANIA.DashCam.Production
         private System.Windows.Forms.Timer uploadStatusTimer;
         private readonly IConfiguration _configuration;
         private bool stopScam;
+        private bool connectLoopStarted;
         private int CurrentTestOrderSort1;
         private LibVLC libVLC;
         private bool upload;
@@ -125,7 +124,7 @@ namespace VELSANIA.DashCam.Production
         private int remainingSeconds = 5;
         private Dictionary<string, DevWifi> DevWifiList = new Dictionary<string, DevWifi>();
         private IList<string> testedList = new BindingList<string>();
-        private string cameraIp = "192.168.0.1";
+        private string cameraIp = Public.DeviceHost("192.168.0.1");
         private IList<WifiConnector.WirelessNetworkInterface> LocalnetworkInterfacelist = new List<WifiConnector.WirelessNetworkInterface>();
         private string testip1 = "";
         private string testSSID1 = "";
@@ -1340,7 +1339,7 @@ namespace VELSANIA.DashCam.Production
                                                 // the device adapter, because the camera acts as the
                                                 // access point. If no gateway is found yet, the
                                                 // fixed default address is used.
-                                                cameraIp = string.IsNullOrEmpty(gatewayIp) ? "192.168.0.1" : gatewayIp;
+                                                cameraIp = Public.DeviceHost(string.IsNullOrEmpty(gatewayIp) ? "192.168.0.1" : gatewayIp);
                                                 string testip = cameraIp;
                                                 if (testip != "")
                                                 {
@@ -1388,8 +1387,7 @@ namespace VELSANIA.DashCam.Production
                 }//end lock
             }
             // The method reschedules itself every 2 s through Task.Run, so after the first call it
-            // keeps polling for as long as the process runs. Calling it again, as button1_Click
-            // does on each press, starts another polling chain next to the one already running.
+            // keeps polling for as long as the process runs. button1_Click starts it only once.
             await Task.Delay(2000);
             await Task.Run(() => CheckDoConnetWifiAndTest());
         }
@@ -1466,7 +1464,12 @@ namespace VELSANIA.DashCam.Production
                 WifiTimer.Enabled = true;
                 stopScam = false;
                 btnSerach.Text = "刷新";
-                await Task.Run(() => CheckDoConnetWifiAndTest());
+                // 连接循环只启动一次，之后每2秒自己重排
+                if (!connectLoopStarted)
+                {
+                    connectLoopStarted = true;
+                    await Task.Run(() => CheckDoConnetWifiAndTest());
+                }
             }
         }
 
@@ -1808,12 +1811,9 @@ namespace VELSANIA.DashCam.Production
                             }
                             else
                             {
-                                // A status other than "1" puts the raw sdstatus into the data
-                                // column. Because testok is empty, the row is then marked 通过
-                                // unless that value is empty or null.
-                                cmdvalue = atk.GetValueOrDefault("sdstatus");
+                                cmdvalue = "失败";
                             }
-                            showautotestResult(cameraIp, item.Key, cmdvalue);
+                            showautotestResult(cameraIp, item.Key, cmdvalue, kk == "1" ? "" : cmdvalue);
                             break;
                         }
                     }
@@ -1964,8 +1964,7 @@ namespace VELSANIA.DashCam.Production
                 // result is in the local queue. A failed run waits for the operator to press
                 // 测试下一台.
                 var submitok = await SubmittoService(true, CMD1);
-                // The stream is restarted at the fixed default address, not cameraIp.
-                PlayStream(mp, videoView1, "rtsp://192.168.0.1/livestream/1");
+                PlayStream(mp, videoView1, "rtsp://" + cameraIp + "/livestream/1");
                 if (submitok)
                 {
                     await AdvanceToNextDevice();
@@ -1982,7 +1981,7 @@ namespace VELSANIA.DashCam.Production
                 lastIsPass = false;
                 lastTestResult = CMD1;
                 await SubmittoService(false, CMD1);
-                PlayStream(mp, videoView1, "rtsp://192.168.0.1/livestream/1");
+                PlayStream(mp, videoView1, "rtsp://" + cameraIp + "/livestream/1");
             }
         }
         /// <summary>

@@ -1,5 +1,5 @@
 using WifiScan;
-using WifiConnector;
+using static VELSANIA.DashCam.Production.WifiConnector;
 using Serilog;
 using Newtonsoft.Json.Linq;
 using System.Net;
@@ -7,17 +7,15 @@ using System.IO;
 using System.Net.Sockets;
 using LibVLCSharp.Shared;
 using LibVLCSharp.WinForms;
-using SQL_OperateLib;
 using System.Collections;
 using Newtonsoft.Json;
 using System.ComponentModel;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Configuration;
 using System.Runtime.InteropServices;
-using System.Management;
 using System.Net.NetworkInformation;
-using Microsoft.Win32;
 using VELSANIA.DashCam.Comm;
+using DeviceModel = AutoTest.dev_RunningLog.DeviceModel;
 using VELSANIA.DashCam.Core.Entities;
 using VELSANIA.DashCam.Core.Models;
 using VELSANIA.DashCam.Core.RequestModel;
@@ -72,6 +70,7 @@ namespace VELSANIA.DashCam.Production
         /// 停止扫描标志
         /// </summary>
         private bool stopScam = false;
+        private bool connectLoopStarted;
 
         /// <summary>
         /// 服务提供者
@@ -90,12 +89,12 @@ namespace VELSANIA.DashCam.Production
         /// <summary>
         /// 标准RTSP实时流地址
         /// </summary>
-        private const string RtspStreamUrl = "rtsp://192.168.169.1/H264";
+        private readonly string RtspStreamUrl = Public.DeviceHost("rtsp://192.168.169.1/H264");
 
         /// <summary>
         /// RTSP实时流播放地址（默认摄像机地址）
         /// </summary>
-        private string rtspurl = "rtsp://192.168.169.1/H264";
+        private string rtspurl = Public.DeviceHost("rtsp://192.168.169.1/H264");
 
         /// <summary>
         /// 固件版本号
@@ -202,7 +201,7 @@ namespace VELSANIA.DashCam.Production
         /// <summary>
         /// 摄像机IP地址（默认192.168.169.1）
         /// </summary>
-        private string cameraIp = "192.168.169.1";
+        private string cameraIp = Public.DeviceHost("192.168.169.1");
 
         /// <summary>
         /// 设备命令超时时间（毫秒）
@@ -1129,6 +1128,7 @@ namespace VELSANIA.DashCam.Production
             {
                 try
                 {
+                    if (IsDisposed || !IsHandleCreated) return;
                     // ClearVideoScreen sets this flag, so a check already scheduled will not
                     // restart a stream that was cleared for the next device or a network change.
                     // It is checked again after the backoff sleep, because a clear can land during
@@ -1722,7 +1722,7 @@ namespace VELSANIA.DashCam.Production
                                                 // The device adapter's gateway is taken as the
                                                 // camera address. When no matching gateway is found,
                                                 // the fixed default address is used.
-                                                cameraIp = string.IsNullOrEmpty(gw) ? "192.168.169.1" : gw;
+                                                cameraIp = Public.DeviceHost(string.IsNullOrEmpty(gw) ? "192.168.169.1" : gw);
                                                  string testip = cameraIp;
                                                 if (testip != "")
                                                 {
@@ -1808,7 +1808,12 @@ namespace VELSANIA.DashCam.Production
                 WifiTimer.Enabled = true;
                 stopScam = false;
                 btnSerach.Text = "刷新";
-                await System.Threading.Tasks.Task.Run(() => CheckDoConnetWifiAndTest());// 开始测试
+                // 连接循环只启动一次，之后每2秒自己重排
+                if (!connectLoopStarted)
+                {
+                    connectLoopStarted = true;
+                    await System.Threading.Tasks.Task.Run(() => CheckDoConnetWifiAndTest());// 开始测试
+                }
             }
 
         }

@@ -1,18 +1,11 @@
-using Microsoft.Extensions.Configuration;
-using NAudio.CoreAudioApi;
-using OpenCvSharp;
-using VELSANIA.DashCam.Core;
-using VELSANIA.DashCam.Core.Services;
+using VELSANIA.DashCam.Comm;
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
-using System.IO.Ports;
 using System.Linq;
 using System.Net.NetworkInformation;
 using System.Net.Sockets;
-using System.Net.WebSockets;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using WifiScan;
@@ -48,6 +41,30 @@ namespace VELSANIA.DashCam.Production
             return null; // Return null if the interface was not found or has no IPv4 address.
         }
 
+
+        /// <summary>
+        /// 按网卡ID取IPv4接口序号，找不到返回-1
+        /// </summary>
+        private static int GetInterfaceIndex(string interfaceId)
+        {
+            foreach (var networkInterface in NetworkInterface.GetAllNetworkInterfaces())
+            {
+                if (networkInterface.Id.Equals(interfaceId, StringComparison.OrdinalIgnoreCase))
+                {
+                    return networkInterface.GetIPProperties().GetIPv4Properties().Index;
+                }
+            }
+            return -1;
+        }
+
+        /// <summary>
+        /// 给网卡设置静态IP，命令没有输出表示成功
+        /// </summary>
+        private static bool SetStaticIp(string interfaceName, string ip, string subnetMask)
+        {
+            string output = WifiConnector.ExecutePowerShellCommand($"netsh interface ipv4 set address name=\"{interfaceName}\" static {ip} {subnetMask}");
+            return string.IsNullOrWhiteSpace(output);
+        }
 
         /// <summary>
         /// Pins traffic for cameraIp to the test adapters. Adapters 1, 2 and 3 get .231, .232 and
@@ -122,9 +139,9 @@ namespace VELSANIA.DashCam.Production
                 textBoxwifi.Text = aTestWifi;
             }
 
-            deviceModel1 = new DeviceModel();
-            deviceModel2 = new DeviceModel();
-            deviceModel3 = new DeviceModel();
+            deviceModel1 = new AutoTest.dev_RunningLog.DeviceModel();
+            deviceModel2 = new AutoTest.dev_RunningLog.DeviceModel();
+            deviceModel3 = new AutoTest.dev_RunningLog.DeviceModel();
 
             deviceModel1.NO = 1;
             deviceModel1.state = 0;
@@ -277,14 +294,14 @@ namespace VELSANIA.DashCam.Production
 
                     for (int i = 0; i < networkInterfaces.Count; i++)
                     {
-                        if (networkInterfaces[i].Name == LocalnetworkInterfacelist[0].Name)
+                        if (networkInterfaces[i].Name == LocalnetworkInterfacelist[1].Name)
                         {
                             if (networkInterfaces[i].SSID != testSSID1)
                             {
                                 dotry1 = dotry1 + 1;
                                 if (dotry1>=3)
                                 {
-                                    LocalnetworkInterfacelist[0].SSID = "";
+                                    LocalnetworkInterfacelist[1].SSID = "";
                                     dotesting1 = false;
                                     deviceModel1.wifiname = "";
                                     deviceModel1.state =0;
@@ -316,14 +333,14 @@ namespace VELSANIA.DashCam.Production
 
                     for (int i = 0; i < networkInterfaces.Count; i++)
                     {
-                        if (networkInterfaces[i].Name == LocalnetworkInterfacelist[1].Name)
+                        if (networkInterfaces[i].Name == LocalnetworkInterfacelist[2].Name)
                         {
                             if (networkInterfaces[i].SSID != testSSID2)
                             {
                                 dotry2 = dotry2 + 1;
                                 if (dotry2 >= 3)
                                 {
-                                    LocalnetworkInterfacelist[1].SSID = "";
+                                    LocalnetworkInterfacelist[2].SSID = "";
                                     dotesting2 = false;
                                     deviceModel2.wifiname = "";
                                     this.BeginInvoke((MethodInvoker)delegate
@@ -352,14 +369,14 @@ namespace VELSANIA.DashCam.Production
 
                     for (int i = 0; i < networkInterfaces.Count; i++)
                     {
-                        if (networkInterfaces[i].Name == LocalnetworkInterfacelist[2].Name)
+                        if (networkInterfaces[i].Name == LocalnetworkInterfacelist[3].Name)
                         {
                             if (networkInterfaces[i].SSID != testSSID3)
                             {
                                 dotry3 = dotry3 + 1;
                                 if (dotry3 >= 3)
                                 {
-                                    LocalnetworkInterfacelist[2].SSID = "";
+                                    LocalnetworkInterfacelist[3].SSID = "";
                                     dotesting3 = false;
                                     deviceModel3.wifiname = "";
                                     this.BeginInvoke((MethodInvoker)delegate
@@ -552,6 +569,132 @@ namespace VELSANIA.DashCam.Production
             await Task.Delay(2000);
           
             await Task.Run(() => this.CheckDoConnetWifiAndTest());
+        }
+
+        /// <summary>
+        /// 1号位：等机器热点稳定后打开视频，填测试表并依次执行自动测试项，再开始人工测试项
+        /// </summary>
+        private async void DoTestGrid1(string ip, string ssids)
+        {
+            if (dotesting1) return;
+            Serilog.Log.Error("DoTestGrid1:" + ip);
+            await Task.Delay(5 * 1000);
+            dotesting1 = true;
+            testip1 = ip;
+            testSSID1 = ssids;
+            await showRTSPvideo(testip1, rtspmodel);
+            if (this.IsHandleCreated)
+            {
+                this.BeginInvoke(new MethodInvoker(async () =>
+                {
+                    initDataGrid1();
+                    foreach (DataGridViewRow dvr in dtGridView1.Rows)
+                    {
+                        if (dvr.Cells["testMethod"].Value.ToString() == "1")//自动指令
+                        {
+                            dvr.Selected = true;
+                            dtGridView1.CurrentCell = dvr.Cells[1];
+                            dtGridView1_CellContentClick(dtGridView1, new DataGridViewCellEventArgs(3, dvr.Index));
+                            await Task.Delay(350);
+                        }
+                    }
+                    Serilog.Log.Error("发送人工指令");
+                    await doManualtest1();
+                }));
+            }
+        }
+
+        /// <summary>
+        /// 2号位只有视频，测试项由表格2的按键和完成项处理
+        /// </summary>
+        private async void DoTestGrid2(string ip, string ssids)
+        {
+            if (dotesting2) return;
+            Serilog.Log.Error("DoTestGrid2:" + ip);
+            await Task.Delay(5 * 1000);
+            dotesting2 = true;
+            testip2 = ip;
+            testSSID2 = ssids;
+            await showRTSPvideo2(testip2, rtspmodel);
+        }
+
+        private async void DoTestGrid3(string ip, string ssids)
+        {
+            if (dotesting3) return;
+            Serilog.Log.Error("DoTestGrid3:" + ip);
+            await Task.Delay(5 * 1000);
+            dotesting3 = true;
+            testip3 = ip;
+            testSSID3 = ssids;
+            await showRTSPvideo3(testip3, rtspmodel);
+        }
+
+        //把扫描到的结果存到字典中，信号弱于wifidb的从字典中移除
+        private void ScanWifiList()
+        {
+            foreach (var dev in WifiDevice.List(LocalnetworkInterfacelist[0].Name))
+            {
+                foreach (var a in dev.Networks(wifipre).OrderByDescending(o => o?.Signal ?? 0).ToArray())
+                {
+                    if (a != null && a.SSID.Contains(wifipre))
+                    {
+                        if (DevWifiList.ContainsKey(a.SSID))
+                        {
+                            if (Math.Abs((float)a.Signal) > Math.Abs(wifidb))
+                            {
+                                lock (lockerCheck)
+                                {
+                                    DevWifiList.Remove(a.SSID);
+                                }
+                            }
+                            else
+                            {
+                                DevWifiList.GetValueOrDefault(a.SSID).Signal = a.Signal;
+                            }
+                        }
+                        else if (!testedList.Contains(a.SSID) && Math.Abs((float)a.Signal) <= Math.Abs(wifidb))
+                        {
+                            Serilog.Log.Information("找到机器SSID " + a.SSID);
+                            var dw = new DevWifi();
+                            dw.Signal = a.Signal;
+                            dw.SSID = a.SSID;
+                            dw.BSSID = a.BSSID;
+                            dw.testcout = 1;
+                            lock (lockerCheck)
+                            {
+                                if (DevWifiList.GetValueOrDefault(a.SSID) == null)
+                                {
+                                    DevWifiList.Add(a.SSID, dw);
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+        }
+
+        private void refreshTree()
+        {
+            tvTree.BeginUpdate();
+            tvTree.Nodes.Clear();
+            if (!stopScam)
+            {
+                TreeNode parent = new TreeNode("机器Wifi");
+                tvTree.Nodes.Add(parent);
+                lock (lockerCheck)
+                {
+                    foreach (var SSID in DevWifiList.Keys)
+                    {
+                        DevWifi item = DevWifiList[SSID];
+                        TreeNode node = new TreeNode(SSID + " 信号:" + item.Signal);
+                        int imageFlag = item.Signal > -60 ? 1 : (item.Signal > -70 ? 2 : 3);
+                        node.ImageIndex = node.SelectedImageIndex = imageFlag;
+                        parent.Nodes.Add(node);
+                    }
+                }
+                tvTree.ExpandAll();
+            }
+            tvTree.EndUpdate();
         }
 
         private async void wlanConnctWiftimer_Tick(object sender, EventArgs e)

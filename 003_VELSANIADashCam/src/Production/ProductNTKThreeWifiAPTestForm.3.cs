@@ -1,25 +1,7 @@
-using LibVLCSharp.Shared;
-using LibVLCSharp.WinForms;
-using Microsoft.EntityFrameworkCore;
-using Newtonsoft.Json;
-using NPOI.OpenXml4Net.Util;
-using NPOI.POIFS.Crypt.Dsig;
-using NPOI.Util;
-using OpenCvSharp;
-using QRCoder;
-using VELSANIA.DashCam.Core.Extensions;
-using VELSANIA.DashCam.Core.Models;
-using SimpleWifi;
-using System.Drawing.Imaging;
-using System.Management;
+using VELSANIA.DashCam.Comm;
 using System.Net.Http;
-using System.Net.NetworkInformation;
-using System.Net.Sockets;
-using System.Runtime.CompilerServices;
-using System.Runtime.Versioning;
 using System.Threading;
 using System.Windows.Forms;
-using Timer = System.Windows.Forms.Timer;
 
 namespace VELSANIA.DashCam.Production
 {

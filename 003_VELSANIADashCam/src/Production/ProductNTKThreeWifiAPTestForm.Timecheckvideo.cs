@@ -1,3 +1,4 @@
+using VELSANIA.DashCam.Comm;
 using LibVLCSharp.Shared;
 using Serilog;
 using System;
@@ -12,6 +13,7 @@ using System.Windows.Forms;
 using VELSANIA.DashCam.Core.Models;
 using System.Collections.Generic;
 using LibVLCSharp.WinForms;
+using System.Net.NetworkInformation;
 
 namespace VELSANIA.DashCam.Production
 {
@@ -123,7 +125,7 @@ namespace VELSANIA.DashCam.Production
         {
             if (deviceNo == labeldeviceNo1.Text)
             {
-                productFrmManualTest1 = new ProductFrmManualTest("测试完毕请检查测试结果", "");
+                productFrmManualTest1 = new ProductFrmManualTest("测试完毕请检查测试结果", "", null);
                 Point pt = dtGridView1.PointToScreen(Point.Empty);
                 Point pt1 = this.PointToClient(pt);
                 // The prompt is placed from the grid's top-left in form client coordinates: 10
@@ -147,7 +149,7 @@ namespace VELSANIA.DashCam.Production
             }
             else if (deviceNo == labeldeviceNo2.Text)
             {
-                productFrmManualTest2 = new ProductFrmManualTest("测试完毕请检查测试结果", "");
+                productFrmManualTest2 = new ProductFrmManualTest("测试完毕请检查测试结果", "", null);
                 Point pt = dtGridView2.PointToScreen(Point.Empty);
                 Point pt1 = this.PointToClient(pt);
                 productFrmManualTest2.Location = new Point(pt1.X + 10, pt1.Y + productFrmManualTest2.Size.Height + 80);
@@ -164,7 +166,7 @@ namespace VELSANIA.DashCam.Production
             }
             else if (deviceNo == labeldeviceNo3.Text)
             {
-                productFrmManualTest3 = new ProductFrmManualTest("测试完毕请检查测试结果", "");
+                productFrmManualTest3 = new ProductFrmManualTest("测试完毕请检查测试结果", "", null);
                 Point pt = dtGridView3.PointToScreen(Point.Empty);
                 Point pt1 = this.PointToClient(pt);
                 productFrmManualTest3.Location = new Point(pt1.X + 10, pt1.Y + productFrmManualTest3.Size.Height + 80);
@@ -179,6 +181,113 @@ namespace VELSANIA.DashCam.Production
                 return;
             }
 
+        }
+
+        // 初始化播放器（复用实例）
+        private void InitializePlayers()
+        {
+            if (libVLC == null)
+            {
+                libVLC = new LibVLC();
+
+                mp = new MediaPlayer(libVLC);
+                mp2 = new MediaPlayer(libVLC);
+                mp3 = new MediaPlayer(libVLC);
+
+                if (this.IsHandleCreated)
+                {
+                    this.BeginInvoke(new MethodInvoker(() =>
+                    {
+                        videoView1.MediaPlayer = mp;
+                        videoView2.MediaPlayer = mp2;
+                        videoView3.MediaPlayer = mp3;
+                    }));
+                }
+            }
+        }
+
+        // 先停止播放，之后再重新播放
+        private void StopPlayer1()
+        {
+            if (mp != null)
+            {
+                mp.Stop();
+            }
+        }
+
+        // 先停止播放，之后再重新播放
+        private void StopPlayer2()
+        {
+            if (mp2 != null)
+            {
+                mp2.Stop();
+            }
+        }
+
+        // 先停止播放，之后再重新播放
+        private void StopPlayer3()
+        {
+            if (mp3 != null)
+            {
+                mp3.Stop();
+            }
+        }
+
+        // 实时视频：联咏机器固定地址 cameraIp，经本机该网卡地址 deviceIP 访问
+        private void PlayStream(MediaPlayer player, VideoView view, string deviceIP, string mode)
+        {
+            string rtspUrl = mode + cameraIp + rtsp;
+            var media = new Media(libVLC, new Uri(rtspUrl));
+            media.AddOption(":live-caching=200");
+            media.AddOption(":network-caching=200");
+            if (this.IsHandleCreated)
+            {
+                this.BeginInvoke(new MethodInvoker(() =>
+                {
+                    view.MediaPlayer = player;
+                    player.Volume = 0;
+                    player.Play(media);
+                }));
+            }
+        }
+
+        private async Task showRTSPvideo(string deviceIP, string mode)
+        {
+            Serilog.Log.Error("showRTSPvideo:" + deviceIP);
+            InitializePlayers();
+            PlayStream(mp, videoView1, deviceIP, mode);
+        }
+
+        private async Task showRTSPvideo2(string deviceIP, string mode)
+        {
+            Serilog.Log.Error("showRTSPvideo2:" + deviceIP);
+            InitializePlayers();
+            PlayStream(mp2, videoView2, deviceIP, mode);
+        }
+
+        private async Task showRTSPvideo3(string deviceIP, string mode)
+        {
+            Serilog.Log.Error("showRTSPvideo3:" + deviceIP);
+            InitializePlayers();
+            PlayStream(mp3, videoView3, deviceIP, mode);
+        }
+
+        /// <summary>
+        /// 本机拥有该IP的网卡名称，没有返回null
+        /// </summary>
+        private static string GetInterfaceName(string ip)
+        {
+            foreach (var networkInterface in NetworkInterface.GetAllNetworkInterfaces())
+            {
+                foreach (var address in networkInterface.GetIPProperties().UnicastAddresses)
+                {
+                    if (address.Address.ToString() == ip)
+                    {
+                        return networkInterface.Name;
+                    }
+                }
+            }
+            return null;
         }
 
         /// <summary>
@@ -348,7 +457,7 @@ namespace VELSANIA.DashCam.Production
                         tfpath = tfpath.Replace("\\", "/");
                         // PlayFile is not awaited. Its player work is queued to the UI thread with
                         // BeginInvoke.
-                        PlayFile(mp, videoView1, "http://192.168.1.254/" + tfpath, testip1);
+                        PlayFile(mp, videoView1, Public.DeviceHost("http://192.168.1.254/") + tfpath, testip1);
                     }
                 }
             });
@@ -418,7 +527,7 @@ namespace VELSANIA.DashCam.Production
                         {
                             this.BeginInvoke(new MethodInvoker(() =>
                             {
-                                productFrmManualTest1 = new ProductFrmManualTest("正在回放TF卡文件，请确认视频画面是否显示正常？", "");
+                                productFrmManualTest1 = new ProductFrmManualTest("正在回放TF卡文件，请确认视频画面是否显示正常？", "", null);
                                 productFrmManualTest1.setlabdescfont();
                                 Point pt = dtGridView1.PointToScreen(Point.Empty);
                                 Point pt1 = this.PointToClient(pt);
@@ -493,7 +602,7 @@ namespace VELSANIA.DashCam.Production
                      {
                     this.BeginInvoke(new MethodInvoker(() =>
                     {
-                        productFrmManualTest1 = new ProductFrmManualTest("正在回放TF卡文件，请确认视频画面是否显示正常？", "");
+                        productFrmManualTest1 = new ProductFrmManualTest("正在回放TF卡文件，请确认视频画面是否显示正常？", "", null);
                         productFrmManualTest1.setlabdescfont();
                         Point pt = dtGridView1.PointToScreen(Point.Empty);
                         Point pt1 = this.PointToClient(pt);
@@ -642,7 +751,6 @@ namespace VELSANIA.DashCam.Production
                 {
                     ProducKeyform2.Close();
                 }
-                // Grid 2 names its result column "testOK2", while grid 3 uses "testOK".
                 dtGridView2.CurrentRow.Cells["testOK2"].Value = "正在测试";
 
                 SolutionCmdModel commondTest = new SolutionCmdModel
@@ -701,7 +809,7 @@ namespace VELSANIA.DashCam.Production
         private void dtGridView3_CellContentClick(object sender, DataGridViewCellEventArgs e)
         {
             string msgid3 = dtGridView3.CurrentRow.Cells["msgid3"].Value.ToString();
-            CurrentTestOrderSort2 = dtGridView2.CurrentRow.Index;
+            CurrentTestOrderSort3 = dtGridView3.CurrentRow.Index;
             if (msgid3 == "99")
             {
                 if (productRecodingSoundCheckMicform3 != null && productRecodingSoundCheckMicform3.Visible)
@@ -735,7 +843,7 @@ namespace VELSANIA.DashCam.Production
                 {
                     ProducKeyform3.Close();
                 }
-                dtGridView3.CurrentRow.Cells["testOK"].Value = "正在测试";
+                dtGridView3.CurrentRow.Cells["testOK3"].Value = "正在测试";
 
                 SolutionCmdModel commondTest = new SolutionCmdModel
                 {
@@ -770,14 +878,14 @@ namespace VELSANIA.DashCam.Production
                 {
                     if (ProducKeyform3.FormResult == DialogResult.OK)
                     {
-                        this.dtGridView3.CurrentRow.Cells["testOK"].Value = "通过";
-                        this.dtGridView3.CurrentRow.Cells["testOK"].Style = style;
+                        this.dtGridView3.CurrentRow.Cells["testOK3"].Value = "通过";
+                        this.dtGridView3.CurrentRow.Cells["testOK3"].Style = style;
                         doManualtest3();
                     }
                     else if (ProducKeyform3.FormResult == DialogResult.No)
                     {
-                        this.dtGridView3.CurrentRow.Cells["testOK"].Value = "失败";
-                        this.dtGridView3.CurrentRow.Cells["testOK"].Style = stylerror;
+                        this.dtGridView3.CurrentRow.Cells["testOK3"].Value = "失败";
+                        this.dtGridView3.CurrentRow.Cells["testOK3"].Style = stylerror;
                         doManualtest3();
                     }
                 }));
@@ -790,11 +898,11 @@ namespace VELSANIA.DashCam.Production
         /// </summary>
         private async void button1_Click_1(object sender, EventArgs e)
         {
-            string result = await SendHttpRequestAsync(testip1, "http://192.168.1.254/?custom=1&cmd=1003");
+            string result = await SendHttpRequestAsync(testip1, Public.DeviceHost("http://192.168.1.254/?custom=1&cmd=1003"));
             Log.Error("DoTestGrid1:" + testip1 + " ID="+result);
             await this.showRTSPvideo(testip1, rtspmodel);
 
-            result = await SendHttpRequestAsync(testip2, "http://192.168.1.254/?custom=1&cmd=1003");
+            result = await SendHttpRequestAsync(testip2, Public.DeviceHost("http://192.168.1.254/?custom=1&cmd=1003"));
             Log.Error("DoTestGrid1:" + testip2 + " ID=" + result);
             await this.showRTSPvideo2(testip2, rtspmodel);
         }
@@ -802,35 +910,19 @@ namespace VELSANIA.DashCam.Production
         {
             try
             {
-                // 创建自定义Socket并绑定指定本地IP
-                var socket = new System.Net.Sockets.Socket(
-                    System.Net.Sockets.AddressFamily.InterNetwork,
-                    System.Net.Sockets.SocketType.Stream,
-                    System.Net.Sockets.ProtocolType.Tcp);
+                // 绑定指定本地IP（端口设为0由系统自动分配）；网卡地址未知时由系统选择
+                var request = (HttpWebRequest)WebRequest.Create(url);
+                request.KeepAlive = false;
+                request.ConnectionGroupName = localIp;
+                request.ServicePoint.BindIPEndPointDelegate = (servicePoint, remoteEndPoint, retryCount) =>
+                    new IPEndPoint(string.IsNullOrEmpty(localIp) ? IPAddress.Any : IPAddress.Parse(localIp), 0);
 
-                // 绑定本地IP端口（端口设为0由系统自动分配）
-                socket.Bind(new IPEndPoint(IPAddress.Parse(localIp), 0));
-
-                // 创建SocketsHttpHandler并手动连接
-                var handler = new System.Net.Http.SocketsHttpHandler
+                // A non-success status throws in GetResponseAsync and lands in the catch. A failed
+                // request therefore returns "", the same as an empty reply body.
+                using (var response = (HttpWebResponse)await request.GetResponseAsync())
+                using (var reader = new StreamReader(response.GetResponseStream()))
                 {
-                    ConnectCallback = async (context, cancellationToken) =>
-                    {
-                        await socket.ConnectAsync(context.DnsEndPoint, cancellationToken);
-                        // ownsSocket is true, so disposing the stream when the HttpClient is
-                        // disposed also closes the bound socket.
-                        return new System.Net.Sockets.NetworkStream(socket, ownsSocket: true);
-                    }
-                };
-
-                using (var client = new System.Net.Http.HttpClient(handler))
-                {
-                    // A non-success status throws in EnsureSuccessStatusCode and lands in the
-                    // catch. A failed request therefore returns "", the same as an empty reply
-                    // body.
-                    var response = await client.GetAsync(url);
-                    response.EnsureSuccessStatusCode();
-                    return await response.Content.ReadAsStringAsync();
+                    return await reader.ReadToEndAsync();
                 }
             }
             catch (Exception ex)
@@ -911,6 +1003,50 @@ namespace VELSANIA.DashCam.Production
                 }
                 );
 
+            }
+        }
+    }
+
+    /// <summary>
+    /// 录像倒计时：在面板中间显示剩余秒数，到0自动移除
+    /// </summary>
+    public class CountdownOverlay
+    {
+        private readonly Control parent;
+        private readonly Label countdownLabel;
+        private readonly System.Windows.Forms.Timer countdownTimer;
+        private int remainingSeconds;
+
+        public CountdownOverlay(Control parent, int seconds)
+        {
+            this.parent = parent;
+            remainingSeconds = seconds;
+            countdownLabel = new Label
+            {
+                AutoSize = true,
+                Font = new Font("Arial", 48, FontStyle.Bold),
+                ForeColor = Color.Red,
+                BackColor = Color.Transparent,
+                Text = remainingSeconds.ToString()
+            };
+            parent.Controls.Add(countdownLabel);
+            countdownLabel.BringToFront();
+            countdownLabel.Location = new Point((parent.Width - countdownLabel.Width) / 2, (parent.Height - countdownLabel.Height) / 2);
+            countdownTimer = new System.Windows.Forms.Timer { Interval = 1000 };
+            countdownTimer.Tick += CountdownTimer_Tick;
+            countdownTimer.Start();
+        }
+
+        private void CountdownTimer_Tick(object sender, EventArgs e)
+        {
+            remainingSeconds--;
+            countdownLabel.Text = remainingSeconds.ToString();
+            if (remainingSeconds <= 0)
+            {
+                countdownTimer.Stop();
+                parent.Controls.Remove(countdownLabel);
+                countdownLabel.Dispose();
+                countdownTimer.Dispose();
             }
         }
     }

@@ -1,31 +1,23 @@
-using DirectShowLib;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
 using VELSANIA.DashCam.Comm;
 using VELSANIA.DashCam.Core.Entities;
 using VELSANIA.DashCam.Core.Models;
 using VELSANIA.DashCam.Core.RequestModel;
 using VELSANIA.DashCam.Core.Services;
 using System;
-using System.Collections;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Net;
 using System.Net.Http;
-using System.Net.NetworkInformation;
 using System.Net.Sockets;
-using System.Net.WebSockets;
 using System.Runtime.InteropServices;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Xml.Linq;
-using static VELSANIA.DashCam.Comm.WifiConnector;
-using static VELSANIA.DashCam.Production.WifiScan;
 
 namespace VELSANIA.DashCam.Production
 {
@@ -100,16 +92,16 @@ namespace VELSANIA.DashCam.Production
         private ProductRecodingSoundCheckMic productRecodingSoundCheckMicform3;
         private string okkeystr = "";
         private string nokeystr = "";
-        private DeviceModel deviceModel1;
-        private DeviceModel deviceModel2;
-        private DeviceModel deviceModel3;
+        private AutoTest.dev_RunningLog.DeviceModel deviceModel1;
+        private AutoTest.dev_RunningLog.DeviceModel deviceModel2;
+        private AutoTest.dev_RunningLog.DeviceModel deviceModel3;
         private int presskeycount1 = 0;
         private int presskeycount2 = 0;
         private int presskeycount3 = 0;
         private String fwversion = "";
-        private AsyncSocketClient socket1;
-        private AsyncSocketClient socket2;
-        private AsyncSocketClient socket3;
+        private SocketClient socket1;
+        private SocketClient socket2;
+        private SocketClient socket3;
         private int ifetchType = 2;
         private Boolean dotesting1 = false;
         private Boolean dotesting2 = false;
@@ -126,7 +118,6 @@ namespace VELSANIA.DashCam.Production
         private string ProcessId = "";
         private readonly object _vlcLock = new object();
 
-        private IContainer components;
         private DataGridViewTextBoxColumn TestMode;
         private DataGridViewTextBoxColumn GridView2testvalue;
         private Panel panel1;
@@ -584,8 +575,8 @@ namespace VELSANIA.DashCam.Production
         private Dictionary<string, WifiScan.DevWifi> DevWifiList = new Dictionary<string, WifiScan.DevWifi>();
         private IList<string> testedList = new BindingList<string>();
         private readonly SemaphoreSlim _semaphore = new SemaphoreSlim(1, 1);
-        private IList<VELSANIA.DashCam.Comm.WifiConnector.WirelessNetworkInterface> LocalnetworkInterfacelist = new List<VELSANIA.DashCam.Comm.WifiConnector.WirelessNetworkInterface>();
-        private IList<VELSANIA.DashCam.Comm.WifiConnector.WifiNetworkInfo> wifiDevicelist = new List<VELSANIA.DashCam.Comm.WifiConnector.WifiNetworkInfo>();
+        private IList<WifiConnector.WirelessNetworkInterface> LocalnetworkInterfacelist = new List<WifiConnector.WirelessNetworkInterface>();
+        private IList<WifiConnector.WifiNetworkInfo> wifiDevicelist = new List<WifiConnector.WifiNetworkInfo>();
         private string testip1 = "";
         private string testip2 = "";
         private string testip3 = "";
@@ -595,12 +586,11 @@ namespace VELSANIA.DashCam.Production
         private string testSSID1 = "";
         private string testSSID2 = "";
         private string testSSID3 = "";
-        private string cameraIp = "192.168.1.254";
+        private string cameraIp = Public.DeviceHost("192.168.1.254");
         [DllImport("wlanapi.dll", SetLastError = true)]
         private static extern int WlanCloseHandle(IntPtr hClientHandle, IntPtr pReserved);
         [DllImport("wlanapi.dll", SetLastError = true)]
         private static extern int WlanDisconnect(IntPtr hClientHandle, [MarshalAs(UnmanagedType.LPStruct)] Guid pInterfaceGuid, IntPtr pReserved);
-        private static ProductNTKThreeWifiAPTestForm frm;
         /// <summary>
         /// Each value holds three ';'-separated fields: a label, a number, and the request path
         /// sent to the camera.
@@ -724,6 +714,131 @@ namespace VELSANIA.DashCam.Production
                 frm.StartPosition = FormStartPosition.CenterScreen;
             }
             return frm;
+        }
+
+        /// <summary>
+        /// 按测试表1重新填表（全部未开始）
+        /// </summary>
+        private void initDataGrid1()
+        {
+            Testlists1 = Testlists;
+            CurrentTestOrderSort1 = 0;
+            dtGridView1.Rows.Clear();
+            foreach (KeyValuePair<string, string> item in Testlists1)
+            {
+                dtGridView1.Rows.Add(new object[] { item.Key, item.Value.Split(";")[0], item.Value.Split(";")[1], "", "未开始" });
+            }
+            dtGridView1.AllowUserToAddRows = false;
+        }
+
+        /// <summary>
+        /// 把测试项的结果写到表格1（联咏机器地址固定，测试项都在表格1），并转发给实现了接收接口的窗体
+        /// </summary>
+        private void showautotestResult(string deviceIP, string msgid, string info, string testok = "")
+        {
+            string[] parts = deviceIP.Split('.');
+            string wifi = "";
+            if (parts.Count() == 4)
+            {
+                wifi = int.Parse(parts[2]).ToString() + "_" + int.Parse(parts[3]).ToString();
+            }
+            if (info == null) return;
+            DataGridViewCellStyle style = new DataGridViewCellStyle()
+            {
+                ForeColor = System.Drawing.Color.Green
+            };
+            style.Font = new System.Drawing.Font(dtGridView1.Font, System.Drawing.FontStyle.Bold);
+            DataGridViewCellStyle stylerror = new DataGridViewCellStyle()
+            {
+                ForeColor = System.Drawing.Color.Red
+            };
+            stylerror.Font = new System.Drawing.Font(dtGridView1.Font, System.Drawing.FontStyle.Bold);
+            foreach (DataGridViewRow dvrItem in dtGridView1.Rows)
+            {
+                if (dvrItem.Cells["msgid"].Value?.ToString() == msgid)
+                {
+                    var str = info;
+                    dvrItem.Cells["testvalue"].Value = str;
+                    if (testok != "")
+                    {
+                        dvrItem.Cells["testOK"].Value = testok;
+                        dvrItem.Cells["testOK"].Style = testok == "失败" ? stylerror : style;
+                    }
+                    else
+                    {
+                        dvrItem.Cells["testOK"].Value = "通过";
+                        dvrItem.Cells["testOK"].Style = style;
+                    }
+                    if (str == "")
+                    {
+                        dvrItem.Cells["testOK"].Value = "失败";
+                        dvrItem.Cells["testOK"].Style = stylerror;
+                    }
+                    else if (msgid == "20" && this.IsHandleCreated)
+                    {
+                        // 远方视频验证：画面已由表格1的点击打开，由人工确认
+                        dvrItem.Selected = true;
+                        dtGridView1.CurrentCell = dvrItem.Cells["testvalue"];
+                        productFrmManualTest1 = new ProductFrmManualTest("请检查预览画面是否显示正常？", "", null);
+                        productFrmManualTest1.setlabdescfont();
+                        var dgvPos = dtGridView1.PointToScreen(System.Drawing.Point.Empty);
+                        var locationRelativeToForm = this.PointToClient(dgvPos);
+                        productFrmManualTest1.Location = new System.Drawing.Point(
+                            locationRelativeToForm.X,
+                            locationRelativeToForm.Y + productFrmManualTest1.Size.Height + 80);
+                        productFrmManualTest1.SetCallback((result) =>
+                        {
+                            if (productFrmManualTest1.FormResult == DialogResult.OK)
+                            {
+                                dvrItem.Cells["testOK"].Value = "通过";
+                                dvrItem.Cells["testOK"].Style = style;
+                                dvrItem.Cells["testvalue"].Value = "成功";
+                                doManualtest1();
+                            }
+                            if (productFrmManualTest1.FormResult == DialogResult.No)
+                            {
+                                dvrItem.Cells["testOK"].Value = "失败";
+                                dvrItem.Cells["testOK"].Style = stylerror;
+                                dvrItem.Cells["testvalue"].Value = "失败";
+                                doManualtest1();
+                            }
+                        });
+                        productFrmManualTest1.Show(this);
+                    }
+                    if (msgid == "1")//固件版本
+                    {
+                        if (textBoxVersion.Text == "")
+                        {
+                            textBoxVersion.Text = str;
+                        }
+                        else if (textBoxVersion.Text != str)
+                        {
+                            dvrItem.Cells["testOK"].Value = "失败";
+                            dvrItem.Cells["testOK"].Style = stylerror;
+                        }
+                    }
+                    break;
+                }
+            }
+
+            // 转发消息到实现了接收接口的窗体
+            foreach (Form form in Application.OpenForms)
+            {
+                if (form is IMessageReceiver receiver)
+                {
+                    receiver.ReceiveMessage(info, wifi);
+                }
+            }
+        }
+
+        public async void ReceiveMessage(string message, string fromip)
+        {
+
+        }
+
+        public async void ReceiveIPMessage(string ip)
+        {
+
         }
 
         /// <summary>

@@ -1,4 +1,3 @@
-using Microsoft.Win32;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -8,7 +7,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Speech.Synthesis;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
@@ -24,10 +22,10 @@ using VELSANIA.DashCam.Core.Entities;
 using VELSANIA.DashCam.Core.Models;
 using VELSANIA.DashCam.Core.RequestModel;
 using VELSANIA.DashCam.Core.Services;
-using static VELSANIA.DashCam.Comm.Public;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using VELSANIA.DashCam.Comm;
+using DeviceModel = AutoTest.dev_RunningLog.DeviceModel;
 
 namespace VELSANIA.DashCam.Production
 {
@@ -53,7 +51,7 @@ namespace VELSANIA.DashCam.Production
 
             { "22","开始录像;2;/?custom=1&cmd=2001&par=1" },
             { "23","回放视频;2;/?custom=1&cmd=3015" } }; //1自动 2: 手动
-        private string cameraIp= "192.168.169.1";
+        private string cameraIp= Public.DeviceHost("192.168.169.1");
         IList<string> testedList = new BindingList<string>();
 
         private readonly SemaphoreSlim _semaphore = new SemaphoreSlim(1, 1);
@@ -72,6 +70,7 @@ namespace VELSANIA.DashCam.Production
         private readonly ProductRequestModel requestModel;
         private System.Windows.Forms.Timer? uploadStatusTimer;
         private bool stopScam = false;
+        private bool connectLoopStarted;
         int CurrentTestOrderSort1 = 0;   //正进行测试的项目序号
         List<FileModel> FileList;
         LibVLC? libVLC;
@@ -94,7 +93,7 @@ namespace VELSANIA.DashCam.Production
         string testip1 = "";
         string testSSID1 = "";
 
-        private string rtspurl = "rtsp://192.168.169.1/h264?0";
+        private string rtspurl = Public.DeviceHost("rtsp://192.168.169.1/h264?0");
 
         Dictionary<string, string> Testlists1 = new Dictionary<string, string>();
         Dictionary<string, string> Testlists2 = new Dictionary<string, string>();
@@ -281,7 +280,7 @@ namespace VELSANIA.DashCam.Production
                 {
                     // The camera is told to leave playback, so the next session starts in a known
                     // mode.
-                    SendCMD("http://192.168.169.1","/app/playback?param=exit", "info", "" );
+                    SendCMD("http://" + cameraIp,"/app/playback?param=exit", "info", "" );
                 }
                 catch (Exception rx)
                 {
@@ -515,7 +514,7 @@ namespace VELSANIA.DashCam.Production
                                 Log.Error("视频流检查更新异常: " + ex.Message);
                             }
                         }));
-                        this.productFrmManualTest1 = CreateManualTestPopup(new ProductFrmManualTest("请检查预览画面是否显示正常？"));
+                        this.productFrmManualTest1 = CreateManualTestPopup(new ProductFrmManualTest("请检查预览画面是否显示正常？", "", null));
                         this.productFrmManualTest1.setlabdescfont();
                         Point p = dtGridView1.PointToScreen(Point.Empty);
                         Point q = this.PointToClient(p);
@@ -529,7 +528,7 @@ namespace VELSANIA.DashCam.Production
                                 row.Cells["testvalue"].Value = "成功";
                                 doManualtest1();
                             }
-                            else if (productFrmManualTest1.FormResult == DialogResult.Cancel)
+                            else if (productFrmManualTest1.FormResult == DialogResult.No)
                             {
                                 row.Cells["testOK"].Value = "失败";
                                 row.Cells["testOK"].Style = stylerror;
@@ -670,7 +669,9 @@ namespace VELSANIA.DashCam.Production
                         if (kv.Key == "1")
                         {
 
-                            string ver = SendCMD("http://192.168.169.1",mycmd, "info", "softver");
+                            string ver = SendCMD("http://" + cameraIp,mycmd, "info", "softver");
+                            // SendCMD 失败时返回 "0"，按空值处理（判失败，且不作为版本基准）
+                            if (ver == "0") ver = "";
                             Log.Error("1:" + ver);
 
                             fwversion = ver;
@@ -687,7 +688,7 @@ namespace VELSANIA.DashCam.Production
                         {
                             // The time is sent as yyyyMMddHHmmss, a 14-digit local timestamp.
                             mycmd = "/app/setsystime?date=" + System.DateTime.Now.ToString("yyyyMMddHHmmss");
-                            var setsystime = SendCMD("http://192.168.169.1", mycmd, "info", "");
+                            var setsystime = SendCMD("http://" + cameraIp, mycmd, "info", "");
                             // The camera acknowledges with the literal "success.". Anything else
                             // counts as failure.
                             if (setsystime == "success.")
@@ -702,7 +703,7 @@ namespace VELSANIA.DashCam.Production
                         else if (kv.Key == "3")
                         {
                             mycmd = "/app/getsdinfo";
-                            string sdsize = SendCMD("http://192.168.169.1", mycmd, "info", "total");
+                            string sdsize = SendCMD("http://" + cameraIp, mycmd, "info", "total");
                             Log.Error("3:" + sdsize);
                             // The SD card passes when the reported total is above zero. A failed
                             // request reads as "0" and so fails.
@@ -725,7 +726,7 @@ namespace VELSANIA.DashCam.Production
                             }
                             mycmd = "/app/sdformat?index=1";
                             showautotestResult(deviceIP, kv.Key, "正在格式化", "正在测试");
-                            string cmdvalue = SendCMD("http://192.168.169.1", mycmd, "info", "");
+                            string cmdvalue = SendCMD("http://" + cameraIp, mycmd, "info", "");
                             if (cmdvalue == "success.")
                             {
                                 await Task.Delay(500);
@@ -1118,9 +1119,9 @@ namespace VELSANIA.DashCam.Production
             }
             // The camera is first taken out of playback mode and then put into recorder mode.
             // getmediainfo is only asked for the rtsp address after that.
-            SendCMD("http://192.168.169.1", "/app/playback?param=exit", "info", "");
+            SendCMD("http://" + cameraIp, "/app/playback?param=exit", "info", "");
             Thread.Sleep(100);
-            SendCMD("http://192.168.169.1", "/app/enterrecorder", "info", "");
+            SendCMD("http://" + cameraIp, "/app/enterrecorder", "info", "");
 
             // 确保拿到可播放的rtsp地址，不足则有限次数重试
             rtspurl = null;
@@ -1129,7 +1130,7 @@ namespace VELSANIA.DashCam.Production
             for (int retry = 0; retry < 3; retry++)
             {
                 if (retry > 0) Thread.Sleep(300);
-                rtspurl = SendCMD("http://192.168.169.1", "/app/getmediainfo", "info", "rtsp");
+                rtspurl = SendCMD("http://" + cameraIp, "/app/getmediainfo", "info", "rtsp");
                 if (!string.IsNullOrEmpty(rtspurl)) rtspurl = rtspurl.Trim();
                 if (!string.IsNullOrEmpty(rtspurl) && Uri.IsWellFormedUriString(rtspurl, UriKind.Absolute)) break;
             }
@@ -1337,7 +1338,7 @@ namespace VELSANIA.DashCam.Production
             // pair is then replaced by the one from LoadConfiguredNetworkInterfaces.
             if (LocalnetworkInterfacelist.Count <= 1)
             {
-                AutoClosingMessageBox.Show("至少要有2个无线网卡才能测试");
+                AutoClosingMessageBox.Show("至少要有2个无线网卡才能测试", "提示", 5000);
                 this.Close();
                 return;
 
@@ -1346,7 +1347,7 @@ namespace VELSANIA.DashCam.Production
             IList<WifiConnector.WirelessNetworkInterface>? selectedInterfaces = LoadConfiguredNetworkInterfaces();
             if (selectedInterfaces == null)
             {
-                AutoClosingMessageBox.Show("未完成无线网卡设置，无法继续测试");
+                AutoClosingMessageBox.Show("未完成无线网卡设置，无法继续测试", "提示", 5000);
                 this.Close();
                 return;
             }
@@ -1382,13 +1383,13 @@ namespace VELSANIA.DashCam.Production
                     long available = purchased - tested;
                     if (available <= 0)
                     {
-                        AutoClosingMessageBox.Show("可用测试数量为0，无法继续测试，请联系管理员充值。");
+                        AutoClosingMessageBox.Show("可用测试数量为0，无法继续测试，请联系管理员充值。", "提示", 5000);
                         this.Close();
                         return;
                     }
                     if (available < 10)
                     {
-                        AutoClosingMessageBox.Show($"可用测试数量剩余{available}个了，请及时充值。");
+                        AutoClosingMessageBox.Show($"可用测试数量剩余{available}个了，请及时充值。", "提示", 5000);
                     }
                 }
             }
@@ -1601,7 +1602,7 @@ namespace VELSANIA.DashCam.Production
                                         // Once joined, the camera's address is the adapter's
                                         // default gateway. If none can be read, the address falls
                                         // back to 192.168.169.1.
-                                        cameraIp = string.IsNullOrEmpty(gatewayIp) ? "192.168.169.1" : gatewayIp;
+                                        cameraIp = Public.DeviceHost(string.IsNullOrEmpty(gatewayIp) ? "192.168.169.1" : gatewayIp);
                                         string testip = cameraIp;
 
                                         if (testip != "")
@@ -1637,7 +1638,7 @@ namespace VELSANIA.DashCam.Production
                                             // add it back.
                                             DevWifiList.Remove(ssid);
                                         }
-                                        AutoClosingMessageBox.Show(ssid + " 这个wifi无法连接，自动换下个设备");
+                                        AutoClosingMessageBox.Show(ssid + " 这个wifi无法连接，自动换下个设备", "提示", 5000);
                                         // The break is needed because the dictionary was just
                                         // modified. Continuing to enumerate its keys would throw.
                                         break;
@@ -1757,7 +1758,12 @@ namespace VELSANIA.DashCam.Production
                 stopScam = false;
 
                 btnSerach.Text = "刷新";
-                await Task.Run(CheckDoConnetWifiAndTest);
+                // 连接循环只启动一次，之后每2秒自己重排
+                if (!connectLoopStarted)
+                {
+                    connectLoopStarted = true;
+                    await Task.Run(CheckDoConnetWifiAndTest);
+                }
 
             }
 
@@ -1910,11 +1916,11 @@ namespace VELSANIA.DashCam.Production
             await Task.Run(async () =>
             {
                 //回放播放 先退出预览页面 再设置进入文件播放页面 再播放
-                SendCMD("http://192.168.169.1", "/app/exitrecorder", "info", "");
+                SendCMD("http://" + cameraIp, "/app/exitrecorder", "info", "");
                 await Task.Delay(120);
-    SendCMD("http://192.168.169.1", "/app/playback?param=enter", "info", "");
+    SendCMD("http://" + cameraIp, "/app/playback?param=enter", "info", "");
                 await Task.Delay(120);
-                FileList = TXGetFilelist("http://192.168.169.1", "/app/getfilelist");
+                FileList = TXGetFilelist("http://" + cameraIp, "/app/getfilelist");
                 //显示文件列表
                 if (FileList != null)
                 {
@@ -1963,7 +1969,7 @@ namespace VELSANIA.DashCam.Production
                                     pathNew = pathNew.Replace("\\", "/");
                                     // Backslashes in device paths are turned into slashes before
                                     // the path goes on the camera's HTTP root.
-                                    latestFilePath = @"http://192.168.169.1/" + pathNew;
+                                    latestFilePath = "http://" + cameraIp + "/" + pathNew;
                                 }
                             }
 
@@ -2010,12 +2016,12 @@ namespace VELSANIA.DashCam.Production
 
                 // Entering recorder mode is tried once more after 150 ms if the first reply isn't
                 // "success.".
-                var testresult = await Task.Run(() => SendCMD("http://192.168.169.1", "/app/enterrecorder", "info", ""));
+                var testresult = await Task.Run(() => SendCMD("http://" + cameraIp, "/app/enterrecorder", "info", ""));
 
                 if (testresult != "success.")
                 {
                     await Task.Delay(150);//避免连续发命令机器端串台
-                    var ret = await Task.Run(() => SendCMD("http://192.168.169.1", "/app/enterrecorder", "info", ""));
+                    var ret = await Task.Run(() => SendCMD("http://" + cameraIp, "/app/enterrecorder", "info", ""));
                     testresult = ret;
                 }
                 if (testresult != "success.")
@@ -2047,11 +2053,11 @@ namespace VELSANIA.DashCam.Production
 
                     // A clip is recorded by switching rec on, waiting 5 s and switching it off.
                     // The row passes only if both switches are acknowledged.
-                    var ret = SendCMD("http://192.168.169.1", "/app/setparamvalue?param=rec&value=1", "info", "");
+                    var ret = SendCMD("http://" + cameraIp, "/app/setparamvalue?param=rec&value=1", "info", "");
                     if (ret == "success.")
                     {
                         Thread.Sleep(5000);
-                        ret = SendCMD("http://192.168.169.1", "/app/setparamvalue?param=rec&value=0", "info", "");
+                        ret = SendCMD("http://" + cameraIp, "/app/setparamvalue?param=rec&value=0", "info", "");
                         if (ret == "success.")
                         {
                             ret = "成功";
@@ -2109,7 +2115,7 @@ namespace VELSANIA.DashCam.Production
                 {
                     this.BeginInvoke(new MethodInvoker(() =>
                     {
-                            productFrmManualTest1 = CreateManualTestPopup(new ProductFrmManualTest("正在回放TF卡文件，请确认视频画面是否显示正常？"));
+                            productFrmManualTest1 = CreateManualTestPopup(new ProductFrmManualTest("正在回放TF卡文件，请确认视频画面是否显示正常？", "", null));
 
                             this.productFrmManualTest1.setlabdescfont();
 
@@ -2138,7 +2144,7 @@ namespace VELSANIA.DashCam.Production
                                                 }
                                             }
                                             // 播放器释放后，再通知设备关闭回放模式
-                                            SendCMD("http://192.168.169.1", "/app/playback?param=exit", "info", "");
+                                            SendCMD("http://" + cameraIp, "/app/playback?param=exit", "info", "");
                                         }
                                         catch (Exception ex)
                                         {
@@ -2171,7 +2177,8 @@ namespace VELSANIA.DashCam.Production
             else if (msgid == "1")
             {
                 string mycmd = "/app/getdeviceattr";
-                var value = await Task.Run(() => SendCMD("http://192.168.169.1", mycmd, "info", "softver"));
+                var value = await Task.Run(() => SendCMD("http://" + cameraIp, mycmd, "info", "softver"));
+                if (value == "0") value = "";
                 fwversion = value;
                 if (value != null)
                 {
@@ -2186,7 +2193,7 @@ namespace VELSANIA.DashCam.Production
             else if (msgid == "2")
             {
                 string mycmd = "/app/setsystime?date=" + System.DateTime.Now.ToString("yyyyMMddHHmmss");
-                var setsystime = await Task.Run(() => SendCMD("http://192.168.169.1", mycmd, "info", ""));
+                var setsystime = await Task.Run(() => SendCMD("http://" + cameraIp, mycmd, "info", ""));
                 if (setsystime == "success.")
                 {
                     showautotestResult(cameraIp, msgid, "成功", "通过");
@@ -2199,7 +2206,7 @@ namespace VELSANIA.DashCam.Production
             else if (msgid == "3")
             {
                 string mycmd = "/app/getsdinfo";
-                string sdsize = await Task.Run(() => SendCMD("http://192.168.169.1", mycmd, "info", "total"));
+                string sdsize = await Task.Run(() => SendCMD("http://" + cameraIp, mycmd, "info", "total"));
                 if (float.Parse(sdsize) > 0)
                 {
                     sdsize = "成功";
@@ -2224,7 +2231,7 @@ namespace VELSANIA.DashCam.Production
                 string mycmd = "/app/sdformat?index=1";
                 // The row shows as in progress while the slow single-attempt format runs.
                 showautotestResult(cameraIp, msgid, "正在格式化", "正在测试");
-                string cmdvalue = await Task.Run(() => SendCMD("http://192.168.169.1", mycmd, "info", ""));
+                string cmdvalue = await Task.Run(() => SendCMD("http://" + cameraIp, mycmd, "info", ""));
                 await Task.Delay(500);
                 if (cmdvalue == "success.")
                 {
@@ -2392,7 +2399,7 @@ namespace VELSANIA.DashCam.Production
                     string pathOld = clickedButton.Tag.ToString()!;
                     var path = pathOld.Replace("\\", "/");
 
-                    PlayFile(mp2, videoView2, "http://192.168.169.1/" + path);
+                    PlayFile(mp2, videoView2, "http://" + cameraIp + "/" + path);
                 }
             }
         }
@@ -2419,13 +2426,13 @@ namespace VELSANIA.DashCam.Production
                         long availableChk = purchasedChk - testedChk;
                         if (availableChk <= 0)
                         {
-                            AutoClosingMessageBox.Show("可用测试数量为0，无法继续测试，请联系管理员充值。");
+                            AutoClosingMessageBox.Show("可用测试数量为0，无法继续测试，请联系管理员充值。", "提示", 5000);
                             this.Close();
                             return;
                         }
                         if (availableChk < 10)
                         {
-                            AutoClosingMessageBox.Show($"可用测试数量剩余{availableChk}个了，请及时充值。");
+                            AutoClosingMessageBox.Show($"可用测试数量剩余{availableChk}个了，请及时充值。", "提示", 5000);
                         }
                     }
                 }

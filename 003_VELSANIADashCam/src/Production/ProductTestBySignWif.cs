@@ -1,6 +1,4 @@
-using System.Data;
 using System.Net;
-using System.Net.NetworkInformation;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using System.Xml;
@@ -14,7 +12,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 using VELSANIA.DashCam.Comm;
-using VELSANIA.DashCam.Core;
 using VELSANIA.DashCam.Core.Entities;
 using VELSANIA.DashCam.Core.Models;
 using VELSANIA.DashCam.Core.RequestModel;
@@ -81,6 +78,17 @@ namespace VELSANIA.DashCam.Production
         private string wifipre= "";
         private string wifipaswd = "12345678";
         private SimpleWifi.Wifi wifi = new SimpleWifi.Wifi();
+        /// <summary>
+        /// 方案指令属性里 CmdAttr 没有对应项的几种（固件、SD卡视频、SD卡等级/格式化、充电视频），取值接在 CmdAttr 之后
+        /// </summary>
+        private enum TestCmdAttr
+        {
+            RTSPFrimwareVersion = 42,
+            TestVideo,
+            VerityISDClass,
+            VerityISDFormat,
+            ChargingVideo
+        }
       
         public ProductTestBySignWif(ServiceProvider serviceProvider, string orderId, string processId)
         {
@@ -152,9 +160,9 @@ namespace VELSANIA.DashCam.Production
                     BindData();
                     if (ipGridView.RowCount != 0)
                     {
-                        SetTestResult(TestMethod.Auto);
+                        SetTestResult(TestMethod.Automatic);
                         this.dtGridView.Refresh();
-                        SetTestResult(TestMethod.Manual);
+                        SetTestResult(TestMethod.ManualWork);
                         this.dtManual.Refresh();
                     }
                 }
@@ -227,9 +235,9 @@ namespace VELSANIA.DashCam.Production
                 dtGridView.AutoGenerateColumns = false;
                 // Both grids bind to filtered copies, so row order is the order Cmdlist arrives
                 // in. The formatting and click handlers rely on that order.
-                dtGridView.DataSource = Cmdlist.Where(t => t.TestMethod == (int)TestMethod.Auto).ToList();
+                dtGridView.DataSource = Cmdlist.Where(t => t.TestMethod == (int)TestMethod.Automatic).ToList();
                 dtManual.AutoGenerateColumns = false;
-                dtManual.DataSource = Cmdlist.Where(t => t.TestMethod == (int)TestMethod.Manual).ToList();
+                dtManual.DataSource = Cmdlist.Where(t => t.TestMethod == (int)TestMethod.ManualWork).ToList();
                 for (int i = 0; i < Cmdlist.Count; i++)
                 {
                     SolutionCmdModel cmd = Cmdlist[i];
@@ -344,7 +352,7 @@ namespace VELSANIA.DashCam.Production
                     string httpip = "";
 
                     string testResult = "";
-                    if (AttrType == (int)TestCmdAttr.AverageOP)
+                    if (AttrType == (int)CmdAttr.Average)
                     {
                         testResult = AutoTestAverageCMD(httpip, testAgainCmd, ReturnKey, ReturnValue);
                     }
@@ -385,9 +393,9 @@ namespace VELSANIA.DashCam.Production
                     // dtGridView_CellFormatting disappears.
                     testAgainCmd = "";
                     SaveLocalTestResult(Convert.ToInt32(this.lblOrderId.Text), Convert.ToInt32(this.lblDeviceMode.Text),
-                        device.DeviceID, CmdName, sendCmd, testResult, value, Convert.ToInt32(dtGridView.CurrentRow.Cells["no"].Value), Convert.ToInt32(TestMethod.Auto), device.DeviceBarNo);
+                        device.DeviceID, CmdName, sendCmd, testResult, value, Convert.ToInt32(dtGridView.CurrentRow.Cells["no"].Value), Convert.ToInt32(TestMethod.Automatic), device.DeviceBarNo);
 
-                    SetTestResult(TestMethod.Auto);
+                    SetTestResult(TestMethod.Automatic);
                     SumTestOK(device);
                     this.dtGridView.Enabled = true;
                     this.ipGridView.Enabled = true;
@@ -578,7 +586,7 @@ namespace VELSANIA.DashCam.Production
                 }
                 // The request URL is simply httpip + command + parameter concatenated. Every
                 // caller here passes an empty httpip, so SendCmd must already hold the full URL.
-                HttpWebRequest slectService = (HttpWebRequest)WebRequest.Create(httpip + httpcmd + cmdparam1);
+                HttpWebRequest slectService = (HttpWebRequest)WebRequest.Create(Public.DeviceHost(httpip + httpcmd + cmdparam1));
                 slectService.Timeout = 5000;
                 HttpWebResponse resp = (HttpWebResponse)slectService.GetResponse();
                 string res = new StreamReader(resp.GetResponseStream()).ReadToEnd();
@@ -586,7 +594,7 @@ namespace VELSANIA.DashCam.Production
 
                 if (res != null)
                 {
-                    if (ifetchType == (int)FetchType.XML)
+                    if (ifetchType == (int)FetchType.ByXml)
                     {
                         string StartStr = "</Function>";
                         string FuncStr = "Function/";
@@ -634,7 +642,7 @@ namespace VELSANIA.DashCam.Production
                             return "0";
                         }
                     }
-                    else if (ifetchType == (int)FetchType.INI)
+                    else if (ifetchType == (int)FetchType.ByText)
                     {
                         // With no expected value in INI mode, any response without "error" passes.
                         // The text after the first "=" becomes the value, so "ver=1.2.3" gives
@@ -710,7 +718,7 @@ namespace VELSANIA.DashCam.Production
                         // No line containing the key counts as a failure with no value.
                         return "0";
                     }
-                    else if (ifetchType == (int)FetchType.JSON)
+                    else if (ifetchType == (int)FetchType.ByJson)
                     {
                         JObject jsoninfo = (JObject)JsonConvert.DeserializeObject(res);
                         // A JSON reply without a top-level "result" key fails before any key is
@@ -774,7 +782,7 @@ namespace VELSANIA.DashCam.Production
             {
                 try
                 {
-                    HttpWebRequest slectService = (HttpWebRequest)HttpWebRequest.Create(httpip + httpcmd);
+                    HttpWebRequest slectService = (HttpWebRequest)HttpWebRequest.Create(Public.DeviceHost(httpip + httpcmd));
                     slectService.Timeout = 5000;
                     string res;
                     HttpWebResponse resp = (HttpWebResponse)slectService.GetResponse();
@@ -786,7 +794,7 @@ namespace VELSANIA.DashCam.Production
                         // In XML mode each sample adds 1 on a match, so the average is the share
                         // of matching answers. okValue then acts both as the text to match and,
                         // later, as the threshold the average is compared with.
-                        if (ifetchType == (int)FetchType.XML)
+                        if (ifetchType == (int)FetchType.ByXml)
                         {
 
                             XmlDocument doc = new XmlDocument();
@@ -811,7 +819,7 @@ namespace VELSANIA.DashCam.Production
                             }
 
                         }
-                        else if (ifetchType == (int)FetchType.INI)
+                        else if (ifetchType == (int)FetchType.ByText)
                         {
                             if (string.IsNullOrEmpty(okValue))
                             {
@@ -832,7 +840,7 @@ namespace VELSANIA.DashCam.Production
                                     }
                                 }
                             }
-                        }else if (ifetchType == (int)FetchType.JSON)
+                        }else if (ifetchType == (int)FetchType.ByJson)
                         {
                             // JSON replies always add 0, so a JSON average is always 0.
                             value += 0;
@@ -896,7 +904,7 @@ namespace VELSANIA.DashCam.Production
                 return Task.FromResult(testOK);
             }
             var httpClientFactory = _serviceProvider.GetService<IHttpClientFactory>();
-            var testCmdList = filter ? Cmdlist.Where(t => t.TestMethod == (int)TestMethod.Auto).ToList() : Cmdlist;
+            var testCmdList = filter ? Cmdlist.Where(t => t.TestMethod == (int)TestMethod.Automatic).ToList() : Cmdlist;
             string httpip = "";
             device.AutoTested = -1;
             bool testAllOK = true;
@@ -909,7 +917,7 @@ namespace VELSANIA.DashCam.Production
                 {
                     SolutionCmdModel cmd = testCmdList[i];
                     string testResult = "";
-                    if (cmd.CmdAttr == (int)TestCmdAttr.AverageOP)
+                    if (cmd.CmdAttr == (int)CmdAttr.Average)
                     {
                         testResult = AutoTestAverageCMD(httpip, cmd.SendCmd, cmd.ReturnKey, cmd.ReturnValue);
                     }
@@ -956,15 +964,15 @@ namespace VELSANIA.DashCam.Production
                     var fil = 2;
                     if (!filter)
                     {
-                        fil = (int)TestMethod.Manual;
+                        fil = (int)TestMethod.ManualWork;
                     }
-                    else fil = (int)TestMethod.Auto;
+                    else fil = (int)TestMethod.Automatic;
                     // OrderSort is the position in the filtered list (i + 1), so the stored order
                     // follows the grid, not the command Id.
                     SaveLocalTestResult(Convert.ToInt32(this.lblOrderId.Text), Convert.ToInt32(this.lblDeviceMode.Text),
                          device.DeviceID, cmd.CmdName, cmd.SendCmd, testResult, value, i + 1, fil, device.DeviceBarNo);
 
-                    SetTestResult(TestMethod.Auto);
+                    SetTestResult(TestMethod.Automatic);
                     Task.Delay(200);
                 }
             }
@@ -1280,11 +1288,11 @@ namespace VELSANIA.DashCam.Production
                     this.lblDeviceIP.Text = ipstr;
                     if (this.dtGridView.Tag.ToString() != selectDeviceID)
                     {
-                        this.SetTestResult(TestMethod.Auto);
+                        this.SetTestResult(TestMethod.Automatic);
                     }
                     if (this.dtManual.Tag.ToString() != selectDeviceID)
                     {
-                        this.SetTestResult(TestMethod.Manual);
+                        this.SetTestResult(TestMethod.ManualWork);
                     }
                     break;
                 }
@@ -1356,9 +1364,9 @@ namespace VELSANIA.DashCam.Production
             // Results are loaded for whatever unit lblProductId currently names. The grid Tag
             // records that unit so indexLastIPGrid can skip redundant reloads.
             var results = await _localTestResultService.GetLocalTestResultListAsync(t => t.ProductId == this.lblProductId.Text && t.ProcessId == Convert.ToInt32(ProcessId));
-            if (testMethod == TestMethod.Auto)
+            if (testMethod == TestMethod.Automatic)
             {
-                this.listResultModel = results.Where(t => t.TestMethod == (int)TestMethod.Auto)
+                this.listResultModel = results.Where(t => t.TestMethod == (int)TestMethod.Automatic)
                     .Select(t => new ResultModel() { Cmd = t.SendCmd, OrderSort = t.OrderSort, Value = t.Value, Cmdvalue = t.CmdValue, Cmdname = t.CmdName })
                     .ToList();
                 this.dtGridView.Refresh();
@@ -1366,7 +1374,7 @@ namespace VELSANIA.DashCam.Production
             }
             else
             {
-                this.listManulResultModel = results.Where(t => t.TestMethod == (int)TestMethod.Manual)
+                this.listManulResultModel = results.Where(t => t.TestMethod == (int)TestMethod.ManualWork)
                     .Select(t => new ResultModel() { Cmd = t.SendCmd, OrderSort = t.OrderSort, Value = t.Value, Cmdvalue = t.CmdValue, Cmdname = t.CmdName })
                     .ToList();
                 dtManual.Refresh();
@@ -1497,7 +1505,7 @@ namespace VELSANIA.DashCam.Production
                 // is the list the grid is bound to. Results are then matched by command name.
                 if (listResultModel.Count != 0 && listResultModel.Count >= e.RowIndex + 1 && Cmdlist != null && Cmdlist.Count > 0)
                 {
-                    var cmd = Cmdlist.Where(t => t.TestMethod == (int)TestMethod.Auto).ToList()[e.RowIndex];
+                    var cmd = Cmdlist.Where(t => t.TestMethod == (int)TestMethod.Automatic).ToList()[e.RowIndex];
                     var updatecmd = listResultModel.FirstOrDefault(t => t.Cmdname == cmd.CmdName);
                     e.Value = updatecmd == null ? "" : updatecmd.Cmdvalue;
 
@@ -1519,7 +1527,7 @@ namespace VELSANIA.DashCam.Production
                     else
                     {
 
-                        var cmd = Cmdlist.Where(t => t.TestMethod == (int)TestMethod.Auto).ToList()[e.RowIndex];
+                        var cmd = Cmdlist.Where(t => t.TestMethod == (int)TestMethod.Automatic).ToList()[e.RowIndex];
                         var updatecmd = listResultModel.FirstOrDefault(t => t.Cmdname == cmd.CmdName);
                         e.Value = updatecmd == null ? "" : updatecmd.Value;
                         if (updatecmd != null && e.Value != null)
@@ -1615,7 +1623,7 @@ namespace VELSANIA.DashCam.Production
                 videoView1.MediaPlayer = this.mp;
             }
             string path = this.rtsp;
-            var media = new Media(libVLC, new Uri(path));
+            var media = new Media(libVLC, new Uri(Public.DeviceHost(path)));
             // Caching is 300 ms for live and network input. RTSP runs over TCP, and HTTP
             // reconnects when the connection drops.
             media.AddOption(":live-caching=300");  //these are the standard values. play with them to get a low latency response
@@ -1635,8 +1643,8 @@ namespace VELSANIA.DashCam.Production
             string productId = this.lblProductId.Text;
             string barCode = productId;
             SaveLocalTestResult(Convert.ToInt32(this.lblOrderId.Text), Convert.ToInt32(this.lblDeviceMode.Text),
-                productId, this.rtspCmdName, rtsp, "1", "", this.rtspid, Convert.ToInt32(TestMethod.Manual), barCode);
-            SetTestResult(TestMethod.Manual);
+                productId, this.rtspCmdName, rtsp, "1", "", this.rtspid, Convert.ToInt32(TestMethod.ManualWork), barCode);
+            SetTestResult(TestMethod.ManualWork);
             ManualTestNext();
         }
         private void btnrtspNo_Click(object sender, EventArgs e)
@@ -1648,8 +1656,8 @@ namespace VELSANIA.DashCam.Production
             string productId = this.lblProductId.Text;
             string barCode = productId;
             SaveLocalTestResult(Convert.ToInt32(this.lblOrderId.Text), Convert.ToInt32(this.lblDeviceMode.Text),
-                productId, this.rtspCmdName, rtsp, "0", "", this.rtspid, Convert.ToInt32(TestMethod.Manual), barCode);
-            SetTestResult(TestMethod.Manual);
+                productId, this.rtspCmdName, rtsp, "0", "", this.rtspid, Convert.ToInt32(TestMethod.ManualWork), barCode);
+            SetTestResult(TestMethod.ManualWork);
 
             LocalDevice device = new LocalDevice
             {
@@ -1700,7 +1708,7 @@ namespace VELSANIA.DashCam.Production
                     // The command is taken by row index from the manual-filtered list, which is
                     // the list dtManual is bound to. A re-sorted grid would point to the wrong
                     // command.
-                    SolutionCmdModel manualCmd = this.Cmdlist.Where(t => t.TestMethod == (int)TestMethod.Manual).ToList()[e.RowIndex];
+                    SolutionCmdModel manualCmd = this.Cmdlist.Where(t => t.TestMethod == (int)TestMethod.ManualWork).ToList()[e.RowIndex];
                     string barc = "";
                     // 测试项目若有RTSP就先关视频
 
@@ -1785,7 +1793,7 @@ namespace VELSANIA.DashCam.Production
                             }
                             if (autoOK == 1 && manualOK == 1)
                             {
-                                string httpip = $"http://{deviceIP}";
+                                string httpip = "";
                                 ProductManualTest check = new ProductManualTest(this.ifetchType.ToString(), httpip, manualCmd);
                                 check.StartPosition = FormStartPosition.CenterScreen;
                                 check.ShowDialog();
@@ -1827,7 +1835,7 @@ namespace VELSANIA.DashCam.Production
                                 return;
                             }
                         }
-                        else if (manualCmd.CmdAttr == (int)TestCmdAttr.TakePhoneAndCheck)
+                        else if (manualCmd.CmdAttr == (int)CmdAttr.TakePhotoAndCheckCamera)
                         {
                             string testip = "";
                             ProductTakePhotoAndCheckCamera takephoCam = new ProductTakePhotoAndCheckCamera(this.ifetchType.ToString(), testip, manualCmd);
@@ -1956,8 +1964,8 @@ namespace VELSANIA.DashCam.Production
                     if (!string.IsNullOrEmpty(manualResult))
                     {
                         SaveLocalTestResult(Convert.ToInt32(this.lblOrderId.Text), Convert.ToInt32(this.lblDeviceMode.Text),
-                                  productBarCode, cmdName, sendCmd, manualResult, barc, Id, Convert.ToInt32(TestMethod.Manual), deviceProductId);
-                        SetTestResult(TestMethod.Manual);
+                                  productBarCode, cmdName, sendCmd, manualResult, barc, Id, Convert.ToInt32(TestMethod.ManualWork), deviceProductId);
+                        SetTestResult(TestMethod.ManualWork);
                     }
                     LocalDevice device = new LocalDevice
                     {
@@ -1994,7 +2002,7 @@ namespace VELSANIA.DashCam.Production
 
                     // The manual grid uses the same position mapping as the auto grid, against the
                     // manual-filtered list.
-                    var cmd = Cmdlist.Where(t => t.TestMethod == (int)TestMethod.Manual).ToList()[e.RowIndex];
+                    var cmd = Cmdlist.Where(t => t.TestMethod == (int)TestMethod.ManualWork).ToList()[e.RowIndex];
                     var updatecmd = listManulResultModel.FirstOrDefault(t => t.Cmdname == cmd.CmdName);
                     e.Value = updatecmd == null ? "" : updatecmd.Value;
                     if (updatecmd != null && e.Value != null)
@@ -2046,8 +2054,8 @@ namespace VELSANIA.DashCam.Production
                 this.selectDeviceID = ipGridView.CurrentRow.Cells["DeviceID"].Value.ToString();
                 this.lblProductId.Text = selectDeviceID;
                 //改界面返回的数据
-                SetTestResult(TestMethod.Auto);
-                SetTestResult(TestMethod.Manual);
+                SetTestResult(TestMethod.Automatic);
+                SetTestResult(TestMethod.ManualWork);
             }
         }
 

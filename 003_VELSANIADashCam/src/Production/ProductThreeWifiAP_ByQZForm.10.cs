@@ -1,10 +1,10 @@
+using VELSANIA.DashCam.Comm;
 using VELSANIA.DashCam.UsbTest;
 using Serilog;
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading.Tasks;
-using AutoTest;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -157,7 +157,7 @@ namespace VELSANIA.DashCam.Production
                             if (filePaths.Count > 0)
                             {
                                 // 播放第一个文件
-                                PlayFile(mp, videoView1, httpip + ":8082/" + firstDir + "/" + filePaths[0]);
+                                PlayFile(mp2, videoView2, httpip + ":8082/" + firstDir + "/" + filePaths[0].Split('\t')[1]);
 
                             }
                         }
@@ -181,7 +181,7 @@ namespace VELSANIA.DashCam.Production
                     {
                         productFrmManualTest2 = new ProductFrmManualTest("正在回放TF卡文件，请确认视频画面是否显示正常？", "", null);
                         productFrmManualTest2.setlabdescfont();
-                        Point point1 = dtGridView1.PointToScreen(Point.Empty);
+                        Point point1 = dtGridView2.PointToScreen(Point.Empty);
                         Point point2 = this.PointToClient(point1);
                         // The prompt sits at the grid's left edge, one prompt-height plus 80 px
                         // below its top. For example, a grid at client (12, 40) and a 300 px
@@ -422,7 +422,7 @@ namespace VELSANIA.DashCam.Production
                             if (filePaths.Count > 0)
                             {
                                 // 播放第一个文件
-                                PlayFile(mp3, videoView3, httpip + ":8082/" + firstDir + "/" + filePaths[0]);
+                                PlayFile(mp3, videoView3, httpip + ":8082/" + firstDir + "/" + filePaths[0].Split('\t')[1]);
 
                             }
                         }
@@ -444,7 +444,7 @@ namespace VELSANIA.DashCam.Production
                     {
                         productFrmManualTest3 = new ProductFrmManualTest("正在回放TF卡文件，请确认视频画面是否显示正常？", "", null);
                         productFrmManualTest3.setlabdescfont();
-                        Point point1 = dtGridView1.PointToScreen(Point.Empty);
+                        Point point1 = dtGridView3.PointToScreen(Point.Empty);
                         Point point2 = this.PointToClient(point1);
                         productFrmManualTest3.Location = new Point(point2.X, point2.Y + productFrmManualTest3.Size.Height + 80);
                         productFrmManualTest3.SetCallback(result =>

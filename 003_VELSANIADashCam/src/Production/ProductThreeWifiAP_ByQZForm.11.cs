@@ -1,20 +1,10 @@
-using Microsoft.EntityFrameworkCore.Migrations;
-using NPOI.HSSF.Record;
-using VELSANIA.DashCam.Core;
-using VELSANIA.DashCam.Core.Models;
-using VELSANIA.DashCam.Production;
+using VELSANIA.DashCam.Comm;
 using System.Threading;
-using static System.Net.WebRequestMethods;
-using Timer = System.Windows.Forms.Timer;
 
 namespace VELSANIA.DashCam.Production
 {
     public partial class ProductThreeWifiAP_ByQZForm : Form, IMessageReceiver
     {
-        /// <summary>
-        /// Static, so this single reference is shared by all instances of the form.
-        /// </summary>
-        private static ProductThreeWifiAP_ByQZForm frm = null;
         /// <summary>
         /// Static and readonly, so every instance and thread locks the same object, which can never
         /// be swapped out.

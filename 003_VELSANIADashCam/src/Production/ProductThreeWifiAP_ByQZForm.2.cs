@@ -1,3 +1,4 @@
+using VELSANIA.DashCam.Comm;
 using System;
 using System.Linq;
 using System.Net;
@@ -6,15 +7,10 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.IO;
 using System.Xml;
-using System.Net.NetworkInformation;
-using System.Speech.Synthesis;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using VELSANIA.DashCam.Core;
-using VELSANIA.DashCam.Core.Services;
 using VELSANIA.DashCam.Core.Entities;
 using VELSANIA.DashCam.Core.Models;
-using SimpleWifi;
 
 namespace VELSANIA.DashCam.Production
 {
@@ -84,7 +80,7 @@ namespace VELSANIA.DashCam.Production
                 {
                     switch (ifetchType)
                     {
-                        case (int)(FetchType.ProductCGI): // httpcmd方式
+                        case (int)(FetchType.ByXml): // httpcmd方式
                             string codeend = "</Function>";
                             string codestart = "Function/";
                             // LoadXml rejects anything after the root element, so the reply is cut
@@ -167,7 +163,7 @@ namespace VELSANIA.DashCam.Production
                                 }
                             }
                             break;
-                        case (int)(FetchType.ProductWebCMD): // webcmd方式
+                        case (int)(FetchType.ByText): // webcmd方式
                             {
                                 // Replies here are text lines of the form key=value. Without an
                                 // expected value, any reply containing "error" fails.
@@ -294,7 +290,7 @@ namespace VELSANIA.DashCam.Production
                                 }
                                 return "0";
                             }
-                        case (int)(FetchType.ProductAPI): // API方式
+                        case (int)(FetchType.ByJson): // API方式
                             if (string.IsNullOrEmpty(output))
                             {
                                 return "0";
@@ -374,7 +370,7 @@ namespace VELSANIA.DashCam.Production
                 {
                     switch (ifetchType)
                     {
-                        case (int)(FetchType.ProductCGI): // httpcmd方式
+                        case (int)(FetchType.ByXml): // httpcmd方式
                             string codeend = "</Function>";
                             string codestart = "Function/";
                             int endIndex = output.IndexOf(codeend);
@@ -445,7 +441,7 @@ namespace VELSANIA.DashCam.Production
                                 }
                             }
                             break;
-                        case (int)(FetchType.ProductWebCMD): // webcmd方式 webcmd比较特殊
+                        case (int)(FetchType.ByText): // webcmd方式 webcmd比较特殊
                             {
                                 if (string.IsNullOrEmpty(okValue))
                                 {
@@ -548,7 +544,7 @@ namespace VELSANIA.DashCam.Production
                                 }
                                 return "0";
                             }
-                        case (int)(FetchType.ProductAPI): // API方式
+                        case (int)(FetchType.ByJson): // API方式
                             if (string.IsNullOrEmpty(output))
                             {
                                 return "0";
@@ -627,7 +623,7 @@ namespace VELSANIA.DashCam.Production
                     {
                         switch (ifetchType)
                         {
-                            case (int)(FetchType.ProductCGI): // httpcmd方式
+                            case (int)(FetchType.ByXml): // httpcmd方式
                                 // This reply is parsed without trimming trailing content, and the
                                 // node is always looked up under Function/. Each reading counts 1
                                 // when the node text equals okValue and 0 otherwise, so the
@@ -652,7 +648,7 @@ namespace VELSANIA.DashCam.Production
                                     total += 0;
                                 }
                                 break;
-                            case (int)(FetchType.ProductWebCMD): // webcmd方式
+                            case (int)(FetchType.ByText): // webcmd方式
                                 {
                                     if (string.IsNullOrEmpty(okValue))
                                     {
@@ -675,7 +671,7 @@ namespace VELSANIA.DashCam.Production
                                     }
                                     break;
                                 }
-                            case (int)(FetchType.ProductAPI): // API方式
+                            case (int)(FetchType.ByJson): // API方式
                                 // API replies are not read here; each reading adds 0.
                                 total += 0;
                                 break;
@@ -733,6 +729,617 @@ namespace VELSANIA.DashCam.Production
             }
         }
 
+        #endregion
+
+        #region 自动化操作
+        private async void ManualTestGrid1Next(string DeviceIP)
+        {
+            //人工待测试的项目,跳过后续所有行手动项未测试的行
+            foreach (DataGridViewRow current in dtGridView1.Rows)
+            {
+                if (current.Cells["testMethod"].Value.ToString() == "2" )
+                {
+                    object formattedValue = current.Cells["testOK"].FormattedValue;
+                    if (formattedValue != null && !string.IsNullOrEmpty(formattedValue.ToString()))
+                    {
+                        // A manual row that has a result is skipped if it passed, or if its 序号 is
+                        if ((formattedValue.ToString() == "通过")|| this.CurrentTestOrderSort1 >= Convert.ToInt32(current.Cells["序号"].Value.ToString()))
+                        {         
+                            continue;
+                        }
+                        current.Selected = true;
+                        dtGridView1.CurrentCell = current.Cells[1];
+                        this.dtManual_CellContentClick(dtGridView1, new DataGridViewCellEventArgs(3, dtGridView1.SelectedCells[1].RowIndex));
+                        return;
+                    }
+                    else
+                    {
+                        current.Selected = true;
+                        dtGridView1.CurrentCell = current.Cells[1];
+                        this.dtManual_CellContentClick(dtGridView1, new DataGridViewCellEventArgs(3, dtGridView1.SelectedCells[1].RowIndex));
+                        return;
+                    }
+                }
+            }
+            //所有人为检测项目都通过
+            int testresult = 1;
+            foreach (object row in dtGridView1.Rows)
+            {
+                object formattedValue = ((DataGridViewRow)row).Cells["testOK"].FormattedValue;
+                if (formattedValue != null && !string.IsNullOrEmpty(formattedValue.ToString()))
+                {
+                    if (formattedValue.ToString() != "通过")
+                    {
+                        testresult = 0;
+                    }
+                }
+                else
+                {
+                    testresult = -1;
+                    break;
+                }
+            }
+            
+            if (testresult == 1)//所有项目测试完成
+            {
+                if (this.IsHandleCreated) { this.BeginInvoke(new MethodInvoker(delegate () { stopRTSPVide1(); })); }
+                List<SolutionCmdModel> DeviceMode = Cmdlist.Where(t => t.TestMethod == 3).ToList();
+                if (DeviceMode.Count > 0)
+                {
+                    SolutionCmdModel model = (SolutionCmdModel)DeviceMode[0];
+                    if (model != null)
+                    {
+                        var httpip = "http://" + DeviceIP;
+                        if (model.SendCmd.Contains(";"))
+                        {
+                            var cmdlist = model.SendCmd.Split(";");
+                            for (int i = 0; i < cmdlist.Count(); i++)
+                            {
+                                await Task.Run(async () =>
+                                {
+                                    using (HttpClient client = new HttpClient())
+                                    {
+                                        try
+                                        {
+                                            client.Timeout = TimeSpan.FromSeconds(10);
+                                            await client.GetAsync($"{httpip}/{cmdlist[i]}");
+                                        }
+                                        catch (Exception ex)
+                                        {
+                                        }
+                                    }
+                                });
+                            }
+                        }
+                        else
+                        {
+                            AutoTestCMD(httpip, model.SendCmd, "", "", "");
+                        }
+                    }
+                }
+                int orderID = Convert.ToInt32(this.lblOrderId.Text);
+                int itype = Convert.ToInt32(this.lblDeviceMode.Text);
+                await SubmitLocalTestResult(orderID, itype, deviceId1, 1);
+                
+                deviceId1 = "";
+                testip1 = "";
+                testSSID1 = "";
+                dotesting1 = false;
+                if (this.IsHandleCreated) { this.BeginInvoke(new MethodInvoker(delegate ()
+                {
+                    TipMessage tipMsgBox1 = new TipMessage("表格1机器测试通过!", "成功", 3000, dtGridView1.Width / 2, dtGridView1.Height / 2);
+                    Point screenLocation = dtGridView1.PointToScreen(Point.Empty);
+                    Point clientLocation = this.PointToClient(screenLocation);
+                    tipMsgBox1.Location = new Point(clientLocation.X - 30, clientLocation.Y + tipMsgBox1.Size.Height);
+                    tipMsgBox1.Show(this);
+                })); }
+            }
+            else if(testresult == 0)//测试失败
+            {
+                if (this.IsHandleCreated) { this.BeginInvoke(new MethodInvoker(delegate () { stopRTSPVide1(); })); }
+                List<SolutionCmdModel> DeviceMode = Cmdlist.Where(t => t.TestMethod == 3).ToList();
+                if (DeviceMode.Count > 0)
+                {
+                    SolutionCmdModel model = (SolutionCmdModel)DeviceMode[0];
+                    if (model != null)
+                    {
+                        var httpip = "http://" + DeviceIP;
+                        if (model.ListenKey.Contains(";"))
+                        {
+                            var cmdlist = model.ListenKey.Split(";");
+                            for (int i = 0; i < cmdlist.Count(); i++)
+                            {
+                                await Task.Run(async () =>
+                                {
+                                    using (HttpClient client = new HttpClient())
+                                    {
+                                        try
+                                        {
+                                            client.Timeout = TimeSpan.FromSeconds(10);
+                                            await client.GetAsync($"{httpip}/{cmdlist[i]}");
+                                        }
+                                        catch (Exception ex)
+                                        {
+                                        }
+                                    }
+                                });
+                            }
+                        }
+                        else
+                        {
+                            AutoTestCMD(httpip, model.ListenKey, "", "", "");
+                        }
+                    }
+                }
+                int orderID = Convert.ToInt32(this.lblOrderId.Text);
+                int itype = Convert.ToInt32(this.lblDeviceMode.Text);
+                await SubmitLocalTestResult(orderID, itype, deviceId1, 1);
+                
+                deviceId1 = "";
+                testip1 = "";
+                testSSID1 = "";
+                dotesting1 = false;
+                if (this.IsHandleCreated) { this.BeginInvoke(new MethodInvoker(delegate ()
+                {
+                    TipMessage tipMsgBox1 = new TipMessage("表格1机器测试失败!", "失败", 3000, dtGridView1.Width / 2, dtGridView1.Height / 2);
+                    Point screenLocation = dtGridView1.PointToScreen(Point.Empty);
+                    Point clientLocation = this.PointToClient(screenLocation);
+                    tipMsgBox1.Location = new Point(clientLocation.X - 30, clientLocation.Y + tipMsgBox1.Size.Height);
+                    tipMsgBox1.Show(this);
+                })); }
+            }
+            
+        }
+        private async void ManualTestGrid2Next(string DeviceIP)
+        {
+            //人工待测试的项目,跳过后续所有行手动项未测试的行
+            foreach (DataGridViewRow current in dtGridView2.Rows)
+            {
+                if (current.Cells["testMethod2"].Value.ToString() == "2")
+                {
+                    object formattedValue = current.Cells["testOK2"].FormattedValue;
+                    if (formattedValue != null && !string.IsNullOrEmpty(formattedValue.ToString()))
+                    {
+                        if ((formattedValue.ToString() == "通过") || this.CurrentTestOrderSort2 >= Convert.ToInt32(current.Cells["序号2"].Value.ToString()))
+                        {
+                            continue;
+                        }
+                        current.Selected = true;
+                        dtGridView2.CurrentCell = current.Cells[1];
+                        this.dtManual2_CellContentClick(dtGridView2, new DataGridViewCellEventArgs(3, dtGridView2.SelectedCells[1].RowIndex));
+                        return;
+                    }
+                    else
+                    {
+                        current.Selected = true;
+                        dtGridView2.CurrentCell = current.Cells[1];
+                        this.dtManual2_CellContentClick(dtGridView2, new DataGridViewCellEventArgs(3, dtGridView2.SelectedCells[1].RowIndex));
+                        return;
+                    }
+                }
+            }
+            //所有人为检测项目都通过
+            int testresult = 1;
+            foreach (object row in dtGridView2.Rows)
+            {
+                object formattedValue = ((DataGridViewRow)row).Cells["testOK2"].FormattedValue;
+                if (formattedValue != null && !string.IsNullOrEmpty(formattedValue.ToString()))
+                {
+                    if (formattedValue.ToString() != "通过")
+                    {
+                        testresult = 0;
+                    }
+                }
+                else
+                {
+                    testresult = -1;
+                    break;
+                }
+            }
+
+            if (testresult == 1)//所有项目测试完成
+            {
+                if (this.IsHandleCreated) { this.BeginInvoke(new MethodInvoker(delegate () { stopRTSPVide2(); })); }
+                List<SolutionCmdModel> DeviceMode = Cmdlist.Where(t => t.TestMethod == 3).ToList();
+                if (DeviceMode.Count > 0)
+                {
+                    SolutionCmdModel model = (SolutionCmdModel)DeviceMode[0];
+                    if (model != null)
+                    {
+                        var httpip = "http://" + DeviceIP;
+                        if (model.SendCmd.Contains(";"))
+                        {
+                            var cmdlist = model.SendCmd.Split(";");
+                            for (int i = 0; i < cmdlist.Count(); i++)
+                            {
+                                await Task.Run(async () =>
+                                {
+                                    using (HttpClient client = new HttpClient())
+                                    {
+                                        try
+                                        {
+                                            client.Timeout = TimeSpan.FromSeconds(10);
+                                            await client.GetAsync($"{httpip}/{cmdlist[i]}");
+                                        }
+                                        catch (Exception ex)
+                                        {
+                                        }
+                                    }
+                                });
+                            }
+                        }
+                        else
+                        {
+                            AutoTestCMD(httpip, model.SendCmd, "", "", "");
+                        }
+                    }
+                }
+                int orderID = Convert.ToInt32(this.lblOrderId.Text);
+                int itype = Convert.ToInt32(this.lblDeviceMode.Text);
+                await SubmitLocalTestResult(orderID, itype, deviceId2, 2);
+                
+
+                deviceId2 = "";
+                testip2 = "";
+                dotesting2 = false;
+                if (this.IsHandleCreated) { this.BeginInvoke(new MethodInvoker(delegate () {
+                    TipMessage tipMsgBox = new TipMessage("表格2机器测试通过!", "成功", 3000, dtGridView2.Location.X + dtGridView2.Width / 2, dtGridView2.Height / 2);
+                    Point screenLocation = dtGridView2.PointToScreen(Point.Empty);
+                    Point clientLocation = this.PointToClient(screenLocation);
+                    tipMsgBox.Location = new Point(clientLocation.X - 30, clientLocation.Y + tipMsgBox.Size.Height);
+                    tipMsgBox.Show(this);
+                })); }
+            }
+            else if (testresult == 0)//测试失败
+            {
+                if (this.IsHandleCreated) { this.BeginInvoke(new MethodInvoker(delegate () { stopRTSPVide2(); })); }
+                List<SolutionCmdModel> DeviceMode = Cmdlist.Where(t => t.TestMethod == 3).ToList();
+                if (DeviceMode.Count > 0)
+                {
+                    SolutionCmdModel model = (SolutionCmdModel)DeviceMode[0];
+                    if (model != null)
+                    {
+                        var httpip = "http://" + DeviceIP;
+                        if (model.ListenKey.Contains(";"))
+                        {
+                            var cmdlist = model.ListenKey.Split(";");
+                            for (int i = 0; i < cmdlist.Count(); i++)
+                            {
+                                await Task.Run(async () =>
+                                {
+                                    using (HttpClient client = new HttpClient())
+                                    {
+                                        try
+                                        {
+                                            client.Timeout = TimeSpan.FromSeconds(10);
+                                            await client.GetAsync($"{httpip}/{cmdlist[i]}");
+                                        }
+                                        catch (Exception ex)
+                                        {
+                                        }
+                                    }
+                                });
+                            }
+                        }
+                        else
+                        {
+                            AutoTestCMD(httpip, model.ListenKey, "", "", "");
+                        }
+                    }
+                }
+                int orderID = Convert.ToInt32(this.lblOrderId.Text);
+                int itype = Convert.ToInt32(this.lblDeviceMode.Text);
+                await SubmitLocalTestResult(orderID, itype, deviceId2, 2);
+                
+
+                deviceId2 = "";
+                testip2 = "";
+                dotesting2 = false;
+                if (this.IsHandleCreated) { this.BeginInvoke(new MethodInvoker(delegate () {
+                    TipMessage tipMsgBox = new TipMessage("表格2机器测试失败!", "失败", 3000, dtGridView2.Location.X + dtGridView2.Width / 2, dtGridView2.Height / 2);
+                    Point screenLocation = dtGridView2.PointToScreen(Point.Empty);
+                    Point clientLocation = this.PointToClient(screenLocation);
+                    tipMsgBox.Location = new Point(clientLocation.X - 30, clientLocation.Y + tipMsgBox.Size.Height);
+                    tipMsgBox.Show(this);
+                })); }
+            }
+        }
+        private async void ManualTestGrid3Next(string DeviceIP)
+        {
+            //人工待测试的项目,跳过后续所有行手动项未测试的行
+            foreach (DataGridViewRow current in dtGridView3.Rows)
+            {
+                if (current.Cells["testMethod3"].Value.ToString() == "2")
+                {
+                    object formattedValue = current.Cells["testOK3"].FormattedValue;
+                    if (formattedValue != null && !string.IsNullOrEmpty(formattedValue.ToString()))
+                    {
+                        if ((formattedValue.ToString() == "通过") || this.CurrentTestOrderSort3 >= Convert.ToInt32(current.Cells["序号3"].Value.ToString()))
+                        {
+                            continue;
+                        }
+                        current.Selected = true;
+                        dtGridView3.CurrentCell = current.Cells[1];
+                        this.dtManual3_CellContentClick(dtGridView3, new DataGridViewCellEventArgs(3, dtGridView3.SelectedCells[1].RowIndex));
+                        return;
+                    }
+                    else
+                    {
+                        current.Selected = true;
+                        dtGridView3.CurrentCell = current.Cells[1];
+                        this.dtManual3_CellContentClick(dtGridView3, new DataGridViewCellEventArgs(3, dtGridView3.SelectedCells[1].RowIndex));
+                        return;
+                    }
+                }
+            }
+            //所有人为检测项目都通过
+            int testresult = 1;
+            foreach (object row in dtGridView3.Rows)
+            {
+                object formattedValue = ((DataGridViewRow)row).Cells["testOK3"].FormattedValue;
+                if (formattedValue != null && !string.IsNullOrEmpty(formattedValue.ToString()))
+                {
+                    if (formattedValue.ToString() != "通过")
+                    {
+                        testresult = 0;
+                    }
+                }
+                else
+                {
+                    testresult = -1;
+                    break;
+                }
+            }
+
+            if (testresult == 1)//所有项目测试完成
+            {
+                if (this.IsHandleCreated) { this.BeginInvoke(new MethodInvoker(delegate () { stopRTSPVide3(); })); }
+                List<SolutionCmdModel> DeviceMode = Cmdlist.Where(t => t.TestMethod == 3).ToList();
+                if (DeviceMode.Count > 0)
+                {
+                    SolutionCmdModel model = (SolutionCmdModel)DeviceMode[0];
+                    if (model != null)
+                    {
+                        var httpip = "http://" + DeviceIP;
+                        if (model.SendCmd.Contains(";"))
+                        {
+                            var cmdlist = model.SendCmd.Split(";");
+                            for (int i = 0; i < cmdlist.Count(); i++)
+                            {
+                                await Task.Run(async () =>
+                                {
+                                    using (HttpClient client = new HttpClient())
+                                    {
+                                        try
+                                        {
+                                            client.Timeout = TimeSpan.FromSeconds(10);
+                                            await client.GetAsync($"{httpip}/{cmdlist[i]}");
+                                        }
+                                        catch (Exception ex)
+                                        {
+                                        }
+                                    }
+                                });
+                            }
+                        }
+                        else
+                        {
+                            AutoTestCMD(httpip, model.SendCmd, "", "", "");
+                        }
+                    }
+                }
+                int orderID = Convert.ToInt32(this.lblOrderId.Text);
+                int itype = Convert.ToInt32(this.lblDeviceMode.Text);
+                await SubmitLocalTestResult(orderID, itype, deviceId3, 3);
+                
+
+                deviceId3 = "";
+                testip3 = "";
+                dotesting3 = false;
+                if (this.IsHandleCreated) { this.BeginInvoke(new MethodInvoker(delegate () {
+                    TipMessage tipMsgBox = new TipMessage("表格3机器测试通过!", "成功", 3000, dtGridView3.Location.X + dtGridView3.Width / 2, dtGridView3.Height / 2);
+                    Point screenLocation = dtGridView3.PointToScreen(Point.Empty);
+                    Point clientLocation = this.PointToClient(screenLocation);
+                    tipMsgBox.Location = new Point(clientLocation.X - 30, clientLocation.Y + tipMsgBox.Size.Height);
+                    tipMsgBox.Show(this);
+                })); }
+            }
+            else if (testresult == 0)//测试失败
+            {
+                if (this.IsHandleCreated) { this.BeginInvoke(new MethodInvoker(delegate () { stopRTSPVide3(); })); }
+                List<SolutionCmdModel> DeviceMode = Cmdlist.Where(t => t.TestMethod == 3).ToList();
+                if (DeviceMode.Count > 0)
+                {
+                    SolutionCmdModel model = (SolutionCmdModel)DeviceMode[0];
+                    if (model != null)
+                    {
+                        var httpip = "http://" + DeviceIP;
+                        if (model.ListenKey.Contains(";"))
+                        {
+
+                            var cmdlist = model.ListenKey.Split(";");
+                            for (int i = 0; i < cmdlist.Count(); i++)
+                            {
+                                await Task.Run(async () =>
+                                {
+                                    using (HttpClient client = new HttpClient())
+                                    {
+                                        try
+                                        {
+                                            client.Timeout = TimeSpan.FromSeconds(10);
+                                            await client.GetAsync($"{httpip}/{cmdlist[i]}");
+                                        }
+                                        catch (Exception ex)
+                                        {
+                                        }
+                                    }
+                                });
+                            }
+                        }
+                        else
+                        {
+                            AutoTestCMD(httpip, model.ListenKey, "", "", "");
+                        }
+                    }
+                }
+                int orderID = Convert.ToInt32(this.lblOrderId.Text);
+                int itype = Convert.ToInt32(this.lblDeviceMode.Text);
+                await SubmitLocalTestResult(orderID, itype, deviceId3, 3);
+                
+
+                deviceId3 = "";
+                testip3 = "";
+                dotesting3 = false;
+                if (this.IsHandleCreated) { this.BeginInvoke(new MethodInvoker(delegate () {
+                    TipMessage tipMsgBox = new TipMessage("表格3机器测试失败!", "失败", 3000, dtGridView3.Location.X + dtGridView3.Width / 2, dtGridView3.Height / 2);
+                    Point screenLocation = dtGridView3.PointToScreen(Point.Empty);
+                    Point clientLocation = this.PointToClient(screenLocation);
+                    tipMsgBox.Location = new Point(clientLocation.X - 30, clientLocation.Y + tipMsgBox.Size.Height);
+                    tipMsgBox.Show(this);
+                })); }
+            }
+        }
+
+        private void SumTestOK(LocalDevice device, int gridindex)
+        {
+
+            int autotestresult = 1;
+            int manualtestresult = 1;
+            try
+            {
+                if (gridindex == 1)
+                {
+                    foreach (DataGridViewRow dataGridViewRow in dtGridView1.Rows)
+                    {
+                        object formattedValue = dataGridViewRow.Cells["testOK"].FormattedValue;
+                        if (dataGridViewRow.Cells["TestMode1"].FormattedValue.ToString() == "1")//自动检测项
+                        {
+                            if (formattedValue != null && !string.IsNullOrEmpty(formattedValue.ToString()))
+                            {
+                                if (formattedValue.ToString() != "通过")
+                                {
+                                    autotestresult = 0;
+                                }
+                            }
+                            else
+                            {
+                                autotestresult = 0;
+                            }
+                        }
+                        else//人工检测项
+                        {
+                            if (formattedValue != null && !string.IsNullOrEmpty(formattedValue.ToString()))
+                            {
+                                if (formattedValue.ToString() != "通过")
+                                {
+                                    manualtestresult = 0;
+                                }
+                            }
+                            else
+                            {
+                                manualtestresult = 0;
+                            }
+                        }
+                    }
+                }
+                else if (gridindex == 2)
+                {
+                    foreach (DataGridViewRow dataGridViewRow in dtGridView2.Rows)
+                    {
+                        object formattedValue = dataGridViewRow.Cells["testOK2"].FormattedValue;
+                        if (dataGridViewRow.Cells["TestMode2"].FormattedValue.ToString() == "1")//自动检测项
+                        {
+                            if (formattedValue != null && !string.IsNullOrEmpty(formattedValue.ToString()))
+                            {
+                                if (formattedValue.ToString() != "通过")
+                                {
+                                    autotestresult = 0;
+                                }
+                            }
+                            else
+                            {
+                                autotestresult = 0;
+                            }
+                        }
+                        else//人工检测项
+                        {
+                            if (formattedValue != null && !string.IsNullOrEmpty(formattedValue.ToString()))
+                            {
+                                if (formattedValue.ToString() != "通过")
+                                {
+                                    manualtestresult = 0;
+                                }
+                            }
+                            else
+                            {
+                                manualtestresult = 0;
+                            }
+                        }
+                    }
+                }
+                else if (gridindex == 3)
+                {
+                    foreach (DataGridViewRow dataGridViewRow in dtGridView3.Rows)
+                    {
+                        object formattedValue = dataGridViewRow.Cells["testOK3"].FormattedValue;
+                        if (dataGridViewRow.Cells["TestMode3"].FormattedValue.ToString() == "1")//自动检测项
+                        {
+                            if (formattedValue != null && !string.IsNullOrEmpty(formattedValue.ToString()))
+                            {
+                                if (formattedValue.ToString() != "通过")
+                                {
+                                    autotestresult = 0;
+                                }
+                            }
+                            else
+                            {
+                                autotestresult = 0;
+                            }
+                        }
+                        else//人工检测项
+                        {
+                            if (formattedValue != null && !string.IsNullOrEmpty(formattedValue.ToString()))
+                            {
+                                if (formattedValue.ToString() != "通过")
+                                {
+                                    manualtestresult = 0;
+                                }
+                            }
+                            else
+                            {
+                                manualtestresult = 0;
+                            }
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                Serilog.Log.Error(ex.Message);
+                MessageBox.Show("SumTestOK1:" + ex.Message.ToString());
+            }
+            try
+            {
+                device.AutoTested = autotestresult;
+                device.ManualTested = manualtestresult;
+                if ((autotestresult == 1) && (manualtestresult == 1))
+                {
+                    device.Tested = 1;
+                }
+                else
+                {
+                    device.Tested = 0;
+                }
+
+                //保存内存中测试结果
+                SaveLocalDeviceResult(Convert.ToInt32(this.lblOrderId.Text), device.DeviceIP, device.DeviceID, device.DeviceBarNo, device.Tested, device.AutoTested, device.ManualTested);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show("SumTestOK2:" + ex.Message.ToString());
+                Serilog.Log.Error(ex.Message);
+            }
+        }
         #endregion
 
         #region 操作数据库

@@ -3,46 +3,26 @@ using System.Windows.Forms;
 using Serilog;
 using System.Threading.Tasks;
 using System.Collections.Generic;
-using DirectShowLib;
 using System.Drawing;
 using VELSANIA.DashCam.Core.Entities;
 using VELSANIA.DashCam.Core.Models;
-using WifiConnector;
 using System.Net.Http;
 using Microsoft.Extensions.DependencyInjection;
 using VELSANIA.DashCam.Comm;
-using System.Security.Policy;
-using SoundFingerprinting.Audio.Bass;
-using SoundFingerprinting.Builder;
 using System.Linq;
-using SoundFingerprinting;
-using static SoundFingerprinting.Builder.FingerprintCommandBuilder;
-using static System.Windows.Forms.VisualStyles.VisualStyleElement.ToolBar;
-using LibVLCSharp.Shared;
 using Newtonsoft.Json;
-using VELSANIA.DashCam.Core;
-using System.Net;
-using System.Net.Sockets;
-using OpenCvSharp;
-using Microsoft.VisualBasic;
-using static System.Net.Mime.MediaTypeNames;
-using static System.Net.WebRequestMethods;
 using VELSANIA.DashCam.Core.RequestModel;
-using System.Management;
-using LibVLCSharp;
-using NPOI.Util;
-using System.Numerics;
 
 namespace VELSANIA.DashCam.Production
 {
     public partial class ProductThreeWifiAP_ByQZForm : Form, IMessageReceiver
     {
 
-        private async Task SubmitLocalTestResult(int orderId, int deviceModelId, string productId, int indexgrid)
+        private async Task<bool> SubmitLocalTestResult(int orderId, int deviceModelId, string productId, int indexgrid)
         {
             // Optical camera tests are left out of the completeness check, so a product can be
             // submitted without an optical camera result.
-            var testlist = Cmdlist.Where(t => t.TestMethod != TestMethod.OpticalCameraTest).ToList();
+            var testlist = Cmdlist.Where(t => t.TestMethod != (int)TestMethod.TestFinish).ToList();
 
 
             IHttpClientFactory httpClientFactory = _serviceProvider.GetService<IHttpClientFactory>();
@@ -281,6 +261,7 @@ namespace VELSANIA.DashCam.Production
 
 
 
+            return errorlist == "" && hasuploadOK;
         }
         async void getDeviceIDCMD()
         {
@@ -649,7 +630,10 @@ namespace VELSANIA.DashCam.Production
                     product.BarCode = "";
                     product.Remark = fwversion;
                     product.IsPass = ispass;
-                    bool flag = await _testResultService.SubmitProductTestResultAsync(httpClientFactory, userInfo.AccessToken, product);
+                    // 订单模式把本地保存的测试结果提交到订单，单机模式提交单机测试结果
+                    bool flag = ProcessId != ""
+                        ? await SubmitLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text), testSSID, testSSID == testSSID1 ? 1 : testSSID == testSSID2 ? 2 : 3)
+                        : await _testResultService.SubmitProductTestResultAsync(httpClientFactory, userInfo.AccessToken, product);
                     if (flag)
                     {
                         if (testSSID != "")
@@ -848,6 +832,11 @@ namespace VELSANIA.DashCam.Production
 
                 // SubmittoService is async void, so this await covers only its start, not the
                 // upload or its result handling.
+                // 订单模式：每一项的测试结果先保存到本地
+                if (ProcessId != "")
+                {
+                    SaveGridResult(dtGridView1, "", testSSID1);
+                }
                 await Task.Run(() =>
                 {
                     SubmittoService(testok1, testSSID1);
@@ -874,6 +863,11 @@ namespace VELSANIA.DashCam.Production
                 }
 
 
+                // 订单模式：每一项的测试结果先保存到本地
+                if (ProcessId != "")
+                {
+                    SaveGridResult(dtGridView2, "2", testSSID2);
+                }
                 await Task.Run(() =>
                 {
                     SubmittoService(testok1, testSSID2);
@@ -898,6 +892,11 @@ namespace VELSANIA.DashCam.Production
                     }
 
                 }
+                // 订单模式：每一项的测试结果先保存到本地
+                if (ProcessId != "")
+                {
+                    SaveGridResult(dtGridView3, "3", testSSID3);
+                }
                 await Task.Run(() =>
                 {
                     SubmittoService(testok1, testSSID3);
@@ -907,7 +906,21 @@ namespace VELSANIA.DashCam.Production
 
 
 
-  
+        /// <summary>
+        /// 订单模式：把表格里每一项的测试结果（通过为1，否则为0）保存到本地测试结果表
+        /// </summary>
+        private void SaveGridResult(DataGridView grid, string no, string productId)
+        {
+            int orderId = Convert.ToInt32(lblOrderId.Text);
+            int deviceModeId = Convert.ToInt32(lblDeviceMode.Text);
+            foreach (DataGridViewRow row in grid.Rows)
+            {
+                string value = row.Cells["testOK" + no].FormattedValue?.ToString() == "通过" ? "1" : "0";
+                SaveLocalTestResult(orderId, deviceModeId, productId, row.Cells["CmdName" + no].Value?.ToString(), row.Cells["msgid" + no].Value?.ToString(),
+                    value, row.Cells["testvalue" + no].Value?.ToString(), row.Index + 1, Convert.ToInt32(row.Cells["testMethod" + no].Value), "");
+            }
+        }
+
         private void doManualtest1()
         {
             foreach (DataGridViewRow row in dtGridView1.Rows)

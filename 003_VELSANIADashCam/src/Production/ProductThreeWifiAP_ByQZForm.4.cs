@@ -1,39 +1,25 @@
-using LibVLCSharp.Shared;
+using VELSANIA.DashCam.Comm;
 
 using Newtonsoft.Json.Linq;
 
-using OpenCvSharp.Flann;
-
-using QRCoder;
-using VELSANIA.DashCam;
 
 
 
-using SimpleWifi;
+
 
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.IO.Ports;
 using System.Linq;
-using System.Media;
-using System.Runtime.InteropServices;
-using System.Speech.Synthesis;
 
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Newtonsoft.Json;
-using Serilog.Events;
 using Serilog;
-using System.Security.Cryptography;
 using System.IO;
 
-using System.CodeDom;
 using System.Net;
-using DirectShowLib;
-using SQL_OperateLib;
-using System.Security.Cryptography.X509Certificates;
 
 namespace VELSANIA.DashCam.Production
 {
@@ -239,7 +225,7 @@ namespace VELSANIA.DashCam.Production
 
                                     dtGridView1.CurrentCell = dvrItem.Cells["testvalue"];
                                 }));
-                                productFrmManualTest1 = new ProductFrmManualTest("请检查预览画面是否显示正常？", "");
+                                productFrmManualTest1 = new ProductFrmManualTest("请检查预览画面是否显示正常？", "", null);
                                 productFrmManualTest1.setlabdescfont();
 
                                 // 获取DGV左上角相对窗体客户区的坐标
@@ -387,7 +373,7 @@ namespace VELSANIA.DashCam.Production
 
                                     dtGridView2.CurrentCell = dvrItem.Cells["testvalue2"];
                                 }));
-                                productFrmManualTest2 = new ProductFrmManualTest("请检查预览画面是否显示正常？", "");
+                                productFrmManualTest2 = new ProductFrmManualTest("请检查预览画面是否显示正常？", "", null);
                                 productFrmManualTest2.setlabdescfont();
 
                                 // 获取DGV左上角相对窗体客户区的坐标
@@ -518,7 +504,7 @@ namespace VELSANIA.DashCam.Production
 
                                     dtGridView3.CurrentCell = dvrItem.Cells["testvalue3"];
                                 }));
-                                productFrmManualTest3 = new ProductFrmManualTest("请检查预览画面是否显示正常？", "");
+                                productFrmManualTest3 = new ProductFrmManualTest("请检查预览画面是否显示正常？", "", null);
                                 productFrmManualTest3.setlabdescfont();
 
                                 // 获取DGV左上角相对窗体客户区的坐标
@@ -666,6 +652,7 @@ namespace VELSANIA.DashCam.Production
                 {
                     this.BeginInvoke(new MethodInvoker(() =>
                        {
+                           dtGridView1.DataSource = null;
                            dtGridView1.Rows.Clear();
                            foreach (KeyValuePair<string, string> item in Testlists1)
                            {
@@ -698,6 +685,7 @@ namespace VELSANIA.DashCam.Production
                 {
                     this.BeginInvoke(new MethodInvoker(() =>
                        {
+                           dtGridView2.DataSource = null;
                            dtGridView2.Rows.Clear();
                            foreach (KeyValuePair<string, string> item in Testlists2)
                            {
@@ -720,6 +708,7 @@ namespace VELSANIA.DashCam.Production
                 {
                     this.BeginInvoke(new MethodInvoker(() =>
                        {
+                           dtGridView3.DataSource = null;
                            dtGridView3.Rows.Clear();
                            foreach (KeyValuePair<string, string> item in Testlists3)
                            {
@@ -787,6 +776,36 @@ namespace VELSANIA.DashCam.Production
                 return "";
             }
 
+        }
+        /// <summary>
+        /// 设置类指令：以POST方式发送，返回json中cmdKey的值（"0"成功，"-1"无卡），出错返回""
+        /// </summary>
+        private string AutoTestPostCMD(string httpip, string httpcmd, string cmdKey)
+        {
+            try
+            {
+                HttpWebRequest request = (HttpWebRequest)WebRequest.Create(httpip + httpcmd);
+                request.Method = "POST";
+                request.ContentLength = 0;
+                request.ProtocolVersion = HttpVersion.Version10;
+                request.Timeout = 300 * 1000;//300秒超时
+                HttpWebResponse response = (HttpWebResponse)request.GetResponse();
+                using (StreamReader reader = new StreamReader(response.GetResponseStream()))
+                {
+                    string content = reader.ReadToEnd();
+                    Log.Error("content=" + content);
+                    JObject jsondata = (JObject)JsonConvert.DeserializeObject(content);
+                    if (jsondata != null && jsondata.ContainsKey(cmdKey))
+                    {
+                        return jsondata[cmdKey].ToString();
+                    }
+                    return "";
+                }
+            }
+            catch
+            {
+                return "";
+            }
         }
         /// <summary>
         /// Runs unit 1's automatic items (method "1") in list order, then hands over to the first

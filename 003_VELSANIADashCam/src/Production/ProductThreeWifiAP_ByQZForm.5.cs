@@ -3,14 +3,12 @@ using LibVLCSharp.WinForms;
 using Microsoft.Extensions.DependencyInjection;
 using VELSANIA.DashCam.Comm;
 using VELSANIA.DashCam.Core.Models;
-using VELSANIA.DashCam.Core.Services;
 using System;
 using System.Drawing;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Console = System.Console;
-using Image = System.Drawing.Image;
 
 namespace VELSANIA.DashCam.Production
 {
@@ -696,21 +694,21 @@ namespace VELSANIA.DashCam.Production
                       , tableLayoutPanel1.Location.Y);
 
                     // Modeless dialogs report through this callback. The result is saved only for
-                    // OK or Cancel; any other close leaves retValue empty and saves nothing.
+                    // OK or No; any other close leaves retValue empty and saves nothing.
                     usbTestForm.SetCallback((result) =>
                     {
                         if (usbTestForm.FormResult == DialogResult.OK)
                         {
                             retValue = "1";
                         }
-                        else if (usbTestForm.FormResult == DialogResult.Cancel)
+                        else if (usbTestForm.FormResult == DialogResult.No)
                         {
                             retValue = "0";
                         }
                         if (!string.IsNullOrEmpty(retValue))
                         {
                             SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text), deviceId1, CmdName, sendCmd, retValue, testvalue, sort, 2, barCode1);
-                            SetTestResult1(TestMethod.Manual, deviceId1);
+                            SetTestResult1(TestMethod.ManualWork, deviceId1);
                         }
                         LocalDevice item = new LocalDevice { DeviceIP = testip1, DeviceID = deviceId1, DeviceBarNo = barCode1 };
                         // The pass count is refreshed even when nothing was saved. The grid moves
@@ -739,14 +737,14 @@ namespace VELSANIA.DashCam.Production
                         {
                             retValue = "1";
                         }
-                        else if (GPSTestForm.FormResult == DialogResult.Cancel)
+                        else if (GPSTestForm.FormResult == DialogResult.No)
                         {
                             retValue = "0";
                         }
                         if (!string.IsNullOrEmpty(retValue))
                         {
                             SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text), deviceId1, CmdName, sendCmd, retValue, testvalue, sort, 2, barCode1);
-                            SetTestResult1(TestMethod.Manual, deviceId1);
+                            SetTestResult1(TestMethod.ManualWork, deviceId1);
                         }
                         LocalDevice item = new LocalDevice { DeviceIP = testip1, DeviceID = deviceId1, DeviceBarNo = barCode1 };
                         SumTestOK(item, 1);
@@ -772,14 +770,14 @@ namespace VELSANIA.DashCam.Production
                         {
                             retValue = "1";
                         }
-                        else if (recorder.FormResult == DialogResult.Cancel)
+                        else if (recorder.FormResult == DialogResult.No)
                         {
                             retValue = "0";
                         }
                         if (!string.IsNullOrEmpty(retValue))
                         {
                             SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text), deviceId1, CmdName, sendCmd, retValue, testvalue, sort, 2, barCode1);
-                            SetTestResult1(TestMethod.Manual, deviceId1);
+                            SetTestResult1(TestMethod.ManualWork, deviceId1);
                         }
                         LocalDevice item = new LocalDevice { DeviceIP = testip1, DeviceID = deviceId1, DeviceBarNo = barCode1 };
                         SumTestOK(item, 1);
@@ -967,14 +965,14 @@ namespace VELSANIA.DashCam.Production
                         {
                             retValue = "1";
                         }
-                        else if (producModuleTestForm.FormResult == DialogResult.Cancel)
+                        else if (producModuleTestForm.FormResult == DialogResult.No)
                         {
                             retValue = "0";
                         }
                         if (!string.IsNullOrEmpty(retValue))
                         {
                             SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text), deviceId1, CmdName, sendCmd, retValue, testvalue, sort, 2, barCode1);
-                            SetTestResult1(TestMethod.Manual, deviceId1);
+                            SetTestResult1(TestMethod.ManualWork, deviceId1);
                         }
                         LocalDevice item = new LocalDevice { DeviceIP = testip1, DeviceID = deviceId1, DeviceBarNo = barCode1 };
                         SumTestOK(item, 1);

@@ -1,3 +1,4 @@
+using VELSANIA.DashCam.Comm;
 using System;
 using System.Drawing;
 using System.Linq;
@@ -5,27 +6,12 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using LibVLCSharp.Shared;
-using Newtonsoft.Json.Linq;
 using VELSANIA.DashCam.Core.Models;
-using VELSANIA.DashCam.Core.Services;
-using SimpleWifi.Win32;
-using SimpleWifi.Win32.Interop;
-using IServiceProvider = System.IServiceProvider;
-using Timer = System.Windows.Forms.Timer;
 using static VELSANIA.DashCam.Comm.Public;
-using VELSANIA.DashCam.Core;
 using TreeNode = System.Windows.Forms.TreeNode;
-using System.Net.NetworkInformation;
 using Microsoft.Extensions.DependencyInjection;
 using System.Net.Http;
-using SQL_OperateLib;
-using LibVLCSharp.WinForms;
-using Color = System.Drawing.Color;
-using Font = System.Drawing.Font;
-using Microsoft.Extensions.Http;
-using System.Runtime.CompilerServices;
 using Serilog;
-using System.Linq.Expressions;
 namespace VELSANIA.DashCam.Production
 {
     public partial class ProductThreeWifiAP_ByQZForm : Form, IMessageReceiver
@@ -68,7 +54,7 @@ namespace VELSANIA.DashCam.Production
             // rtspmodel is also what grids 1 and 3 pass when they restart their own streams, so
             // choosing a stream here changes theirs on their next restart. An empty SendCmd leaves
             // the fields as they are.
-            if (TestCmdAttr == (int)CmdAttr.RTSP2显示)
+            if (TestCmdAttr == (int)CmdAttr.RtspOrHttpPreview)
             {
                 if (sendCmd != "")
                 {
@@ -115,16 +101,16 @@ namespace VELSANIA.DashCam.Production
                 // then, and another click can begin a second fetch. Being async void, any
                 // exception from here surfaces on the UI context, not to a caller.
                 var cmdModel = await _solutionService.GetSolutionCmdDetailAsync(httpClientFactory, token, sort, IsDecrypt);
-                // Photo start is allowed only when every row of dtGridView1 shows 通过 in testOK. A
+                // Photo start is allowed only when every row of dtGridView2 shows 通过 in testOK2. A
                 // null formatted value counts as not passed, and a grid with no rows passes.
-                if (cmdModel.CmdAttr == (int)CmdAttr.发起拍照)
+                if (cmdModel.CmdAttr == (int)CmdAttr.Burn)
                 {
                     int OkSum = 1;
-                    foreach (DataGridViewRow dr in dtGridView1.Rows)
+                    foreach (DataGridViewRow dr in dtGridView2.Rows)
                     {
-                        if (dr.Cells["testOK"].FormattedValue != null)
+                        if (dr.Cells["testOK2"].FormattedValue != null)
                         {
-                            if (dr.Cells["testOK"].FormattedValue.ToString() != "通过")
+                            if (dr.Cells["testOK2"].FormattedValue.ToString() != "通过")
                             {
                                 OkSum = 0;
                             }
@@ -146,7 +132,7 @@ namespace VELSANIA.DashCam.Production
                     }
                 }
               
-                else if (cmdModel.CmdAttr == (int)CmdAttr.拍照判断摄像头)
+                else if (cmdModel.CmdAttr == (int)CmdAttr.TakePhotoAndCheckCamera)
                 {
                     string camUrl = "http://" + testip2;
                     // ShowDialog blocks until the dialog closes. Only OK and No map to "1" and
@@ -166,7 +152,7 @@ namespace VELSANIA.DashCam.Production
                         retValue = "0";
                     }
                 }
-                else if (cmdModel.CmdAttr == (int)CmdAttr.录像并下载并播放对应镜头录像)
+                else if (cmdModel.CmdAttr == (int)CmdAttr.NTKTakeViodeGetFilelist)
                 {
                     string camUrl = "http://" + testip2;
                     // The stream is restarted after this dialog whatever its result, including a
@@ -191,7 +177,7 @@ namespace VELSANIA.DashCam.Production
                         showRTSPvideo2(testip2, rtspmodel);
                     }
                 }
-                else if (cmdModel.CmdAttr == (int)CmdAttr.闪光实拍传感器检测)
+                else if (cmdModel.CmdAttr == (int)CmdAttr.OLMstarTakeViodeGetFilelist)
                 {
                     string camUrl = "http://" + testip2;
                     ProductionTakeVideoSDCard frmRecordingTakeFile =
@@ -214,7 +200,7 @@ namespace VELSANIA.DashCam.Production
                         showRTSPvideo2(testip2, rtspmodel);
                     }
                 }
-                else if (cmdModel.CmdAttr == (int)CmdAttr.按键测试)
+                else if (cmdModel.CmdAttr == (int)CmdAttr.SocketlistenKeyDown)
                 {
                     string camUrl = "http://" + testip2;
                     ProducKeyON frmRockON = new ProducKeyON("2", camUrl, cmdModel);
@@ -240,8 +226,8 @@ namespace VELSANIA.DashCam.Production
                             // time. Both labels must hold integers or Convert.ToInt32 throws
                             // inside the callback.
                             SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text),
-                                 deviceId2, CmdName, sendCmd, retValue, testvalue, sort, (int)DeviceTypeEnum.Product, barCode2);
-                            SetTestResult2(TestMethod.Manual, deviceId2);
+                                 deviceId2, CmdName, sendCmd, retValue, testvalue, sort, (int)TestMethod.ManualWork, barCode2);
+                            SetTestResult2(TestMethod.ManualWork, deviceId2);
                         }
 
                         LocalDevice localDevice = new LocalDevice
@@ -262,7 +248,7 @@ namespace VELSANIA.DashCam.Production
                     frmRockON.Show(this);
                     
                 }
-                else if (cmdModel.CmdAttr == (int)CmdAttr.Gps检测)
+                else if (cmdModel.CmdAttr == (int)CmdAttr.GPSTest)
                 {
                     string camUrl = "http://" + testip2;
                     ProducGPSTest gpstest = new ProducGPSTest(ifetchType + "", camUrl, cmdModel);
@@ -281,8 +267,8 @@ namespace VELSANIA.DashCam.Production
                         if (retValue != "")
                         {
                             SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text),
-                                             deviceId2, CmdName, sendCmd, retValue, testvalue, sort, (int)DeviceTypeEnum.Product, barCode2);
-                            SetTestResult2(TestMethod.Manual, deviceId2);
+                                             deviceId2, CmdName, sendCmd, retValue, testvalue, sort, (int)TestMethod.ManualWork, barCode2);
+                            SetTestResult2(TestMethod.ManualWork, deviceId2);
                         }
 
                         LocalDevice localDevice = new LocalDevice
@@ -299,7 +285,7 @@ namespace VELSANIA.DashCam.Production
                     });
                     gpstest.Show(this);
                 }
-                else if (cmdModel.CmdAttr == (int)CmdAttr.录音并播放)
+                else if (cmdModel.CmdAttr == (int)CmdAttr.SoundRecordingAndCheckMic)
                 {
                     string camUrl = "http://" + testip2;
                     ProductRecodingSoundCheckMic RSCMfrm = new ProductRecodingSoundCheckMic(ifetchType+"", camUrl, cmdModel);
@@ -322,8 +308,8 @@ namespace VELSANIA.DashCam.Production
                         {
 
                             SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text),
-                                         deviceId2, CmdName, sendCmd, retValue, testvalue, sort, (int)DeviceTypeEnum.Product, barCode2);
-                            SetTestResult2(TestMethod.Manual, deviceId2);
+                                         deviceId2, CmdName, sendCmd, retValue, testvalue, sort, (int)TestMethod.ManualWork, barCode2);
+                            SetTestResult2(TestMethod.ManualWork, deviceId2);
                         }
 
                         LocalDevice localDevice = new LocalDevice
@@ -340,7 +326,7 @@ namespace VELSANIA.DashCam.Production
                     });
                     RSCMfrm.Show(this);
                 }
-                else if (cmdModel.CmdAttr == (int)CmdAttr.录音测试_通过PC麦克风)
+                else if (cmdModel.CmdAttr == (int)CmdAttr.CheckMicByPCPlay)
                 {
                     string camUrl = "http://" + testip2;
                     ProductRecodingSoundCheckMicByPC RSCMPCfrm = new ProductRecodingSoundCheckMicByPC(ifetchType + "", camUrl, cmdModel);
@@ -386,8 +372,8 @@ namespace VELSANIA.DashCam.Production
                         if (retValue != "")
                         {
                             SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text),
-                                                deviceId2, CmdName, sendCmd, retValue, testvalue, sort, (int)DeviceTypeEnum.Product, barCode2);
-                            SetTestResult2(TestMethod.Manual, deviceId2);
+                                                deviceId2, CmdName, sendCmd, retValue, testvalue, sort, (int)TestMethod.ManualWork, barCode2);
+                            SetTestResult2(TestMethod.ManualWork, deviceId2);
                         }
 
                         LocalDevice localDevice = new LocalDevice
@@ -437,7 +423,7 @@ namespace VELSANIA.DashCam.Production
 
             // Also rewrites the rtsp fields shared with grids 1 and 2; an empty SendCmd leaves
             // them unchanged.
-            if (TestCmdAttr == (int)CmdAttr.RTSP2显示)
+            if (TestCmdAttr == (int)CmdAttr.RtspOrHttpPreview)
             {
                 if (sendCmd != "")
                 {
@@ -476,14 +462,14 @@ namespace VELSANIA.DashCam.Production
                 // The dialog is chosen by the fetched CmdAttr, not the grid's TestCmdAttr. Other
                 // clicks and the queued video start can run while this is pending.
                 var cmdModel = await _solutionService.GetSolutionCmdDetailAsync(httpClientFactory, token, sort, IsDecrypt);
-                if (cmdModel.CmdAttr == (int)CmdAttr.发起拍照)
+                if (cmdModel.CmdAttr == (int)CmdAttr.Burn)
                 {
                     int OkSum = 1;
-                    foreach (DataGridViewRow dr in dtGridView1.Rows)
+                    foreach (DataGridViewRow dr in dtGridView3.Rows)
                     {
-                        if (dr.Cells["testOK"].FormattedValue != null)
+                        if (dr.Cells["testOK3"].FormattedValue != null)
                         {
-                            if (dr.Cells["testOK"].FormattedValue.ToString() != "通过")
+                            if (dr.Cells["testOK3"].FormattedValue.ToString() != "通过")
                             {
                                 OkSum = 0;
                             }
@@ -494,7 +480,7 @@ namespace VELSANIA.DashCam.Production
                         }
                     }
 
-                    // Gate for slot 3 reads testOK from dtGridView1. Empty grid passes; a null
+                    // Gate for slot 3 reads testOK3 from dtGridView3. Empty grid passes; a null
                     // formatted value blocks.
                     if (OkSum == 1)
                     {
@@ -507,7 +493,7 @@ namespace VELSANIA.DashCam.Production
                     }
                 }
               
-                else if (cmdModel.CmdAttr == (int)CmdAttr.拍照判断摄像头)
+                else if (cmdModel.CmdAttr == (int)CmdAttr.TakePhotoAndCheckCamera)
                 {
                     string camUrl = "http://" + testip3;
                     ProductTakePhotoAndCheckCamera frmTakePhotoAndCheckCamera = new ProductTakePhotoAndCheckCamera(ifetchType + "", camUrl, cmdModel);
@@ -527,7 +513,7 @@ namespace VELSANIA.DashCam.Production
                         retValue = "0";
                     }
                 }
-                else if (cmdModel.CmdAttr == (int)CmdAttr.录像并下载并播放对应镜头录像)
+                else if (cmdModel.CmdAttr == (int)CmdAttr.NTKTakeViodeGetFilelist)
                 {
                     string camUrl = "http://" + testip3;
                     ProductionTakeVideoSDCard frmRecordingTakeFile =
@@ -551,7 +537,7 @@ namespace VELSANIA.DashCam.Production
                         showRTSPvideo3(testip3, rtspmodel);
                     }
                 }
-                else if (cmdModel.CmdAttr == (int)CmdAttr.闪光实拍传感器检测)
+                else if (cmdModel.CmdAttr == (int)CmdAttr.OLMstarTakeViodeGetFilelist)
                 {
                     string camUrl = "http://" + testip3;
                     ProductionTakeVideoSDCard frmRecordingTakeFile =
@@ -574,7 +560,7 @@ namespace VELSANIA.DashCam.Production
                         showRTSPvideo3(testip3, rtspmodel);
                     }
                 }
-                else if (cmdModel.CmdAttr == (int)CmdAttr.按键测试)
+                else if (cmdModel.CmdAttr == (int)CmdAttr.SocketlistenKeyDown)
                 {
                     string camUrl = "http://" + testip3;
                     ProducKeyON frmRockON = new ProducKeyON("2", camUrl, cmdModel);
@@ -599,9 +585,9 @@ namespace VELSANIA.DashCam.Production
                             // Order id and device mode come from the labels at callback time and
                             // must parse as integers.
                             SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text),
-                                deviceId3, CmdName, sendCmd, retValue, testvalue, sort, (int)DeviceTypeEnum.Product,
+                                deviceId3, CmdName, sendCmd, retValue, testvalue, sort, (int)TestMethod.ManualWork,
                                 barCode3);
-                            SetTestResult3(TestMethod.Manual, deviceId3);
+                            SetTestResult3(TestMethod.ManualWork, deviceId3);
                         }
 
                         LocalDevice localDevice = new LocalDevice
@@ -623,7 +609,7 @@ namespace VELSANIA.DashCam.Production
 
                 }
 
-                else if (cmdModel.CmdAttr == (int)CmdAttr.Gps检测)
+                else if (cmdModel.CmdAttr == (int)CmdAttr.GPSTest)
                 {
                     string camUrl = "http://" + testip3;
                     ProducGPSTest gpstest = new ProducGPSTest(ifetchType + "", camUrl, cmdModel);
@@ -642,8 +628,8 @@ namespace VELSANIA.DashCam.Production
                         if (retValue != "")
                         {
                             SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text),
-                                        deviceId3, CmdName, sendCmd, retValue, testvalue, sort, (int)DeviceTypeEnum.Product, barCode3);
-                            SetTestResult3(TestMethod.Manual, deviceId3);
+                                        deviceId3, CmdName, sendCmd, retValue, testvalue, sort, (int)TestMethod.ManualWork, barCode3);
+                            SetTestResult3(TestMethod.ManualWork, deviceId3);
                         }
 
                         LocalDevice localDevice = new LocalDevice
@@ -660,7 +646,7 @@ namespace VELSANIA.DashCam.Production
                     });
                     gpstest.Show(this);
                 }
-                else if (cmdModel.CmdAttr == (int)CmdAttr.录音并播放)
+                else if (cmdModel.CmdAttr == (int)CmdAttr.SoundRecordingAndCheckMic)
                 {
                     string camUrl = "http://" + testip3;
                     ProductRecodingSoundCheckMic RSCMfrm = new ProductRecodingSoundCheckMic(ifetchType + "", camUrl, cmdModel);
@@ -682,8 +668,8 @@ namespace VELSANIA.DashCam.Production
                         {
 
                             SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text),
-                                        deviceId3, CmdName, sendCmd, retValue, testvalue, sort, (int)DeviceTypeEnum.Product, barCode3);
-                            SetTestResult3(TestMethod.Manual, deviceId3);
+                                        deviceId3, CmdName, sendCmd, retValue, testvalue, sort, (int)TestMethod.ManualWork, barCode3);
+                            SetTestResult3(TestMethod.ManualWork, deviceId3);
                         }
 
                         LocalDevice localDevice = new LocalDevice
@@ -702,7 +688,7 @@ namespace VELSANIA.DashCam.Production
 
                     RSCMfrm.Show(this);
                 }
-                else if (cmdModel.CmdAttr == (int)CmdAttr.录音测试_通过PC麦克风)
+                else if (cmdModel.CmdAttr == (int)CmdAttr.CheckMicByPCPlay)
                 {
                     string camUrl = "http://" + testip3;
                     ProductRecodingSoundCheckMicByPC RSCMPCfrm = new ProductRecodingSoundCheckMicByPC(ifetchType + "", camUrl, cmdModel);
@@ -745,8 +731,8 @@ namespace VELSANIA.DashCam.Production
                         if (retValue != "")
                         {
                             SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text),
-                                       deviceId3, CmdName, sendCmd, retValue, testvalue, sort, (int)DeviceTypeEnum.Product, barCode3);
-                            SetTestResult3(TestMethod.Manual, deviceId3);
+                                       deviceId3, CmdName, sendCmd, retValue, testvalue, sort, (int)TestMethod.ManualWork, barCode3);
+                            SetTestResult3(TestMethod.ManualWork, deviceId3);
                         }
 
                         LocalDevice localDevice = new LocalDevice

@@ -1,16 +1,11 @@
-using System.Net;
-using System.Net.NetworkInformation;
-using System.Runtime.CompilerServices;
+using VELSANIA.DashCam.Comm;
 
 namespace VELSANIA.DashCam.Production
 {
     using System;
     using System.Net.Http;
-    using System.Net.Http.Json;
     using System.Collections.Generic;
-    using System.Collections.Concurrent;
 
-    using System.Data;
 
     using System.Drawing;
 
@@ -18,43 +13,20 @@ namespace VELSANIA.DashCam.Production
 
     using System.Linq;
 
-    using System.Reflection;
 
 
-    using System.Text.Json;
 
     using System.Threading.Tasks;
 
     using System.Windows.Forms;
 
-    using System.Xml.Linq;
-    using Microsoft.Extensions.Configuration;
-    using Microsoft.VisualBasic;
-    using Newtonsoft.Json;
-    using Newtonsoft.Json.Linq;
-    using NPOI.Util;
 
-    using DirectShowLib;
     using System.Windows.Forms;
-    using System.Net;
-    using System.Timers;
 
     using WifiScan;
 
-    using static System.Net.WebRequestMethods;
-    using VELSANIA.DashCam.Core;
-    using VELSANIA.DashCam.Core.Models;
     using Serilog;
 
-    using BitConverter = System.BitConverter;
-    using FileMode = System.IO.FileMode;
-    using LibVLCSharp.Shared;
-    using LibVLCSharp.WinForms;
-    using Microsoft.Extensions.DependencyInjection;
-    using System.Management;
-    using System.Runtime.CompilerServices;
-    using VELSANIA.DashCam.Core.Entities;
-    using NPOI.POIFS.Properties;
 
     public partial class ProductThreeWifiAP_ByQZForm : Form, IMessageReceiver
     {
@@ -323,9 +295,9 @@ namespace VELSANIA.DashCam.Production
                 }
             }
 
-            deviceModel1 = new DeviceModel();
-            deviceModel2 = new DeviceModel();
-            deviceModel3 = new DeviceModel();
+            deviceModel1 = new AutoTest.dev_RunningLog.DeviceModel();
+            deviceModel2 = new AutoTest.dev_RunningLog.DeviceModel();
+            deviceModel3 = new AutoTest.dev_RunningLog.DeviceModel();
 
             deviceModel1.NO = 1;
             deviceModel1.state = 0;
@@ -421,7 +393,7 @@ namespace VELSANIA.DashCam.Production
 
             if (ProcessId != "")
             {
-                BindData();
+                await BindData();
                 BindOrder();
             }
 
@@ -700,7 +672,7 @@ namespace VELSANIA.DashCam.Production
                 // resets.
                 for (int i = 0; i < localnetworkInterfacelist.Count; i++)
                 {
-                    if (localnetworkInterfacelist[i].Name == LocalnetworkInterfacelist[0].Name)
+                    if (localnetworkInterfacelist[i].Name == LocalnetworkInterfacelist[1].Name)
                     {
                         if (localnetworkInterfacelist[i].SSID != testSSID1)
                         {
@@ -709,7 +681,7 @@ namespace VELSANIA.DashCam.Production
                             // third. A matching call in between sets the counter back to 0.
                             if (dotry1 >= 3)
                             {
-                                LocalnetworkInterfacelist[0].SSID = "";
+                                LocalnetworkInterfacelist[1].SSID = "";
                                 this.dotesting1 = false;
                                 deviceModel1.wifiname = "";
                                 deviceModel1.state = 0;
@@ -740,14 +712,14 @@ namespace VELSANIA.DashCam.Production
                 IList<WifiConnector.WirelessNetworkInterface> localnetworkInterfacelist = WifiConnector.GetLocalNetworkInterfaceNames(_configuration.GetSection("wwwwifi")["ssid"].ToString());//查看正在检测的网卡是否被人为拔掉
                 for (int i = 0; i < localnetworkInterfacelist.Count; i++)
                 {
-                    if (localnetworkInterfacelist[i].Name == LocalnetworkInterfacelist[1].Name)
+                    if (localnetworkInterfacelist[i].Name == LocalnetworkInterfacelist[2].Name)
                     {
                         if (localnetworkInterfacelist[i].SSID != testSSID2)
                         {
                             dotry2++;
                             if (dotry2 >= 3)
                             {
-                                LocalnetworkInterfacelist[1].SSID = "";
+                                LocalnetworkInterfacelist[2].SSID = "";
                                 this.dotesting2 = false;
                                 deviceModel2.wifiname = "";
                                 deviceModel2.state = 0;
@@ -772,14 +744,14 @@ namespace VELSANIA.DashCam.Production
                 IList<WifiConnector.WirelessNetworkInterface> localnetworkInterfacelist = WifiConnector.GetLocalNetworkInterfaceNames(_configuration.GetSection("wwwwifi")["ssid"].ToString()); ;//查看正在检测的网卡是否被人为拔掉
                 for (int i = 0; i < localnetworkInterfacelist.Count; i++)
                 {
-                    if (localnetworkInterfacelist[i].Name == LocalnetworkInterfacelist[2].Name)
+                    if (localnetworkInterfacelist[i].Name == LocalnetworkInterfacelist[3].Name)
                     {
                         if (localnetworkInterfacelist[i].SSID != testSSID3)
                         {
                             dotry3++;
                             if (dotry3 >= 3)
                             {
-                                LocalnetworkInterfacelist[2].SSID = "";
+                                LocalnetworkInterfacelist[3].SSID = "";
                                 this.dotesting3 = false;
                                 deviceModel3.wifiname = "";
                                 deviceModel3.state = 0;

@@ -1,10 +1,5 @@
-using LibVLCSharp.Shared;
-using Microsoft.Win32;
-using Newtonsoft.Json;
-using VELSANIA.DashCam.Core;
-using VELSANIA.DashCam.Core.Models;
+using VELSANIA.DashCam.Comm;
 using Serilog;
-using WifiScan;
 using Task = System.Threading.Tasks.Task;
 
 namespace VELSANIA.DashCam.Production
@@ -99,7 +94,7 @@ namespace VELSANIA.DashCam.Production
                                         // polling.
                                         int ipPart3 = int.Parse(parts[1]);
                                         int ipPart4 = int.Parse(parts[2]);
-                                        ip = "192.168." + ipPart3.ToString() + "." + ipPart4.ToString();
+                                        ip = Public.DeviceHost("192.168." + ipPart3.ToString() + "." + ipPart4.ToString());
                                     }
                                     catch (Exception)
                                     {
@@ -184,7 +179,7 @@ namespace VELSANIA.DashCam.Production
                                     {
                                         int ipPart3 = int.Parse(parts[1]);
                                         int ipPart4 = int.Parse(parts[2]);
-                                        ip = "192.168." + ipPart3.ToString() + "." + ipPart4.ToString();
+                                        ip = Public.DeviceHost("192.168." + ipPart3.ToString() + "." + ipPart4.ToString());
                                     }
                                     catch (Exception)
                                     {
@@ -256,7 +251,7 @@ namespace VELSANIA.DashCam.Production
                                         {
                                             int ipPart3 = int.Parse(parts[1]);
                                             int ipPart4 = int.Parse(parts[2]);
-                                            ip = "192.168." + ipPart3.ToString() + "." + ipPart4.ToString();
+                                            ip = Public.DeviceHost("192.168." + ipPart3.ToString() + "." + ipPart4.ToString());
                                         }
                                         catch (Exception)
                                         {
@@ -547,6 +542,7 @@ namespace VELSANIA.DashCam.Production
             dotesting1 = false;
             deviceModel1.wifiname = "";
             deviceModel1.state = 0;
+            upload1 = true;
             this.labeldeviceNo1.Text = "";
 
 
@@ -579,6 +575,7 @@ namespace VELSANIA.DashCam.Production
             dotesting1 = false;
             deviceModel1.wifiname = "";
             deviceModel1.state = 0;
+            upload1 = true;
             this.labeldeviceNo1.Text = "";
         }
 
@@ -610,6 +607,7 @@ namespace VELSANIA.DashCam.Production
             dotesting2 = false;
             deviceModel2.wifiname = "";
             deviceModel2.state = 0;
+            upload2 = true;
             this.labeldeviceNo2.Text = "";
         }
 
@@ -638,6 +636,7 @@ namespace VELSANIA.DashCam.Production
             dotesting2 = false;
             deviceModel2.wifiname = "";
             deviceModel2.state = 0;
+            upload2 = true;
 
             this.labeldeviceNo2.Text = "";
 
@@ -672,6 +671,7 @@ namespace VELSANIA.DashCam.Production
             dotesting3 = false;
             deviceModel3.wifiname = "";
             deviceModel3.state = 0;
+            upload3 = true;
             this.labeldeviceNo3.Text = "";
         }
 
@@ -700,6 +700,7 @@ namespace VELSANIA.DashCam.Production
             dotesting3 = false;
             deviceModel3.wifiname = "";
             deviceModel3.state = 0;
+            upload3 = true;
             this.labeldeviceNo3.Text = "";
 
 

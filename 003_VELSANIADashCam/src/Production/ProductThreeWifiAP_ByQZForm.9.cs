@@ -1,18 +1,6 @@
-using System.Diagnostics.CodeAnalysis;
-using System.Media;
-using System.Reflection;
-using System.Runtime.CompilerServices;
-using System.Security.Cryptography;
-using System.Security.Principal;
+using VELSANIA.DashCam.Comm;
 using System.Windows.Forms;
 using MethodInvoker = System.Windows.Forms.MethodInvoker;
-using NAudio.Wave;
-using NPOI.HSSF.Record;
-using NPOI.HSSF.UserModel;
-using NPOI.SS.UserModel;
-using Newtonsoft.Json;
-using Serilog;
-using SimpleWifi;
 using VELSANIA.DashCam.UsbTest;
 
 namespace VELSANIA.DashCam.Production
@@ -207,7 +195,7 @@ namespace VELSANIA.DashCam.Production
         #endregion
 
         /// <summary>
-        /// Embeds the final "check the results" form in the slot's upper panel. Only a Yes answer
+        /// Embeds the final "check the results" form in the slot's upper panel. Only an OK answer
         /// sends msg_id=99 and frees the slot; any other answer leaves the slot occupied.
         /// </summary>
         private void showTestisOKForm(string deviceNo)
@@ -227,7 +215,7 @@ namespace VELSANIA.DashCam.Production
                 productFrmManualTest1.Size = splitContainer2.Panel1.ClientSize;
                 productFrmManualTest1.SetCallback(async (result) =>
                 {
-                    if (productFrmManualTest1.FormResult == DialogResult.Yes)
+                    if (productFrmManualTest1.FormResult == DialogResult.OK)
                     {
                         string httpip = "http://" + testip1;
                         string cmd = "msg_id=99";
@@ -244,7 +232,7 @@ namespace VELSANIA.DashCam.Production
                         }
                         catch (Exception) { }
                         // This runs even when the command threw, because the catch swallows it, so
-                        // a Yes always releases the slot.
+                        // an OK always releases the slot.
                         await UpdateTestStatus(deviceNo, -1);
                     }
                 });
@@ -263,7 +251,7 @@ namespace VELSANIA.DashCam.Production
                 productFrmManualTest2.Size = splitContainer3.Panel1.ClientSize;
                 productFrmManualTest2.SetCallback(result =>
                 {
-                    if (productFrmManualTest2.FormResult == DialogResult.Yes)
+                    if (productFrmManualTest2.FormResult == DialogResult.OK)
                     {
                         string httpip = "http://" + testip2;
                         string cmd = "msg_id=99";
@@ -294,7 +282,7 @@ namespace VELSANIA.DashCam.Production
                 productFrmManualTest3.Size = splitContainer4.Panel1.ClientSize;
                 productFrmManualTest3.SetCallback(result =>
                 {
-                    if (productFrmManualTest3.FormResult == DialogResult.Yes)
+                    if (productFrmManualTest3.FormResult == DialogResult.OK)
                     {
                         string httpip = "http://" + testip3;
                         string cmd = "msg_id=99";
@@ -410,7 +398,7 @@ namespace VELSANIA.DashCam.Production
             if (remainingSeconds <= 0)
             {
                 // 移除标签
-                panel2.Controls.Remove(countdownLabel);
+                panel8.Controls.Remove(countdownLabel);
                 countdownLabel.Dispose();
                 countdownTimer.Dispose();
             }
@@ -529,7 +517,7 @@ namespace VELSANIA.DashCam.Production
                             {
                                 // Plays the first file returned by the query. Its URL is
                                 // host:8082/dir/file.
-                                PlayFile(mp, videoView1, httpip + ":8082/" + dirValue + "/" + status[0]);
+                                PlayFile(mp, videoView1, httpip + ":8082/" + dirValue + "/" + status[0].Split('\t')[1]);
                             }
                         }
                         else
@@ -545,7 +533,7 @@ namespace VELSANIA.DashCam.Production
                 }
 
                 // The question is asked whether or not playback started; the operator's answer
-                // decides the result. Yes passes and No fails; any other result records nothing
+                // decides the result. OK passes and No fails; any other result records nothing
                 // and does not move on.
                 if (this.IsHandleCreated)
                     this.BeginInvoke(new MethodInvoker(delegate
@@ -559,7 +547,7 @@ namespace VELSANIA.DashCam.Production
                         productFrmManualTest1.Location = new Point(point.X, point.Y + productFrmManualTest1.Size.Height + 80);
                         productFrmManualTest1.SetCallback(result =>
                         {
-                            if (productFrmManualTest1.FormResult == DialogResult.Yes)
+                            if (productFrmManualTest1.FormResult == DialogResult.OK)
                             {
                                 showautotestResult(testip1, msgid, "通过","");
                                 doManualtest1();

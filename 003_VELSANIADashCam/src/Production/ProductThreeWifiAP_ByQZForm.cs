@@ -1,26 +1,14 @@
-using AutoTest.WifiConnector;
+using static VELSANIA.DashCam.Production.WifiConnector;
 using LibVLCSharp.Shared;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
-using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
-using NPOI.HSSF.UserModel;
-using NPOI.SS.Format;
-using NPOI.SS.UserModel;
-using VELSANIA.DashCam.Comm;
-using VELSANIA.DashCam.Core.Entities;
 using VELSANIA.DashCam.Core.Models;
 using VELSANIA.DashCam.Core.RequestModel;
 using VELSANIA.DashCam.Core.Services;
-using VELSANIA.DashCam.UsbTest;
-using SoundFingerprinting.Emy;
 using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.Data;
 using System.Diagnostics;
-using System.IO.Ports;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
@@ -28,7 +16,6 @@ using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using Timer = System.Windows.Forms.Timer;
 
 namespace VELSANIA.DashCam.Production
 {
@@ -234,9 +221,9 @@ namespace VELSANIA.DashCam.Production
         private ProductRecodingSoundCheckMic productRecodingSoundCheckMicform2;
         private ProductRecodingSoundCheckMic productRecodingSoundCheckMicform3;
 
-        private DeviceModel deviceModel1;
-        private DeviceModel deviceModel2;
-        private DeviceModel deviceModel3;
+        private AutoTest.dev_RunningLog.DeviceModel deviceModel1;
+        private AutoTest.dev_RunningLog.DeviceModel deviceModel2;
+        private AutoTest.dev_RunningLog.DeviceModel deviceModel3;
 
         private int presskeycount1;
         private int presskeycount2;
@@ -261,7 +248,6 @@ namespace VELSANIA.DashCam.Production
         private Dictionary<string, string> Testlists2;
         private Dictionary<string, string> Testlists3;
 
-        private System.ComponentModel.IContainer components;
         private System.Windows.Forms.DataGridViewTextBoxColumn TestMode;
         private System.Windows.Forms.DataGridViewTextBoxColumn GridView2testvalue;
         private System.Windows.Forms.Panel panel1;
@@ -527,7 +513,7 @@ namespace VELSANIA.DashCam.Production
 
 
 
-        private async void BindData()
+        private async Task BindData()
         {
             // ProcessId is only assigned when the form is built with an order id. In single mode
             // it stays empty and nothing is loaded.
@@ -571,7 +557,7 @@ namespace VELSANIA.DashCam.Production
                         // follow the same rule, and the ImgSrc comparison is exact and
                         // case-sensitive.
                         var item = Cmdlist[i];
-                        if (item.CmdAttr == (int)Comm.Macro.TestCmdAttributeType.Player_RTSP)
+                        if (item.CmdAttr == (int)CmdAttr.RtspOrHttpPreview)
                         {
                             rtsp = item.SendCmd;
                             rtspCmdName = item.CmdName;
@@ -580,7 +566,7 @@ namespace VELSANIA.DashCam.Production
                             rtspmodel = item.TestMode;
                             beforertspCMD = item.ListenKey;
                         }
-                        else if (item.CmdAttr == (int)Comm.Macro.TestCmdAttributeType.ShowPictureName)
+                        else if (item.CmdAttr == (int)CmdAttr.SocketlistenKeyDown)
                         {
                             if (item.ImgSrc == "ok")
                             {
@@ -603,9 +589,7 @@ namespace VELSANIA.DashCam.Production
             {
                 var httpClientFactory = _serviceProvider.GetService<IHttpClientFactory>();
                 var orderId = Convert.ToInt32(lblOrderId.Text);
-                // token is set by BindData, which is async void and cannot be awaited. If this
-                // request runs before GetUserInfo there has completed, it goes out with a null
-                // token.
+                // token is set by BindData, which Shown awaits before calling this.
                 var orderDetail = await _orderService.GetOrderDetailAsync(httpClientFactory, token, orderId);
                 if (orderDetail != null)
                 {
@@ -631,14 +615,14 @@ namespace VELSANIA.DashCam.Production
 
                     // Only the Scample type clears the shared device IP list. Every other type
                     // keeps addresses gathered earlier.
-                    if (GlobalVars.scamtype == Convert.ToInt32(Core.Models.ScamType.Scample))
+                    if (GlobalVars.scamtype == Convert.ToInt32(Core.Models.ScamType.BySocket))
                     {
                         GlobalVars.deviceIPlist.Clear();
                     }
 
                     // IsSocketScam starts out true, so until an order is bound the form behaves as
                     // if the type were Coincidence. After binding it is true only for that type.
-                    if (GlobalVars.scamtype == Convert.ToInt32(Core.Models.ScamType.Coincidence))
+                    if (GlobalVars.scamtype == Convert.ToInt32(Core.Models.ScamType.BySocket))
                     {
 
                         IsSocketScam = true;

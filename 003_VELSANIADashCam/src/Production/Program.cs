@@ -21,10 +21,10 @@ using LibVLCSharp.WinForms;
 using System.Runtime.InteropServices;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using System.Reflection;
 using MethodInvoker = System.Windows.Forms.MethodInvoker;
 
 using VELSANIA.DashCam.Comm;
+using DeviceModel = AutoTest.dev_RunningLog.DeviceModel;
 
 namespace VELSANIA.DashCam.Production
 {
@@ -38,6 +38,7 @@ namespace VELSANIA.DashCam.Production
         private readonly IConfiguration _configuration;
         private readonly VELSANIA.DashCam.Core.RequestModel.ProductRequestModel requestModel;
         private bool stopScam;
+        private bool connectLoopStarted;
         private int CurrentTestOrderSort1;
         List<VELSANIA.DashCam.Core.Models.ResultModel> listResultModel = new List<VELSANIA.DashCam.Core.Models.ResultModel>();
         /// <summary>
@@ -61,6 +62,10 @@ namespace VELSANIA.DashCam.Production
         private bool lastIsPass;
         private string lastTestResult = "";
         private string fwversion = "";
+        /// <summary>
+        /// 上传结果的芯片方案名，单台报表按它统计
+        /// </summary>
+        protected string productModel = "亿智";
         private string _playbackTempFile = "";
 
         const int DeviceCmdTimeoutMs = 3000;
@@ -71,9 +76,9 @@ namespace VELSANIA.DashCam.Production
         const int DeviceCmdRetry = 2;     // 最多重试2次，共3次
 
         // 格式化等会让设备繁忙、响应很慢的指令：不重试，且用更长单次超时
-        private static readonly string[] NoRetryCmds = new string[] { "cmd=3010" };
+        private static readonly string[] NoRetryCmds = new string[] { "/app/sdformat" };
 
-        private static ProductYZSigleWifiAPTestForm? frm = null;
+        protected static ProductYZSigleWifiAPTestForm? frm = null;
         string wifipre = "";
         private static readonly object lockerCheck = new object();
         /// <summary>
@@ -94,7 +99,7 @@ namespace VELSANIA.DashCam.Production
         string testip1 = "";
         string testSSID1 = "";
         bool dotesting1 = false;
-        private string cameraIp = "192.168.169.1";
+        private string cameraIp = Public.DeviceHost("192.168.169.1");
 
         private Label countdownLabel;
         private System.Windows.Forms.Timer countdownTimer;
@@ -590,7 +595,7 @@ namespace VELSANIA.DashCam.Production
             int retry = DeviceCmdRetry;
             bool slow = false;
             // The match is a case-insensitive substring test anywhere in the full URL, so a query
-            // parameter containing "cmd=3010" also switches the request to the single slow
+            // parameter containing "/app/sdformat" also switches the request to the single slow
             // attempt.
             foreach (var p in NoRetryCmds)
             {
@@ -1024,7 +1029,7 @@ namespace VELSANIA.DashCam.Production
                 string localPath = DownloadToTemp(fileurl);
                 if (!string.IsNullOrEmpty(localPath))
                 {
-                    return new Uri("file:///" + localPath.Replace('\\', '/'));
+                    return new Uri(localPath);
                 }
             }
 
@@ -1152,6 +1157,7 @@ namespace VELSANIA.DashCam.Production
             {
                 try
                 {
+                    if (IsDisposed || !IsHandleCreated) return;
                     // ClearVideoScreen sets this flag, so a pending retry does not reopen a stream
                     // after the screen has been cleared for a network change or for playback.
                     if (_realtimeRetrySuppressed) return;
@@ -1586,7 +1592,7 @@ namespace VELSANIA.DashCam.Production
 
                                         // 设备IP一般就是该网卡的默认网关（设备热点的默认网关）
                                         string? gw = GetAdapterDefaultGateway(wifiInterface.Name);
-                                        cameraIp = string.IsNullOrEmpty(gw) ? "192.168.169.1" : gw;
+                                        cameraIp = Public.DeviceHost(string.IsNullOrEmpty(gw) ? "192.168.169.1" : gw);
 
                                         string testip = cameraIp;
                                         if (testip != "")
@@ -1717,10 +1723,15 @@ namespace VELSANIA.DashCam.Production
                 WifiTimer.Enabled = true;
                 stopScam = false;
                 btnSerach.Text = "刷新";
-                await Task.Run(() =>
+                // 连接循环只启动一次，之后每2秒自己重排
+                if (!connectLoopStarted)
                 {
-                    CheckDoConnetWifiAndTest();
-                });
+                    connectLoopStarted = true;
+                    await Task.Run(() =>
+                    {
+                        CheckDoConnetWifiAndTest();
+                    });
+                }
             }
         }
 
@@ -2377,7 +2388,7 @@ namespace VELSANIA.DashCam.Production
                     var m = new VELSANIA.DashCam.Core.Models.ProductTestResultRequestModel()
                     {
                         UserId = userModel1.UserName,
-                        ProductModel = "亿智",
+                        ProductModel = productModel,
                         ProductId = testSSID1,
                         BarCode = "",
                         Mac = deviceModel1?.macid,
@@ -3502,6 +3513,35 @@ namespace VELSANIA.DashCam.Production
             panel4.PerformLayout();
             panel9.ResumeLayout(false);
             ResumeLayout(false);
+        }
+    }
+
+    /// <summary>
+    /// Mstar芯片单AP模式产测窗体：测试流程同亿智单AP窗体，结果按 Sigmstar 方案上传
+    /// </summary>
+    public class ProductMstarSigleWifiAPTestForm : ProductYZSigleWifiAPTestForm
+    {
+        public ProductMstarSigleWifiAPTestForm(ServiceProvider serviceProvider) : base(serviceProvider)
+        {
+            this.Text = "示例科技产品测试系统__Mstar芯片Wi-Fi模式 V" + Public.Version;
+            productModel = "Sigmstar";
+        }
+
+        // 与亿智窗体共用一个单例，同一时间只开一个单AP测试窗体
+        public static new ProductYZSigleWifiAPTestForm CreateSingleInstrance(ServiceProvider serviceProvider)
+        {
+            if (frm == null || frm.IsDisposed)
+            {
+                frm = new ProductMstarSigleWifiAPTestForm(serviceProvider);
+                int screenWidth = Screen.PrimaryScreen.Bounds.Width;
+                int screenHeight = Screen.PrimaryScreen.Bounds.Height;
+
+                frm.Width = screenWidth - 100;
+                frm.Height = screenHeight - 200;
+                frm.StartPosition = FormStartPosition.CenterScreen;
+            }
+
+            return frm;
         }
     }
 }

@@ -1,7 +1,5 @@
 using System;
 using OpenCvSharp;
-using System.Drawing.Imaging;
-using OpenCvSharp.ML;
 
 
 namespace ComparerTest.Core

@@ -2,14 +2,12 @@ namespace VELSANIA.DashCam
 {
     using VELSANIA.DashCam.about;
     using VELSANIA.DashCam.Comm;
-    using VELSANIA.DashCam.Core.Entities;
     using VELSANIA.DashCam.Core.Services;
     using VELSANIA.DashCam.Production;
     using VELSANIA.DashCam.Report;
     using VELSANIA.DashCam.UsbTest;
     using System;
     using System.Collections.Generic;
-    using System.ComponentModel;
     using System.Diagnostics;
     using System.Drawing;
     using System.IO;
@@ -51,15 +49,15 @@ namespace VELSANIA.DashCam
             udpMessagelist = new List<udpMessage>();
         }
 
-        [DllImport("User32.dll", EntryPoint = "FindWindow")]
+        [DllImport("user32.dll", EntryPoint = "FindWindow")]
         private static extern int FindWindow(string lpClassName, string lpWindowName);
 
         [DllImport("user32.dll", EntryPoint = "SetWindowPos", CharSet = CharSet.Auto)]
-        static extern int SetWindowPos(IntPtr hWnd, int hWndInsertAfter,
+        static extern int SetWindowPos(nint hWnd, int hWndInsertAfter,
          int x, int y, int Width, int Height, int flags);
 
         [DllImport("user32.dll", EntryPoint = "ShowWindow")]
-        private static extern bool ShowWindow(IntPtr hWnd, int nCmdShow);
+        private static extern bool ShowWindow(nint hWnd, int nCmdShow);
 
 
 
@@ -144,7 +142,7 @@ namespace VELSANIA.DashCam
                             startInfo.UseShellExecute = true;
 
                             // 启动更新程序
-                            Process q = new Process();
+                            System.Diagnostics.Process q = new System.Diagnostics.Process();
                             q.StartInfo = startInfo;
                             q.Start();
 
@@ -161,7 +159,7 @@ namespace VELSANIA.DashCam
                                 startInfo.UseShellExecute = true;
 
                                 // 启动更新程序
-                                Process q = new Process();
+                                System.Diagnostics.Process q = new System.Diagnostics.Process();
                                 q.StartInfo = startInfo;
                                 q.Start();
 
@@ -785,7 +783,7 @@ namespace VELSANIA.DashCam
 
         private void btnQZ_Click(object sender, EventArgs e)
         {
-            var form = ProductQZSigleWifiAPTestForm.CreateSingleInstrance(_serviceProvider);
+            var form = ProductThreeWifiAP_ByQZForm.CreateSingleInstrance(_serviceProvider);
             form.StartPosition = FormStartPosition.CenterScreen;
             form.Show();
 
@@ -918,7 +916,7 @@ namespace VELSANIA.DashCam
                             arg.Cancel = true;
                             try
                             {
-                                Process.Start(new ProcessStartInfo { FileName = arg.Url.ToString(), UseShellExecute = true });
+                                System.Diagnostics.Process.Start(new ProcessStartInfo { FileName = arg.Url.ToString(), UseShellExecute = true });
                             }
                             catch (Exception ex)
                             {
@@ -932,7 +930,7 @@ namespace VELSANIA.DashCam
                         arg.Cancel = true;
                         try
                         {
-                            Process.Start(new ProcessStartInfo { FileName = helpPath, UseShellExecute = true });
+                            System.Diagnostics.Process.Start(new ProcessStartInfo { FileName = helpPath, UseShellExecute = true });
                         }
                         catch (Exception ex)
                         {
@@ -997,7 +995,7 @@ namespace VELSANIA.DashCam
 
         private void btnNTK_Click(object sender, EventArgs e)
         {
-            var form = ProductNTKSigleWifiAPTestForm.CreateSingleInstrance(_serviceProvider);
+            var form = ProductNTKThreeWifiAPTestForm.CreateSingleInstrance(_serviceProvider);
             form.StartPosition = FormStartPosition.CenterScreen;
             form.Show();
         }

@@ -105,7 +105,7 @@ public partial class FHMain : Form
                             Arguments = downloadurl,
                             UseShellExecute = true
                         };
-                        Process ph = new Process
+                        System.Diagnostics.Process ph = new System.Diagnostics.Process
                         {
                             StartInfo = startInfo
                         };
@@ -124,7 +124,7 @@ public partial class FHMain : Form
                                 Arguments = downloadurl,
                                 UseShellExecute = true
                             };
-                            Process ph = new Process
+                            System.Diagnostics.Process ph = new System.Diagnostics.Process
                             {
                                 StartInfo = startInfo
                             };
@@ -165,8 +165,8 @@ public partial class FHMain : Form
     private static void RestartApplication()
     {
         // 重启当前应用程序
-        string applicationPath = Process.GetCurrentProcess().MainModule.FileName;
-        Process.Start(new ProcessStartInfo
+        string applicationPath = System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName;
+        System.Diagnostics.Process.Start(new ProcessStartInfo
         {
             FileName = applicationPath,
             UseShellExecute = true
@@ -179,7 +179,7 @@ public partial class FHMain : Form
     private static void StartNewProcessWithUpdatedEnvironment()
     {
         // 重启当前应用程序
-        string applicationPath = Process.GetCurrentProcess().MainModule.FileName;
+        string applicationPath = System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName;
         string updatedPath = Environment.GetEnvironmentVariable("PATH", EnvironmentVariableTarget.Machine);
 
         var startInfo = new ProcessStartInfo
@@ -194,9 +194,9 @@ public partial class FHMain : Form
 
         try
         {
-            Process.Start(startInfo);
+            System.Diagnostics.Process.Start(startInfo);
             Application.Exit();
-            Process.GetCurrentProcess().Kill();
+            System.Diagnostics.Process.GetCurrentProcess().Kill();
         }
         catch (Exception ex)
         {
@@ -219,7 +219,7 @@ public partial class FHMain : Form
             try
             {
                 // 使用默认浏览器打开指定的URL
-                Process.Start(new ProcessStartInfo(url) { UseShellExecute = true });
+                System.Diagnostics.Process.Start(new ProcessStartInfo(url) { UseShellExecute = true });
                 Log.Information("网页已成功打开！");
 
             }
@@ -236,7 +236,7 @@ public partial class FHMain : Form
         bool isPowerShellAccessible = false;
         try
         {
-            var process = new Process
+            var process = new System.Diagnostics.Process
             {
                 StartInfo = new ProcessStartInfo
                 {

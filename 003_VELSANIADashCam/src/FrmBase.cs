@@ -1,11 +1,10 @@
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
-using Newtonsoft.Json;
 using VELSANIA.DashCam.Core.Services;
 using VELSANIA.DashCam.Order;
-using VELSANIA.DashCam.Process;
 using VELSANIA.DashCam.Production;
 using VELSANIA.DashCam.Solution;
+using VELSANIA.DashCam.Comm;
 using Serilog;
 using System;
 using System.Collections.Generic;
@@ -38,7 +37,7 @@ namespace VELSANIA.DashCam
 
         private readonly object _lockObject = new object();
 
-        [DllImport("User32.dll", EntryPoint = "FindWindow")]
+        [DllImport("user32.dll", EntryPoint = "FindWindow")]
         private static extern int FindWindow(string lpClassName, string lpWindowName);
 
         [DllImport("user32.dll", EntryPoint = "SetWindowPos", CharSet = CharSet.Auto)]
@@ -74,7 +73,7 @@ namespace VELSANIA.DashCam
         {
             try
             {
-                WebRequest request = WebRequest.Create(new Uri(VELSANIA.DashCam.Comm.Public.Webhost + "/update.xml"));
+                HttpWebRequest request = (HttpWebRequest)WebRequest.Create(new Uri(VELSANIA.DashCam.Comm.Public.Webhost + "/update.xml"));
 
                 request.ProtocolVersion = HttpVersion.Version10; // HTTP/1.0
                 request.Timeout = 3000;
@@ -1073,7 +1072,7 @@ namespace VELSANIA.DashCam
 
         private void btnupdate_Click(object sender, EventArgs e)
         {
-            var frm = ProductNTKSigleWifiAPTestForm.CreateSingleInstrance(_serviceProvider);
+            var frm = ProductNTKThreeWifiAPTestForm.CreateSingleInstrance(_serviceProvider);
             frm.StartPosition = FormStartPosition.CenterScreen;
             frm.Show();
         }

@@ -1,12 +1,8 @@
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
-using Newtonsoft.Json;
-using VELSANIA.DashCam.Core.Entities;
-using VELSANIA.DashCam.Core.Models;
 using VELSANIA.DashCam.Core.RequestModel;
 using VELSANIA.DashCam.Core.Services;
 using Serilog;
-using SQL_OperateLib;
 
 namespace VELSANIA.DashCam
 {

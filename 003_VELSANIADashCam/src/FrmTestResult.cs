@@ -1,5 +1,4 @@
 using VELSANIA.DashCam.Comm;
-using VELSANIA.DashCam.Core.Entities;
 using VELSANIA.DashCam.Core.Models;
 using VELSANIA.DashCam.Core.RequestModel;
 using VELSANIA.DashCam.Core.Services;
@@ -561,9 +560,7 @@ namespace VELSANIA.DashCam
 
                     if (saveFileDialog.ShowDialog() == DialogResult.OK)
                     {
-                        // File.OpenWrite does not truncate an existing file, so overwriting a
-                        // longer file can leave its trailing bytes after the new content.
-                        await using (var fs = File.OpenWrite(saveFileDialog.FileName))
+                        using (var fs = File.Create(saveFileDialog.FileName))
                         {
                             wb.Write(fs, false);
                         }

@@ -9,6 +9,9 @@ using Serilog.Events;
 using System.Diagnostics;
 using System.Runtime.InteropServices;
 using System.Security.Principal;
+using System.Runtime.CompilerServices;
+
+[assembly: InternalsVisibleTo("VELSANIA.DashCam.Tests")]
 
 namespace VELSANIA.DashCam
 {
@@ -31,9 +34,9 @@ namespace VELSANIA.DashCam
         {
             // Another process with the same name is treated as a running copy. It is brought to
             // the front and restored, and this copy exits.
-            Process currentInstance = Process.GetCurrentProcess();
+            System.Diagnostics.Process currentInstance = System.Diagnostics.Process.GetCurrentProcess();
 
-            foreach (Process process in Process.GetProcesses())
+            foreach (System.Diagnostics.Process process in System.Diagnostics.Process.GetProcesses())
             {
                 if (process.Id != currentInstance.Id && process.ProcessName == currentInstance.ProcessName)
                 {
@@ -57,9 +60,9 @@ namespace VELSANIA.DashCam
             // The Logs folder is created under the current directory, but bjc builds its paths
             // from AppContext.BaseDirectory. The two match only when the program is started from
             // its own folder.
-            if (!Directory.Exists(Directory.GetCurrentDirectory()+"\\Logs"))
+            if (!Directory.Exists(Path.Combine(Directory.GetCurrentDirectory(), "Logs")))
             {
-                Directory.CreateDirectory(Directory.GetCurrentDirectory() + "\\Logs");
+                Directory.CreateDirectory(Path.Combine(Directory.GetCurrentDirectory(), "Logs"));
             }
 
             // 自定义日志格式
@@ -217,6 +220,17 @@ namespace VELSANIA.DashCam
                 Public.Webhost = Public.Webhost_OL;
             }
 
+            // appsettings.json 的 Webhost 指定服务地址时以它为准；DeviceHosts 改写代码写定的设备地址
+            IConfiguration configuration = serviceProvider.GetRequiredService<IConfiguration>();
+            if (!string.IsNullOrEmpty(configuration["Webhost"]))
+            {
+                Public.Webhost = configuration["Webhost"];
+            }
+            foreach (var pair in configuration.GetSection("DeviceHosts").GetChildren())
+            {
+                Public.DeviceHosts[pair.Key] = pair.Value;
+            }
+
             // FHMain runs without the login form or the local data check. Every other AppID goes
             // through MainForm first.
             if (Public.AppID == Public.AppID_FH)
@@ -254,7 +268,7 @@ namespace VELSANIA.DashCam
         /// 开工前本地测试数据LedgerHash校验。校验失败时弹出防呆窗口要求二次输入密码解锁。
         /// 返回true表示放行（校验通过或解锁成功），false表示中止继续进入主窗口。
         /// </summary>
-        private static bool VerifyLocalData(ServiceProvider serviceProvider)
+        internal static bool VerifyLocalData(ServiceProvider serviceProvider)
         {
             LocalDataGuard guard = null;
             int pendingCount = 0;
@@ -316,12 +330,12 @@ namespace VELSANIA.DashCam
         {
             ProcessStartInfo startInfo = new ProcessStartInfo();
             startInfo.UseShellExecute = true;
-            startInfo.FileName = Process.GetCurrentProcess().MainModule.FileName;
+            startInfo.FileName = System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName;
             startInfo.Verb = "runas"; // 请求管理员权限
 
             try
             {
-                Process.Start(startInfo);
+                System.Diagnostics.Process.Start(startInfo);
             }
             catch (System.ComponentModel.Win32Exception)
             {
@@ -334,7 +348,7 @@ namespace VELSANIA.DashCam
         }
 
         // 配置 ServiceProvider
-        private static void ConfigureServices(ServiceCollection services)
+        internal static void ConfigureServices(ServiceCollection services)
         {
             IConfigurationRoot config = new ConfigurationBuilder()
                 .AddInMemoryCollection()
@@ -450,7 +464,7 @@ namespace VELSANIA.DashCam
         {
             // The result is one folder per level under Logs, and each folder holds up to 31 daily
             // files of at most 1 GiB each.
-            return AppContext.BaseDirectory + "\\Logs\\"+ LogEvent + "\\log.log";
+            return Path.Combine(AppContext.BaseDirectory, "Logs", LogEvent, "log.log");
         }
     }
 }

@@ -6,7 +6,6 @@ using System.Net.Http;
 using System.Windows.Forms;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
-using VELSANIA.DashCam.Core.Entities;
 using VELSANIA.DashCam.Core.Extensions;
 using VELSANIA.DashCam.Core.Models;
 using VELSANIA.DashCam.Core.RequestModel;
@@ -152,7 +151,7 @@ namespace VELSANIA.DashCam
                 // The USB check is repeated here because setting SelectedIndex above may not raise
                 // the visibility handler with the loaded value. Without it, an edited USB plan
                 // could still show the scan type row.
-                if (solutionModel.ConnectType == Convert.ToInt32(ConnectType.USB))
+                if (solutionModel.ConnectType == Convert.ToInt32(ConnectType.ByUsb))
                 {
                     cmbScamType.Visible = false;
                     label3.Visible = false;
@@ -347,7 +346,7 @@ namespace VELSANIA.DashCam
         private void comboBoxConnectType_SelectedIndexChanged(object sender, EventArgs e)
         {
             //判断是否是USB模式
-            if (this.comboBoxConnectType.SelectedIndex == Convert.ToInt32(ConnectType.USB))
+            if (this.comboBoxConnectType.SelectedIndex == Convert.ToInt32(ConnectType.ByUsb))
             {
                 cmbScamType.Visible = false;
                 label3.Visible = false;

@@ -4,7 +4,6 @@ using VELSANIA.DashCam.Core.RequestModel;
 using VELSANIA.DashCam.Core.Services;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
-using Newtonsoft.Json;
 using Serilog;
 using System;
 using System.Net.Http;

@@ -1,8 +1,5 @@
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
-using Newtonsoft.Json;
-using VELSANIA.DashCam.Core.Entities;
-using VELSANIA.DashCam.Core.Models;
 using VELSANIA.DashCam.Core.Services;
 using Serilog;
 using System;
@@ -119,11 +116,17 @@ namespace VELSANIA.DashCam
                 lblNameMsg.Visible = false;
             }
 
-            // A password is required only while password change is ticked. Matching against the
-            // confirmation is checked when the confirmation box loses focus, not here.
+            // A password is required only while password change is ticked, and it must match the
+            // confirmation.
             if (string.IsNullOrEmpty(txtPwd.Text) && chkPwd.Checked)
             {
                 lblPwdMsg.Text = "密码不能为空!";
+                lblPwdMsg.Visible = true;
+                return;
+            }
+            else if (chkPwd.Checked && txtPwd.Text != txtConfirmPwd.Text)
+            {
+                lblPwdMsg.Text = "密码和确认密码不一致!";
                 lblPwdMsg.Visible = true;
                 return;
             }
@@ -140,14 +143,15 @@ namespace VELSANIA.DashCam
                 // 调用 RESTful API 修改姓名
                 bool updateNameSuccess = await _accountService.UpdateAccountNameAsync(clientFactory, token, txtUserName.Text, txtName.Text, chkYes.Checked);
                 
+                bool updatePwdSuccess = true;
                 if(chkPwd.Checked)
                 {
-                    _accountService.UpdateAccountPasswordAsync(clientFactory, token, txtUserName.Text, txtPwd.Text);
+                    updatePwdSuccess = await _accountService.UpdateAccountPasswordAsync(clientFactory, token, txtUserName.Text, txtPwd.Text);
                 }
 
-                // Only the result of the name update decides the outcome. On failure the dialog
-                // result is left unset and the inputs are kept for another try.
-                if (updateNameSuccess)
+                // On failure the dialog result is left unset and the inputs are kept for another
+                // try.
+                if (updateNameSuccess && updatePwdSuccess)
                 {
                     MessageBox.Show("修改成功!","提示");
                     this.DialogResult = DialogResult.OK;

@@ -36,6 +36,11 @@ namespace VELSANIA.DashCam.Tests
 
         public ProductionTests()
         {
+            // Mono posts every WinForms continuation to one static control; earlier test classes point
+            // it at their own UI threads, so point it at this test thread, which pumps its messages.
+            var here = new Control();
+            here.CreateControl();
+            typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", BindingFlags.NonPublic | BindingFlags.Static)?.SetValue(null, here);
             SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             _timer.Tick += (s, e) =>
             {

@@ -387,7 +387,7 @@ namespace VELSANIA.DashCam.Order
             txtCurrentPage.Name = "txtCurrentPage";
             txtCurrentPage.Size = new Size(28, 23);
             txtCurrentPage.TabIndex = 9;
-            txtCurrentPage.Click += txtCurrentPage_TextChanged;
+            txtCurrentPage.TextChanged += txtCurrentPage_TextChanged;
             // 
             // lblPage
             // 

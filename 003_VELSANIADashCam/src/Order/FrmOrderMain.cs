@@ -303,7 +303,6 @@ namespace VELSANIA.DashCam.Order
             {
                 if (!string.IsNullOrEmpty(txtCurrentPage.Text))
                 {
-                    // This handler is wired to the box's Click event, so clicking the box reloads.
                     // Empty text keeps the current page and still reloads.
                     requestModel.Page = Convert.ToInt32(txtCurrentPage.Text);
                 }

@@ -42,6 +42,10 @@ namespace VELSANIA.DashCam.Order
             txtRemark = new TextBox();
             panel7 = new Panel();
             cmbStatus = new ComboBox();
+            label8 = new Label();
+            panel8 = new Panel();
+            lblProcessMsg = new Label();
+            cmbProcess = new ComboBox();
             label1 = new Label();
             panel10 = new Panel();
             lblSolutionId = new Label();
@@ -56,6 +60,7 @@ namespace VELSANIA.DashCam.Order
             panel5.SuspendLayout();
             panel6.SuspendLayout();
             panel7.SuspendLayout();
+            panel8.SuspendLayout();
             panel10.SuspendLayout();
             SuspendLayout();
             // 
@@ -79,21 +84,23 @@ namespace VELSANIA.DashCam.Order
             tableLayoutPanel1.Controls.Add(panel6, 1, 5);
             tableLayoutPanel1.Controls.Add(panel7, 1, 6);
             tableLayoutPanel1.Controls.Add(label1, 0, 0);
-            tableLayoutPanel1.Controls.Add(panel10, 1, 7);
-            tableLayoutPanel1.Controls.Add(lblId, 0, 7);
+            tableLayoutPanel1.Controls.Add(label8, 0, 7);
+            tableLayoutPanel1.Controls.Add(panel8, 1, 7);
+            tableLayoutPanel1.Controls.Add(panel10, 1, 8);
+            tableLayoutPanel1.Controls.Add(lblId, 0, 8);
             tableLayoutPanel1.Dock = DockStyle.Fill;
             tableLayoutPanel1.Location = new Point(0, 0);
             tableLayoutPanel1.Name = "tableLayoutPanel1";
-            tableLayoutPanel1.RowCount = 8;
-            tableLayoutPanel1.RowStyles.Add(new RowStyle(SizeType.Percent, 12.5F));
-            tableLayoutPanel1.RowStyles.Add(new RowStyle(SizeType.Percent, 12.5F));
-            tableLayoutPanel1.RowStyles.Add(new RowStyle(SizeType.Percent, 12.5F));
-            tableLayoutPanel1.RowStyles.Add(new RowStyle(SizeType.Percent, 12.5F));
-            tableLayoutPanel1.RowStyles.Add(new RowStyle(SizeType.Percent, 12.5F));
-            tableLayoutPanel1.RowStyles.Add(new RowStyle(SizeType.Percent, 12.5F));
-            tableLayoutPanel1.RowStyles.Add(new RowStyle(SizeType.Percent, 12.5F));
-            tableLayoutPanel1.RowStyles.Add(new RowStyle(SizeType.Percent, 12.5F));
-            tableLayoutPanel1.RowStyles.Add(new RowStyle(SizeType.Absolute, 20F));
+            tableLayoutPanel1.RowCount = 9;
+            tableLayoutPanel1.RowStyles.Add(new RowStyle(SizeType.Percent, 11.1F));
+            tableLayoutPanel1.RowStyles.Add(new RowStyle(SizeType.Percent, 11.1F));
+            tableLayoutPanel1.RowStyles.Add(new RowStyle(SizeType.Percent, 11.1F));
+            tableLayoutPanel1.RowStyles.Add(new RowStyle(SizeType.Percent, 11.1F));
+            tableLayoutPanel1.RowStyles.Add(new RowStyle(SizeType.Percent, 11.1F));
+            tableLayoutPanel1.RowStyles.Add(new RowStyle(SizeType.Percent, 11.1F));
+            tableLayoutPanel1.RowStyles.Add(new RowStyle(SizeType.Percent, 11.1F));
+            tableLayoutPanel1.RowStyles.Add(new RowStyle(SizeType.Percent, 11.1F));
+            tableLayoutPanel1.RowStyles.Add(new RowStyle(SizeType.Percent, 11.1F));
             tableLayoutPanel1.RowStyles.Add(new RowStyle(SizeType.Absolute, 20F));
             tableLayoutPanel1.Size = new Size(800, 450);
             tableLayoutPanel1.TabIndex = 0;
@@ -355,6 +362,39 @@ namespace VELSANIA.DashCam.Order
             cmbStatus.Size = new Size(218, 25);
             cmbStatus.TabIndex = 12;
             // 
+            // label8
+            // 
+            label8.AutoSize = true;
+            label8.Dock = DockStyle.Right;
+            label8.Name = "label8";
+            label8.Size = new Size(56, 56);
+            label8.Text = "生产流程";
+            label8.TextAlign = ContentAlignment.MiddleRight;
+            // 
+            // panel8
+            // 
+            panel8.Controls.Add(lblProcessMsg);
+            panel8.Controls.Add(cmbProcess);
+            panel8.Dock = DockStyle.Fill;
+            panel8.Name = "panel8";
+            panel8.Size = new Size(474, 50);
+            // 
+            // lblProcessMsg
+            // 
+            lblProcessMsg.AutoSize = true;
+            lblProcessMsg.ForeColor = Color.Red;
+            lblProcessMsg.Location = new Point(239, 15);
+            lblProcessMsg.Name = "lblProcessMsg";
+            lblProcessMsg.Size = new Size(43, 17);
+            lblProcessMsg.Visible = false;
+            // 
+            // cmbProcess
+            // 
+            cmbProcess.FormattingEnabled = true;
+            cmbProcess.Location = new Point(5, 13);
+            cmbProcess.Name = "cmbProcess";
+            cmbProcess.Size = new Size(218, 25);
+            // 
             // label1
             // 
             label1.AutoSize = true;
@@ -440,6 +480,8 @@ namespace VELSANIA.DashCam.Order
             panel6.ResumeLayout(false);
             panel6.PerformLayout();
             panel7.ResumeLayout(false);
+            panel8.ResumeLayout(false);
+            panel8.PerformLayout();
             panel10.ResumeLayout(false);
             panel10.PerformLayout();
             ResumeLayout(false);
@@ -453,6 +495,8 @@ namespace VELSANIA.DashCam.Order
         private Panel panel5;
         private Panel panel6;
         private Panel panel7;
+        private Panel panel8;
+        private Label label8;
         private Label label2;
         private Label label1;
         private Label label7;

@@ -1,4 +1,3 @@
-using VELSANIA.DashCam.Core.Entities;
 using VELSANIA.DashCam.Core.RequestModel;
 using VELSANIA.DashCam.Core.Services;
 using Microsoft.Extensions.Configuration;
@@ -75,7 +74,7 @@ namespace VELSANIA.DashCam.Order
 
         }
 
-        private async void BindLine()
+        private async Task BindLine()
         {
             var _httpClientFactory = _serviceProvider.GetService<IHttpClientFactory>();
             var processList = (await _productLineService.GetProductLineListAsync(_httpClientFactory, token)).Select(t => new ProductLineModel
@@ -204,6 +203,7 @@ namespace VELSANIA.DashCam.Order
             if (userInfo != null)
             {
                 token = userInfo.AccessToken;
+                await BindLine();
                 BindMode();
             }
             // Delivery date defaults to now. When editing, BindData overwrites it with the stored
@@ -268,6 +268,7 @@ namespace VELSANIA.DashCam.Order
             // The stored date is assigned as text and shown in the designer format yyyy-MM-dd.
             dtDeliveryDate.Text = order.DeliveryDate;
             cmbDeviceMode.SelectedValue = order.DeviceModeId;
+            cmbProcess.SelectedValue = order.ProductLineId ?? 0;
             txtRemark.Text = order.Remark;
             // The status value is used as a position in cmbStatus.Items, which holds four entries
             // at 0 to 3. Reordering those items changes what each stored value shows.
@@ -287,6 +288,7 @@ namespace VELSANIA.DashCam.Order
                 CustomerName = txtCustomerName.Text,
                 DeliveryDate = dtDeliveryDate.Text,
                 DeviceModeId = Convert.ToInt32(cmbDeviceMode.SelectedValue),
+                ProductLineId = (int?)cmbProcess.SelectedValue,
                 Remark = txtRemark.Text,
             };
             var isSuccess = await _orderService.CreateOrderAsync(httpClientFactory, token, model);
@@ -316,6 +318,7 @@ namespace VELSANIA.DashCam.Order
                 CustomerName = txtCustomerName.Text,
                 DeliveryDate = dtDeliveryDate.Text,
                 DeviceModeId = Convert.ToInt32(cmbDeviceMode.SelectedValue),
+                ProductLineId = (int?)cmbProcess.SelectedValue,
                 Remark = txtRemark.Text,
                 status = (byte)cmbStatus.SelectedIndex
             };

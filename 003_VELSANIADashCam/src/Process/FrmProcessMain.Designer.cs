@@ -1,4 +1,4 @@
-namespace VELSANIA.DashCam.Process;
+namespace VELSANIA.DashCam;
 
 partial class FrmProcessMain
 {

@@ -8,11 +8,10 @@ using System.Windows.Forms;
 using VELSANIA.DashCam.Core.RequestModel;
 using VELSANIA.DashCam.Core.Services;
 using Serilog;
-using System.Windows.Forms.VisualStyles;
 using System.Drawing;
 using VELSANIA.DashCam.Core.Entities;
 
-namespace VELSANIA.DashCam.Process;
+namespace VELSANIA.DashCam;
 
 public partial class FrmProcessMain : Form
 {

@@ -1,9 +1,6 @@
-using VELSANIA.DashCam.Core.Extensions;
 using VELSANIA.DashCam.Core.Models;
 using VELSANIA.DashCam.Core.Services;
 using Microsoft.Extensions.DependencyInjection;
-using Microsoft.Extensions.Options;
-using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -14,12 +11,7 @@ using System.Text;
 using System.Text.Json;
 using System.Windows.Forms;
 using Microsoft.Extensions.Configuration;
-using OpenCvSharp;
-using VELSANIA.DashCam.Core.Entities;
-using static System.Net.WebRequestMethods;
-using System.Security.Policy;
 using Serilog;
-using System.Data;
 
 
 namespace VELSANIA.DashCam.Report

@@ -4,7 +4,6 @@ using NPOI.SS.UserModel;
 using Serilog;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
-using VELSANIA.DashCam.Core.Entities;
 using VELSANIA.DashCam.Core.Models;
 using VELSANIA.DashCam.Core.RequestModel;
 using VELSANIA.DashCam.Core.Services;
@@ -260,7 +259,7 @@ namespace VELSANIA.DashCam.Report
         /// maxpagesize of 0 uses the configured "DefalutPageSize"; any other value is sent as the
         /// page size, which lets the export fetch every row in one page.
         /// </summary>
-        private async void BindData(int maxpagesize = 0)
+        private async Task BindData(int maxpagesize = 0)
         {
             var userInfo = await _userInfoService.GetUserInfo();
             if (userInfo != null)
@@ -807,7 +806,7 @@ namespace VELSANIA.DashCam.Report
 
         }
 
-        private void btnexport_Click(object sender, EventArgs e)
+        private async void btnexport_Click(object sender, EventArgs e)
         {
             if (dtGridView.Rows.Count == 0)
             {
@@ -815,17 +814,19 @@ namespace VELSANIA.DashCam.Report
                 return;
             }
 
-            _ = Task.Run(() =>
+            // Posted to this form's own thread: a box shown from a pool thread brings a second UI
+            // thread into Mono's X11 driver, which can crash it.
+            BeginInvoke(new Action(() =>
             {
                 AutoClosingMessageBox.Show("正在导出，导出成功后会自动打开文档(需要安装wps或excel软件)", "导出报表", 10000);
                 return;
 
-            });
+            }));
             // If the grid holds only the current page, the whole result is requested as a single
             // page whose size is the total count, so the export can cover every row.
             if (dtGridView.Rows.Count != requestModel.TotalCount)
             {
-                BindData(requestModel.TotalCount);
+                await BindData(requestModel.TotalCount);
             }
             // 创建保存文件对话框
             SaveFileDialog saveFileDialog = new SaveFileDialog();
@@ -856,7 +857,7 @@ namespace VELSANIA.DashCam.Report
                 Arguments = "\"" + filePath + "\"",
                 UseShellExecute = true
             };
-            Process p = new Process();
+            System.Diagnostics.Process p = new System.Diagnostics.Process();
             p.StartInfo = psi;
             p.Start();
         }
@@ -898,7 +899,7 @@ namespace VELSANIA.DashCam.Report
                 Arguments = "\"" + folderPath + "\"",
                 FileName = "explorer.exe"
             };
-            Process.Start(startInfo);
+            System.Diagnostics.Process.Start(startInfo);
         }
         /// <summary>       
         /// 给定Web服务器URL地址和本地硬盘文件点下载文件        

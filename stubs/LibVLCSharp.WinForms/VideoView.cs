@@ -55,8 +55,9 @@ namespace LibVLCSharp.WinForms
         private uint Format(ref IntPtr opaque, IntPtr chroma, ref uint width, ref uint height, ref uint pitches, ref uint lines)
         {
             Marshal.Copy(new[] { (byte)'R', (byte)'V', (byte)'3', (byte)'2' }, 0, chroma, 4);
-            pitches = width * 4;
-            lines = height;
+            // libvlc's converters write in aligned blocks: rows and row count are padded to 32.
+            pitches = (width * 4 + 31) & ~31u;
+            lines = (height + 31) & ~31u;
             lock (_frameLock)
             {
                 _buffer = Marshal.AllocHGlobal((int)(pitches * lines));

@@ -28,14 +28,15 @@ namespace VELSANIA.DashCam.Tests
             string rtsp = Regex.Match(info, "rtsp address:([^,]+)").Groups[1].Value;
 
             Bitmap shot = null;
-            var thread = new Thread(() =>
+            var closed = new ManualResetEventSlim();
+            LibVLCSharp.Shared.Core.Initialize();
+            using (var libVLC = new LibVLC())
+            using (var player = new MediaPlayer(libVLC))
             {
-                LibVLCSharp.Shared.Core.Initialize();
-                using (var libVLC = new LibVLC())
-                using (var player = new MediaPlayer(libVLC))
-                using (var form = new Form { Text = "VideoView", Width = 480, Height = 360 })
-                using (var timer = new System.Windows.Forms.Timer { Interval = 500 })
+                UiThread.Invoke(() =>
                 {
+                    var form = new Form { Text = "VideoView", Width = 480, Height = 360 };
+                    var timer = new System.Windows.Forms.Timer { Interval = 500 };
                     var view = new VideoView { Dock = DockStyle.Fill };
                     ((ISupportInitialize)view).BeginInit();
                     form.Controls.Add(view);
@@ -54,18 +55,17 @@ namespace VELSANIA.DashCam.Tests
                         view.DrawToBitmap(painted, new Rectangle(Point.Empty, painted.Size));
                         if (HasColourBars(painted) || ++ticks > 60)
                         {
-                            timer.Stop();
+                            timer.Dispose();
                             shot = painted;
                             form.Close();
                         }
                     };
-                    Application.Run(form);
-                    player.Stop();
-                }
-            });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-            Assert.True(thread.Join(60000), "the player window did not close");
+                    form.FormClosed += (s, e) => closed.Set();
+                    form.Show();
+                });
+                Assert.True(closed.Wait(60000), "the player window did not close");
+                player.Stop();
+            }
 
             shot.Save(Path.Combine(Path.GetTempPath(), "dashcam-videoview.png"));
             Assert.True(HasColourBars(shot), "no colour bars on screen, see " + Path.Combine(Path.GetTempPath(), "dashcam-videoview.png"));

@@ -111,40 +111,6 @@ namespace VELSANIA.DashCam.Tests
             }
         }
 
-        /// <summary>
-        /// The one UI thread all these dialogs run on, pumping for the whole run. Mono posts every
-        /// await continuation in WinForms code to the thread of WindowsFormsSynchronizationContext's
-        /// invoke control (the first thread that made a control), so that control is pointed here.
-        /// </summary>
-        private static class UiThread
-        {
-            public static Action<Exception> Failed;
-            private static readonly Control Pump = Start();
-
-            private static Control Start()
-            {
-                Control pump = null;
-                var ready = new ManualResetEventSlim();
-                var thread = new Thread(() =>
-                {
-                    pump = new Control();
-                    pump.CreateControl();
-                    typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", BindingFlags.NonPublic | BindingFlags.Static)?.SetValue(null, pump);
-                    // An exception in a handler fails the test instead of opening an error dialog.
-                    Application.ThreadException += (s, e) => Failed?.Invoke(e.Exception);
-                    ready.Set();
-                    Application.Run();
-                });
-                thread.SetApartmentState(ApartmentState.STA);
-                thread.IsBackground = true;
-                thread.Start();
-                ready.Wait();
-                return pump;
-            }
-
-            public static void Post(Action action) => Pump.BeginInvoke(action);
-        }
-
         private static Ui<T> Open<T>(Func<T> create, bool modal) where T : Form
         {
             var ui = new Ui<T>();

@@ -160,42 +160,21 @@ namespace VELSANIA.DashCam.Tests
         }
 
         /// <summary>
-        /// A form made and shown (Show, as its caller does) on one long-lived UI thread. Mono posts
-        /// every await continuation of every form to one control (made by the first thread that made
-        /// a control, which may have ended): it is pointed at this thread's.
+        /// A form made and shown (Show, as its caller does) on the tests' UI thread.
         /// </summary>
         private class Ui : IDisposable
         {
-            private static readonly Lazy<Control> Thread = new Lazy<Control>(() =>
-            {
-                Control loop = null;
-                var ready = new ManualResetEventSlim();
-                var thread = new System.Threading.Thread(() =>
-                {
-                    loop = new Control();
-                    loop.CreateControl();
-                    typeof(Control).Assembly.GetType("System.Windows.Forms.WindowsFormsSynchronizationContext")
-                        .GetField("invoke_control", BindingFlags.NonPublic | BindingFlags.Static)?.SetValue(null, loop);
-                    ready.Set();
-                    Application.Run();
-                }) { IsBackground = true };
-                thread.SetApartmentState(ApartmentState.STA);
-                thread.Start();
-                ready.Wait();
-                return loop;
-            });
-
             private Form _form;
 
             public Ui(Func<Form> create)
             {
                 var shown = new ManualResetEventSlim();
-                Thread.Value.Invoke((MethodInvoker)(() =>
+                UiThread.Invoke(() =>
                 {
                     _form = create();
                     _form.Shown += (s, e) => shown.Set();
                     _form.Show();
-                }));
+                });
                 Assert.True(shown.Wait(20000), "form shown");
             }
 

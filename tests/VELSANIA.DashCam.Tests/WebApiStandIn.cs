@@ -2,8 +2,13 @@ using System.Diagnostics;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.DependencyInjection.Extensions;
 using VELSANIA.DashCam.Comm;
+using VELSANIA.DashCam.Core;
+using VELSANIA.DashCam.Core.Entities;
 using VELSANIA.DashCam.Core.Services;
 using Xunit;
 
@@ -61,6 +66,33 @@ namespace VELSANIA.DashCam.Tests
         /// <summary>The access token of a sign-in, or null when refused.</summary>
         public static async Task<string> TokenAsync(string user = "admin", string password = "admin123") =>
             (await SignInAsync(user, password)).TryGetValue("access_token", out var token) ? token : null;
+
+        /// <summary>The services of Program.ConfigureServices, on the test's own store and with its own settings.</summary>
+        public static ServiceProvider ProgramServices(string db, IDictionary<string, string> settings = null)
+        {
+            var services = new ServiceCollection();
+            Program.ConfigureServices(services);
+            var config = services.BuildServiceProvider().GetRequiredService<IConfiguration>();
+            services.AddSingleton<IConfiguration>(new ConfigurationBuilder().AddConfiguration(config).AddInMemoryCollection(settings ?? new Dictionary<string, string>()).Build());
+            services.RemoveAll<DbContextOptions<SqLiteDbContext>>();
+            services.AddDbContext<SqLiteDbContext>(o => o.UseSqlite("Data Source=" + db), ServiceLifetime.Scoped, ServiceLifetime.Scoped);
+            return services.BuildServiceProvider();
+        }
+
+        /// <summary>Signs in through the stand-in and stores the user as MainForm's login does; answers the token.</summary>
+        public static string StoreSignIn(IServiceProvider sp, string user = "admin", string password = "admin123")
+        {
+            var reply = Task.Run(() => SignInAsync(user, password)).Result;
+            var info = new UserInfo
+            {
+                UserName = user, AccessToken = reply["access_token"], UserId = reply["id"], DisplayName = reply["displayname"], Phone = reply["phone"],
+                Roles = reply["roles"], IsAdministrator = Convert.ToBoolean(reply["isadministrator"]), IsSelfCreate = Convert.ToBoolean(reply["isselfcreate"])
+            };
+            Assert.True(Task.Run(() => sp.GetRequiredService<IUserInfoService>().AddUserInfo(info)).Result);
+            GlobalVars.AccessToken = info.AccessToken;
+            GlobalVars.IsSelfCreate = info.IsSelfCreate;
+            return info.AccessToken;
+        }
 
         private static void Start()
         {

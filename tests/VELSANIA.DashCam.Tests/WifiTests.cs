@@ -51,25 +51,7 @@ namespace VELSANIA.DashCam.Tests
             string oldDir = Directory.GetCurrentDirectory();
             try
             {
-                // BaseTestMain.btnSet_Click: the adapters, and appsettings.json in the current directory.
-                Directory.SetCurrentDirectory(_dir);
-                File.WriteAllText("appsettings.json", "{\n  \"WLANNet\": \"wlan0\",\n  \"WLANDevice\": \"wlan1\"\n}");
-                var nvisList = WifiConnector.GetLocalNetworkInterfaceNames("");
-                var filePath = Path.Combine(Directory.GetCurrentDirectory(), "appsettings.json");
-                var formType = typeof(WifiConnector).Assembly.GetType("VELSANIA.DashCam.WifiAdapterForm");
-                using (var form = (Form)Activator.CreateInstance(formType, nvisList, filePath))
-                {
-                    form.Show();
-                    var net = (ComboBox)form.Controls.Find("comboBoxNet", true)[0];
-                    var local = (ComboBox)form.Controls.Find("comboBoxLocal", true)[0];
-                    Assert.Equal(new[] { "wlan0", "wlan1", "wlan2" }, net.Items.Cast<string>());
-                    Assert.Equal("wlan1", local.SelectedItem);
-
-                    local.SelectedItem = "wlan2";
-                    net.SelectedItem = "wlan1";
-                    ((Button)form.Controls.Find("button1", true)[0]).PerformClick();
-                    Assert.Equal(DialogResult.OK, form.DialogResult);
-                }
+                UiThread.Run(() => ChooseAdapters());
                 var config = new ConfigurationBuilder().SetBasePath(_dir).AddJsonFile("appsettings.json").Build();
                 Assert.Equal("wlan1", config["WLANNet"]);
                 Assert.Equal("wlan2", config["WLANDevice"]);
@@ -77,6 +59,29 @@ namespace VELSANIA.DashCam.Tests
             finally
             {
                 Directory.SetCurrentDirectory(oldDir);
+            }
+        }
+
+        private void ChooseAdapters()
+        {
+            // BaseTestMain.btnSet_Click: the adapters, and appsettings.json in the current directory.
+            Directory.SetCurrentDirectory(_dir);
+            File.WriteAllText("appsettings.json", "{\n  \"WLANNet\": \"wlan0\",\n  \"WLANDevice\": \"wlan1\"\n}");
+            var nvisList = WifiConnector.GetLocalNetworkInterfaceNames("");
+            var filePath = Path.Combine(Directory.GetCurrentDirectory(), "appsettings.json");
+            var formType = typeof(WifiConnector).Assembly.GetType("VELSANIA.DashCam.WifiAdapterForm");
+            using (var form = (Form)Activator.CreateInstance(formType, nvisList, filePath))
+            {
+                form.Show();
+                var net = (ComboBox)form.Controls.Find("comboBoxNet", true)[0];
+                var local = (ComboBox)form.Controls.Find("comboBoxLocal", true)[0];
+                Assert.Equal(new[] { "wlan0", "wlan1", "wlan2" }, net.Items.Cast<string>());
+                Assert.Equal("wlan1", local.SelectedItem);
+
+                local.SelectedItem = "wlan2";
+                net.SelectedItem = "wlan1";
+                ((Button)form.Controls.Find("button1", true)[0]).PerformClick();
+                Assert.Equal(DialogResult.OK, form.DialogResult);
             }
         }
 
@@ -98,9 +103,10 @@ namespace VELSANIA.DashCam.Tests
         }
 
         [Fact]
-        public void Signal_station_records_the_networks_over_the_threshold_and_not_the_weak_one()
+        public void Signal_station_records_the_networks_over_the_threshold_and_not_the_weak_one() => UiThread.Run(RecordSignals);
+
+        private void RecordSignals()
         {
-            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             var http = WebApiStandIn.HttpClientFactory;
             var config = new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string> { ["DefalutPageSize"] = "20" }).Build();
             var services = new ServiceCollection();

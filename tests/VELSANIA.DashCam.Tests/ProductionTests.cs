@@ -1,0 +1,383 @@
+using System.Diagnostics;
+using System.Reflection;
+using System.Windows.Forms;
+using Microsoft.Extensions.DependencyInjection;
+using VELSANIA.DashCam.Comm;
+using VELSANIA.DashCam.Core.Models;
+using VELSANIA.DashCam.Core.RequestModel;
+using VELSANIA.DashCam.Core.Services;
+using VELSANIA.DashCam.Production;
+using Xunit;
+
+namespace VELSANIA.DashCam.Tests
+{
+    /// <summary>
+    /// 生产管理 behind the sign-in: the hub lists the stand-in's orders and opens each step's station;
+    /// the order-mode LAN stations test stand-in cameras (announced as FrmBase's listener announces
+    /// them) and hand their results to the web API and MES stand-in. Each test makes its own solution,
+    /// device model, line, steps and order; the LAN cameras are a camera stand-in of this class.
+    /// </summary>
+    [Collection(WebApiStandIn.Collection)]
+    public class ProductionTests : IClassFixture<ProductionTests.LanCameras>, IDisposable
+    {
+        private static readonly IHttpClientFactory Http = WebApiStandIn.HttpClientFactory;
+        private readonly string _db = Path.Combine(Path.GetTempPath(), "prod-" + Guid.NewGuid().ToString("N") + ".db");
+        private readonly System.Windows.Forms.Timer _timer = new System.Windows.Forms.Timer { Interval = 100 };
+        private readonly string _appId = Public.AppID;
+        private Func<Form, bool> _onForm = f => false;
+        private ServiceProvider _sp;
+        private string _token;
+
+        private static string Unique(string prefix) => prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
+
+        public ProductionTests()
+        {
+            _timer.Tick += (s, e) =>
+            {
+                foreach (var form in Application.OpenForms.Cast<Form>().Where(f => !f.InvokeRequired && f.Visible).ToList())
+                {
+                    if (form.GetType().Name == "MessageBoxForm") F<Button[]>(form, "buttons")[0].PerformClick();
+                    else if (form is AutoClosingMessageBox) form.Close();
+                    else if (_onForm(form)) _onForm = f => false;
+                }
+            };
+            UiThread.Invoke(_timer.Start);
+        }
+
+        public void Dispose()
+        {
+            UiThread.Invoke(() =>
+            {
+                _timer.Stop();
+                foreach (var form in Application.OpenForms.Cast<Form>().Where(f => !f.InvokeRequired).ToList()) form.Close();
+                Application.DoEvents();
+            });
+            Public.AppID = _appId;
+            GlobalVars.deviceIPlist.Clear();
+            _sp?.Dispose();
+            File.Delete(_db);
+        }
+
+        /// <summary>Signs in as MainForm does (UserInfo row, GlobalVars) and builds Program's services.</summary>
+        private void SignIn()
+        {
+            _sp = WebApiStandIn.ProgramServices(_db, new Dictionary<string, string> { ["DefalutPageSize"] = "20", ["AppSettings:ScamIp"] = "127.0.10.1", ["AppSettings:ScamNum"] = "1" });
+            _token = WebApiStandIn.StoreSignIn(_sp);
+        }
+
+        private static T Run<T>(Func<Task<T>> call) => Task.Run(call).GetAwaiter().GetResult();
+
+        private static void Pump(Func<bool> done, string what, int seconds = 30)
+        {
+            var watch = Stopwatch.StartNew();
+            while (!done())
+            {
+                Assert.True(watch.Elapsed.TotalSeconds < seconds, "timed out waiting for " + what);
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+        }
+
+        private static T F<T>(object o, string name)
+        {
+            for (var t = o.GetType(); t != null; t = t.BaseType)
+            {
+                var field = t.GetField(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public);
+                if (field != null) return (T)field.GetValue(o);
+            }
+            throw new MissingFieldException(o.GetType().Name, name);
+        }
+
+        private static void Call(object o, string method, params object[] args) =>
+            o.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(o, args);
+
+        /// <summary>
+        /// A line with the given steps and an order on it whose device model (chip) runs a new
+        /// solution (fetch, scan type, several units) with the given commands; answers the order id
+        /// and the steps by name.
+        /// </summary>
+        private (int order, Dictionary<string, int> steps) NewOrder(string chip, int fetchType, int scamType, int multipleTest,
+            ProductOtherProcessPostModel[] steps, params SolutionCmdPostModel[] cmds)
+        {
+            var solutions = _sp.GetService<ISolutionService>();
+            var name = Unique("S-");
+            Assert.True(Run(() => solutions.CreateSolutionAsync(Http, _token, new SolutionPostModel
+            { Name = name, FetchType = fetchType, ScamType = scamType, MultipleTest = multipleTest, IsEnabled = true })));
+            int solutionId = Run(() => solutions.GetSolutionsAsync(Http, _token)).Single(s => s.Name == name).Id;
+            foreach (var cmd in cmds)
+            {
+                cmd.SolutionId = solutionId;
+                Assert.True(Run(() => solutions.CreateSolutionCmdAsync(Http, _token, cmd)));
+            }
+            var device = Run(() => _sp.GetService<IDeviceService>().CreateDeviceModeAsync(Http, _token,
+                new DeviceModePostModel { Mode = Unique("M-"), Chip = chip, Wifi = "LAN", SolutionId = solutionId, IsEnabled = true }));
+            var lines = _sp.GetService<IProductLineService>();
+            var lineName = Unique("L-");
+            Assert.True(Run(() => lines.CreateProductLineAsync(Http, _token, new ProductLinePostModel { LineName = lineName, DeviceModeId = device.Id, IsEnabled = true })));
+            int lineId = Run(() => lines.GetProductLineListAsync(Http, _token)).Single(l => l.LineName == lineName).LineId;
+            var processes = _sp.GetService<IProductProcessService>();
+            foreach (var step in steps)
+            {
+                step.ProductLineId = lineId;
+                Assert.True(Run(() => processes.CreateProductOtherProcessAsync(Http, _token, step)));
+            }
+            var orders = _sp.GetService<IOrderService>();
+            var orderNo = Unique("PO-");
+            Assert.True(Run(() => orders.CreateOrderAsync(Http, _token, new OrderPostModel
+            { OrderNo = orderNo, DeviceModeId = device.Id, Quantity = 10, ProductLineId = lineId, DeliveryDate = "2026-03-01", CustomerName = "测试客户" })));
+            int orderId = Run(() => orders.GetOrderListAsync(Http, _token)).Single(o => o.OrderNo == orderNo).Id;
+            return (orderId, Run(() => processes.GetProductProcessListAsync(Http, _token, lineId)).ToDictionary(p => p.ProcessName, p => p.ProcessId));
+        }
+
+        private static ProductOtherProcessPostModel Step(string name, ProcessType type, string param1 = null) =>
+            new ProductOtherProcessPostModel { ProcessName = name, ProcessType = (int)type, Param1 = param1, OrderSort = (int)type };
+
+        /// <summary>The LAN device's ID query (a test item too) and its firmware held to an exact value.</summary>
+        private static SolutionCmdPostModel[] LanCommands() => new[]
+        {
+            new SolutionCmdPostModel { CmdName = "设备ID", TestMode = "http", TestMethod = 1, CmdAttr = 1, OrderSort = 1,
+                SendCmd = "/cgi-bin/Config.cgi?action=get&property=Camera.menu.UUID", ReturnKey = "Camera.Menu.DeviceUUID" },
+            new SolutionCmdPostModel { CmdName = "固件版本", TestMode = "http", TestMethod = 1, CmdAttr = 2, OrderSort = 2,
+                SendCmd = "/cgi-bin/Config.cgi?action=get&property=Camera.menu.FWversion", ReturnKey = "Camera.Menu.FWversion", ReturnValue = "LAN_V1.0.0" },
+        };
+
+        private static TreeNode OrderNode(Form hub, int orderId) =>
+            F<TreeView>(hub, "treeLeft").Nodes.Cast<TreeNode>().SelectMany(n => n.Nodes.Cast<TreeNode>()).FirstOrDefault(n => ((OrderModel)n.Tag).Id == orderId);
+
+        /// <summary>Selects the order in the hub and clicks its step's 测试 button; answers the form it opened.</summary>
+        private static Form OpenStep(Form hub, int orderId, int processId)
+        {
+            Pump(() => OrderNode(hub, orderId) != null, "the order in the tree");
+            F<TreeView>(hub, "treeLeft").SelectedNode = OrderNode(hub, orderId);
+            var grid = F<DataGridView>(hub, "dtGridView");
+            Pump(() => grid.Rows.Cast<DataGridViewRow>().Any(r => ((ProductProcessModel)r.DataBoundItem).ProcessId == processId), "the step in the grid");
+            var row = grid.Rows.Cast<DataGridViewRow>().First(r => ((ProductProcessModel)r.DataBoundItem).ProcessId == processId);
+            var before = Application.OpenForms.Cast<Form>().ToList();
+            Call(hub, "dtGridView_CellContentClick", grid, new DataGridViewCellEventArgs(grid.Columns["btnTest"].Index, row.Index));
+            Form opened = null;
+            Pump(() => (opened = Application.OpenForms.Cast<Form>().FirstOrDefault(f => !before.Contains(f))) != null, "the station");
+            return opened;
+        }
+
+        private Form OpenHub()
+        {
+            var hub = FrmProductionMain.CreateInstrance(_sp, null);
+            hub.Text = "生产管理";
+            hub.Show();
+            return hub;
+        }
+
+        [Fact]
+        public void Hub_lists_the_orders_opens_each_steps_station_and_finishes_an_order()
+        {
+            UiThread.Run(() =>
+            {
+                SignIn();
+                var steps = new[]
+                {
+                    Step("自动测试", ProcessType.AutoTest, "1"), Step("机器录入", ProcessType.JoinProduct), Step("Wifi测试", ProcessType.Wifi),
+                    Step("电压电流", ProcessType.Voltage), Step("产品称重", ProcessType.Weigh)
+                };
+                var lan = NewOrder("MS8336", 1, (int)ScamType.BySocket, 0, steps, LanCommands());
+                var lanThree = NewOrder("MS8336", 1, (int)ScamType.BySocket, 1, steps, LanCommands());
+                var wifiOrders = new[] { ("NT96670", 0, typeof(ProductTestBySignWif)), ("FH8852", 1, typeof(ProductThreeWifiAPTestForm)),
+                    ("NT96670", 1, typeof(ProductNTKThreeWifiAPTestForm)), ("QZ-V536", 1, typeof(ProductThreeWifiAP_ByQZForm)) }
+                    .Select(w => (NewOrder(w.Item1, 2, (int)ScamType.ByScamWifiAndConnect, w.Item2, new[] { Step("自动测试", ProcessType.AutoTest) }), w.Item3)).ToList();
+                var hub = OpenHub();
+                Pump(() => OrderNode(hub, 1) != null, "the seed order");
+
+                var expected = new Dictionary<string, Type>
+                {
+                    ["自动测试"] = typeof(ProductTestForm), ["机器录入"] = typeof(ProducScanForm), ["Wifi测试"] = typeof(WifiScan.scanwifiForm),
+                    ["电压电流"] = typeof(FrmProductionVoltage), ["产品称重"] = typeof(ProudctionMesForm)
+                };
+                foreach (var step in expected)
+                {
+                    var station = OpenStep(hub, lan.order, lan.steps[step.Key]);
+                    Assert.IsType(step.Value, station);
+                    station.Close();
+                }
+                var three = OpenStep(hub, lanThree.order, lanThree.steps["自动测试"]);
+                Assert.IsType<ProductThreeTestForm>(three);
+                three.Close();
+                Call(hub, "btnStatistics_Click", null, EventArgs.Empty);
+                var statistics = F<DataGridView>(Application.OpenForms.OfType<ProductionForm>().Single(), "dtGridView");
+                Pump(() => statistics.Rows.Count == steps.Length, "the order's steps in 工序统计");
+                foreach (var (wifi, type) in wifiOrders)
+                {
+                    var station = OpenStep(hub, wifi.order, wifi.steps["自动测试"]);
+                    Assert.IsType(type, station);
+                    station.Close();
+                }
+
+                Call(hub, "btnFinish_Click", null, EventArgs.Empty);
+                Pump(() => OrderNode(hub, wifiOrders.Last().Item1.order)?.Parent.Text == "已完成订单", "the order under 已完成订单");
+                Assert.Contains(Run(() => _sp.GetService<IOrderService>().GetFinishOrderListAsync(Http, _token)), o => o.Id == wifiOrders.Last().Item1.order);
+            });
+        }
+
+        [Fact]
+        public void Lan_station_tests_two_cameras_and_both_results_reach_the_web_api_and_the_report()
+        {
+            UiThread.Run(() =>
+            {
+                SignIn();
+                LanCameras.Set("PT_LAN_A", "{\"firmware\":\"LAN_V1.0.0\"}");
+                LanCameras.Set("PT_LAN_B", "{\"firmware\":\"LAN_V0.9.0\"}");
+                var order = NewOrder("MS8336", 1, (int)ScamType.BySocket, 0, new[] { Step("自动测试", ProcessType.AutoTest, "1") }, LanCommands());
+                var station = (ProductTestForm)OpenStep(OpenHub(), order.order, order.steps["自动测试"]);
+                Pump(() => F<bool>(station, "vlcInited") && F<List<SolutionCmdModel>>(station, "Cmdlist") != null, "the station ready");
+
+                foreach (var ip in new[] { LanCameras.A, LanCameras.B })
+                {
+                    // FrmBase's listener hands every announcement to the open IMessageReceiver forms.
+                    ((IMessageReceiver)station).ReceiveIPMessage(ip);
+                }
+                var grid = F<DataGridView>(station, "ipGridView");
+                Pump(() => grid.Rows.Count == 2 && grid.Rows.Cast<DataGridViewRow>().All(r => Convert.ToInt32(r.Cells["autotested"].Value) >= 0), "both cameras tested", 60);
+
+                Call(station, "btnSubmit_Click", null, EventArgs.Empty);
+                var tests = _sp.GetService<ITestResultService>();
+                var request = new TestProductRequestModel { OrderId = order.order, ProcessId = order.steps["自动测试"], Product = "$$", PageSize = 10, Token = _token };
+                Pump(() => Run(() => tests.GetOrderProductListAsync(Http, _token, request)).Data.Count() == 2, "both results on the web API");
+                var results = Run(() => tests.GetOrderProductListAsync(Http, _token, request)).Data;
+                Assert.True(results.Single(r => r.ProductId == LanCameras.Uuid("PT_LAN_A")).IsPass);
+                Assert.False(results.Single(r => r.ProductId == LanCameras.Uuid("PT_LAN_B")).IsPass);
+
+                var report = Run(() => tests.GetTestResultPagedAsync(Http, new TestRequestModel { OrderId = order.order, ProcessName = "$$", PageSize = 10, Token = _token })).Data.Single();
+                Assert.Equal(1, report.PassQty);
+                Assert.Equal(1, report.NotPassQty);
+                Pump(() => _sp.GetService<ILocalTestResultService>().GetLocalTestResultList(t => t.OrderId == order.order).Count == 0, "the local rows removed");
+            });
+        }
+
+        [Fact]
+        public void Three_device_station_reports_each_unit_to_mes()
+        {
+            UiThread.Run(() =>
+            {
+                SignIn();
+                Public.AppID = Public.AppID_JWS;
+                GlobalVars.WriteIniValue(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "config.ini"), "UserSettings", "ResCode", "FT-01");
+                LanCameras.Set("PT_LAN_C", "{\"firmware\":\"LAN_V1.0.0\"}");
+                LanCameras.Set("PT_LAN_D", "{\"firmware\":\"LAN_V0.9.0\"}");
+                var order = NewOrder("MS8336", 1, (int)ScamType.BySocket, 1, new[] { Step("自动测试", ProcessType.AutoTest, "1") }, LanCommands());
+                var station = (ProductThreeTestForm)OpenStep(OpenHub(), order.order, order.steps["自动测试"]);
+                Pump(() => GlobalVars.EntertestUI && F<List<SolutionCmdModel>>(station, "Cmdlist") != null, "the station ready");
+
+                string good = Unique("SN-"), bad = Unique("SN-");
+                foreach (var (ip, sn) in new[] { (LanCameras.C, good), (LanCameras.D, bad) })
+                {
+                    // The operator scans the unit's SN into the dialog the slot opens.
+                    bool scanned = false;
+                    _onForm = f =>
+                    {
+                        if (!(f is ScanMESSN)) return false;
+                        F<TextBox>(f, "txtSN").Text = sn;
+                        F<Button>(f, "btnOK").PerformClick();
+                        return scanned = true;
+                    };
+                    ((IMessageReceiver)station).ReceiveIPMessage(ip);
+                    Pump(() => scanned, "the SN dialog");
+                }
+                var mes = new MESService();
+                Pump(() => Run(() => mes.CheckRoutePassedAsync(good, "PACK-01")).Success, "the passing unit recorded OK at FT-01", 60);
+                Pump(() => Run(() => mes.CheckRoutePassedAsync(bad, "PACK-01")).ErrorMessage.Contains("FT-01"), "the failing unit recorded", 60);
+                Pump(() => F<string>(station, "testip1") == "" && F<string>(station, "testip2") == "", "both slots free", 60);
+                Assert.False(Run(() => mes.CheckRoutePassedAsync(bad, "PACK-01")).Success);
+            });
+        }
+
+        [Fact]
+        public void Scan_station_lists_an_announced_camera_and_binds_the_scanned_barcode_to_the_order()
+        {
+            UiThread.Run(() =>
+            {
+                SignIn();
+                var order = NewOrder("MS8336", 1, (int)ScamType.BySocket, 0, new[] { Step("机器录入", ProcessType.JoinProduct) }, LanCommands());
+                var station = OpenStep(OpenHub(), order.order, order.steps["机器录入"]);
+                var grid = F<DataGridView>(station, "ipGridView");
+                Pump(() => grid.DataSource != null, "the scan started");
+                ((IMessageReceiver)station).ReceiveIPMessage(LanCameras.E);
+                Pump(() => grid.Rows.Count == 1, "the camera listed");
+
+                var barcode = Unique("BC-");
+                _onForm = f =>
+                {
+                    if (!(f is ProductNewForm)) return false;
+                    F<TextBox>(f, "txtBarCode").Text = barcode;
+                    F<Button>(f, "btnSave").PerformClick();
+                    return true;
+                };
+                grid.CurrentCell = grid.Rows[0].Cells["btnInput"];
+                Call(station, "ipGridView_CellContentClick", grid, new DataGridViewCellEventArgs(grid.Columns["btnInput"].Index, 0));
+                Pump(() => Convert.ToString(grid.Rows[0].Cells["DeviceBarNo"].Value) == barcode, "the barcode on the camera's row");
+                var product = Run(() => _sp.GetService<IProductService>().GetProductBrCodeAsync(Http, _token, barcode));
+                Assert.Equal(LanCameras.Uuid("PT_LAN_E"), product.ProductId);
+                Assert.Equal(order.order, product.OrderId);
+            });
+        }
+
+        [Fact]
+        public void Step_records_take_a_failed_unit_and_a_voltage_entry_by_barcode()
+        {
+            UiThread.Run(() =>
+            {
+                SignIn();
+                var order = NewOrder("MS8336", 1, (int)ScamType.BySocket, 0, new[] { Step("产品称重", ProcessType.Weigh), Step("电压电流", ProcessType.Voltage) });
+                string barcode = Unique("BC-"), productId = Unique("ID-");
+                Assert.True(Run(() => _sp.GetService<IProductService>().CreateProductAsync(Http, _token, new ProductPostModel { OrderId = order.order, BarCode = barcode, ProductId = productId })));
+                var hub = OpenHub();
+
+                var records = OpenStep(hub, order.order, order.steps["产品称重"]);
+                _onForm = f =>
+                {
+                    if (!(f is ProudctionMesNewForm)) return false;
+                    F<TextBox>(f, "txtBarCode").Text = barcode;
+                    F<Button>(f, "btnSave").PerformClick();
+                    return true;
+                };
+                Call(records, "btnNotPass_Click", null, EventArgs.Empty);
+                var grid = F<DataGridView>(records, "dtGridView");
+                Pump(() => grid.Rows.Cast<DataGridViewRow>().Any(r => Convert.ToString(r.Cells["Column1"].Value) == barcode && Convert.ToString(r.Cells["Column2"].FormattedValue) == "否"), "the failed unit in the records");
+
+                var voltage = OpenStep(hub, order.order, order.steps["电压电流"]);
+                _onForm = f =>
+                {
+                    if (!(f is ProudctionVoltageForm)) return false;
+                    F<TextBox>(f, "txtBarCode").Text = barcode;
+                    F<NumericUpDown>(f, "numVoltage").Value = 12.1m;
+                    F<NumericUpDown>(f, "numCurrent").Value = 0.35m;
+                    F<Button>(f, "btnPass").PerformClick();
+                    return true;
+                };
+                Call(voltage, "btnPass_Click", null, EventArgs.Empty);
+                grid = F<DataGridView>(voltage, "dtGridView");
+                Pump(() => grid.Rows.Cast<DataGridViewRow>().Any(r => Convert.ToString(r.Cells["Column5"].FormattedValue) == "12.1" && Convert.ToString(r.Cells["Column2"].FormattedValue) == "是"), "the voltage entry in the records");
+            });
+        }
+
+        /// <summary>The camera stand-in serving five LAN cameras (Config.cgi answered as text) on addresses of this class.</summary>
+        public sealed class LanCameras : IDisposable
+        {
+            public const string A = "127.0.10.11", B = "127.0.10.12", C = "127.0.10.13", D = "127.0.10.14", E = "127.0.10.15";
+            private static CameraStandIn _cameras;
+            private readonly string _oldWifiFile = Environment.GetEnvironmentVariable("DASHCAM_WIFI_FILE");
+
+            public LanCameras()
+            {
+                _cameras = new CameraStandIn(("PT_LAN_A", A, "LAN"), ("PT_LAN_B", B, "LAN"), ("PT_LAN_C", C, "LAN"), ("PT_LAN_D", D, "LAN"), ("PT_LAN_E", E, "LAN"));
+            }
+
+            public static void Set(string ssid, string json) => _cameras.Post(ssid, "", json);
+
+            public static string Uuid(string ssid) => _cameras.State(ssid)["uuid"].ToString();
+
+            public void Dispose()
+            {
+                _cameras.Dispose();
+                Environment.SetEnvironmentVariable("DASHCAM_WIFI_FILE", _oldWifiFile);
+            }
+        }
+    }
+}

@@ -1,0 +1,275 @@
+using System.Net.Http.Headers;
+using System.Reflection;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
+using Newtonsoft.Json.Linq;
+using VELSANIA.DashCam.Comm;
+using VELSANIA.DashCam.Core;
+using VELSANIA.DashCam.Core.Entities;
+using VELSANIA.DashCam.Core.Services;
+using VELSANIA.DashCam.Production;
+using Xunit;
+
+namespace VELSANIA.DashCam.Tests
+{
+    /// <summary>
+    /// The Allwinner (QZ) and Novatek (NTK) three-camera Wi-Fi stations, opened as BaseTestMain
+    /// (standalone) and the production hub (order mode) open them, taking stand-in cameras
+    /// (127.0.88.x / 127.0.89.x, and NTK's fixed 127.0.1.254) through the automatic items and the
+    /// operator's prompts to a verdict per camera, read back from the web-API stand-in.
+    /// </summary>
+    [Collection(WebApiStandIn.Collection)]
+    public class ThreeStationTests
+    {
+        private const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+        private readonly List<string> _messages = new List<string>();
+        private string _token;
+
+        public ThreeStationTests()
+        {
+            Public.DeviceHosts["192.168."] = "127.0.";
+        }
+
+        [Fact]
+        public void Allwinner_station_passes_a_good_camera_and_fails_a_bad_card()
+        {
+            using (var cams = new CameraStandIn(WifiFile(10, "QZ", "QZ_88_1", "QZ_88_2")))
+            {
+                cams.Post("QZ_88_2", "", "{\"card\":\"bad\"}");
+                var sp = SignIn();
+                // BaseTestMain.btnQZ_Click
+                using (var ui = new Ui(() => ProductThreeWifiAP_ByQZForm.CreateSingleInstrance(sp), Operate))
+                {
+                    Search(ui, "QZ_88");
+                    PowerOn(cams, "QZ", "QZ_88_1", "QZ_88_2");
+
+                    // Automatic items, then the preview prompt (测试通过), then the upload.
+                    Wait(() => Sigle("QZ_88_1") != null && Sigle("QZ_88_2") != null, "both results", 120);
+                    Assert.True((bool)Sigle("QZ_88_1")["isPass"]);
+                    Assert.False((bool)Sigle("QZ_88_2")["isPass"]);
+                    Assert.Equal("QZ_V1.0.0", (string)Sigle("QZ_88_1")["remark"]);
+                    Assert.True((bool)cams.State("QZ_88_1")["timeSet"]);
+                }
+            }
+        }
+
+        [Fact]
+        public void Allwinner_station_in_order_mode_saves_each_item_and_submits_to_the_order()
+        {
+            using (var cams = new CameraStandIn(WifiFile(10, "QZ", "QZ_89_1")))
+            {
+                var sp = SignIn();
+                int orderId = Order("QZ", "软件版本号;1", "同步机器时间;1", "检查TF卡状态;1", "格式化卡;1", "检查实时视频画面;2");
+                // FrmProductionMain: a Wi-Fi step of the order (line 1, step 2)
+                using (var ui = new Ui(() => ProductThreeWifiAP_ByQZForm.CreateInstrance(sp, orderId.ToString(), "2", "QZ_89"), Operate))
+                {
+                    Search(ui, "QZ_89");
+                    PowerOn(cams, "QZ", "QZ_89_1");
+
+                    JArray details = null;
+                    Wait(() => (details = Api("/api/v2/testresult/product/detail?productId=QZ_89_1")).Count > 0, "the order result", 120);
+                    Assert.True((bool)details[0]["isPass"]);
+                    var items = JArray.Parse((string)details[0]["result"]);
+                    Assert.Equal(5, items.Count);
+                    // The details are the rows saved locally, one per item.
+                    Assert.All(items, i => Assert.Equal("1", (string)i["value"]));
+                }
+            }
+        }
+
+        [Fact]
+        public void Novatek_station_passes_a_good_camera_then_fails_a_bad_card()
+        {
+            using (var cams = new CameraStandIn(WifiFile(10, "NTK", "NTK_7_1", "NTK_7_2")))
+            {
+                cams.Post("NTK_7_2", "", "{\"card\":\"bad\"}");
+                var sp = SignIn();
+                // BaseTestMain.btnNTK_Click
+                using (var ui = new Ui(() => ProductNTKThreeWifiAPTestForm.CreateSingleInstrance(sp), Operate))
+                {
+                    Search(ui, "NTK_7");
+                    File.WriteAllText(cams.WifiFile, WifiJson(96, "NTK", new[] { "NTK_7_1" }));
+
+                    // Automatic items, live view (测试通过), record 3 s and play back (测试通过), upload.
+                    Wait(() => Sigle("NTK_7_1") != null, "the good camera's result", 120);
+                    Assert.True((bool)Sigle("NTK_7_1")["isPass"]);
+                    Assert.Contains("\"value\":\"1\"", (string)Sigle("NTK_7_1")["result"]);
+                    Assert.Single((JArray)cams.State("NTK_7_1")["files"]);
+
+                    // 视频测试通过 frees slot 1 for the next camera.
+                    ui.Do(f => Field<Button>(f, "btnrtspOK1").PerformClick());
+                    File.WriteAllText(cams.WifiFile, WifiJson(96, "NTK", new[] { "NTK_7_2" }));
+                    Wait(() => Sigle("NTK_7_2") != null, "the bad card's result", 120);
+                    Assert.False((bool)Sigle("NTK_7_2")["isPass"]);
+                }
+            }
+        }
+
+        // ---------- helpers ----------
+
+        /// <summary>Signs in as MainForm does (UserInfo row, access token) and builds the services the stations take.</summary>
+        private ServiceProvider SignIn()
+        {
+            string db = Path.Combine(Path.GetTempPath(), "dashcam-three-" + Guid.NewGuid().ToString("N") + ".db");
+            var config = new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string> { ["wwwwifi:ssid"] = "factory-net" }).Build();
+            var services = new ServiceCollection();
+            services.AddSingleton<IConfiguration>(config);
+            services.AddHttpClient();
+            services.AddDbContext<SqLiteDbContext>(o => o.UseSqlite("Data Source=" + db), ServiceLifetime.Scoped, ServiceLifetime.Scoped);
+            services.AddScoped<IUserInfoService, UserInfoService>();
+            services.AddScoped<ILocalTestResultService, LocalTestResultService>();
+            services.AddScoped<ISolutionService>(x => new SolutionService(config));
+            services.AddScoped<IOrderService>(x => new OrderService(config));
+            services.AddScoped<IProductService>(x => new ProductService(config));
+            services.AddScoped<ITestResultService>(x => new TestResultService(config));
+            var sp = services.BuildServiceProvider();
+
+            var reply = Task.Run(() => WebApiStandIn.SignInAsync("admin", "admin123")).Result;
+            _token = reply["access_token"];
+            var info = new UserInfo { UserName = "admin", AccessToken = _token, UserId = reply["id"], IsSelfCreate = Convert.ToBoolean(reply["isselfcreate"]) };
+            Assert.True(Task.Run(() => sp.GetService<IUserInfoService>().AddUserInfo(info)).Result);
+            GlobalVars.AccessToken = _token;
+            return sp;
+        }
+
+        /// <summary>A Wi-Fi file with four adapters (one scans, three join) and the cameras at the given signal.</summary>
+        private static string WifiFile(int signal, string family, params string[] ssids)
+        {
+            string file = Path.Combine(Path.GetTempPath(), "dashcam-three-" + Guid.NewGuid().ToString("N") + ".json");
+            File.WriteAllText(file, WifiJson(signal, family, ssids));
+            return file;
+        }
+
+        private static string WifiJson(int signal, string family, string[] ssids) => new JObject
+        {
+            ["adapters"] = new JArray(Enumerable.Range(0, 4).Select(i => new JObject { ["name"] = "wlan" + i })),
+            ["networks"] = new JArray(ssids.Select(s => new JObject
+            {
+                ["ssid"] = s, ["signal"] = signal, ["password"] = "12345678", ["family"] = family,
+                ["address"] = family == "NTK" ? "127.0.1.254" : "127.0." + s.Substring(s.IndexOf('_') + 1).Replace('_', '.')
+            }))
+        }.ToString();
+
+        /// <summary>Presses 搜索 (with a prefix typed, or the one the caller gave) and waits for the power-on prompt.</summary>
+        private void Search(Ui ui, string prefix)
+        {
+            Wait(() => ui.Get(f => Field<Button>(f, "btnSerach").Enabled && Field<Label>(f, "labelnetwork1").Text != ""), "the adapters");
+            ui.Do(f =>
+            {
+                if (prefix != null) Field<TextBox>(f, "textBoxwifi").Text = prefix;
+                Field<Button>(f, "btnSerach").PerformClick();
+            });
+        }
+
+        /// <summary>The cameras come close (strong signal) once the station asks for power.</summary>
+        private void PowerOn(CameraStandIn cams, string family, params string[] ssids)
+        {
+            Wait(() => { lock (_messages) return _messages.Any(m => m.Contains("现在可以给机器上电了")); }, "the power-on prompt");
+            File.WriteAllText(cams.WifiFile, WifiJson(96, family, ssids));
+        }
+
+        /// <summary>The operator: answers each prompt with 测试通过, reads and closes each message box.</summary>
+        private void Operate(Form station)
+        {
+            foreach (var form in Application.OpenForms.Cast<Form>().ToList())
+            {
+                if (form is ProductFrmManualTest prompt && prompt.Visible && prompt.TopLevel && !prompt.InvokeRequired)
+                    Field<Button>(prompt, "btn1").PerformClick();
+                if ((form is AutoClosingMessageBox || form is AutoCloseMessageForm) && form.IsHandleCreated && !form.IsDisposed)
+                {
+                    lock (_messages) _messages.Add(string.Join(" ", form.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>().Append(c)).Select(c => c.Text)));
+                    form.BeginInvoke((MethodInvoker)form.Close);
+                }
+            }
+        }
+
+        /// <summary>An order of a new device model whose solution lists the given "name;method" commands, on line 1.</summary>
+        private int Order(string family, params string[] commands)
+        {
+            string tag = family + Guid.NewGuid().ToString("N").Substring(0, 6);
+            Post("/api/solution/create", new JObject { ["name"] = tag, ["isEnabled"] = true, ["fetchType"] = 2 });
+            int solution = (int)Post("/api/solution/valid", new JObject { ["name"] = tag })["id"];
+            for (int i = 0; i < commands.Length; i++)
+                Post("/api/solution/cmd/create", new JObject
+                {
+                    ["solutionId"] = solution, ["cmdName"] = commands[i].Split(';')[0], ["testMethod"] = int.Parse(commands[i].Split(';')[1]), ["orderSort"] = i + 1, ["cmdAttr"] = 2
+                });
+            int device = (int)Post("/api/device/create", new JObject { ["mode"] = tag, ["solutionId"] = solution, ["isEnabled"] = true })["id"];
+            Post("/api/v2/order/create", new JObject { ["orderNo"] = tag, ["deviceModeId"] = device, ["quantity"] = 10, ["productLineId"] = 1 });
+            return (int)Post("/api/v2/order/valid", new JObject { ["orderNo"] = tag })["id"];
+        }
+
+        private JToken Post(string path, JObject body)
+        {
+            using (var http = new HttpClient())
+            {
+                http.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", _token);
+                var reply = http.PostAsync(WebApiStandIn.BaseUrl + path, new StringContent(body.ToString(), System.Text.Encoding.UTF8, "application/json")).Result;
+                Assert.True(reply.IsSuccessStatusCode, path + ": " + reply.Content.ReadAsStringAsync().Result);
+                string text = reply.Content.ReadAsStringAsync().Result;
+                return text == "" ? null : JToken.Parse(text);
+            }
+        }
+
+        private JArray Api(string path)
+        {
+            using (var http = new HttpClient())
+            {
+                http.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", _token);
+                return JArray.Parse(http.GetStringAsync(WebApiStandIn.BaseUrl + path).Result);
+            }
+        }
+
+        /// <summary>A camera's latest single-device result, or null.</summary>
+        private JToken Sigle(string ssid) => Api("/api/v2/testresult/sigleproudcttestdetailresult?productid=" + ssid).LastOrDefault();
+
+        private static T Field<T>(object owner, string name) => (T)owner.GetType().GetField(name, Any).GetValue(owner);
+
+        private static void Wait(Func<bool> done, string what, int seconds = 60)
+        {
+            for (var until = DateTime.Now.AddSeconds(seconds); !done(); Thread.Sleep(300))
+                if (DateTime.Now > until) throw new TimeoutException("no " + what);
+        }
+
+        /// <summary>
+        /// The station made and shown (Show, as its caller does) on the tests' UI thread, with
+        /// the operator looking at the screen every 300 ms.
+        /// </summary>
+        private class Ui : IDisposable
+        {
+            private Form _form;
+            private System.Windows.Forms.Timer _operator;
+
+            public Ui(Func<Form> create, Action<Form> operate)
+            {
+                var shown = new ManualResetEventSlim();
+                UiThread.Invoke(() =>
+                {
+                    _form = create();
+                    _form.Shown += (s, e) => shown.Set();
+                    _form.Show();
+                    _operator = new System.Windows.Forms.Timer { Interval = 300 };
+                    _operator.Tick += (s, e) => operate(_form);
+                    _operator.Start();
+                });
+                Assert.True(shown.Wait(30000), "form shown");
+            }
+
+            public void Do(Action<Form> action) => _form.Invoke((MethodInvoker)(() => action(_form)));
+
+            public T Get<T>(Func<Form, T> read) => (T)_form.Invoke(new Func<T>(() => read(_form)));
+
+            /// <summary>Closes the station (as the operator does, once no message box is open: a modal box keeps it open).</summary>
+            public void Dispose()
+            {
+                Wait(() => UiThread.Invoke(() =>
+                {
+                    if (!_form.IsDisposed && !Application.OpenForms.Cast<Form>().Any(f => f.Modal)) _form.Close();
+                    return _form.IsDisposed;
+                }), "the station closed");
+                UiThread.Invoke(_operator.Dispose);
+            }
+        }
+    }
+}

@@ -116,7 +116,8 @@ namespace VELSANIA.DashCam
                 req.Timeout = 3000;
                 req.KeepAlive = false;
 
-                string xmlstring = new System.IO.StreamReader(((HttpWebResponse)req.GetResponse()).GetResponseStream()).ReadToEnd();
+                string xmlstring;
+                using (var response = req.GetResponse()) xmlstring = new System.IO.StreamReader(response.GetResponseStream()).ReadToEnd();
 
                 XmlDocument xmldoc = new XmlDocument();
                 xmldoc.LoadXml(xmlstring);

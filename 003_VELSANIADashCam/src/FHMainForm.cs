@@ -82,6 +82,7 @@ public partial class FHMain : Form
             Stream dataStream = Response.GetResponseStream();
             StreamReader reader = new StreamReader(dataStream);
             string retfile = reader.ReadToEnd();// 读取结果内容
+            Response.Close();
 
             XmlDocument xmldoc = new XmlDocument();//创建XmlDocument对象
             xmldoc.LoadXml(retfile);//根据传入的方法，装载Xml数据

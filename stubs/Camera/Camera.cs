@@ -339,7 +339,7 @@ sealed class Camera
                 case "camera.menu.fwversion": v.Add(("Camera.Menu.FWversion", Firmware)); break;
                 case "recpath":
                     var last = Clips.LastOrDefault();
-                    if (last == null) return (-1, v, false);
+                    if (last == null || !CardOk) return (-1, v, false);
                     v.Add(("F", CardPath(last) + " R=" + CardPath(last).Replace("/F/", "/R/")));
                     break;
                 case "gps": return (0, GpsValues(), true);

@@ -6,7 +6,8 @@
 // (default http://127.0.0.1:5080, or --urls http://127.0.0.1:PORT).
 // The PC authorisation (POST /api/account/pctoken) always answers "noauthorization".
 // A recharge order stays unpaid (status 0) until a test marks it paid through the test-only route
-// POST /test/recharge/{orderNo}/pay.
+// POST /test/recharge/{orderNo}/pay. update.xml serves each app's seeded version until a test sets
+// another through the test-only route POST /test/update/{appId}/{version}.
 #nullable disable
 using System.Net;
 using System.Text;
@@ -840,6 +841,17 @@ app.MapGet("/update.xml", () =>
     lock (S)
         return Results.Text(new XDocument(new XElement("apps", S.Apps.Select(a => new XElement("app", new XAttribute("ID", a.Id), new XAttribute("version", a.Version),
             new XAttribute("update", a.Update), new XAttribute("downloadurl", a.DownloadUrl), new XAttribute("mustupdate", a.MustUpdate))))).ToString(), "text/xml; charset=utf-8");
+});
+// Test-only: sets the version update.xml serves for one app, standing for a release.
+app.MapPost("/test/update/{appId}/{version}", (string appId, string version) =>
+{
+    lock (S)
+    {
+        var a = S.Apps.FirstOrDefault(x => x.Id == appId);
+        if (a == null) return Results.NotFound();
+        a.Version = version;
+        return Results.Ok();
+    }
 });
 
 // ---- MES server: one POST, the operation named by "type" ----

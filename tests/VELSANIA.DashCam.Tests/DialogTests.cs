@@ -9,7 +9,9 @@ using VELSANIA.DashCam.Core.Entities;
 using VELSANIA.DashCam.Core.Models;
 using VELSANIA.DashCam.Core.Services;
 using VELSANIA.DashCam.Production;
+using LibVLCSharp.WinForms;
 using Xunit;
+using Vlc = LibVLCSharp.Shared;
 
 namespace VELSANIA.DashCam.Tests
 {
@@ -22,13 +24,13 @@ namespace VELSANIA.DashCam.Tests
     public class DialogTests : IClassFixture<DialogTests.Rig>, IClassFixture<WebApiStandIn>
     {
         // The cameras of this class: FH (pushes on 5000, /app/ JSON), LAN answering JSON, Mstar
-        // (Config.cgi text), LAN answering XML, Novatek.
-        private const string Fh = "127.0.66.1", Lan = "127.0.66.2", Mstar = "127.0.66.3", LanXml = "127.0.66.4", Ntk = "127.0.66.5";
+        // (Config.cgi text), LAN answering XML, Novatek, YZ; and an address where no camera answers.
+        private const string Fh = "127.0.66.1", Lan = "127.0.66.2", Mstar = "127.0.66.3", LanXml = "127.0.66.4", Ntk = "127.0.66.5", Yz = "127.0.66.6", Dead = "127.0.67.1";
 
         /// <summary>The camera stand-in with this class's cameras, and the 70mai DID database.</summary>
         public sealed class Rig : IDisposable
         {
-            public readonly CameraStandIn Cameras = new CameraStandIn(("D_FH", Fh, "FH"), ("D_LAN", Lan, "LAN"), ("D_MSTAR", Mstar, "Mstar"), ("D_LANX", LanXml, "LAN"), ("D_NTK", Ntk, "NTK"));
+            public readonly CameraStandIn Cameras = new CameraStandIn(("D_FH", Fh, "FH"), ("D_LAN", Lan, "LAN"), ("D_MSTAR", Mstar, "Mstar"), ("D_LANX", LanXml, "LAN"), ("D_NTK", Ntk, "NTK"), ("D_YZ", Yz, "YZ"));
             public readonly MariaDb Db = new MariaDb();
 
             public Rig()
@@ -96,6 +98,8 @@ namespace VELSANIA.DashCam.Tests
 
             public void Do(Action<T> action) => Form.Invoke((MethodInvoker)(() => action(Form)));
 
+            public TV Get<TV>(Func<T, TV> read) => (TV)Form.Invoke((Func<TV>)(() => read(Form)));
+
             /// <summary>Without waiting: for input that raises a message box.</summary>
             public void Post(Action<T> action) => Form.BeginInvoke((MethodInvoker)(() => action(Form)));
 
@@ -145,6 +149,9 @@ namespace VELSANIA.DashCam.Tests
 
         private static TV Field<TV>(object o, string name) =>
             (TV)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).GetValue(o);
+
+        /// <summary>Whether the view has been handed video frames by its player.</summary>
+        private static bool Shows(VideoView view) => Field<Bitmap>(view, "_frame") != null;
 
         private static void SetField(object o, string name, object value) =>
             o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(o, value);
@@ -471,6 +478,156 @@ namespace VELSANIA.DashCam.Tests
                 ui.Do(f => Field<Button>(f, canPass ? "btn1" : "btn2").PerformClick());
                 ui.Wait();
                 Assert.Equal(card == "ok" ? DialogResult.OK : DialogResult.No, ui.Form.FormResult);
+            }
+            _cams.Post("D_FH", "", "{\"card\":\"ok\"}");
+            Assert.False((bool)_cams.State("D_FH")["recording"]);
+        }
+
+        [Fact]
+        public void Rtsp_preview_shows_the_live_video_for_the_operators_pass_and_nothing_from_a_dead_address_for_a_fail()
+        {
+            // No caller yet (candidate CmdAttr 27, RtspOrHttpPreview): ShowDialog, DialogResult.
+            foreach (var (ip, expected) in new[] { (Lan, DialogResult.OK), (Dead, DialogResult.No) })
+            {
+                var ui = Open(() => new ProductVlcPlayerRtsp($"rtsp://{ip}:554/live"), true);
+                var view = Field<VideoView>(ui.Form, "videoView1");
+                if (expected == DialogResult.OK)
+                    Until(() => Shows(view), "the live picture", 60);
+                else
+                {
+                    Until(() => ui.Form.mp.State == Vlc.VLCState.Error || ui.Form.mp.State == Vlc.VLCState.Ended, "the player to give up", 60);
+                    Assert.False(Shows(view));
+                }
+                ui.Do(f => Field<Button>(f, expected == DialogResult.OK ? "button1" : "button2").PerformClick());
+                Assert.Equal(expected, ui.Wait());
+            }
+        }
+
+        [Fact]
+        public void Second_screen_window_shows_the_shared_players_stream_and_Esc_closes_it_and_stops_that_player()
+        {
+            // ProductThreeTestForm3.extraVLCForm1: the copy player plays the unit's stream, then
+            // new VLCForm(copymp), full screen on the other screen, Show(). It gives no verdict.
+            Vlc.Core.Initialize();
+            using (var libVLC = new Vlc.LibVLC())
+            using (var copymp = new Vlc.MediaPlayer(libVLC))
+            {
+                var ui = Open(() =>
+                {
+                    var media = new Vlc.Media(libVLC, new Uri($"rtsp://{Mstar}:554/live"));
+                    media.AddOption(":rtsp-tcp");
+                    media.AddOption(":no-audio");
+                    copymp.Play(media);
+                    return new VLCForm(copymp)
+                    {
+                        StartPosition = FormStartPosition.Manual, Location = Screen.AllScreens.Last().Bounds.Location,
+                        WindowState = FormWindowState.Maximized, FormBorderStyle = FormBorderStyle.None
+                    };
+                }, false);
+                Until(() => Shows(Field<VideoView>(ui.Form, "_videoView2")), "the stream on the second screen", 60);
+                ui.Do(f => typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, new object[] { new KeyEventArgs(Keys.Escape) }));
+                ui.Wait();
+                Assert.False(copymp.IsPlaying);
+            }
+        }
+
+        [Fact]
+        public void Card_browser_lists_the_clips_at_its_fixed_address_plays_the_one_double_clicked_and_hands_back_the_operators_verdict()
+        {
+            // ProductTestBySignWif: ProductionSDCard.CreateInstrance(1 NTK | 2 YZ).ShowDialog(), DialogResult.
+            // Its fixed camera addresses reach this class's cameras through DeviceHosts, as appsettings maps them.
+            var saved = Comm.Public.DeviceHosts.ToList();
+            Comm.Public.DeviceHosts.Clear();
+            Comm.Public.DeviceHosts["192.168.1.254"] = Ntk;
+            Comm.Public.DeviceHosts["192.168.169.1"] = Yz;
+            try
+            {
+                foreach (var (chip, ssid) in new[] { (1, "D_NTK"), (2, "D_YZ") })
+                {
+                    int clips = _cams.State(ssid)["files"].Count();
+                    var ui = Open(() => ProductionSDCard.CreateInstrance(chip), true);
+                    var tiles = Field<FlowLayoutPanel>(ui.Form, "flowLayoutPanel1");
+                    Until(() => ui.Get(f => tiles.Controls.Count) == clips, "the clips listed");
+                    ui.Do(f => typeof(Control).GetMethod("OnDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tiles.Controls[0].Controls[0], new object[] { EventArgs.Empty }));
+                    Until(() => Shows(Field<VideoView>(ui.Form, "videoView1")), "the clip playing", 60);
+                    ui.Do(f => Field<Button>(f, "btnrtspOK").PerformClick());
+                    Assert.Equal(DialogResult.OK, ui.Wait());
+                    Assert.Equal("record", (string)_cams.State(ssid)["mode"]);
+
+                    // A bad card lists nothing to play: the operator fails it.
+                    _cams.Post(ssid, "", "{\"card\":\"bad\"}");
+                    ui = Open(() => ProductionSDCard.CreateInstrance(chip), true);
+                    object before = ui.Get(f => Field<object>(f, "FileList"));
+                    Until(() => ui.Get(f => Field<object>(f, "FileList")) != before, "the card listed");
+                    Assert.Equal(0, ui.Get(f => Field<FlowLayoutPanel>(f, "flowLayoutPanel1").Controls.Count));
+                    ui.Do(f => Field<Button>(f, "btnrtspNo").PerformClick());
+                    Assert.Equal(DialogResult.No, ui.Wait());
+                    _cams.Post(ssid, "", "{\"card\":\"ok\"}");
+                }
+            }
+            finally
+            {
+                Comm.Public.DeviceHosts.Clear();
+                foreach (var pair in saved) Comm.Public.DeviceHosts[pair.Key] = pair.Value;
+            }
+        }
+
+        [Fact]
+        public void Three_unit_video_step_records_for_its_time_plays_the_newest_clip_for_the_operator_and_fails_itself_without_two_clips()
+        {
+            // ProductThreeTestForm.4/.5 (CmdAttr 30): new ProductionTakeVideoSDCardForThree(3, url, step) with a callback, Show; FormResult.
+            var step = new SolutionCmdModel { CmdName = "录像测试", CmdAttr = 30, ListenKey = "2", Param3 = "2", SendCmd = "", ReturnKey = "", ReturnValue = "" };
+            foreach (var card in new[] { "ok", "bad" })
+            {
+                _cams.Post("D_MSTAR", "", "{\"card\":\"" + card + "\"}");
+                int files = _cams.State("D_MSTAR")["files"].Count();
+                var calls = new List<string>();
+                var ui = Open(() =>
+                {
+                    var form = new ProductionTakeVideoSDCardForThree(3, "http://" + Mstar, step);
+                    form.SetCallback(r => calls.Add(r));
+                    return form;
+                }, false);
+                if (card == "ok")
+                {
+                    Until(() => ui.Get(f => Field<Button>(f, "btnrtspOK").Visible) && Shows(Field<VideoView>(ui.Form, "videoView1")), "the newest clip and the verdict buttons", 60);
+                    ui.Do(f => Field<Button>(f, "btnrtspOK").PerformClick());
+                }
+                ui.Wait(60);
+                Assert.Equal(card == "ok" ? DialogResult.OK : DialogResult.No, ui.Form.FormResult);
+                Assert.Equal(new[] { "" }, calls);
+                var state = _cams.State("D_MSTAR");
+                Assert.Equal(card == "ok" ? files + 1 : files, state["files"].Count());
+                Assert.Equal("OFF", (string)state["props"]["GSensor"]);
+                Assert.Equal("record", (string)state["mode"]);
+            }
+            _cams.Post("D_MSTAR", "", "{\"card\":\"ok\"}");
+        }
+
+        [Fact]
+        public void Pc_mic_step_records_downloads_the_voice_and_takes_the_remote_verdict_but_no_pass_after_a_failed_recording()
+        {
+            // ProductThreeTestForm.5 / ProductThreeWifiAPTestForm.6 (CmdAttr 31): ShowDialog with the
+            // station's remote keys, DialogResult. No sound device here: the PC's playback fails quietly.
+            var step = new SolutionCmdModel
+            {
+                CmdName = "录音测试", CmdAttr = 31, SendCmd = "/app/setparamvalue?param=rec&value=1", ListenKey = "/app/setparamvalue?param=rec&value=0",
+                ListenValue = "1", ReturnKey = "result", ReturnValue = "0", Param1 = "请对着麦克风说话", Param2 = "请听回放"
+            };
+            foreach (var card in new[] { "ok", "bad" })
+            {
+                _cams.Post("D_FH", "", "{\"card\":\"" + card + "\"}");
+                var ui = Open(() => new ProductRecodingSoundCheckMicByPC("2", "http://" + Fh, step) { okkeystr = "ok", nokeystr = "ng" }, true);
+                string done = card == "ok" ? "请听回放" : "录音测试失败";
+                Until(() => ui.Get(f => Field<Label>(f, "labdesc").Text == done && Field<Button>(f, "btn1").Enabled == (card == "ok")), done);
+                ui.Form.ReceiveMessage("ok", Fh);
+                if (card == "bad")
+                {
+                    ui.Do(f => { });
+                    Assert.False(ui.Closed.Task.IsCompleted);
+                    ui.Form.ReceiveMessage("ng", Fh);
+                }
+                Assert.Equal(card == "ok" ? DialogResult.OK : DialogResult.No, ui.Wait());
             }
             _cams.Post("D_FH", "", "{\"card\":\"ok\"}");
             Assert.False((bool)_cams.State("D_FH")["recording"]);

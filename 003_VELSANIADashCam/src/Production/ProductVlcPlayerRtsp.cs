@@ -53,19 +53,20 @@ namespace VELSANIA.DashCam.Production
 
         private void button1_Click(object sender, EventArgs e)
         {
-            // Stop and disposal run off the UI thread, player before libVLC.
+            // Stop and disposal run off the UI thread, player before libVLC; the fields are cleared
+            // here first, so FormClosing does not dispose them a second time meanwhile.
+            var player = mp; var vlc = libVLC;
+            mp = null; libVLC = null;
             Task.Run(async () =>
             {
-                if (mp != null)
+                if (player != null)
                 {
-                    if (mp.IsPlaying)
+                    if (player.IsPlaying)
                     {
-                        mp.Stop();
+                        player.Stop();
                     }
-                    mp.Dispose();
-                    mp = null;
-                    libVLC.Dispose();
-                    libVLC = null;
+                    player.Dispose();
+                    vlc.Dispose();
                 }
 
             });
@@ -77,18 +78,18 @@ namespace VELSANIA.DashCam.Production
 
         private void button2_Click(object sender, EventArgs e)
         {
+            var player = mp; var vlc = libVLC;
+            mp = null; libVLC = null;
             Task.Run(async () =>
             {
-                if (mp != null)
+                if (player != null)
                 {
-                    if (mp.IsPlaying)
+                    if (player.IsPlaying)
                     {
-                        mp.Stop();
+                        player.Stop();
                     }
-                    mp.Dispose();
-                    mp = null;
-                    libVLC.Dispose();
-                    libVLC = null;
+                    player.Dispose();
+                    vlc.Dispose();
                 }
 
             });

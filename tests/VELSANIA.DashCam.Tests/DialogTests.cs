@@ -450,16 +450,18 @@ namespace VELSANIA.DashCam.Tests
             }
         }
 
+        private static SolutionCmdModel MicStep(int attr) => new SolutionCmdModel
+        {
+            CmdName = "录音测试", CmdAttr = attr, SendCmd = "/app/setparamvalue?param=rec&value=1", ListenKey = "/app/setparamvalue?param=rec&value=0",
+            ListenValue = "1", ReturnKey = "result", ReturnValue = "0", Param1 = "请对着麦克风说话", Param2 = "请听回放"
+        };
+
         [Fact]
         public void Mic_step_records_on_the_unit_downloads_the_voice_and_leaves_the_verdict_to_the_operator()
         {
             // ProductThreeWifiAPTestForm.6 (CmdAttr 22): ProductRecodingSoundCheckMic(fetch, url, ...) with a callback.
             // No sound device here: the playback fails quietly and the buttons still come up.
-            var step = new SolutionCmdModel
-            {
-                CmdName = "录音测试", CmdAttr = 22, SendCmd = "/app/setparamvalue?param=rec&value=1", ListenKey = "/app/setparamvalue?param=rec&value=0",
-                ListenValue = "1", ReturnKey = "result", ReturnValue = "0", Param1 = "请对着麦克风说话", Param2 = "请听回放"
-            };
+            var step = MicStep(22);
             foreach (var card in new[] { "ok", "bad" })
             {
                 _cams.Post("D_FH", "", "{\"card\":\"" + card + "\"}");
@@ -609,11 +611,7 @@ namespace VELSANIA.DashCam.Tests
         {
             // ProductThreeTestForm.5 / ProductThreeWifiAPTestForm.6 (CmdAttr 31): ShowDialog with the
             // station's remote keys, DialogResult. No sound device here: the PC's playback fails quietly.
-            var step = new SolutionCmdModel
-            {
-                CmdName = "录音测试", CmdAttr = 31, SendCmd = "/app/setparamvalue?param=rec&value=1", ListenKey = "/app/setparamvalue?param=rec&value=0",
-                ListenValue = "1", ReturnKey = "result", ReturnValue = "0", Param1 = "请对着麦克风说话", Param2 = "请听回放"
-            };
+            var step = MicStep(31);
             foreach (var card in new[] { "ok", "bad" })
             {
                 _cams.Post("D_FH", "", "{\"card\":\"" + card + "\"}");

@@ -110,10 +110,15 @@ static class Media
                         viewer = new IPEndPoint(remote, int.Parse(ports[0]));
                         int relay = ((IPEndPoint)Relay.Client.LocalEndPoint!).Port;
                         extra = $"Session: {session};timeout=60\r\nTransport: RTP/AVP;unicast;client_port={ports[0]}-{ports.ElementAtOrDefault(1) ?? ports[0]};server_port={relay}-{relay + 1}\r\ncom.ses.streamID: 1\r\n";
+                        // A session left unplayed is dropped after 3 s: Debian's libvlc (SAT>IP client),
+                        // stopped between its SETUP and PLAY, sends no PLAY yet waits for its reply for
+                        // ever, and the player's Stop with it; the closed connection ends that wait.
+                        stream.ReadTimeout = 3000;
                         break;
                     case "PLAY":
                         if (viewer == null) { status = "455 Method Not Valid in This State"; break; }
                         Viewers[viewer] = 0;
+                        stream.ReadTimeout = Timeout.Infinite;
                         extra = $"Session: {session}\r\nRange: npt=0.000-\r\n";
                         break;
                     case "TEARDOWN":

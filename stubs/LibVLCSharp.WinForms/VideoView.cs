@@ -14,6 +14,7 @@ namespace LibVLCSharp.WinForms
         private readonly object _frameLock = new object();
         private MediaPlayer _mediaPlayer;
         private IntPtr _buffer;
+        private readonly Queue<IntPtr> _buffers = new Queue<IntPtr>();
         private Bitmap _frame;
         // libvlc may call a player's callbacks until its video output closes, even after this control
         // is gone, so the delegates are kept alive for the life of the process.
@@ -31,7 +32,7 @@ namespace LibVLCSharp.WinForms
             _format = Format;
             _cleanup = Cleanup;
             _lock = Lock;
-            _unlock = (opaque, picture, planes) => Monitor.Exit(_frameLock);
+            _unlock = (opaque, picture, planes) => { };
             _display = Display;
             lock (KeepAlive) KeepAlive.AddRange(new Delegate[] { _format, _cleanup, _lock, _unlock, _display });
         }
@@ -58,29 +59,39 @@ namespace LibVLCSharp.WinForms
             // libvlc's converters write in aligned blocks: rows and row count are padded to 32.
             pitches = (width * 4 + 31) & ~31u;
             lines = (height + 31) & ~31u;
+            // Each video output gets its own buffer, handed to its lock callback as the opaque pointer:
+            // libvlc may open a new output before it cleans up the old one, and cleans them up in order.
+            opaque = Marshal.AllocHGlobal((int)(pitches * lines));
             lock (_frameLock)
             {
-                _buffer = Marshal.AllocHGlobal((int)(pitches * lines));
+                _frame?.Dispose();
+                _buffers.Enqueue(opaque);
+                _buffer = opaque;
                 _frame = new Bitmap((int)width, (int)height, (int)pitches, PixelFormat.Format32bppRgb, _buffer);
             }
             return 1;
         }
 
+        // LibVLCSharp declares the opaque argument by reference, which libvlc passes by value: it is not read.
         private void Cleanup(ref IntPtr opaque)
         {
             lock (_frameLock)
             {
-                _frame?.Dispose();
-                _frame = null;
-                if (_buffer != IntPtr.Zero) Marshal.FreeHGlobal(_buffer);
-                _buffer = IntPtr.Zero;
+                if (_buffers.Count == 0) return;
+                var buffer = _buffers.Dequeue();
+                if (_buffer == buffer)
+                {
+                    _frame?.Dispose();
+                    _frame = null;
+                    _buffer = IntPtr.Zero;
+                }
+                Marshal.FreeHGlobal(buffer);
             }
         }
 
         private IntPtr Lock(IntPtr opaque, IntPtr planes)
         {
-            Monitor.Enter(_frameLock);
-            Marshal.WriteIntPtr(planes, _buffer);
+            Marshal.WriteIntPtr(planes, opaque);
             return IntPtr.Zero;
         }
 

@@ -156,6 +156,8 @@ namespace VELSANIA.DashCam.Tests
             var saved = Environment.GetEnvironmentVariable("DASHCAM_WIFI_FILE");
             var file = CameraStandIn.WriteWifiFile();
             Environment.SetEnvironmentVariable("DASHCAM_WIFI_FILE", file);
+            // Fresh stations: an SSID prefix saved by an earlier station run would start a scan at Shown.
+            File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "config.ini"));
             try { test(); }
             finally
             {
@@ -327,6 +329,10 @@ namespace VELSANIA.DashCam.Tests
                 CloseMessages();
                 On(main, () => Assert.True(main.Controls.Find("buttonpay", true)[0].Visible));
                 On(main, () => Assert.False(main.Controls.Find("btnHX", true)[0].Visible));
+                // The stations close for a self-created account with no paid quota: the test pays a recharge.
+                var recharge = Task.Run(() => new AccountService(null).CreateRechargeOrderAsync(WebApiStandIn.HttpClientFactory, GlobalVars.AccessToken, "R" + Guid.NewGuid().ToString("N").Substring(0, 8), 1000, "wechat")).Result;
+                using (var client = new HttpClient())
+                    Assert.True(client.PostAsync(WebApiStandIn.BaseUrl + "/test/recharge/" + recharge.orderNo + "/pay", null).Result.IsSuccessStatusCode);
                 WithAdapters(() => EachOpens(main, ("btnNTK", "ProductNTKThreeWifiAPTestForm"), ("btnGK", "ProductGKSigleWifiAPTestForm"),
                     ("btnTX", "ProductTaiXinSigleWifiAPTestForm"), ("btnMstar", "ProductMstarSigleWifiAPTestForm"), ("btnYz", "ProductYZSigleWifiAPTestForm"),
                     ("btnQZ", "ProductThreeWifiAP_ByQZForm"), ("btnICatch", "ProductICatchSigleWifiAPTestForm"), ("buttonReport", "测试报表"),

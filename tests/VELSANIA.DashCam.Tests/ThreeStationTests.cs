@@ -14,10 +14,10 @@ using Xunit;
 namespace VELSANIA.DashCam.Tests
 {
     /// <summary>
-    /// The Allwinner (QZ) and Novatek (NTK) three-camera Wi-Fi stations, opened as BaseTestMain
+    /// The Allwinner (QZ), Novatek (NTK) and FH three-camera Wi-Fi stations, opened as BaseTestMain
     /// (standalone) and the production hub (order mode) open them, taking stand-in cameras
-    /// (127.0.88.x / 127.0.89.x, and NTK's fixed 127.0.1.254) through the automatic items and the
-    /// operator's prompts to a verdict per camera, read back from the web-API stand-in.
+    /// (127.0.88.x / 127.0.89.x / 127.0.92.x, and NTK's fixed 127.0.1.254) through the automatic
+    /// items and the operator's prompts to a verdict per camera, read back from the web-API stand-in.
     /// </summary>
     [Collection(WebApiStandIn.Collection)]
     public class ThreeStationTests
@@ -25,10 +25,13 @@ namespace VELSANIA.DashCam.Tests
         private const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
         private readonly List<string> _messages = new List<string>();
         private string _token;
+        private string _fails = "";
 
         public ThreeStationTests()
         {
             Public.DeviceHosts["192.168."] = "127.0.";
+            // The FH station leaves camera replies undisposed (see FHStationTests).
+            System.Net.ServicePointManager.DefaultConnectionLimit = 1000;
         }
 
         [Fact]
@@ -106,6 +109,72 @@ namespace VELSANIA.DashCam.Tests
             }
         }
 
+        [Fact]
+        public void Novatek_station_in_order_mode_submits_as_a_single_product()
+        {
+            using (var cams = new CameraStandIn(WifiFile(10, "NTK", "NTK_8_1")))
+            {
+                var sp = SignIn();
+                int orderId = Order("NT", "软件版本号;1");
+                // FrmProductionMain: a Wi-Fi step of a Novatek order; the station keeps no order
+                // commands and sends its result on the single-product route.
+                using (var ui = new Ui(() => ProductNTKThreeWifiAPTestForm.CreateInstrance(sp, orderId.ToString(), "2", "NTK_8"), Operate))
+                {
+                    Search(ui, "NTK_8");
+                    File.WriteAllText(cams.WifiFile, WifiJson(96, "NTK", new[] { "NTK_8_1" }));
+                    Wait(() => Sigle("NTK_8_1") != null, "the result", 120);
+                    Assert.True((bool)Sigle("NTK_8_1")["isPass"]);
+                    Assert.Empty(Api("/api/v2/testresult/product/detail?productId=NTK_8_1"));
+                }
+            }
+        }
+
+        [Fact]
+        public void FH_three_station_in_order_mode_submits_a_passing_and_a_failing_camera_to_the_order()
+        {
+            using (var cams = new CameraStandIn(WifiFile(96, "FH", "TF_92_111", "TF_92_112")))
+            {
+                // Powered off: no network in the air until the station asks for power.
+                File.WriteAllText(cams.WifiFile, WifiJson(96, "FH", new string[0]));
+                var sp = SignIn();
+                int orderId = Order("TF", "Led灯测试;2;/app/factorytest?msg_id=35", "开启红外效果测试;2;/app/factorytest?msg_id=33", "恢复出厂设置;3;/app/factorytest?msg_id=99");
+                _fails = "127.0.92.112";
+                // FrmProductionMain: a Wi-Fi step of an order whose chip is neither NT nor QZ
+                using (var ui = new Ui(() => ProductThreeWifiAPTestForm.CreateInstrance(sp, orderId.ToString(), "2", "TF_92"), Operate))
+                {
+                    Search(ui, "TF_92");
+                    PowerOn(cams, "FH", "TF_92_111", "TF_92_112");
+
+                    // Once a camera is identified and its live view plays, the operator presses its
+                    // first item's 测试; the station then walks the manual items and submits the
+                    // camera to the order (the passing one first: its device row, deleted after the
+                    // submit, must not be written again by the next camera's saves).
+                    var results = new Dictionary<string, JToken>();
+                    foreach (var ssid in new[] { "TF_92_111", "TF_92_112" })
+                    {
+                        string n = null;
+                        Wait(() => (n = ui.Get(f => new[] { "1", "2" }.FirstOrDefault(i => Field<Label>(f, "labeldeviceNo" + i).Text == ssid
+                            && Field<string>(f, "deviceId" + i) != "" && Field<LibVLCSharp.Shared.MediaPlayer>(f, "mp" + i.Replace("1", "")).IsPlaying))) != null, ssid + "'s live view");
+                        lock (_messages) _messages.Clear();
+                        string id = ui.Get(f =>
+                        {
+                            var grid = Field<DataGridView>(f, "dtGridView" + n);
+                            grid.CurrentCell = grid.Rows[0].Cells["btnInput" + n.Replace("1", "")];
+                            typeof(DataGridView).GetMethod("OnCellContentClick", Any).Invoke(grid, new object[] { new DataGridViewCellEventArgs(grid.CurrentCell.ColumnIndex, 0) });
+                            return Field<string>(f, "deviceId" + n);
+                        });
+                        Wait(() => { lock (_messages) return _messages.Any(m => m.Contains("表格" + n + "的测试结果提交成功")); }, ssid + " submitted", 90);
+                        results[ssid] = Api("/api/v2/testresult/product/detail?productId=" + id).Single();
+                    }
+                    Assert.True((bool)results["TF_92_111"]["isPass"]);
+                    Assert.Equal(new[] { "1", "1" }, JArray.Parse((string)results["TF_92_111"]["result"]).Select(i => (string)i["value"]));
+                    Assert.False((bool)results["TF_92_112"]["isPass"]);
+                    // The passing camera got the order's closing command (factory reset).
+                    Assert.False((bool)cams.State("TF_92_111")["timeSet"]);
+                }
+            }
+        }
+
         // ---------- helpers ----------
 
         /// <summary>Signs in as MainForm does (UserInfo row, access token) and builds the services the stations take.</summary>
@@ -151,13 +220,13 @@ namespace VELSANIA.DashCam.Tests
             }))
         }.ToString();
 
-        /// <summary>Presses 搜索 (with a prefix typed, or the one the caller gave) and waits for the power-on prompt.</summary>
+        /// <summary>Types the SSID prefix and presses 搜索 once the adapters are reset.</summary>
         private void Search(Ui ui, string prefix)
         {
             Wait(() => ui.Get(f => Field<Button>(f, "btnSerach").Enabled && Field<Label>(f, "labelnetwork1").Text != ""), "the adapters");
             ui.Do(f =>
             {
-                if (prefix != null) Field<TextBox>(f, "textBoxwifi").Text = prefix;
+                Field<TextBox>(f, "textBoxwifi").Text = prefix;
                 Field<Button>(f, "btnSerach").PerformClick();
             });
         }
@@ -169,14 +238,14 @@ namespace VELSANIA.DashCam.Tests
             File.WriteAllText(cams.WifiFile, WifiJson(96, family, ssids));
         }
 
-        /// <summary>The operator: answers each prompt with 测试通过, reads and closes each message box.</summary>
+        /// <summary>The operator: answers each prompt with 测试通过 (测试不通过 for the camera at _fails), reads and closes each message box and tip.</summary>
         private void Operate(Form station)
         {
             foreach (var form in Application.OpenForms.Cast<Form>().ToList())
             {
                 if (form is ProductFrmManualTest prompt && prompt.Visible && prompt.TopLevel && !prompt.InvokeRequired)
-                    Field<Button>(prompt, "btn1").PerformClick();
-                if ((form is AutoClosingMessageBox || form is AutoCloseMessageForm) && form.IsHandleCreated && !form.IsDisposed)
+                    Field<Button>(prompt, _fails != "" && (Field<string>(prompt, "IP") ?? "").Contains(_fails) ? "btn2" : "btn1").PerformClick();
+                if ((form is AutoClosingMessageBox || form is AutoCloseMessageForm || form is TipMessage) && form.IsHandleCreated && !form.IsDisposed)
                 {
                     lock (_messages) _messages.Add(string.Join(" ", form.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>().Append(c)).Select(c => c.Text)));
                     form.BeginInvoke((MethodInvoker)form.Close);
@@ -184,17 +253,19 @@ namespace VELSANIA.DashCam.Tests
             }
         }
 
-        /// <summary>An order of a new device model whose solution lists the given "name;method" commands, on line 1.</summary>
+        /// <summary>An order of a new device model whose solution lists the given "name;method[;sendCmd]" http commands, on line 1.</summary>
         private int Order(string family, params string[] commands)
         {
             string tag = family + Guid.NewGuid().ToString("N").Substring(0, 6);
             Post("/api/solution/create", new JObject { ["name"] = tag, ["isEnabled"] = true, ["fetchType"] = 2 });
             int solution = (int)Post("/api/solution/valid", new JObject { ["name"] = tag })["id"];
             for (int i = 0; i < commands.Length; i++)
-                Post("/api/solution/cmd/create", new JObject
-                {
-                    ["solutionId"] = solution, ["cmdName"] = commands[i].Split(';')[0], ["testMethod"] = int.Parse(commands[i].Split(';')[1]), ["orderSort"] = i + 1, ["cmdAttr"] = 2
-                });
+            {
+                var c = commands[i].Split(';');
+                var cmd = new JObject { ["solutionId"] = solution, ["cmdName"] = c[0], ["testMethod"] = int.Parse(c[1]), ["orderSort"] = i + 1, ["cmdAttr"] = 2, ["testMode"] = "http", ["sendCmd"] = c.ElementAtOrDefault(2) ?? "" };
+                foreach (var empty in new[] { "listenKey", "listenValue", "returnKey", "returnValue", "imgSrc", "param1", "param2", "param3" }) cmd[empty] = "";
+                Post("/api/solution/cmd/create", cmd);
+            }
             int device = (int)Post("/api/device/create", new JObject { ["mode"] = tag, ["solutionId"] = solution, ["isEnabled"] = true })["id"];
             Post("/api/v2/order/create", new JObject { ["orderNo"] = tag, ["deviceModeId"] = device, ["quantity"] = 10, ["productLineId"] = 1 });
             return (int)Post("/api/v2/order/valid", new JObject { ["orderNo"] = tag })["id"];

@@ -87,7 +87,10 @@ namespace VELSANIA.DashCam.Core.Services
             // The {0}..{5} placeholders are passed to ExecuteSqlRaw as parameters, not formatted
             // into the text, and null strings are stored as empty strings.
             var sql = "UPDATE LocalDeviceResult set Tested={0},AutoTested={1},ManualTested={2},DeviceIp={3}  ,DeviceBarNo={4} where Id={5}";
-            return _dbContext.Database.ExecuteSqlRaw(sql, model.Tested, model.AutoTested, model.ManualTested, model.DeviceIp ?? string.Empty, model.DeviceBarNo ?? string.Empty, model.Id) > 0;
+            bool updated = _dbContext.Database.ExecuteSqlRaw(sql, model.Tested, model.AutoTested, model.ManualTested, model.DeviceIp ?? string.Empty, model.DeviceBarNo ?? string.Empty, model.Id) > 0;
+            // The row is written: a tracked copy changed in memory is not written again by a later SaveChanges.
+            if (_dbContext.Entry(model).State == EntityState.Modified) _dbContext.Entry(model).State = EntityState.Unchanged;
+            return updated;
         }
         
 

@@ -109,6 +109,23 @@ namespace VELSANIA.DashCam.Tests
         }
 
         /// <summary>A Wi-Fi file (stubs/wifi.json format) with two adapters and one network per camera.</summary>
+        /// <summary>Changes what the air holds; the Wi-Fi stand-in may be reading the file at that moment.</summary>
+        public static void Rewrite(string wifiFile, string json)
+        {
+            for (int attempt = 0; ; attempt++)
+            {
+                try
+                {
+                    File.WriteAllText(wifiFile, json);
+                    return;
+                }
+                catch (IOException) when (attempt < 50)
+                {
+                    Thread.Sleep(20);
+                }
+            }
+        }
+
         public static string WriteWifiFile(params (string ssid, string address, string family)[] cameras)
         {
             var file = Path.Combine(Path.GetTempPath(), "dashcam-wifi-" + Guid.NewGuid().ToString("N") + ".json");

@@ -96,9 +96,9 @@ namespace VELSANIA.DashCam.Tests
                 var air = File.ReadAllText(cams.WifiFile);
                 var dark = Newtonsoft.Json.Linq.JObject.Parse(air);
                 dark["networks"] = new Newtonsoft.Json.Linq.JArray();
-                File.WriteAllText(cams.WifiFile, dark.ToString());
+                CameraStandIn.Rewrite(cams.WifiFile, dark.ToString());
                 Search(ui, "FHT");
-                File.WriteAllText(cams.WifiFile, air);
+                CameraStandIn.Rewrite(cams.WifiFile, air);
 
                 var good = Slot(ui, "labeldeviceNo1", "dtGridView1", "testOK", "msgid", "FHT_92_101");
                 var bad = Slot(ui, "labeldeviceNo2", "dtGridView2", "testOK2", "msgid2", "FHT_92_102");
@@ -216,32 +216,6 @@ namespace VELSANIA.DashCam.Tests
                 var panel = ((SplitContainer)Field<DataGridView>(f, Grid).Parent.Parent).Panel1;
                 return panel.Controls.OfType<Form>().LastOrDefault(p => p.Visible && (!answerable || Field<Button>(p, "btn1").Enabled));
             }
-        }
-
-        /// <summary>
-        /// A form made and shown (Show, as its caller does) on the tests' UI thread.
-        /// </summary>
-        private class Ui : IDisposable
-        {
-            private Form _form;
-
-            public Ui(Func<Form> create)
-            {
-                var shown = new ManualResetEventSlim();
-                UiThread.Invoke(() =>
-                {
-                    _form = create();
-                    _form.Shown += (s, e) => shown.Set();
-                    _form.Show();
-                });
-                Assert.True(shown.Wait(30000), "form shown");
-            }
-
-            public void Do(Action<Form> action) => _form.Invoke((MethodInvoker)(() => action(_form)));
-
-            public T Get<T>(Func<Form, T> read) => (T)_form.Invoke(new Func<T>(() => read(_form)));
-
-            public void Dispose() => _form.Invoke((MethodInvoker)(() => _form.Close()));
         }
     }
 }

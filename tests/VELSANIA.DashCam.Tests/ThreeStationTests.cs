@@ -92,7 +92,7 @@ namespace VELSANIA.DashCam.Tests
                 using (var ui = new Ui(() => ProductNTKThreeWifiAPTestForm.CreateSingleInstrance(sp), Operate))
                 {
                     Search(ui, "NTK_7");
-                    File.WriteAllText(cams.WifiFile, WifiJson(96, "NTK", new[] { "NTK_7_1" }));
+                    CameraStandIn.Rewrite(cams.WifiFile, WifiJson(96, "NTK", new[] { "NTK_7_1" }));
 
                     // Automatic items, live view (测试通过), record 3 s and play back (测试通过), upload.
                     Wait(() => Sigle("NTK_7_1") != null, "the good camera's result", 120);
@@ -102,7 +102,7 @@ namespace VELSANIA.DashCam.Tests
 
                     // 视频测试通过 frees slot 1 for the next camera.
                     ui.Do(f => Field<Button>(f, "btnrtspOK1").PerformClick());
-                    File.WriteAllText(cams.WifiFile, WifiJson(96, "NTK", new[] { "NTK_7_2" }));
+                    CameraStandIn.Rewrite(cams.WifiFile, WifiJson(96, "NTK", new[] { "NTK_7_2" }));
                     Wait(() => Sigle("NTK_7_2") != null, "the bad card's result", 120);
                     Assert.False((bool)Sigle("NTK_7_2")["isPass"]);
                 }
@@ -121,7 +121,7 @@ namespace VELSANIA.DashCam.Tests
                 using (var ui = new Ui(() => ProductNTKThreeWifiAPTestForm.CreateInstrance(sp, orderId.ToString(), "2", "NTK_8"), Operate))
                 {
                     Search(ui, "NTK_8");
-                    File.WriteAllText(cams.WifiFile, WifiJson(96, "NTK", new[] { "NTK_8_1" }));
+                    CameraStandIn.Rewrite(cams.WifiFile, WifiJson(96, "NTK", new[] { "NTK_8_1" }));
                     Wait(() => Sigle("NTK_8_1") != null, "the result", 120);
                     Assert.True((bool)Sigle("NTK_8_1")["isPass"]);
                     Assert.Empty(Api("/api/v2/testresult/product/detail?productId=NTK_8_1"));
@@ -135,7 +135,7 @@ namespace VELSANIA.DashCam.Tests
             using (var cams = new CameraStandIn(WifiFile(96, "FH", "TF_92_111", "TF_92_112")))
             {
                 // Powered off: no network in the air until the station asks for power.
-                File.WriteAllText(cams.WifiFile, WifiJson(96, "FH", new string[0]));
+                CameraStandIn.Rewrite(cams.WifiFile, WifiJson(96, "FH", new string[0]));
                 var sp = SignIn();
                 int orderId = Order("TF", "Led灯测试;2;/app/factorytest?msg_id=35", "开启红外效果测试;2;/app/factorytest?msg_id=33", "恢复出厂设置;3;/app/factorytest?msg_id=99");
                 _fails = "127.0.92.112";
@@ -235,7 +235,7 @@ namespace VELSANIA.DashCam.Tests
         private void PowerOn(CameraStandIn cams, string family, params string[] ssids)
         {
             Wait(() => { lock (_messages) return _messages.Any(m => m.Contains("现在可以给机器上电了")); }, "the power-on prompt");
-            File.WriteAllText(cams.WifiFile, WifiJson(96, family, ssids));
+            CameraStandIn.Rewrite(cams.WifiFile, WifiJson(96, family, ssids));
         }
 
         /// <summary>The operator: answers each prompt with 测试通过 (测试不通过 for the camera at _fails), reads and closes each message box and tip.</summary>

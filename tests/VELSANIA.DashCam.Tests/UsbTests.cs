@@ -159,32 +159,6 @@ namespace VELSANIA.DashCam.Tests
             }
         }
 
-        /// <summary>
-        /// A form made and shown (Show, as its caller does) on the tests' UI thread.
-        /// </summary>
-        private class Ui : IDisposable
-        {
-            private Form _form;
-
-            public Ui(Func<Form> create)
-            {
-                var shown = new ManualResetEventSlim();
-                UiThread.Invoke(() =>
-                {
-                    _form = create();
-                    _form.Shown += (s, e) => shown.Set();
-                    _form.Show();
-                });
-                Assert.True(shown.Wait(20000), "form shown");
-            }
-
-            public void Do(Action<Form> action) => _form.Invoke((MethodInvoker)(() => action(_form)));
-
-            public T Get<T>(Func<Form, T> read) => (T)_form.Invoke(new Func<T>(() => read(_form)));
-
-            public void Dispose() => _form.Invoke((MethodInvoker)(() => _form.Close()));
-        }
-
         /// <summary>A stand-in unit process, its pty linked to the manager as a found port.</summary>
         private class Linked : IDisposable
         {

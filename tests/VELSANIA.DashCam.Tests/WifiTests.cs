@@ -1,10 +1,7 @@
 using System.Diagnostics;
 using System.Windows.Forms;
-using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
-using VELSANIA.DashCam.Core;
-using VELSANIA.DashCam.Core.Entities;
 using VELSANIA.DashCam.Core.Models;
 using VELSANIA.DashCam.Core.RequestModel;
 using VELSANIA.DashCam.Core.Services;
@@ -108,21 +105,11 @@ namespace VELSANIA.DashCam.Tests
         private void RecordSignals()
         {
             var http = WebApiStandIn.HttpClientFactory;
-            var config = new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string> { ["DefalutPageSize"] = "20" }).Build();
-            var services = new ServiceCollection();
-            services.AddSingleton<IConfiguration>(config);
-            services.AddDbContext<SqLiteDbContext>(o => o.UseSqlite("Data Source=" + Path.Combine(_dir, "local.db")), ServiceLifetime.Scoped, ServiceLifetime.Scoped);
-            services.AddHttpClient();
-            services.AddScoped<IUserInfoService, UserInfoService>();
-            services.AddScoped<IProductProcessService>(x => new ProductProcessService(config));
-            services.AddScoped<IProductMesService>(x => new ProductMesService(config));
-            using (var sp = services.BuildServiceProvider())
+            using (var sp = WebApiStandIn.ProgramServices(Path.Combine(_dir, "local.db"), new Dictionary<string, string> { ["DefalutPageSize"] = "20" }))
             {
                 // Signed in as MainForm does; a Wi-Fi step of the seed order's line: prefix CAM, pass at -60 dBm.
-                string token = Run(() => WebApiStandIn.TokenAsync());
-                Assert.True(Run(() => sp.GetService<IUserInfoService>().AddUserInfo(new UserInfo { UserName = "admin", AccessToken = token })));
-                GlobalVars.AccessToken = token;
-                var processes = new ProductProcessService(config);
+                string token = WebApiStandIn.StoreSignIn(sp);
+                var processes = sp.GetRequiredService<IProductProcessService>();
                 string name = "Wifi-" + Guid.NewGuid().ToString("N").Substring(0, 8);
                 Assert.True(Run(() => processes.CreateProductOtherProcessAsync(http, token, new ProductOtherProcessPostModel
                 {
@@ -143,7 +130,7 @@ namespace VELSANIA.DashCam.Tests
                 }
                 form.Close();
 
-                var records = Run(() => new ProductMesService(config).GetProductMesPagedAsync(http, query)).Data;
+                var records = Run(() => sp.GetRequiredService<IProductMesService>().GetProductMesPagedAsync(http, query)).Data;
                 Assert.Equal(new[] { "CAM_169_101", "CAM_169_102" }, records.Select(r => r.ProductId).OrderBy(id => id));
                 Assert.All(records, r => Assert.True(r.IsPass));
                 // 96 % signal quality is -52 dBm.

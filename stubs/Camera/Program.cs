@@ -138,7 +138,19 @@ IResult Answer(Camera cam, HttpRequest req, int port)
             if (path.StartsWith("/app/") || path is "/setting" or "/playback")
             {
                 var info = cam.App(path, q, rtsp);
-                return Json(new JsonObject { ["result"] = info == null ? -1 : 0, ["info"] = info ?? "fail." });
+                var reply = new JsonObject { ["result"] = info == null ? -1 : 0, ["info"] = info ?? "fail." };
+                // A photo (factory test 9) as the order-mode photo step also reads it: ResultCode 0
+                // and the picture at default_path in the nested "Result" text, which repeats the
+                // values for the readers that look there first.
+                if (info?.ToString() is string photo && photo.StartsWith("photo"))
+                {
+                    bool taken = photo.StartsWith("photo:");
+                    reply["ResultCode"] = taken ? 0 : -1;
+                    var inner = new JsonObject { ["result"] = 0, ["info"] = photo };
+                    if (taken) inner["default_path"] = "/" + photo[6..].TrimStart('/');
+                    reply["Result"] = inner.ToJsonString(Camera.Plain);
+                }
+                return Json(reply);
             }
             break;
     }

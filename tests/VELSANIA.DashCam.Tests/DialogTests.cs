@@ -354,12 +354,18 @@ namespace VELSANIA.DashCam.Tests
         [Fact]
         public void Photo_step_shows_the_picture_the_unit_took_for_the_operators_pass_and_fails_when_none_is_taken()
         {
-            // ProductThreeWifiAP_ByQZForm.5 (CmdAttr 21): ShowDialog, DialogResult.
+            // ProductThreeWifiAP_ByQZForm.5 (CmdAttr 21): ShowDialog, DialogResult; and the FH three
+            // station's order mode (ProductThreeWifiAPTestForm.6) with the FH photo, factory test 9.
             var step = new SolutionCmdModel { CmdName = "拍照测试", CmdAttr = 21, SendCmd = "/app/takephoto", ListenKey = "", ListenValue = "", ReturnKey = "default_path", ReturnValue = "", Param1 = "", Param2 = "" };
-            var ui = Open(() => new ProductTakePhotoAndCheckCamera("2", "http://" + Lan, step), true);
-            Until(() => ui.Form.Invoke((Func<bool>)(() => Field<PictureBox>(ui.Form, "pictureBox1").Image != null)) is true, "the photo");
-            ui.Do(f => Field<Button>(f, "btn1").PerformClick());
-            Assert.Equal(DialogResult.OK, ui.Wait());
+            Ui<ProductTakePhotoAndCheckCamera> ui;
+            foreach (var (ip, cmd) in new[] { (Fh, "/app/factorytest?msg_id=9"), (Lan, "/app/takephoto") })
+            {
+                step.SendCmd = cmd;
+                ui = Open(() => new ProductTakePhotoAndCheckCamera("2", "http://" + ip, step), true);
+                Until(() => ui.Form.Invoke((Func<bool>)(() => Field<PictureBox>(ui.Form, "pictureBox1").Image != null)) is true, "the photo");
+                ui.Do(f => Field<Button>(f, "btn1").PerformClick());
+                Assert.Equal(DialogResult.OK, ui.Wait());
+            }
 
             _cams.Post("D_LAN", "", "{\"card\":\"bad\"}");
             ui = Open(() => new ProductTakePhotoAndCheckCamera("2", "http://" + Lan, step), true);

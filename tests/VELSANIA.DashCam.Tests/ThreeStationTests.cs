@@ -145,27 +145,9 @@ namespace VELSANIA.DashCam.Tests
                     Search(ui, "TF_92");
                     PowerOn(cams, "FH", "TF_92_111", "TF_92_112");
 
-                    // Once a camera is identified and its live view plays, the operator presses its
-                    // first item's 测试; the station then walks the manual items and submits the
-                    // camera to the order (the passing one first: its device row, deleted after the
-                    // submit, must not be written again by the next camera's saves).
-                    var results = new Dictionary<string, JToken>();
-                    foreach (var ssid in new[] { "TF_92_111", "TF_92_112" })
-                    {
-                        string n = null;
-                        Wait(() => (n = ui.Get(f => new[] { "1", "2" }.FirstOrDefault(i => Field<Label>(f, "labeldeviceNo" + i).Text == ssid
-                            && Field<string>(f, "deviceId" + i) != "" && Field<LibVLCSharp.Shared.MediaPlayer>(f, "mp" + i.Replace("1", "")).IsPlaying))) != null, ssid + "'s live view");
-                        lock (_messages) _messages.Clear();
-                        string id = ui.Get(f =>
-                        {
-                            var grid = Field<DataGridView>(f, "dtGridView" + n);
-                            grid.CurrentCell = grid.Rows[0].Cells["btnInput" + n.Replace("1", "")];
-                            typeof(DataGridView).GetMethod("OnCellContentClick", Any).Invoke(grid, new object[] { new DataGridViewCellEventArgs(grid.CurrentCell.ColumnIndex, 0) });
-                            return Field<string>(f, "deviceId" + n);
-                        });
-                        Wait(() => { lock (_messages) return _messages.Any(m => m.Contains("表格" + n + "的测试结果提交成功")); }, ssid + " submitted", 90);
-                        results[ssid] = Api("/api/v2/testresult/product/detail?productId=" + id).Single();
-                    }
+                    // The passing camera first: its device row, deleted after the submit, must not be
+                    // written again by the next camera's saves.
+                    var results = Submit(ui, "TF_92_111", "TF_92_112");
                     Assert.True((bool)results["TF_92_111"]["isPass"]);
                     Assert.Equal(new[] { "1", "1" }, JArray.Parse((string)results["TF_92_111"]["result"]).Select(i => (string)i["value"]));
                     Assert.False((bool)results["TF_92_112"]["isPass"]);
@@ -175,7 +157,56 @@ namespace VELSANIA.DashCam.Tests
             }
         }
 
+        [Fact]
+        public void FH_three_station_in_order_mode_hands_on_the_verdicts_of_its_modal_dialogs()
+        {
+            using (var cams = new CameraStandIn(WifiFile(96, "FH", "TF_92_121", "TF_92_122", "TF_92_123")))
+            {
+                CameraStandIn.Rewrite(cams.WifiFile, WifiJson(96, "FH", new string[0]));
+                cams.Post("TF_92_123", "", "{\"card\":\"bad\"}");
+                var sp = SignIn();
+                // Photo, video (Novatek's, which an FH camera can't record), mic played by the PC, keys.
+                int orderId = Order("TF", "拍照测试;2;/app/factorytest?msg_id=9;21", "录像测试;2;/?custom=1&cmd=2001&par=1;29;1",
+                    "电脑播放录音测试;2;/app/factorytest?msg_id=31;31;;1;result;0", "按键测试;2;/app/factorytest?msg_id=32;26;1");
+                // FrmProductionMain: a Wi-Fi step of an FH order
+                using (var ui = new Ui(() => ProductThreeWifiAPTestForm.CreateInstrance(sp, orderId.ToString(), "2", "TF_92"), Operate))
+                {
+                    Search(ui, "TF_92");
+                    PowerOn(cams, "FH", "TF_92_121", "TF_92_122", "TF_92_123");
+                    var results = Submit(ui, "TF_92_121", "TF_92_122", "TF_92_123");
+                    foreach (var ssid in results.Keys)
+                        Assert.Equal(new[] { ssid == "TF_92_123" ? "0" : "1", "0", "1", "1" }, JArray.Parse((string)results[ssid]["result"]).Select(i => (string)i["value"]));
+                }
+            }
+        }
+
         // ---------- helpers ----------
+
+        /// <summary>
+        /// Once each camera is identified and its live view plays, the operator presses its first
+        /// item's 测试; the station then walks the manual items and submits the camera to the order.
+        /// </summary>
+        private Dictionary<string, JToken> Submit(Ui ui, params string[] ssids)
+        {
+            var results = new Dictionary<string, JToken>();
+            foreach (var ssid in ssids)
+            {
+                string n = null;
+                Wait(() => (n = ui.Get(f => new[] { "1", "2", "3" }.FirstOrDefault(i => Field<Label>(f, "labeldeviceNo" + i).Text == ssid
+                    && Field<string>(f, "deviceId" + i) != "" && Field<LibVLCSharp.Shared.MediaPlayer>(f, "mp" + i.Replace("1", "")).IsPlaying))) != null, ssid + "'s live view");
+                lock (_messages) _messages.Clear();
+                string id = ui.Get(f =>
+                {
+                    var grid = Field<DataGridView>(f, "dtGridView" + n);
+                    grid.CurrentCell = grid.Rows[0].Cells["btnInput" + n.Replace("1", "")];
+                    typeof(DataGridView).GetMethod("OnCellContentClick", Any).Invoke(grid, new object[] { new DataGridViewCellEventArgs(grid.CurrentCell.ColumnIndex, 0) });
+                    return Field<string>(f, "deviceId" + n);
+                });
+                Wait(() => { lock (_messages) return _messages.Any(m => m.Contains("表格" + n + "的测试结果提交成功")); }, ssid + " submitted", 90);
+                results[ssid] = Api("/api/v2/testresult/product/detail?productId=" + id).Single();
+            }
+            return results;
+        }
 
         /// <summary>Signs in as MainForm does (UserInfo row, access token) and builds the services the stations take.</summary>
         private ServiceProvider SignIn()
@@ -238,13 +269,21 @@ namespace VELSANIA.DashCam.Tests
             CameraStandIn.Rewrite(cams.WifiFile, WifiJson(96, family, ssids));
         }
 
-        /// <summary>The operator: answers each prompt with 测试通过 (测试不通过 for the camera at _fails), reads and closes each message box and tip.</summary>
+        /// <summary>
+        /// The operator: answers each prompt with 测试通过 (测试不通过 for the camera at _fails), a photo
+        /// once it shows, a video with 测试不通过 once offered, the mic once played back and the keys once
+        /// counted down with 测试通过; reads and closes each message box and tip.
+        /// </summary>
         private void Operate(Form station)
         {
             foreach (var form in Application.OpenForms.Cast<Form>().ToList())
             {
                 if (form is ProductFrmManualTest prompt && prompt.Visible && prompt.TopLevel && !prompt.InvokeRequired)
                     Field<Button>(prompt, _fails != "" && (Field<string>(prompt, "IP") ?? "").Contains(_fails) ? "btn2" : "btn1").PerformClick();
+                string answer = form is ProductTakePhotoAndCheckCamera && Field<PictureBox>(form, "pictureBox1").Image != null ? "btn1" : form is ProductionTakeVideoSDCard ? "btnrtspNo"
+                    : form is ProductRecodingSoundCheckMicByPC && Field<Label>(form, "label2").Text.EndsWith("：0") || form is ProducKeyON ? "btn1" : null;
+                if (answer != null && Field<Button>(form, answer) is Button button && button.Visible && button.Enabled)
+                    button.PerformClick();
                 if ((form is AutoClosingMessageBox || form is AutoCloseMessageForm || form is TipMessage) && form.IsHandleCreated && !form.IsDisposed)
                 {
                     lock (_messages) _messages.Add(string.Join(" ", form.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>().Append(c)).Select(c => c.Text)));
@@ -253,7 +292,7 @@ namespace VELSANIA.DashCam.Tests
             }
         }
 
-        /// <summary>An order of a new device model whose solution lists the given "name;method[;sendCmd]" http commands, on line 1.</summary>
+        /// <summary>An order of a new device model whose solution lists the given "name;method[;sendCmd[;cmdAttr[;listenKey;listenValue;returnKey;returnValue]]]" http commands, on line 1.</summary>
         private int Order(string family, params string[] commands)
         {
             string tag = family + Guid.NewGuid().ToString("N").Substring(0, 6);
@@ -262,8 +301,9 @@ namespace VELSANIA.DashCam.Tests
             for (int i = 0; i < commands.Length; i++)
             {
                 var c = commands[i].Split(';');
-                var cmd = new JObject { ["solutionId"] = solution, ["cmdName"] = c[0], ["testMethod"] = int.Parse(c[1]), ["orderSort"] = i + 1, ["cmdAttr"] = 2, ["testMode"] = "http", ["sendCmd"] = c.ElementAtOrDefault(2) ?? "" };
-                foreach (var empty in new[] { "listenKey", "listenValue", "returnKey", "returnValue", "imgSrc", "param1", "param2", "param3" }) cmd[empty] = "";
+                var cmd = new JObject { ["solutionId"] = solution, ["cmdName"] = c[0], ["testMethod"] = int.Parse(c[1]), ["orderSort"] = i + 1, ["cmdAttr"] = int.Parse(c.ElementAtOrDefault(3) ?? "2"), ["testMode"] = "http", ["sendCmd"] = c.ElementAtOrDefault(2) ?? "" };
+                var more = new[] { "listenKey", "listenValue", "returnKey", "returnValue", "imgSrc", "param1", "param2", "param3" };
+                for (int k = 0; k < more.Length; k++) cmd[more[k]] = c.ElementAtOrDefault(4 + k) ?? "";
                 Post("/api/solution/cmd/create", cmd);
             }
             int device = (int)Post("/api/device/create", new JObject { ["mode"] = tag, ["solutionId"] = solution, ["isEnabled"] = true })["id"];

@@ -491,6 +491,19 @@ namespace VELSANIA.DashCam.Production
                         {
                             retValue = "0";
                         }
+                        HandOn();
+                    });
+                    form.Show(this);
+                }
+                #endregion
+                // The modal dialogs above leave their verdict in retValue; it is handed on as the
+                // callbacks hand on theirs.
+                if (retValue != "")
+                {
+                    HandOn();
+                }
+                    void HandOn()
+                    {
                         if (!string.IsNullOrEmpty(retValue))
                         {
                             SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text), deviceId1, CmdName, sendCmd, retValue, testvalue, sort, 2, barCode1);
@@ -506,10 +519,7 @@ namespace VELSANIA.DashCam.Production
                             ManualTestGrid1Next(testip1);
                         }
 
-                    });
-                    form.Show(this);
-                }
-                #endregion
+                    }
             }
         }
         /// <summary>
@@ -834,6 +844,19 @@ namespace VELSANIA.DashCam.Production
                         {
                             retValue = "0";
                         }
+                        HandOn();
+                    });
+                    form.Show(this);
+                }
+                #endregion
+                // The modal dialogs above leave their verdict in retValue; it is handed on as the
+                // callbacks hand on theirs.
+                if (retValue != "")
+                {
+                    HandOn();
+                }
+                    void HandOn()
+                    {
                         if (!string.IsNullOrEmpty(retValue))
                         {
                             SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text), deviceId2, CmdName, sendCmd, retValue, testvalue, sort, 2, barCode2);
@@ -849,10 +872,7 @@ namespace VELSANIA.DashCam.Production
                             ManualTestGrid2Next(testip2);
                         }
 
-                    });
-                    form.Show(this);
-                }
-                #endregion
+                    }
             }
         }
 

@@ -391,7 +391,19 @@ namespace VELSANIA.DashCam.Production
                         {
                             retValue = "0";
                         }
+                        HandOn();
+                    }));
 
+                    form2.Show(this);
+                }
+                // The modal dialogs above leave their verdict in retValue; it is handed on as the
+                // callbacks hand on theirs.
+                if (retValue != "")
+                {
+                    HandOn();
+                }
+                    void HandOn()
+                    {
                         if (!string.IsNullOrEmpty(retValue))
                         {
                             SaveLocalTestResult(Convert.ToInt32(this.lblOrderId.Text), Convert.ToInt32(this.lblDeviceMode.Text), deviceId3, CmdName, sendCmd, retValue, testvalue, sort, (int)TestMethod.ManualWork, barCode3);
@@ -412,10 +424,7 @@ namespace VELSANIA.DashCam.Production
                             ManualTestGrid3Next(testip3);
                         }
 
-                    }));
-
-                    form2.Show(this);
-                }
+                    }
             }
         }
 

@@ -26,6 +26,7 @@ sealed class Camera
     public string? Fetch;                       // LAN: reply format xml | text | json (else by command style)
     public string Uuid = "", Firmware = "V1.0.0";
     public string Card = "ok";                  // ok | bad | none
+    public string Channel = "";                 // 70mai: the channel reported as "devchannel" ("" = none)
     public bool Gsensor = true, Sim = true, Handshake = true;
     public int[] Gps = { 45, 41, 40, 38 };
     public int Cameras = 2, CurrentCamera, KeyNum = 2, Heartbeats;
@@ -285,6 +286,7 @@ sealed class Camera
         }
         reply["Value"] = value;
         reply["info"] ??= value == "0" ? "Success" : "Fail";
+        if (Channel != "") reply["devchannel"] = Channel;
         return reply;
     }
 
@@ -365,6 +367,7 @@ sealed class Camera
         if (name == "producttest") v.Add(("uuid", Uuid));
         if (info is JsonObject o) v.AddRange(o.Select(p => (p.Key, p.Value?.ToString() ?? "")));
         else v.Add(("info", info.ToString()));
+        if (Channel != "") v.Add(("devchannel", Channel));
         return (0, v, false);
     }
 
@@ -429,7 +432,7 @@ sealed class Camera
     };
 
     // The test-control route's state change: any of card, firmware, gsensor, sim, handshake, gps,
-    // cameras, msgid, keynum, fetch.
+    // cameras, msgid, keynum, fetch, channel.
     public void Apply(JsonObject s)
     {
         foreach (var (key, node) in s)
@@ -446,6 +449,7 @@ sealed class Camera
                 case "msgid": MsgIds = node!.ToString(); break;
                 case "keynum": KeyNum = (int)node!; break;
                 case "fetch": Fetch = node?.ToString(); break;
+                case "channel": Channel = node!.ToString(); break;
             }
         }
     }

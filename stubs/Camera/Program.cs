@@ -8,7 +8,7 @@
 //   GET  /_standin/cameras                  every camera's state
 //   GET  /_standin/{ssid}                   one camera's state (clock, card, files, keys, mode ...)
 //   POST /_standin/{ssid}         JSON      set state: card ok|bad|none, firmware, gsensor, sim,
-//                                           handshake, gps [snr...], cameras, msgid, keynum, fetch
+//                                           handshake, gps [snr...], cameras, msgid, keynum, fetch, channel
 //   POST /_standin/{ssid}/keys?k=K1%20K2    keys pressed: pushed as {"msg_id":"32","info":"Key value:K1 K2"}
 //   POST /_standin/{ssid}/acc?plugged=false ACC out / in: {"msg_id":"98","info":"Acc Plugout|Acc Plugin"}
 //   POST /_standin/{ssid}/push    text      pushes the text as it is

@@ -180,6 +180,32 @@ namespace VELSANIA.DashCam.Tests
             }
         }
 
+        [Fact]
+        public void FH_three_station_in_order_mode_writes_the_70mai_DID_of_the_channel_the_camera_reports()
+        {
+            string channel = "CH" + Guid.NewGuid().ToString("N").Substring(0, 8), sn = "SN" + channel.Substring(2) + "00000000";
+            using (var db = new MariaDb())
+            using (var cams = new CameraStandIn(WifiFile(96, "LAN", "TF_92_113")))
+            {
+                db.Sql($"INSERT INTO channel_import_detail (channel, number) VALUES ('{channel}', 1);" +
+                       $"INSERT INTO did_key_allocate_pool (import_id, channel, did, did_key) SELECT import_id, '{channel}', 'DID-{channel}', 'KEY-1' FROM channel_import_detail WHERE channel = '{channel}';");
+                // A 70mai unit answering in the order-mode JSON form, with its channel and the SN an earlier step wrote.
+                cams.Post("TF_92_113", "", "{\"channel\":\"" + channel + "\"}");
+                using (var http = new HttpClient()) http.GetStringAsync("http://127.0.92.113/app/setparamvalue?param=sn&value=" + sn).Wait();
+                CameraStandIn.Rewrite(cams.WifiFile, WifiJson(96, "LAN", new string[0]));
+                var sp = SignIn();
+                int orderId = Order("TF", "写DID;2;/app/setparamvalue?param=did&value=did();25;/app/getparamvalue?param=did;did;info;success.;/app/getparamvalue?param=sn;sn;;did()");
+                using (var ui = new Ui(() => ProductThreeWifiAPTestForm.CreateInstrance(sp, orderId.ToString(), "2", "TF_92"), Operate))
+                {
+                    Search(ui, "TF_92");
+                    PowerOn(cams, "LAN", "TF_92_113");
+                    Submit(ui, "TF_92_113");
+                    Assert.Equal("DID-" + channel, (string)cams.State("TF_92_113")["props"]["did"]);
+                    Assert.Equal("DID-" + channel + "\tKEY-1", db.Sql($"SELECT did, did_key FROM data_bind_detail WHERE sn = '{sn}'"));
+                }
+            }
+        }
+
         // ---------- helpers ----------
 
         /// <summary>
@@ -212,7 +238,7 @@ namespace VELSANIA.DashCam.Tests
         private ServiceProvider SignIn()
         {
             string db = Path.Combine(Path.GetTempPath(), "dashcam-three-" + Guid.NewGuid().ToString("N") + ".db");
-            var config = new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string> { ["wwwwifi:ssid"] = "factory-net" }).Build();
+            var config = new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string> { ["wwwwifi:ssid"] = "factory-net", ["lanmeTorIP"] = MariaDb.Host }).Build();
             var services = new ServiceCollection();
             services.AddSingleton<IConfiguration>(config);
             services.AddHttpClient();

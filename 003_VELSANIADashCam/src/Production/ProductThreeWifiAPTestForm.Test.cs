@@ -310,6 +310,10 @@ namespace VELSANIA.DashCam.Production
                         // reply throws, and the call returns "-1". JToken.ToString returns a
                         // string value without quotes, so okValue is written bare.
                         JObject jobject = (JObject)JsonConvert.DeserializeObject(result);
+                        if (jobject.ContainsKey(ChannelJson_for70Mai))
+                        {
+                            Channel_for70Mai = jobject[ChannelJson_for70Mai].ToString();
+                        }
                         if (jobject.ContainsKey(cmdKey))
                         {
                             if (jobject[cmdKey].ToString() == okValue)

@@ -757,6 +757,10 @@ namespace VELSANIA.DashCam.Production
 
                         if (jsondata != null)
                         {
+                            if (jsondata.ContainsKey(ChannelJson_for70Mai))
+                            {
+                                Channel_for70Mai = jsondata[ChannelJson_for70Mai].ToString();
+                            }
                             if (jsondata.ContainsKey(cmdKey))
                             {
                                 return jsondata[cmdKey].ToString();

@@ -21,9 +21,6 @@ namespace VELSANIA.DashCam.Tests
         public FHStationTests()
         {
             Public.DeviceHosts["192.168."] = "127.0.";
-            // The stations leave each camera reply undisposed; Mono frees such a connection only
-            // when it is collected, so the per-host limit of 2 would stall every third request.
-            System.Net.ServicePointManager.DefaultConnectionLimit = 1000;
         }
 
         [Fact]

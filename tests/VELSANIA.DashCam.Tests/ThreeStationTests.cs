@@ -30,8 +30,6 @@ namespace VELSANIA.DashCam.Tests
         public ThreeStationTests()
         {
             Public.DeviceHosts["192.168."] = "127.0.";
-            // The FH station leaves camera replies undisposed (see FHStationTests).
-            System.Net.ServicePointManager.DefaultConnectionLimit = 1000;
         }
 
         [Fact]

@@ -726,6 +726,7 @@ namespace VELSANIA.DashCam.Production
                 Stream responseStream = httpWebResponse.GetResponseStream();
                 StreamReader streamReader = new StreamReader(responseStream);
                 var result = streamReader.ReadToEnd();
+                httpWebResponse.Close();
                 // The key must appear somewhere in the reply, in any case, before any parsing
                 // starts. Otherwise "" is returned.
                 if (result != null && result.ToUpper().Contains(QueryDeviceIDKey.ToUpper()))

@@ -687,7 +687,8 @@ namespace VELSANIA.DashCam.Production
                 httphost.KeepAlive = false;
 
 
-                string retString = new StreamReader(((HttpWebResponse)httphost.GetResponse()).GetResponseStream()).ReadToEnd();
+                string retString;
+                using (var response = httphost.GetResponse()) retString = new StreamReader(response.GetResponseStream()).ReadToEnd();
 
                 if (retString != null)
                 {

@@ -218,6 +218,7 @@ namespace VELSANIA.DashCam.Production
             HttpWebResponse wp = (HttpWebResponse)hwr.GetResponse();
             StreamReader sr = new StreamReader(wp.GetResponseStream());
             string sr_temp = sr.ReadToEnd();
+            wp.Close();
             if (sr_temp != null)
             {
                 if (string.IsNullOrEmpty(sr_temp))

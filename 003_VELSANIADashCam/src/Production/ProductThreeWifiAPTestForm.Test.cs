@@ -68,7 +68,8 @@ namespace VELSANIA.DashCam.Production
                 request.ProtocolVersion = HttpVersion.Version10;
                 request.Timeout = 10000;
                 request.KeepAlive = false;
-                string result = new StreamReader(((HttpWebResponse)request.GetResponse()).GetResponseStream()).ReadToEnd();
+                string result;
+                using (var response = request.GetResponse()) result = new StreamReader(response.GetResponseStream()).ReadToEnd();
                 #endregion
                 if (result != null)
                 {

@@ -75,6 +75,7 @@ namespace VELSANIA.DashCam.Production
                 Stream stream = response.GetResponseStream();
                 StreamReader reader = new StreamReader(stream);
                 output = reader.ReadToEnd();
+                response.Close();
 
                 if (output != null)
                 {

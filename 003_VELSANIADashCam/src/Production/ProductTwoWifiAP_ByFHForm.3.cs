@@ -241,7 +241,8 @@ namespace VELSANIA.DashCam.Production
 				request.ProtocolVersion = HttpVersion.Version10;
 				request.Timeout = 15000;
 				request.KeepAlive = false;
-				string result = new StreamReader(((HttpWebResponse)request.GetResponse()).GetResponseStream())
+				string result;
+				using (var response = request.GetResponse()) result = new StreamReader(response.GetResponseStream())
 					.ReadToEnd();
 				if (result != null)
 				{
@@ -1069,7 +1070,8 @@ namespace VELSANIA.DashCam.Production
 			request.ProtocolVersion = HttpVersion.Version10;
 			request.Timeout = 15000;
 			request.KeepAlive = false;
-			string result = new StreamReader(((HttpWebResponse)request.GetResponse()).GetResponseStream())
+			string result;
+			using (var response = request.GetResponse()) result = new StreamReader(response.GetResponseStream())
 				.ReadToEnd();
 			if (result != null)
 			{
@@ -1097,7 +1099,8 @@ namespace VELSANIA.DashCam.Production
 			request.ProtocolVersion = HttpVersion.Version10;
 			request.Timeout = 5000;
 			request.KeepAlive = false;
-			string result = new StreamReader(((HttpWebResponse)request.GetResponse()).GetResponseStream())
+			string result;
+			using (var response = request.GetResponse()) result = new StreamReader(response.GetResponseStream())
 				.ReadToEnd();
 			if (result != null)
 			{

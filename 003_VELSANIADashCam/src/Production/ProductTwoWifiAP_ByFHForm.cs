@@ -470,6 +470,7 @@ namespace VELSANIA.DashCam.Production
                 // "-1" too.
                 StreamReader streamReader = new StreamReader(((HttpWebResponse)request.GetResponse()).GetResponseStream());
                 string result = streamReader.ReadToEnd();
+                streamReader.Close();
 
                 if (result != null)
                 {

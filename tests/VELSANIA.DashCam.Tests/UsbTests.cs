@@ -103,6 +103,32 @@ namespace VELSANIA.DashCam.Tests
             Assert.All(Verdicts(ui, "dtGridView2", "testOK2", items).Values, v => Assert.Equal("失败", v));
         }
 
+        [Fact]
+        public void HX_station_slot_2_runs_its_manual_items_and_judges_as_slot_1_does()
+        {
+            var ui = Open(() => new TALRITECTwoUsbDShowTestForm { StartPosition = FormStartPosition.CenterScreen });
+            ui.Do(f => Field<Button>(f, "btnstart").PerformClick());
+            var one = Unit(ui, "--hx --ssid USBCAM-PASS");
+            ChooseItems(ui);
+            var two = Unit(ui, "--hx --ssid USBCAM-PASS --key-num 3");
+            one.Press("K1 K2");
+            two.Press("K1 K2 K3");
+
+            // Each unit has all its keys pressed (unit 2 has one more); the operator fails the LED of unit 1, then of unit 2.
+            var verdicts = new List<string[]>();
+            foreach (var n in new[] { "1", "2" })
+            {
+                Form Panel(Form f, string name) => Field<Form>(f, name + n);
+                Wait(() => ui.Get(f => Panel(f, "productRecodingSoundCheckMicform")?.Visible == true && Field<Button>(Panel(f, "productRecodingSoundCheckMicform"), "btn2").Enabled), "LED panel " + n);
+                ui.Do(f => Field<Button>(Panel(f, "productRecodingSoundCheckMicform"), "btn2").PerformClick());
+                Wait(() => ui.Get(f => Panel(f, "ProducKeyform")?.Visible == true), "key panel " + n);
+                var rows = Verdicts(ui, "dtGridView" + n, n == "1" ? "testOK" : "testOK2", "HX-cpuid", "HX-led", "HX-key").Values;
+                verdicts.Add(rows.Append(ui.Get(f => Field<Label>(Panel(f, "ProducKeyform"), "labdesc").Text)).ToArray());
+            }
+            Assert.Equal(new[] { "通过", "失败", "通过", "按键测试：power menu" }, verdicts[0]);
+            Assert.Equal(verdicts[0], verdicts[1]);
+        }
+
         // ---------- helpers ----------
 
         /// <summary>Answers the item dialog the first unit's handshake opens: the manual items are unticked, then 确定.</summary>
@@ -206,6 +232,8 @@ namespace VELSANIA.DashCam.Tests
                 }) { IsBackground = true }.Start();
                 Raise(manager, "PortStatusChanged", new PortStatusEventArgs(Port, true));
             }
+
+            public void Press(string keys) => _process.StandardInput.WriteLine("press " + keys);
 
             private static void Raise(UsbSerialPortManager manager, string name, EventArgs args) =>
                 Field<Delegate>(manager, name)?.DynamicInvoke(manager, args);

@@ -666,7 +666,7 @@ namespace VELSANIA.DashCam.UsbTest
 				{
 					if (item.Value.Split(";")[1] == "2")
 					{
-						if (item.Key == "32")
+						if (item.Key == "HX-led")
 						{
 							this.Invoke((Action)delegate
 							{
@@ -676,9 +676,6 @@ namespace VELSANIA.DashCam.UsbTest
 						}
 						else
 						{
-							string services = "msg_id=" + item.Key.ToString();
-							_portManager.SendCommand(portName, services);
-							Log.Error($"[{portName} 发送] {services}{Environment.NewLine}");
 							return;
 						}
 
@@ -851,15 +848,16 @@ namespace VELSANIA.DashCam.UsbTest
 							int.TryParse(k, out keynum);
 							string namestr = data.Substring(data.IndexOf("name:") + 5);
 							keyname = namestr;
-							// Only unit 1's key panel shows the key name. keynum and keyname are
+							// The replying unit's key panel shows the key name. keynum and keyname are
 							// single fields shared by both units.
-							if (ProducKeyform1 != null)
+							var keyform = PortName == labelusb2.Text ? ProducKeyform2 : ProducKeyform1;
+							if (keyform != null)
 							{
 								this.Invoke((Action)(() =>
 								{
 									if (this.IsHandleCreated)
 									{
-										ProducKeyform1.setDescText("按键测试：" + keyname);
+										keyform.setDescText("按键测试：" + keyname);
 									}
 								}));
 							}
@@ -1891,7 +1889,7 @@ namespace VELSANIA.DashCam.UsbTest
 								gridrow.Cells["testok2"].Value = "失败";
 								gridrow.Cells["testok2"].Style = stylerror;
 							}
-							else if (Tools.FHCheckGPSisOK(value))
+							else
 							{
 								gridrow.Cells["testok2"].Value = "通过";
 								gridrow.Cells["testok2"].Style = success;
@@ -1925,6 +1923,16 @@ namespace VELSANIA.DashCam.UsbTest
 								gridrow.Cells["testok2"].Value = "失败";
 								gridrow.Cells["testok2"].Style = stylerror;
 							}
+						}
+						else if (msgid == "HX-key")
+						{
+							// As for unit 1: "ok" with the number after "key=" equal to keynum passes.
+							var p = value.IndexOf("key=");
+							var kkk = 0;
+							if (p >= 0) int.TryParse(value.Substring(p + 4), out kkk);
+							var passed = value.Contains("ok") && p >= 0 && kkk == keynum;
+							gridrow.Cells["testok2"].Value = passed ? "通过" : "失败";
+							gridrow.Cells["testok2"].Style = passed ? success : stylerror;
 						}
 						else if (msgid == "HX-wifiinfo")
 						{
@@ -2710,71 +2718,7 @@ namespace VELSANIA.DashCam.UsbTest
 			{
 				this.Invoke((Action)delegate
 				{
-					SolutionCmdModel sc = new SolutionCmdModel();
-					sc.Id = 0;
-					sc.CmdName = "Ledd灯测试";
-					sc.TestMethod = 2;
-					sc.TestMode = null;
-					sc.CmdAttr = 2;
-					sc.ImgSrc = null;
-					sc.ListenKey = "15";
-					sc.ListenValue = "15";
-					sc.OrderSort = 1;
-					sc.Param1 = "";
-					sc.Param2 = "是否有看到Led灯在闪烁？";
-					sc.ReturnKey = "";
-					sc.ReturnValue = "";
-					sc.SendCmd = "";
-                    DataGridViewCellStyle success = new DataGridViewCellStyle
-                    {
-                        ForeColor = Color.Green,               // 成功：绿色文字
-                        Font = new Font(dtGridView1.Font, FontStyle.Bold)
-                    };
-
-                    DataGridViewCellStyle stylerror = new DataGridViewCellStyle
-                    {
-                        ForeColor = Color.Red,                 // 错误：红色文字
-                        Font = new Font(dtGridView1.Font, FontStyle.Bold)
-                    };
-                    dtGridView1.CurrentRow.Cells["testok"].Value = "正在测试";
-
-                    if (this.productRecodingSoundCheckMicform1 != null && productRecodingSoundCheckMicform1.Visible == true)
-					{
-						this.productRecodingSoundCheckMicform1.Close();
-					}
-
-					RestoreParentForm();
-					hidePanel1ctr();
-					this.productRecodingSoundCheckMicform1 = new ProductRecodingSoundCheckMic("-1", portName, sc);
-					this.productRecodingSoundCheckMicform1.FormBorderStyle = FormBorderStyle.None;
-					this.productRecodingSoundCheckMicform1.TopLevel = false;
-					productRecodingSoundCheckMicform1.Dock = DockStyle.Fill;
-					productRecodingSoundCheckMicform1.Location = new Point(0, 0);
-					this.splitContainer2.Panel1.Controls.Add(productRecodingSoundCheckMicform1);
-					productRecodingSoundCheckMicform1.Size = splitContainer2.Panel1.ClientSize;
-					productRecodingSoundCheckMicform1.notshowtimer();
-					productRecodingSoundCheckMicform1.SetCallback((string result) =>
-					{
-					if (this.productRecodingSoundCheckMicform1.FormResult == DialogResult.OK)
-						{
-							dtGridView1.CurrentRow.Cells["testok"].Value = "通过";
-							dtGridView1.CurrentRow.Cells["testok"].Style = success;
-
-							doManualtest1();
-						}
-						else
-						if (this.productRecodingSoundCheckMicform1.FormResult == DialogResult.No)
-						{
-
-							dtGridView1.CurrentRow.Cells["testok"].Value = "失败";
-							dtGridView1.CurrentRow.Cells["testok"].Style = stylerror;
-							doManualtest1();
-						}
-
-					});
-
-					this.productRecodingSoundCheckMicform1.Show();
-
+					this.productRecodingSoundCheckMicform1 = showLedForm(dtGridView1, "testok", portName, splitContainer2.Panel1, hidePanel1ctr, doManualtest1, productRecodingSoundCheckMicform1);
 				});
 			}
             else if (msgid == "HX-key")
@@ -2884,6 +2828,78 @@ namespace VELSANIA.DashCam.UsbTest
 				return;
 			}
 		}
+		/// <summary>
+		/// The "HX-led" step of either unit: the LED question is shown in the unit's panel, and the
+		/// operator's answer sets the row and runs the unit's next manual item. Returns the new panel.
+		/// </summary>
+		private ProductRecodingSoundCheckMic showLedForm(DataGridView grid, string testok, string portName, Control panel, Action hidePanel, Action next, ProductRecodingSoundCheckMic form)
+		{
+			SolutionCmdModel sc = new SolutionCmdModel();
+			sc.Id = 0;
+			sc.CmdName = "Ledd灯测试";
+			sc.TestMethod = 2;
+			sc.TestMode = null;
+			sc.CmdAttr = 2;
+			sc.ImgSrc = null;
+			sc.ListenKey = "15";
+			sc.ListenValue = "15";
+			sc.OrderSort = 1;
+			sc.Param1 = "";
+			sc.Param2 = "是否有看到Led灯在闪烁？";
+			sc.ReturnKey = "";
+			sc.ReturnValue = "";
+			sc.SendCmd = "";
+            DataGridViewCellStyle success = new DataGridViewCellStyle
+            {
+                ForeColor = Color.Green,               // 成功：绿色文字
+                Font = new Font(grid.Font, FontStyle.Bold)
+            };
+
+            DataGridViewCellStyle stylerror = new DataGridViewCellStyle
+            {
+                ForeColor = Color.Red,                 // 错误：红色文字
+                Font = new Font(grid.Font, FontStyle.Bold)
+            };
+            grid.CurrentRow.Cells[testok].Value = "正在测试";
+
+            if (form != null && form.Visible == true)
+			{
+				form.Close();
+			}
+
+			RestoreParentForm();
+			hidePanel();
+			form = new ProductRecodingSoundCheckMic("-1", portName, sc);
+			form.FormBorderStyle = FormBorderStyle.None;
+			form.TopLevel = false;
+			form.Dock = DockStyle.Fill;
+			form.Location = new Point(0, 0);
+			panel.Controls.Add(form);
+			form.Size = panel.ClientSize;
+			form.notshowtimer();
+			form.SetCallback((string result) =>
+			{
+			if (form.FormResult == DialogResult.OK)
+				{
+					grid.CurrentRow.Cells[testok].Value = "通过";
+					grid.CurrentRow.Cells[testok].Style = success;
+
+					next();
+				}
+				else
+				if (form.FormResult == DialogResult.No)
+				{
+
+					grid.CurrentRow.Cells[testok].Value = "失败";
+					grid.CurrentRow.Cells[testok].Style = stylerror;
+					next();
+				}
+
+			});
+
+			form.Show();
+			return form;
+		}
 		private void dtGridView2_CellContentClick(object sender, DataGridViewCellEventArgs e)
 		{
 			if (dtGridView2.CurrentRow == null)
@@ -2913,8 +2929,18 @@ namespace VELSANIA.DashCam.UsbTest
                 showTestisOKForm(portName);
             }
           
-            else if (msgid == "32")
+            else if (msgid == "HX-led")
 			{
+				this.Invoke((Action)delegate
+				{
+					this.productRecodingSoundCheckMicform2 = showLedForm(dtGridView2, "testok2", portName, splitContainer3.Panel1, hidePanel2ctr, doManualtest2, productRecodingSoundCheckMicform2);
+				});
+			}
+            else if (msgid == "HX-key")
+			{
+				var services = "$HX-key_num:?";
+				_portManager.SendCommand(portName, services);
+
 				if (this.productRecodingSoundCheckMicform2 != null && productRecodingSoundCheckMicform2.Visible == true)
 				{
 					this.productRecodingSoundCheckMicform2.Close();
@@ -2930,7 +2956,7 @@ namespace VELSANIA.DashCam.UsbTest
 
                 dtGridView2.CurrentRow.Cells["testok2"].Value = "正在测试";
                 SolutionCmdModel sc = new SolutionCmdModel();
-                sc.Id = int.Parse(msgid);
+                sc.Id = 1;
                 sc.CmdName = "按键测试";
                 sc.TestMethod = 2;
                 sc.TestMode = null;
@@ -2984,6 +3010,9 @@ namespace VELSANIA.DashCam.UsbTest
 				});
 
 				this.ProducKeyform2.Show();
+				Thread.Sleep(500);
+				services = "$HX-key:?";
+				_portManager.SendCommand(portName, services);
 
 			}
 			else

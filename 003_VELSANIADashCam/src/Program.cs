@@ -220,16 +220,7 @@ namespace VELSANIA.DashCam
                 Public.Webhost = Public.Webhost_OL;
             }
 
-            // appsettings.json 的 Webhost 指定服务地址时以它为准；DeviceHosts 改写代码写定的设备地址
-            IConfiguration configuration = serviceProvider.GetRequiredService<IConfiguration>();
-            if (!string.IsNullOrEmpty(configuration["Webhost"]))
-            {
-                Public.Webhost = configuration["Webhost"];
-            }
-            foreach (var pair in configuration.GetSection("DeviceHosts").GetChildren())
-            {
-                Public.DeviceHosts[pair.Key] = pair.Value;
-            }
+            ApplySettings(serviceProvider.GetRequiredService<IConfiguration>());
 
             // FHMain runs without the login form or the local data check. Every other AppID goes
             // through MainForm first.
@@ -345,6 +336,23 @@ namespace VELSANIA.DashCam
             // The process exits whether or not the elevated copy started. A cancelled prompt
             // therefore ends the program too.
             Environment.Exit(0);
+        }
+
+        // appsettings.json 的 Webhost、MesHost 指定服务地址时以它为准；DeviceHosts 改写代码写定的设备地址
+        internal static void ApplySettings(IConfiguration configuration)
+        {
+            if (!string.IsNullOrEmpty(configuration["Webhost"]))
+            {
+                Public.Webhost = configuration["Webhost"];
+            }
+            if (!string.IsNullOrEmpty(configuration["MesHost"]))
+            {
+                MESService.MesHost = configuration["MesHost"];
+            }
+            foreach (var pair in configuration.GetSection("DeviceHosts").GetChildren())
+            {
+                Public.DeviceHosts[pair.Key] = pair.Value;
+            }
         }
 
         // 配置 ServiceProvider

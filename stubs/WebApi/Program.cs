@@ -592,7 +592,7 @@ IEnumerable<Product> ProductsOf(HttpContext ctx) => S.Products.Where(p => Store.
 app.MapGet("/api/production/product/paged", (HttpContext ctx) => { lock (S) return Json(Paged(ctx, ProductsOf(ctx))); });
 app.MapGet("/api/production/product/pagedandhasbarcode", (HttpContext ctx) => { lock (S) return Json(Paged(ctx, ProductsOf(ctx).Where(p => !string.IsNullOrEmpty(p.BarCode)))); });
 app.MapGet("/api/production/product/detail", (HttpContext ctx) => { lock (S) return Json(S.Products.FirstOrDefault(p => p.Id == QI(ctx, "id"))); });
-app.MapGet("/api/production/product/brcode", (HttpContext ctx) => { lock (S) return Json(S.Products.FirstOrDefault(p => p.BarCode == Q(ctx, "brcode"))); });
+app.MapGet("/api/production/product/brcode", (HttpContext ctx) => { lock (S) return Json(S.Products.FirstOrDefault(p => Q(ctx, "brcode") != "" && p.BarCode == Q(ctx, "brcode"))); });
 app.MapGet("/api/production/product/productId", (HttpContext ctx) => { lock (S) return Json(S.Products.FirstOrDefault(p => p.ProductId == Q(ctx, "productId"))); });
 app.MapGet("/api/production/product/productIdAndOrder", (HttpContext ctx) =>
 {

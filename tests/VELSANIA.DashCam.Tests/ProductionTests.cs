@@ -289,6 +289,36 @@ namespace VELSANIA.DashCam.Tests
         }
 
         [Fact]
+        public void Three_device_station_tests_each_unit_in_readable_grids_and_submits_its_verdict()
+        {
+            UiThread.Run(() =>
+            {
+                SignIn();
+                LanCameras.Set("PT_LAN_C", "{\"firmware\":\"LAN_V1.0.0\"}");
+                LanCameras.Set("PT_LAN_D", "{\"firmware\":\"LAN_V0.9.0\"}");
+                var order = NewOrder("MS8336", 1, (int)ScamType.BySocket, 1, new[] { Step("自动测试", ProcessType.AutoTest, "1") }, LanCommands());
+                var station = (ProductThreeTestForm)OpenStep(OpenHub(), order.order, order.steps["自动测试"]);
+                Pump(() => GlobalVars.EntertestUI && F<List<SolutionCmdModel>>(station, "Cmdlist") != null, "the station ready");
+                Assert.All(new[] { "dtGridView1", "dtGridView2", "dtGridView3" }, g => Assert.True(F<DataGridView>(station, g).Height > 100, g + " too low"));
+
+                // Outside JWS no SN is scanned: the units come one after the other, each with an empty barcode.
+                var tips = new HashSet<string>();
+                _onForm = f => f is TipMessage && tips.Add(F<Label>(f, "labdesc").Text) && false;
+                var tests = _sp.GetService<ITestResultService>();
+                var request = new TestProductRequestModel { OrderId = order.order, ProcessId = order.steps["自动测试"], Product = "$$", PageSize = 10, Token = _token };
+                foreach (var (ip, n) in new[] { (LanCameras.C, 1), (LanCameras.D, 2) })
+                {
+                    ((IMessageReceiver)station).ReceiveIPMessage(ip);
+                    Pump(() => Run(() => tests.GetOrderProductListAsync(Http, _token, request)).Data.Count() == n, "the unit's result on the web API", 60);
+                }
+                var results = Run(() => tests.GetOrderProductListAsync(Http, _token, request)).Data;
+                Assert.True(results.Single(r => r.ProductId == LanCameras.Uuid("PT_LAN_C")).IsPass);
+                Assert.False(results.Single(r => r.ProductId == LanCameras.Uuid("PT_LAN_D")).IsPass);
+                Pump(() => tips.Any(t => t.EndsWith("机器测试通过!")) && tips.Any(t => t.EndsWith("机器测试失败!")), "each unit's verdict from its grid rows");
+            });
+        }
+
+        [Fact]
         public void Scan_station_lists_an_announced_camera_and_binds_the_scanned_barcode_to_the_order()
         {
             UiThread.Run(() =>

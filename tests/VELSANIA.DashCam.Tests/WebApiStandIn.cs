@@ -133,7 +133,7 @@ namespace VELSANIA.DashCam.Tests
                 }
             }
             Public.Webhost = BaseUrl;
-            MESService.MesHost = BaseUrl;
+            Program.ApplySettings(new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string> { ["MesHost"] = BaseUrl }).Build());
         }
 
         private static void Stop()

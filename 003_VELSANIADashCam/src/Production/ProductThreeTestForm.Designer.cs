@@ -311,7 +311,7 @@ namespace VELSANIA.DashCam.Production
             this.tlpAccount.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
             this.tlpAccount.Controls.Add(this.tlpBottom, 0, 2);
             this.tlpAccount.Controls.Add(this.panel1, 0, 0);
-            this.tlpAccount.Controls.Add(this.tableLayoutPanel1, 1, 0);
+            this.tlpAccount.Controls.Add(this.tableLayoutPanel1, 0, 1);
             this.tlpAccount.Dock = System.Windows.Forms.DockStyle.Fill;
             this.tlpAccount.Location = new System.Drawing.Point(0, 0);
             this.tlpAccount.Name = "tlpAccount";

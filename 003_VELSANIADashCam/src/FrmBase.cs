@@ -630,6 +630,10 @@ namespace VELSANIA.DashCam
                         await Task.Delay(500);//延时一段时间再去显示
                     }
                 }
+                else
+                {
+                    await Task.Delay(100);
+                }
 
             }
         }

@@ -14,7 +14,7 @@ namespace VELSANIA.DashCam.Tests
     /// different addresses: give each test class its own range (e.g. 127.0.77.x).
     /// Control (see stubs/Camera/Program.cs): State(ssid); Post(ssid, "", "{\"card\":\"bad\"}") sets
     /// state; Post(ssid, "keys?k=K1%20K2"), "acc?plugged=false", "push", "drop", "select",
-    /// "announce?to=127.0.0.1:9000".
+    /// "announce?to=127.0.0.1:9000" (TCP, or &udp=true).
     /// </summary>
     public sealed class CameraStandIn : IDisposable
     {

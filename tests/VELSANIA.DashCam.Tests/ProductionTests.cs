@@ -387,19 +387,66 @@ namespace VELSANIA.DashCam.Tests
             });
         }
 
-        /// <summary>The camera stand-in serving five LAN cameras (Config.cgi answered as text) on addresses of this class.</summary>
+        [Fact]
+        public void Lan_station_opened_from_FrmBase_gets_a_udp_device_s_keys_and_fails_a_missing_one()
+        {
+            UiThread.Run(() =>
+            {
+                int port;
+                using (var free = new System.Net.Sockets.UdpClient(0)) port = ((System.Net.IPEndPoint)free.Client.LocalEndPoint).Port;
+                _sp = WebApiStandIn.ProgramServices(_db, new Dictionary<string, string> { ["DefalutPageSize"] = "20", ["SocketType"] = "UDP", ["SocketPort"] = port.ToString() });
+                _token = WebApiStandIn.StoreSignIn(_sp);
+                var order = NewOrder("MS8336", 2, (int)ScamType.BySocket, 0, new[] { Step("自动测试", ProcessType.AutoTest, "1") },
+                    new SolutionCmdPostModel { CmdName = "设备ID", TestMode = "http", TestMethod = 1, CmdAttr = 1, OrderSort = 1, SendCmd = "/app/producttest", ReturnKey = "result", ReturnValue = "0" },
+                    new SolutionCmdPostModel { CmdName = "按键测试", TestMode = "http", TestMethod = 2, CmdAttr = (int)CmdAttr.SocketlistenKeyDown, OrderSort = 2,
+                        ListenKey = "msg_id", ListenValue = "32", ReturnKey = "info", ReturnValue = "", SendCmd = "2", ImgSrc = "", Param1 = "", Param2 = "按键测试" });
+                var main = new FrmBase(_sp);
+                bool painted = false;
+                var production = F<Button>(main, "btnProductMgr");
+                production.Paint += (s, e) => painted = true;
+                main.Show();
+                Pump(() => painted, "FrmBase painted");
+                production.PerformClick();
+                var station = (ProductTestForm)OpenStep(Application.OpenForms.OfType<FrmProductionMain>().Single(), order.order, order.steps["自动测试"]);
+                Pump(() => F<bool>(station, "vlcInited") && F<List<SolutionCmdModel>>(station, "Cmdlist") != null, "the station ready");
+
+                var tests = _sp.GetService<ITestResultService>();
+                var request = new TestProductRequestModel { OrderId = order.order, ProcessId = order.steps["自动测试"], Product = "$$", PageSize = 10, Token = _token };
+                foreach (var (ssid, keys, pass) in new[] { ("PT_LAN_F", "K1 K2", true), ("PT_LAN_G", "K1", false) })
+                {
+                    // The device presses its keys once the key item waits for them; the operator fails one key too few.
+                    bool pressed = false;
+                    _onForm = f =>
+                    {
+                        if (f is ProducKeyON && !pressed) LanCameras.Post(ssid, "keys?k=" + Uri.EscapeDataString(keys));
+                        else if (f is ProducKeyON && !pass && F<Button>(f, "btn2").Enabled) F<Button>(f, "btn2").PerformClick();
+                        pressed |= f is ProducKeyON;
+                        return false;
+                    };
+                    LanCameras.Post(ssid, "announce?udp=true&to=127.0.0.1:" + port);
+                    var uuid = LanCameras.Uuid(ssid);
+                    TestResultModelv2 result = null;
+                    Pump(() => (result = Run(() => tests.GetOrderProductListAsync(Http, _token, request)).Data.FirstOrDefault(r => r.ProductId == uuid)) != null, ssid + "'s result on the web API", 60);
+                    Assert.Equal(pass, result.IsPass);
+                }
+            });
+        }
+
+        /// <summary>The camera stand-in serving seven LAN cameras (Config.cgi answered as text) on addresses of this class.</summary>
         public sealed class LanCameras : IDisposable
         {
-            public const string A = "127.0.10.11", B = "127.0.10.12", C = "127.0.10.13", D = "127.0.10.14", E = "127.0.10.15";
+            public const string A = "127.0.10.11", B = "127.0.10.12", C = "127.0.10.13", D = "127.0.10.14", E = "127.0.10.15", F = "127.0.10.16", G = "127.0.10.17";
             private static CameraStandIn _cameras;
             private readonly string _oldWifiFile = Environment.GetEnvironmentVariable("DASHCAM_WIFI_FILE");
 
             public LanCameras()
             {
-                _cameras = new CameraStandIn(("PT_LAN_A", A, "LAN"), ("PT_LAN_B", B, "LAN"), ("PT_LAN_C", C, "LAN"), ("PT_LAN_D", D, "LAN"), ("PT_LAN_E", E, "LAN"));
+                _cameras = new CameraStandIn(("PT_LAN_A", A, "LAN"), ("PT_LAN_B", B, "LAN"), ("PT_LAN_C", C, "LAN"), ("PT_LAN_D", D, "LAN"), ("PT_LAN_E", E, "LAN"), ("PT_LAN_F", F, "LAN"), ("PT_LAN_G", G, "LAN"));
             }
 
             public static void Set(string ssid, string json) => _cameras.Post(ssid, "", json);
+
+            public static void Post(string ssid, string route) => _cameras.Post(ssid, route);
 
             public static string Uuid(string ssid) => _cameras.State(ssid)["uuid"].ToString();
 

@@ -44,7 +44,8 @@ namespace LibVLCSharp.WinForms
             set
             {
                 if (ReferenceEquals(_mediaPlayer, value)) return;
-                _mediaPlayer?.SetVideoCallbacks(null, null, null);
+                // The old player keeps its callbacks (LibVLCSharp takes no null ones): libvlc reads them
+                // only when it opens a video output, and they stay alive with the process.
                 _mediaPlayer = value;
                 if (_mediaPlayer == null) return;
                 _mediaPlayer.SetVideoFormatCallbacks(_format, _cleanup);

@@ -821,7 +821,7 @@ app.MapGet("/api/v2/testresult/sigleproudcttestresultlist", (HttpContext ctx) =>
         var models = Q(ctx, "productmodel").Split('|');
         DateTime.TryParse(Q(ctx, "startday"), out var from);
         var to = DateTime.TryParse(Q(ctx, "endday"), out var end) ? end.AddDays(1) : DateTime.MaxValue;
-        var rows = S.SigleTests.Where(t => (Store.Any(Q(ctx, "productmodel")) || models.Contains(t.ProductModel)) && (Store.Any(Q(ctx, "customerID")) || t.UserId == Q(ctx, "customerID"))
+        var rows = S.SigleTests.Where(t => (Store.Any(Q(ctx, "productmodel")) || models.Any(m => t.ProductModel?.StartsWith(m) == true)) && (Store.Any(Q(ctx, "customerID")) || t.UserId == Q(ctx, "customerID"))
                 && t.CreatedOn >= from && t.CreatedOn < to)
             .GroupBy(t => t.ProductId).Select(g => (last: g.OrderBy(t => t.Id).Last(), count: g.Count())).OrderByDescending(x => x.last.Id)
             .Select(x => new { x.last.Id, x.last.ProductModel, x.last.Remark, x.last.ProductId, x.last.BarCode, TestCount = x.count, x.last.IsPass, x.last.CreatedOn, x.last.CreatedBy, x.last.CreatorRealName, x.last.Result });

@@ -432,6 +432,54 @@ namespace VELSANIA.DashCam.Tests
             });
         }
 
+        [Fact]
+        public void Wifi_step_takes_a_camera_through_the_preview_and_a_manual_item_and_submits_the_verdict()
+        {
+            UiThread.Run(() =>
+            {
+                SignIn();
+                // Two cameras close by (100% meets the station's -50 dBm), the second one tested, and the
+                // factory's internet Wi-Fi (appsettings.json).
+                var air = Path.Combine(Path.GetTempPath(), Unique("sw-") + ".json");
+                File.WriteAllText(air, "{\"adapters\":[{\"name\":\"wlan0\"}],\"networks\":[{\"ssid\":\"LAN_SW1\",\"signal\":100},{\"ssid\":\"LAN_SW2\",\"signal\":100,"
+                    + "\"password\":\"12345678\",\"address\":\"127.0.10.21\",\"family\":\"LAN\"},{\"ssid\":\"factory-net\",\"signal\":90,\"password\":\"factory-pass\"}]}");
+                string lanAir = Environment.GetEnvironmentVariable("DASHCAM_WIFI_FILE");
+                using (new CameraStandIn(air))
+                {
+                    SolutionCmdPostModel Cmd(int sort, string name, string mode, int method, int attr, string send, string key = "", string value = "") => new SolutionCmdPostModel
+                    { OrderSort = sort, CmdName = name, TestMode = mode, TestMethod = method, CmdAttr = attr, SendCmd = send, ReturnKey = key, ReturnValue = value, ListenKey = "", ListenValue = "", ImgSrc = "", Param1 = "", Param2 = "" };
+                    var order = NewOrder("NT96670", 1, (int)ScamType.ByScamWifiAndConnect, 0, new[] { Step("自动测试", ProcessType.AutoTest) },
+                        Cmd(1, "固件版本", "http", 1, 2, "http://127.0.10.21/cgi-bin/Config.cgi?action=get&property=Camera.menu.FWversion", "Camera.Menu.FWversion", "LAN_V1.0.0"),
+                        Cmd(2, "实时视频", "rtsp", 2, 2, "rtsp://127.0.10.21:554/live"),
+                        Cmd(3, "指示灯", "http", 2, (int)CmdAttr.ActiveAndManualCheck, "http://127.0.10.21/cgi-bin/Config.cgi?action=set&property=LED&value=on"));
+                    var station = OpenStep(OpenHub(), order.order, order.steps["自动测试"]);
+                    var grid = F<DataGridView>(station, "ipGridView");
+                    Pump(() => grid.Rows.Count == 2 && (string)grid.Rows[1].Cells["DeviceID"].Value == "LAN_SW2", "the cameras listed");
+
+                    // A click on the second's 去连接: join, the automatic item, then the preview; the operator passes
+                    // the video, then the lamp with the live video on again.
+                    int column = grid.Columns["deviceConect"].Index;
+                    grid.CurrentCell = grid.Rows[1].Cells[column];
+                    Call(station, "ipGridView_CellMouseClick", grid, new DataGridViewCellMouseEventArgs(column, 1, 0, 0, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0)));
+                    Call(station, "ipGridView_CellContentClick", grid, new DataGridViewCellEventArgs(column, 1));
+                    Pump(() => F<LibVLCSharp.Shared.MediaPlayer>(station, "mp")?.IsPlaying == true, "the preview");
+                    _onForm = f =>
+                    {
+                        if (!(f is ProductManualTest) || F<LibVLCSharp.Shared.MediaPlayer>(station, "mp")?.IsPlaying != true) return false;
+                        F<Button>(f, "btn1").PerformClick();
+                        return true;
+                    };
+                    F<Button>(station, "btnrtspOK").PerformClick();
+
+                    // The upload empties the station's list (所有提交成功!).
+                    Pump(() => grid.Rows.Count == 0, "the upload", 60);
+                    var request = new TestProductRequestModel { OrderId = order.order, ProcessId = order.steps["自动测试"], Product = "$$", PageSize = 10, Token = _token };
+                    Assert.True(Run(() => _sp.GetService<ITestResultService>().GetOrderProductListAsync(Http, _token, request)).Data.Single(r => r.ProductId == "LAN_SW2").IsPass);
+                }
+                Environment.SetEnvironmentVariable("DASHCAM_WIFI_FILE", lanAir);
+            });
+        }
+
         /// <summary>The camera stand-in serving seven LAN cameras (Config.cgi answered as text) on addresses of this class.</summary>
         public sealed class LanCameras : IDisposable
         {

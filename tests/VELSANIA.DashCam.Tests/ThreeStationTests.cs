@@ -9,6 +9,7 @@ using VELSANIA.DashCam.Core;
 using VELSANIA.DashCam.Core.Entities;
 using VELSANIA.DashCam.Core.Services;
 using VELSANIA.DashCam.Production;
+using VELSANIA.DashCam.Report;
 using Xunit;
 
 namespace VELSANIA.DashCam.Tests
@@ -51,6 +52,16 @@ namespace VELSANIA.DashCam.Tests
                     Assert.False((bool)Sigle("QZ_88_2")["isPass"]);
                     Assert.Equal("QZ_V1.0.0", (string)Sigle("QZ_88_1")["remark"]);
                     Assert.True((bool)cams.State("QZ_88_1")["timeSet"]);
+                }
+                // BaseTestMain.buttonReport_Click: 测试报表 lists them under 全志.
+                using (var report = new Ui(() => SigleTestReport.CreateInstrance(sp, null), Operate))
+                {
+                    report.Do(f =>
+                    {
+                        Field<ComboBox>(f, "comboBoxModel").SelectedItem = "全志";
+                        Field<Button>(f, "btnSearch").PerformClick();
+                    });
+                    Wait(() => report.Get(f => Field<DataGridView>(f, "dtGridView").Rows.Cast<DataGridViewRow>().Any(r => r.Cells.Cast<DataGridViewCell>().Any(c => "QZ_88_1".Equals(c.Value)))), "QZ_88_1 in 测试报表");
                 }
             }
         }

@@ -461,18 +461,18 @@ namespace VELSANIA.DashCam.Production
             }
 
             // When everything has passed, submit is clicked through the message queue, which also
-            // switches to the upload Wi‑Fi and sends all finished units, not only this one.
+            // switches to the upload Wi‑Fi and sends all finished units, not only this one. It is queued
+            // after the message: a click run while the message is open finds the form disabled (Mono).
             if (autoOK == 1 && manualOK == 1)
             {
+                dotesting = false;
+                AutoClosingMessageBox.Show("正在提交测试结果到服务器!", "提示", 3000);
                 if (this.IsHandleCreated)
                 {
                     this.BeginInvoke(new MethodInvoker(() => {
                         this.btnSubmit.PerformClick();
                     }));
                 }
-                
-                dotesting = false;
-                AutoClosingMessageBox.Show("正在提交测试结果到服务器!", "提示", 3000);
             }
             else if ((autoOK == -1 || manualOK == -1) )
             {
@@ -526,18 +526,18 @@ namespace VELSANIA.DashCam.Production
             device.ManualTested = mtested;
             if (atested == 1 && mtested == 1)
             {
-                // The tested, autotested and manualtested cells hold "1" or "0" as text. The
+                // The tested, autotested and manualtested cells hold 1 or 0 (int, as bound). The
                 // CellFormatting handlers turn them into the pass or fail wording.
-                this.ipGridView.CurrentRow.Cells["tested"].Value = "1";
+                this.ipGridView.CurrentRow.Cells["tested"].Value = 1;
                 device.Tested = 1;
             }
             else
             {
-                this.ipGridView.CurrentRow.Cells["tested"].Value = "0";
+                this.ipGridView.CurrentRow.Cells["tested"].Value = 0;
                 device.Tested = 0;
             }
-            this.ipGridView.CurrentRow.Cells["autotested"].Value =Convert.ToString(atested);
-            this.ipGridView.CurrentRow.Cells["manualtested"].Value = Convert.ToString(mtested);
+            this.ipGridView.CurrentRow.Cells["autotested"].Value = atested;
+            this.ipGridView.CurrentRow.Cells["manualtested"].Value = mtested;
       
         
             SaveLocalDeviceResult(Convert.ToInt32(this.lblOrderId.Text), device.DeviceIP, device.DeviceID, device.DeviceBarNo,
@@ -1311,12 +1311,12 @@ namespace VELSANIA.DashCam.Production
             this.ipGridView.Columns["DeviceID"].DisplayIndex = 0;
             this.ipGridView.Columns["DeviceID"].FillWeight = 30;
             this.ipGridView.Columns["DeviceID"].HeaderCell.Value = "机器wifi";
-            this.ipGridView.Columns["DeviceIP"].DisplayIndex = 1;
-            this.ipGridView.Columns["DeviceIP"].HeaderCell.Value = "wifi信号量";
-            this.ipGridView.Columns["DeviceIP"].FillWeight = 14;
-            this.ipGridView.Columns["autotested"].DisplayIndex = 2;
-            this.ipGridView.Columns["autotested"].HeaderCell.Value = "自动测试";
-            this.ipGridView.Columns["autotested"].FillWeight = 12;
+            this.ipGridView.Columns["deviceIP"].DisplayIndex = 1;
+            this.ipGridView.Columns["deviceIP"].HeaderCell.Value = "wifi信号量";
+            this.ipGridView.Columns["deviceIP"].FillWeight = 14;
+            this.ipGridView.Columns["autoTested"].DisplayIndex = 2;
+            this.ipGridView.Columns["autoTested"].HeaderCell.Value = "自动测试";
+            this.ipGridView.Columns["autoTested"].FillWeight = 12;
             this.ipGridView.Columns["manualTested"].DisplayIndex = 3;
             this.ipGridView.Columns["manualTested"].HeaderCell.Value = "手动测试";
             this.ipGridView.Columns["manualTested"].FillWeight = 12;
@@ -2062,19 +2062,22 @@ namespace VELSANIA.DashCam.Production
         private void btnclose_Click(object sender, EventArgs e)
         {
             // The player is stopped and released off the UI thread so closing the preview does not
-            // freeze the form.
+            // freeze the form; it is taken off the form first, so the next preview makes a new one.
+            var player = mp;
+            var vlc = libVLC;
+            mp = null;
+            libVLC = null;
+            videoView1.MediaPlayer = null;
             Task.Run(async () =>
             {
-                if (mp != null)
+                if (player != null)
                 {
-                    if (mp.IsPlaying)
+                    if (player.IsPlaying)
                     {
-                        mp.Stop();
+                        player.Stop();
                     }
-                    mp.Dispose();
-                    mp = null;
-                    libVLC.Dispose();
-                    libVLC = null;
+                    player.Dispose();
+                    vlc.Dispose();
                 }
             });
             this.panelvideo.Visible = false;

@@ -23,7 +23,7 @@ sealed class Camera
     public static readonly JsonSerializerOptions Plain = new() { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
     public string Ssid = "", Address = "", Family = "", Password = "";
-    public string? Fetch;                       // LAN: reply format xml | text | json (else by command style)
+    public string? Fetch;                       // LAN: reply format xml | text | json | flat (else by command style)
     public string Uuid = "", Firmware = "V1.0.0";
     public string Card = "ok";                  // ok | bad | none
     public string Channel = "";                 // 70mai: the channel reported as "devchannel" ("" = none)
@@ -376,8 +376,9 @@ sealed class Camera
         ("timestamp", Now.ToString("yyyy-MM-dd HH:mm:ss")), ("lng", "113.943"), ("lat", "22.532"), ("num", Gps.Length.ToString()),
     };
 
-    // XML <Function> (Novatek), text "0\nOK\nkey=value" lines (Mstar), or JSON with the values both at
-    // top level and as the nested "Result" text the order-mode stations read.
+    // XML <Function> (Novatek), text "0\nOK\nkey=value" lines (Mstar), or JSON with the values in the
+    // nested "Result" text the order-mode LAN stations read ("flat": also at the top level, as the
+    // Wi-Fi three-camera station reads them).
     public string Render(string format, int cmd, int status, List<(string key, string value)> values, bool gps)
     {
         if (format == "xml")
@@ -398,7 +399,7 @@ sealed class Camera
         var inner = new JsonObject(values.Select(p => KeyValuePair.Create(p.key, (JsonNode?)p.value)));
         if (gps) inner["sat"] = new JsonArray(Gps.Select((snr, i) => (JsonNode)new JsonObject { ["SatNum"] = i + 1, ["SNR"] = snr }).ToArray());
         var json = new JsonObject { ["result"] = status, ["ResultCode"] = status };
-        foreach (var p in values) json[p.key] = p.value;
+        if (format == "flat") foreach (var p in values) json[p.key] = p.value;
         json["Result"] = inner.ToJsonString(Plain);
         return json.ToJsonString(Plain);
     }

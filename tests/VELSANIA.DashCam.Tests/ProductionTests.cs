@@ -25,6 +25,7 @@ namespace VELSANIA.DashCam.Tests
         private readonly System.Windows.Forms.Timer _timer = new System.Windows.Forms.Timer { Interval = 100 };
         private readonly string _appId = Public.AppID;
         private Func<Form, bool> _onForm = f => false;
+        private int _writeSNType;
         private ServiceProvider _sp;
         private string _token;
 
@@ -61,7 +62,7 @@ namespace VELSANIA.DashCam.Tests
         /// <summary>Signs in as MainForm does (UserInfo row, GlobalVars) and builds Program's services.</summary>
         private void SignIn()
         {
-            _sp = WebApiStandIn.ProgramServices(_db, new Dictionary<string, string> { ["DefalutPageSize"] = "20", ["AppSettings:ScamIp"] = "127.0.10.1", ["AppSettings:ScamNum"] = "1" });
+            _sp = WebApiStandIn.ProgramServices(_db, new Dictionary<string, string> { ["DefalutPageSize"] = "20", ["AppSettings:ScamIp"] = "127.0.10.1", ["AppSettings:ScamNum"] = "1", ["lanmeTorIP"] = MariaDb.Host });
             _token = WebApiStandIn.StoreSignIn(_sp);
         }
 
@@ -102,7 +103,7 @@ namespace VELSANIA.DashCam.Tests
             var solutions = _sp.GetService<ISolutionService>();
             var name = Unique("S-");
             Assert.True(Run(() => solutions.CreateSolutionAsync(Http, _token, new SolutionPostModel
-            { Name = name, FetchType = fetchType, ScamType = scamType, MultipleTest = multipleTest, IsEnabled = true })));
+            { Name = name, FetchType = fetchType, ScamType = scamType, MultipleTest = multipleTest, WriteSNType = _writeSNType, IsEnabled = true })));
             int solutionId = Run(() => solutions.GetSolutionsAsync(Http, _token)).Single(s => s.Name == name).Id;
             foreach (var cmd in cmds)
             {
@@ -480,16 +481,168 @@ namespace VELSANIA.DashCam.Tests
             });
         }
 
-        /// <summary>The camera stand-in serving seven LAN cameras (Config.cgi answered as text) on addresses of this class.</summary>
+        /// <summary>Clicks a button as the operator does: only one that shows inside its panel.</summary>
+        private static void Click(Form form, string name)
+        {
+            var button = F<Button>(form, name);
+            Assert.True(button.Visible && button.Parent.ClientRectangle.Contains(button.Bounds), name + " shows");
+            button.PerformClick();
+        }
+
+        [Fact]
+        public void Hub_buttons_show_finish_and_unfinish_an_order_and_open_its_step_records()
+        {
+            UiThread.Run(() =>
+            {
+                SignIn();
+                var order = NewOrder("MS8336", 1, (int)ScamType.BySocket, 0, new[] { Step("产品称重", ProcessType.Weigh) });
+                var hub = OpenHub();
+                foreach (var (caption, under) in new[] { ("完成订单", "已完成订单"), ("取消完成", "未完成订单") })
+                {
+                    Pump(() => OrderNode(hub, order.order) != null, "the order in the tree");
+                    F<TreeView>(hub, "treeLeft").SelectedNode = OrderNode(hub, order.order);
+                    Pump(() => F<Button>(hub, "btnFinish").Text == caption, caption);
+                    Click(hub, "btnFinish");
+                    Pump(() => OrderNode(hub, order.order)?.Parent.Text == under, "the order under " + under);
+                }
+                F<TreeView>(hub, "treeLeft").SelectedNode = OrderNode(hub, order.order);
+                Click(hub, "btnStatistics");
+                var statistics = F<DataGridView>(Application.OpenForms.OfType<ProductionForm>().Single(), "dtGridView");
+                Pump(() => Convert.ToString(statistics.Rows[0].Cells["Id"].Value) == order.steps["产品称重"].ToString(), "the order's step in 工序统计");
+                ProudctionMesForm records = null;
+                _onForm = f =>
+                {
+                    if (!(f is ProudctionMesForm)) return false;
+                    records = (ProudctionMesForm)f;
+                    f.Close();
+                    return true;
+                };
+                statistics.CurrentCell = statistics.Rows[0].Cells["btnEdit"];
+                Call(statistics.FindForm(), "dtGridView_CellContentClick", statistics, new DataGridViewCellEventArgs(statistics.Columns["btnEdit"].Index, 0));
+                Assert.Equal(order.steps["产品称重"].ToString(), F<Label>(records, "lblSolutionId").Text);
+            });
+        }
+
+        /// <summary>Enters the camera into the order (as 机器录入 does), where the station finds it.</summary>
+        private string Register(int order, string ssid)
+        {
+            string id = LanCameras.Uuid(ssid);
+            Assert.True(Run(() => _sp.GetService<IProductService>().CreateProductAsync(Http, _token, new ProductPostModel { OrderId = order, BarCode = Unique("BC-"), ProductId = id })));
+            return id;
+        }
+
+        /// <summary>The camera's row in the local store as it is on disk.</summary>
+        private Core.Entities.LocalDeviceResult Saved(string id)
+        {
+            using (var scope = _sp.CreateScope())
+                return scope.ServiceProvider.GetService<ILocalTestResultService>().GetLocalDeviceResultList(t => t.DeviceId == id).Single();
+        }
+
+        /// <summary>Opens the order's step from the hub and waits for the LAN station to take announcements.</summary>
+        private ProductTestForm OpenLanStation(Form hub, (int order, Dictionary<string, int> steps) order)
+        {
+            var station = (ProductTestForm)OpenStep(hub, order.order, order.steps["自动测试"]);
+            Pump(() => F<bool>(station, "vlcInited") && F<List<SolutionCmdModel>>(station, "Cmdlist") != null, "the station ready");
+            return station;
+        }
+
+        [Fact]
+        public void Lan_station_shows_and_saves_each_cameras_verdict_when_an_item_is_run_again()
+        {
+            UiThread.Run(() =>
+            {
+                SignIn();
+                LanCameras.Set("PT_LAN_H", "{\"firmware\":\"LAN_V1.0.0\"}");
+                LanCameras.Set("PT_LAN_I", "{\"firmware\":\"LAN_V0.9.0\"}");
+                var order = NewOrder("MS8336", 1, (int)ScamType.BySocket, 0, new[] { Step("自动测试", ProcessType.AutoTest) }, LanCommands());
+                var station = OpenLanStation(OpenHub(), order);
+                var (devices, items) = (F<DataGridView>(station, "ipGridView"), F<DataGridView>(station, "dtGridView"));
+                foreach (var (ip, ssid, verdict) in new[] { (LanCameras.H, "PT_LAN_H", 1), (LanCameras.I, "PT_LAN_I", 0) })
+                {
+                    string id = Register(order.order, ssid);
+                    DataGridViewRow Row() => devices.Rows.Cast<DataGridViewRow>().SingleOrDefault(r => (string)r.Cells["DeviceID"].Value == id);
+                    ((IMessageReceiver)station).ReceiveIPMessage(ip);
+                    Pump(() => Convert.ToInt32(Row()?.Cells["autotested"].Value ?? -1) >= 0, ssid + " tested", 60);
+                    // The operator picks the camera and runs its firmware item again.
+                    devices.CurrentCell = Row().Cells["DeviceID"];
+                    Call(station, "ipGridView_CellMouseClick", devices, new DataGridViewCellMouseEventArgs(0, Row().Index, 0, 0, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0)));
+                    items.CurrentCell = items.Rows[1].Cells["btnInput"];
+                    Call(station, "dtGridView_CellContentClick", items, new DataGridViewCellEventArgs(items.Columns["btnInput"].Index, 1));
+                    Pump(() => Convert.ToString(Row().Cells["tested"].FormattedValue) == (verdict == 1 ? "通过" : "不通过")
+                        && Saved(id).Tested == verdict, ssid + "'s verdict shown and saved");
+                }
+            });
+        }
+
+        [Fact]
+        public void Lan_station_reads_a_70mai_units_channel_and_writes_the_DID_allocated_for_its_SN()
+        {
+            using (var db = new MariaDb())
+                UiThread.Run(() =>
+                {
+                    SignIn();
+                    string channel = Unique("CH"), sn = "SN" + channel.Substring(2) + "00000000", did = $"DID-{channel}-1";
+                    db.Sql($"INSERT INTO channel_import_detail (channel, number) VALUES ('{channel}', 1);" +
+                        $"INSERT INTO did_key_allocate_pool (import_id, channel, did, did_key) SELECT import_id, '{channel}', '{did}', 'KEY-1' FROM channel_import_detail WHERE channel = '{channel}';");
+                    using (var http = new HttpClient())
+                        foreach (var (param, value) in new[] { ("devchannel", channel), ("sn", sn), ("did", "") })
+                            http.GetStringAsync($"http://{LanCameras.H}/app/setparamvalue?param={param}&value={value}").Wait();
+                    _writeSNType = (int)WriteSNType.with70Mai;
+                    var order = NewOrder("MS8336", (int)FetchType.ByJson, (int)ScamType.BySocket, 0, new[] { Step("自动测试", ProcessType.AutoTest) },
+                        new SolutionCmdPostModel { CmdName = "设备ID", TestMode = "http", TestMethod = 1, CmdAttr = 1, OrderSort = 1, SendCmd = "/app/producttest", ReturnKey = "uuid" },
+                        new SolutionCmdPostModel { CmdName = "硬件检测", TestMode = "http", TestMethod = 1, CmdAttr = 2, OrderSort = 2, SendCmd = "/app/getparamvalue?param=devchannel", ReturnKey = "devchannel" },
+                        new SolutionCmdPostModel { CmdName = "写DID", TestMode = "http", TestMethod = 2, CmdAttr = 25, OrderSort = 3, SendCmd = "/app/setparamvalue?param=did&value=did()",
+                            ReturnKey = "info", ReturnValue = "success.", Param1 = "sn", Param2 = "", Param3 = "did()", ImgSrc = "/app/getparamvalue?param=sn", ListenKey = "/app/getparamvalue?param=did", ListenValue = "did" });
+                    Register(order.order, "PT_LAN_H");
+                    var station = OpenLanStation(OpenHub(), order);
+                    ((IMessageReceiver)station).ReceiveIPMessage(LanCameras.H);
+
+                    // Both automatic items pass and the 70mai step writes the DID the pool holds for the unit's channel.
+                    Pump(() => db.Sql($"SELECT did FROM data_bind_detail WHERE sn = '{sn}'") == did, "the DID allocated for the SN", 60);
+                    Pump(() => F<DataGridView>(station, "ipGridView").Rows.Count == 0, "the unit submitted", 60);
+                    var request = new TestProductRequestModel { OrderId = order.order, ProcessId = order.steps["自动测试"], Product = "$$", PageSize = 10, Token = _token };
+                    Assert.True(Run(() => _sp.GetService<ITestResultService>().GetOrderProductListAsync(Http, _token, request)).Data.Single().IsPass);
+                    using (var http = new HttpClient())
+                        Assert.Contains(did, http.GetStringAsync($"http://{LanCameras.H}/app/getparamvalue?param=did").Result);
+                });
+        }
+
+        [Fact]
+        public void Lan_station_closed_and_opened_again_from_the_hub_tests_the_next_camera()
+        {
+            UiThread.Run(() =>
+            {
+                SignIn();
+                var order = NewOrder("MS8336", 1, (int)ScamType.BySocket, 0, new[] { Step("自动测试", ProcessType.AutoTest) }, LanCommands().Append(new SolutionCmdPostModel
+                {
+                    CmdName = "版本确认", TestMode = "http", TestMethod = 2, CmdAttr = 2, OrderSort = 3, SendCmd = "/cgi-bin/Config.cgi?action=get&property=Camera.menu.FWversion",
+                    ReturnKey = "Camera.Menu.FWversion", ReturnValue = "{LAN_V}", ListenKey = "", ListenValue = "", ImgSrc = "", Param1 = "", Param2 = ""
+                }).ToArray());
+                var hub = OpenHub();
+                var request = new TestProductRequestModel { OrderId = order.order, ProcessId = order.steps["自动测试"], Product = "$$", PageSize = 10, Token = _token };
+                foreach (var (ip, ssid, tested) in new[] { (LanCameras.H, "PT_LAN_H", 1), (LanCameras.I, "PT_LAN_I", 2) })
+                {
+                    // Each camera runs its items and its confirmation step, and is submitted as it finishes.
+                    Register(order.order, ssid);
+                    var station = OpenLanStation(hub, order);
+                    ((IMessageReceiver)station).ReceiveIPMessage(ip);
+                    Pump(() => Run(() => _sp.GetService<ITestResultService>().GetOrderProductListAsync(Http, _token, request)).Data.Count() == tested
+                        && F<DataGridView>(station, "ipGridView").Rows.Count == 0, ssid + " tested and submitted", 60);
+                    station.Close();
+                }
+            });
+        }
+
+        /// <summary>The camera stand-in serving nine LAN cameras (Config.cgi answered as text) on addresses of this class.</summary>
         public sealed class LanCameras : IDisposable
         {
-            public const string A = "127.0.10.11", B = "127.0.10.12", C = "127.0.10.13", D = "127.0.10.14", E = "127.0.10.15", F = "127.0.10.16", G = "127.0.10.17";
+            public const string A = "127.0.10.11", B = "127.0.10.12", C = "127.0.10.13", D = "127.0.10.14", E = "127.0.10.15", F = "127.0.10.16", G = "127.0.10.17", H = "127.0.10.18", I = "127.0.10.19";
             private static CameraStandIn _cameras;
             private readonly string _oldWifiFile = Environment.GetEnvironmentVariable("DASHCAM_WIFI_FILE");
 
             public LanCameras()
             {
-                _cameras = new CameraStandIn(("PT_LAN_A", A, "LAN"), ("PT_LAN_B", B, "LAN"), ("PT_LAN_C", C, "LAN"), ("PT_LAN_D", D, "LAN"), ("PT_LAN_E", E, "LAN"), ("PT_LAN_F", F, "LAN"), ("PT_LAN_G", G, "LAN"));
+                _cameras = new CameraStandIn(("PT_LAN_A", A, "LAN"), ("PT_LAN_B", B, "LAN"), ("PT_LAN_C", C, "LAN"), ("PT_LAN_D", D, "LAN"), ("PT_LAN_E", E, "LAN"), ("PT_LAN_F", F, "LAN"), ("PT_LAN_G", G, "LAN"), ("PT_LAN_H", H, "LAN"), ("PT_LAN_I", I, "LAN"));
             }
 
             public static void Set(string ssid, string json) => _cameras.Post(ssid, "", json);

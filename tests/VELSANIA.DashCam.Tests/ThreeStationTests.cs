@@ -198,8 +198,8 @@ namespace VELSANIA.DashCam.Tests
             {
                 db.Sql($"INSERT INTO channel_import_detail (channel, number) VALUES ('{channel}', 1);" +
                        $"INSERT INTO did_key_allocate_pool (import_id, channel, did, did_key) SELECT import_id, '{channel}', 'DID-{channel}', 'KEY-1' FROM channel_import_detail WHERE channel = '{channel}';");
-                // A 70mai unit answering in the order-mode JSON form, with its channel and the SN an earlier step wrote.
-                cams.Post("TF_92_113", "", "{\"channel\":\"" + channel + "\"}");
+                // A 70mai unit answering flat JSON, as this station reads it, with its channel and the SN an earlier step wrote.
+                cams.Post("TF_92_113", "", "{\"fetch\":\"flat\",\"channel\":\"" + channel + "\"}");
                 using (var http = new HttpClient()) http.GetStringAsync("http://127.0.92.113/app/setparamvalue?param=sn&value=" + sn).Wait();
                 CameraStandIn.Rewrite(cams.WifiFile, WifiJson(96, "LAN", new string[0]));
                 var sp = SignIn();

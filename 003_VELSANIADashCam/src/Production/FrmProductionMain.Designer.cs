@@ -49,7 +49,7 @@ namespace VELSANIA.DashCam.Production
             panelTop.Controls.Add(btnStatistics);
             panelTop.Controls.Add(btnRefresh);
             panelTop.Dock = DockStyle.Top;
-            panelTop.Height = 50;
+            panelTop.Size = new Size(880, 50);
             panelTop.Name = "panelTop";
             // 
             // lblOrder

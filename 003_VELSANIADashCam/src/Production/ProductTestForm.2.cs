@@ -316,16 +316,16 @@ namespace VELSANIA.DashCam.Production
                 if (flag1 == 1 && flag2 == 1)
                 {
                     // The unit is marked tested only when both tables passed completely.
-                    ipGridView.CurrentRow.Cells["tested"].Value = "1";
+                    ipGridView.CurrentRow.Cells["tested"].Value = 1;
                     device.Tested = 1;
                 }
                 else
                 {
-                    ipGridView.CurrentRow.Cells["tested"].Value = "0";
+                    ipGridView.CurrentRow.Cells["tested"].Value = 0;
                     device.Tested = 0;
                 }
-                ipGridView.CurrentRow.Cells["autotested"].Value = Convert.ToString(flag1);
-                ipGridView.CurrentRow.Cells["manualTested"].Value = Convert.ToString(flag2);
+                ipGridView.CurrentRow.Cells["autotested"].Value = flag1;
+                ipGridView.CurrentRow.Cells["manualTested"].Value = flag2;
                 SaveLocalDeviceResult(Convert.ToInt32(lblOrderId.Text), device.DeviceIP, device.DeviceID, device.DeviceBarNo, device.Tested, device.AutoTested, device.ManualTested);
             }
             catch (Exception ex)

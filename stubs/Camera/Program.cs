@@ -15,7 +15,7 @@
 //   POST /_standin/{ssid}/drop              closes its push connections (Wi-Fi lost)
 //   POST /_standin/{ssid}/select            answers its address when several share one and none is joined
 //   POST /_standin/{ssid}/announce?to=127.0.0.1:9000   connects from the camera's address to a station's socket port
-//                                           (&udp=true: sends "Hello, UDP!" there and its pushes as datagrams)
+//                                           and greets it ("Hello!"; &udp=true: "Hello, UDP!" and its pushes as datagrams)
 //   POST /_standin/quit
 using System.Net;
 using System.Net.Sockets;
@@ -182,8 +182,10 @@ IResult Control(HttpContext ctx, string[] parts)
                 var socket = new Socket(AddressFamily.InterNetwork, udp ? SocketType.Dgram : SocketType.Stream, udp ? ProtocolType.Udp : ProtocolType.Tcp);
                 socket.Bind(new IPEndPoint(IPAddress.Parse(cam.Address), 0));
                 socket.Connect(to);
-                // Over UDP the device greets the station's port and sends its pushes there as datagrams.
-                if (udp) { socket.Send(System.Text.Encoding.UTF8.GetBytes("Hello, UDP!")); lock (cam.Pushes) cam.Pushes.Add(socket); break; }
+                // The device greets the station's port (a TCP station reads the greeting before it takes the next device);
+                // over UDP it sends its pushes there as datagrams.
+                socket.Send(System.Text.Encoding.UTF8.GetBytes(udp ? "Hello, UDP!" : "Hello!"));
+                if (udp) { lock (cam.Pushes) cam.Pushes.Add(socket); break; }
                 new Thread(() => { try { PushChannel(cam, socket); } catch (SocketException) { } finally { socket.Dispose(); } }) { IsBackground = true }.Start();
                 break;
             case null: break;

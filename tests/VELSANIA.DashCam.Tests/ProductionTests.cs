@@ -612,20 +612,27 @@ namespace VELSANIA.DashCam.Tests
         {
             UiThread.Run(() =>
             {
-                SignIn();
+                int port;
+                using (var free = new System.Net.Sockets.UdpClient(0)) port = ((System.Net.IPEndPoint)free.Client.LocalEndPoint).Port;
+                _sp = WebApiStandIn.ProgramServices(_db, new Dictionary<string, string> { ["DefalutPageSize"] = "20", ["SocketPort"] = port.ToString() });
+                _token = WebApiStandIn.StoreSignIn(_sp);
                 var order = NewOrder("MS8336", 1, (int)ScamType.BySocket, 0, new[] { Step("自动测试", ProcessType.AutoTest) }, LanCommands().Append(new SolutionCmdPostModel
                 {
                     CmdName = "版本确认", TestMode = "http", TestMethod = 2, CmdAttr = 2, OrderSort = 3, SendCmd = "/cgi-bin/Config.cgi?action=get&property=Camera.menu.FWversion",
                     ReturnKey = "Camera.Menu.FWversion", ReturnValue = "{LAN_V}", ListenKey = "", ListenValue = "", ImgSrc = "", Param1 = "", Param2 = ""
                 }).ToArray());
-                var hub = OpenHub();
+                var main = new FrmBase(_sp);
+                main.Show();
+                F<Button>(main, "btnProductMgr").PerformClick();
+                var hub = Application.OpenForms.OfType<FrmProductionMain>().Single();
                 var request = new TestProductRequestModel { OrderId = order.order, ProcessId = order.steps["自动测试"], Product = "$$", PageSize = 10, Token = _token };
-                foreach (var (ip, ssid, tested) in new[] { (LanCameras.H, "PT_LAN_H", 1), (LanCameras.I, "PT_LAN_I", 2) })
+                foreach (var (ssid, firmware, tested) in new[] { ("PT_LAN_H", "LAN_V1.0.0", 1), ("PT_LAN_I", "LAN_V0.9.0", 2) })
                 {
-                    // Each camera runs its items and its confirmation step, and is submitted as it finishes.
+                    // Each camera announces itself to FrmBase's TCP listener, runs its items and its confirmation step, and is submitted as it finishes.
                     Register(order.order, ssid);
+                    LanCameras.Set(ssid, "{\"firmware\":\"" + firmware + "\"}");
                     var station = OpenLanStation(hub, order);
-                    ((IMessageReceiver)station).ReceiveIPMessage(ip);
+                    LanCameras.Post(ssid, "announce?to=127.0.0.1:" + port);
                     Pump(() => Run(() => _sp.GetService<ITestResultService>().GetOrderProductListAsync(Http, _token, request)).Data.Count() == tested
                         && F<DataGridView>(station, "ipGridView").Rows.Count == 0, ssid + " tested and submitted", 60);
                     station.Close();

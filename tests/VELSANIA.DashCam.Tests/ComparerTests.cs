@@ -1,11 +1,15 @@
+using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Imaging;
-using OpencvCompare = ComparerTest.Core.OpencvCompare;
 using Xunit;
 
 namespace VELSANIA.DashCam.Tests
 {
-    /// <summary>The picture comparer of MainForm's hidden button2, on OpenCV's native library shipped beside the program.</summary>
+    /// <summary>
+    /// The picture comparer of MainForm's hidden button2, run from the program's own output folder on OpenCV's
+    /// native library shipped there. It runs in a process of its own: that library exports its own ffmpeg,
+    /// which libvlc's decoder would call in this process once it is loaded (README, "Under Mono").
+    /// </summary>
     public class ComparerTests
     {
         [Fact]
@@ -14,8 +18,19 @@ namespace VELSANIA.DashCam.Tests
             string dark = Picture(Color.FromArgb(30, 40, 50)), light = Picture(Color.FromArgb(200, 180, 90));
             try
             {
-                Assert.Equal(1f, OpencvCompare.OpencvCompareImage(dark, dark));
-                Assert.True(OpencvCompare.OpencvCompareImage(dark, light) < 1f);
+                var here = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\'));
+                var program = Path.Combine(here.FullName, "..", "..", "..", "..", "..", "003_VELSANIADashCam", "bin", here.Parent.Name, here.Name);
+                string call = "System.Reflection.Assembly.LoadFrom(\"VELSANIA.DashCam.exe\").GetType(\"ComparerTest.Core.OpencvCompare\").GetMethod(\"OpencvCompareImage\")";
+                var start = new ProcessStartInfo("csharp", $"-e 'var m = {call}; print(m.Invoke(null, new object[] {{ \"{dark}\", \"{dark}\" }})); print(m.Invoke(null, new object[] {{ \"{dark}\", \"{light}\" }}));'")
+                { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true, WorkingDirectory = program };
+                using (var p = Process.Start(start))
+                {
+                    string[] answers = p.StandardOutput.ReadToEnd().Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
+                    p.WaitForExit();
+                    Assert.True(answers.Length == 2, p.StandardError.ReadToEnd() + string.Join("\n", answers));
+                    Assert.Equal(1f, float.Parse(answers[0], System.Globalization.CultureInfo.InvariantCulture));
+                    Assert.True(float.Parse(answers[1], System.Globalization.CultureInfo.InvariantCulture) < 1f);
+                }
             }
             finally
             {

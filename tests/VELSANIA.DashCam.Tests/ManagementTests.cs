@@ -187,9 +187,9 @@ namespace VELSANIA.DashCam.Tests
                 SignIn();
                 var devices = new DeviceService(null);
                 var form = Open(FrmModeMain.CreateInstrance(_sp, null));
-                Pump(() => Column(form, "Column1").Contains("DC-100"), "the seed model");
+                // Every model stored is counted; the first page shows the newest (other tests add models).
                 var stored = Run(() => devices.GetDeviceModePagedAsync(Http, _token, new DeviceModeRequestModel { Mode = "$$", Token = _token, PageSize = 100 }));
-                Assert.Equal(stored.TotalItems.ToString(), F<Label>(form, "lblTotalCount").Text);
+                Pump(() => Column(form, "Column1").Any() && F<Label>(form, "lblTotalCount").Text == stored.TotalItems.ToString(), "the stored models listed");
 
                 var mode = Unique("M-");
                 OnDialog<DevcieModeNewForm>(d =>

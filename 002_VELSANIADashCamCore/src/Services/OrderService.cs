@@ -237,11 +237,10 @@ namespace VELSANIA.DashCam.Core.Services
             var response = await client.SendAsync(httpRequestMessage);
 
             var result = await response.Content.ReadAsStringAsync();
-            // An empty or "null" body leaves temp null, and reading temp.Id then throws
-            // NullReferenceException instead of returning false.
+            // An empty or "null" body leaves temp null, which returns false.
             var temp = JsonConvert.DeserializeObject<OrderModel>(result);
 
-            if (temp.Id != 0)
+            if (temp != null && temp.Id != 0)
             {
                 return true;
             }

@@ -126,10 +126,10 @@ namespace VELSANIA.DashCam.Core.Services
             var response = await client.SendAsync(httpRequestMessage);
 
             var result = await response.Content.ReadAsStringAsync();
-            // An empty or "null" body leaves temp null, and the Id check then throws.
+            // An empty or "null" body leaves temp null, which counts as not valid.
             var temp = JsonConvert.DeserializeObject<SolutionCmdModel>(result);
 
-            if (temp.Id != 0)
+            if (temp != null && temp.Id != 0)
             {
                 return true;
             }

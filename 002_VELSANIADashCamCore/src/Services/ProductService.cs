@@ -292,13 +292,13 @@ namespace VELSANIA.DashCam.Core.Services
             var responseData = await response.Content.ReadAsStringAsync();
 
             // The outcome depends on the parsed body, not the status code. An empty or "null" body
-            // leaves result null, and the Id check then throws.
+            // leaves result null, which returns false.
             ProductModel? result = JsonConvert.DeserializeObject<ProductModel>(responseData);
 
 
             // The server is taken to signal "not valid" with an Id of 0, for example a body of
             // {"Id":0}.
-            if (result.Id != 0)
+            if (result != null && result.Id != 0)
             {
                 return true;
             }
@@ -329,11 +329,11 @@ namespace VELSANIA.DashCam.Core.Services
 
             var responseData = await response.Content.ReadAsStringAsync();
 
-            // A null parse result throws at the Id check, just as in the validation calls.
+            // A null parse result returns "0", just as the validation calls return false.
             ProductJoinOrderNo? result = JsonConvert.DeserializeObject<ProductJoinOrderNo>(responseData);
 
 
-            if (result.Id != 0)
+            if (result != null && result.Id != 0)
             {
                 // The order number is inserted as is, so a ';' inside it would break the split on
                 // the caller side.
@@ -362,13 +362,13 @@ namespace VELSANIA.DashCam.Core.Services
 
             var responseData = await response.Content.ReadAsStringAsync();
 
-            // Needs a JSON object in the body; an empty or "null" body makes the Id check below
-            // throw.
+            // Needs a JSON object in the body; an empty or "null" body is reported as not
+            // valid.
             ProductModel? result = JsonConvert.DeserializeObject<ProductModel>(responseData);
 
 
 
-            if (result.Id != 0)
+            if (result != null && result.Id != 0)
             {
                 return true;
             }

@@ -56,8 +56,9 @@ namespace VELSANIA.DashCam.Core.Services
             foreach (var item in list)
             {
                 // Matches settings by Name with one query per item. A name that is not in the
-                // table leaves model null, and the next line throws.
+                // table leaves model null, and that item is skipped.
                 var model = dbContext.FirstOrDefault(t => t.Name == item.Name);
+                if (model == null) continue;
                 model.Value = item.Value;
                 dbContext.Attach(model);
                 _dbContext.Entry(model).State = EntityState.Modified;

@@ -125,9 +125,15 @@ namespace VELSANIA.DashCam.Core.Services
                     // Forcing Added means SaveChanges always issues an INSERT, even if Id is
                     // already set.
                     _db.Entry(item).State = EntityState.Added;
-                    ok = _db.SaveChanges() > 0;
-                    // 分离后续操作，避免后台线程误提交该记录。
-                    _db.Entry(item).State = EntityState.Detached;
+                    try
+                    {
+                        ok = _db.SaveChanges() > 0;
+                    }
+                    finally
+                    {
+                        // 分离后续操作，避免后台线程误提交该记录。
+                        _db.Entry(item).State = EntityState.Detached;
+                    }
                 }
 
                 if (ok)

@@ -223,6 +223,7 @@ namespace VELSANIA.DashCam
               
                 MessageBox.Show("请重新启动电脑再运行程序");
                 Log.Error(ex.Message);
+                return;
             }
 
             Task.Run(() =>
@@ -603,7 +604,7 @@ namespace VELSANIA.DashCam
                 try
                 {
                     // 阻塞等待客户端连接
-                    Socket client = sock.Accept();
+                    using Socket client = sock.Accept();
                  
 
                     //记录设备IP地址

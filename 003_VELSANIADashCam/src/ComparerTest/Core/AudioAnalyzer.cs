@@ -82,7 +82,7 @@ namespace ComparerTest.Core
                 .From(file2, 10, 0)
                 .UsingServices(modelService, audioService)
                 .Query();
-            return queryResult.BestMatch.Audio.Track;
+            return queryResult.BestMatch?.Audio.Track;
         }
 
         private static List<HashedFingerprint> SortHashesBySequenceNumber(IEnumerable<HashedFingerprint> hashDatasFromFile)
@@ -122,7 +122,7 @@ namespace ComparerTest.Core
         {
             double seconds = audioService.GetLengthInSeconds(file1);
 
-            AudioSamples audioSamples = audioService.ReadMonoSamplesFromFile(file1, 768, seconds, 1);
+            AudioSamples audioSamples = audioService.ReadMonoSamplesFromFile(file1, 5512, seconds, 1);
 
             var (hashedFingerprintsFromFile, _) =
                 await new FingerprintCommandBuilder().BuildFingerprintCommand()

@@ -93,10 +93,12 @@ namespace ComparerTest.Core
             //啟動計時器。  
             Stopwatch sw = new Stopwatch();
             sw.Start();
-            Bitmap BS = new Bitmap(Sourcepath); 
-            Bitmap BT = new Bitmap(Targetpath);
-            //3.重疊比對
-            Compare(BS, BT);
+            using (Bitmap BS = new Bitmap(Sourcepath))
+            using (Bitmap BT = new Bitmap(Targetpath))
+            {
+                //3.重疊比對
+                Compare(BS, BT);
+            }
         }
     }
 }

@@ -831,10 +831,11 @@ public class DirectShowCameraViewer : IDisposable, ISampleGrabberCB
     /// </summary>
     public void StopCamera()
     {
-        // A camera that never started returns immediately, so its COM objects are released only
-        // through the failure path in StartCamera.
+        // A camera that never started skips the stop and only releases whatever COM objects a
+        // failed start left behind.
         if (!isRunning)
         {
+            ReleaseComObjects();
             return;
         }
 

@@ -476,6 +476,7 @@ namespace VELSANIA.DashCam
             {
                 MessageBox.Show("请重新启动电脑再运行程序");
                 Serilog.Log.Error(ex.Message);
+                return;
             }
             Task.Run(() => AcceptTCPClients());
         }

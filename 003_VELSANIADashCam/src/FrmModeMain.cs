@@ -61,6 +61,7 @@ namespace VELSANIA.DashCam
         {
             try
             {
+                requestModel.Page = 1;
                 BindDeviceMode();
             }
             catch (Exception ex)
@@ -86,11 +87,13 @@ namespace VELSANIA.DashCam
         }
 
         /// <summary>
-        /// async void: exceptions thrown after the first await are not caught by the callers' try
-        /// blocks.
+        /// async void: a failed request is caught and logged here, as the callers' try blocks
+        /// cannot see exceptions thrown after the first await.
         /// </summary>
         private async void BindDeviceMode()
         {
+            try
+            {
             var _httpClientFactory = _serviceProvider.GetService<IHttpClientFactory>();
             string mode = txtMode.Text;
             // An empty filter is sent as the "$$" sentinel instead of an empty string; typed text
@@ -115,6 +118,11 @@ namespace VELSANIA.DashCam
             requestModel.PageSize = deviceModeModel.PageSize;
             requestModel.TotalCount = deviceModeModel.TotalItems;
             requestModel.TotalPages = deviceModeModel.TotalPages;
+            }
+            catch (Exception ex)
+            {
+                Log.Error(ex.Message);
+            }
 
         }
         private void btnFirst_Click(object sender, EventArgs e)
@@ -271,7 +279,16 @@ namespace VELSANIA.DashCam
                     };
                     // A false result is read as the model still being referenced by orders, which
                     // is the only failure message shown.
-                    bool result2 = await _deviceService.DeleteDeviceModeAsync(_httpClientFactory, token, requestModel);
+                    bool result2;
+                    try
+                    {
+                        result2 = await _deviceService.DeleteDeviceModeAsync(_httpClientFactory, token, requestModel);
+                    }
+                    catch (Exception ex)
+                    {
+                        Log.Error(ex.Message);
+                        return;
+                    }
                     if (result2)
                     {
                         MessageBox.Show("删除成功!", "提示");

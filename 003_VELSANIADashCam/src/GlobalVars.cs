@@ -87,7 +87,7 @@ namespace VELSANIA.DashCam
                 }
                 else if (isInSection && trimmedLine.StartsWith(key + "="))
                 {
-                    return trimmedLine.Split('=')[1].Trim();
+                    return trimmedLine.Split(new[] { '=' }, 2)[1].Trim();
                 }
                 else if (isInSection && trimmedLine.StartsWith("["))
                 {

@@ -304,6 +304,8 @@ namespace VELSANIA.DashCam
             this.LocationChanged += handler;
 
 
+            try
+            {
             var webResult = await GetToken(txtName.Text.Trim(), txtPassword.Text);
             List<KeyValuePair<string, string>> pairAccessToken = webResult.Where(d => d.Key.Equals("access_token")).ToList();
             if (pairAccessToken.Count > 0 && await sumitPCInfo(pairAccessToken.FirstOrDefault().Value) == true)
@@ -367,6 +369,15 @@ namespace VELSANIA.DashCam
             else
             {
                 MessageBox.Show("登录失败,请检测用户名和密码!", "提示");
+            }
+            }
+            finally
+            {
+                this.LocationChanged -= handler;
+                if (!SplashScreen.IsDisposed)
+                {
+                    SplashScreen.Close();
+                }
             }
         }
 

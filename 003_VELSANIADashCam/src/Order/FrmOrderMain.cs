@@ -119,6 +119,7 @@ namespace VELSANIA.DashCam.Order
                 // lblOrderMonth is hidden. It carries the selected month into the request's
                 // OrderDate.
                 this.lblOrderMonth.Text = selectedNode.Text;
+                requestModel.Page = 1;
                 BindData();
                 this.treeLeft.ResumeLayout();
             }
@@ -154,6 +155,7 @@ namespace VELSANIA.DashCam.Order
         {
             try
             {
+                requestModel.Page = 1;
                 BindData();
             }
             catch (Exception ex)
@@ -184,48 +186,55 @@ namespace VELSANIA.DashCam.Order
 
         private async void BindData()
         {
-            var user = await this._userInfoService.GetUserInfo();
-            if (user != null)
+            try
             {
-                token = user.AccessToken!;
-                //绑定表格数据
-                var factory = _serviceProvider.GetService<IHttpClientFactory>()!;
-
-                // An empty search box is never sent as an empty string; "$$" is sent as the order
-                // number in its place.
-                this.requestModel.OrderNo = this.txtName.Text == "" ? "$$" : this.txtName.Text;
-                this.requestModel.OrderDate = this.lblOrderMonth.Text;
-                this.requestModel.Token = this.token;
-                // A missing "DefalutPageSize" setting converts to 0.
-                this.requestModel.PageSize = Convert.ToInt32(_configuration["DefalutPageSize"]);
-                var pageOrderData = await this._orderService.GetOrderPagedAsync(factory, token, requestModel);
-
-                dtGridView.AutoGenerateColumns = false;
-                if (GlobalVars.onlyShowMyData == true)
+                var user = await this._userInfoService.GetUserInfo();
+                if (user != null)
                 {
-                    // This filter runs on the rows of the page the service already returned. A
-                    // page can show fewer rows than the page size, and the labels below still show
-                    // the service's totals for all creators. Names are compared without regard to
-                    // case.
-                    dtGridView.DataSource = pageOrderData.Data.Where(t => t.CreatedBy.ToLower() == user.UserName.ToLower()).ToList();
-                }
-                else
-                {
-                    dtGridView.DataSource = pageOrderData.Data;
-                }
+                    token = user.AccessToken!;
+                    //绑定表格数据
+                    var factory = _serviceProvider.GetService<IHttpClientFactory>()!;
 
-                //绑定分页数据
-                lblPageSize.Text = pageOrderData.PageSize.ToString();
-                lblTotalPage.Text = pageOrderData.TotalPages.ToString();
-                lblTotalCount.Text = pageOrderData.TotalItems.ToString();
-                txtCurrentPage.Text = pageOrderData.PageIndex.ToString();
-                // Paging state is copied back from the service's reply so the buttons compare
-                // against the page and totals it actually used. PageSize is read from
-                // configuration again on the next load.
-                requestModel.Page = pageOrderData.PageIndex;
-                requestModel.PageSize = pageOrderData.PageSize;
-                requestModel.TotalCount = pageOrderData.TotalItems;
-                requestModel.TotalPages = pageOrderData.TotalPages;
+                    // An empty search box is never sent as an empty string; "$$" is sent as the order
+                    // number in its place.
+                    this.requestModel.OrderNo = this.txtName.Text == "" ? "$$" : this.txtName.Text;
+                    this.requestModel.OrderDate = this.lblOrderMonth.Text;
+                    this.requestModel.Token = this.token;
+                    // A missing "DefalutPageSize" setting converts to 0.
+                    this.requestModel.PageSize = Convert.ToInt32(_configuration["DefalutPageSize"]);
+                    var pageOrderData = await this._orderService.GetOrderPagedAsync(factory, token, requestModel);
+
+                    dtGridView.AutoGenerateColumns = false;
+                    if (GlobalVars.onlyShowMyData == true)
+                    {
+                        // This filter runs on the rows of the page the service already returned. A
+                        // page can show fewer rows than the page size, and the labels below still show
+                        // the service's totals for all creators. Names are compared without regard to
+                        // case.
+                        dtGridView.DataSource = pageOrderData.Data.Where(t => t.CreatedBy.ToLower() == user.UserName.ToLower()).ToList();
+                    }
+                    else
+                    {
+                        dtGridView.DataSource = pageOrderData.Data;
+                    }
+
+                    //绑定分页数据
+                    lblPageSize.Text = pageOrderData.PageSize.ToString();
+                    lblTotalPage.Text = pageOrderData.TotalPages.ToString();
+                    lblTotalCount.Text = pageOrderData.TotalItems.ToString();
+                    txtCurrentPage.Text = pageOrderData.PageIndex.ToString();
+                    // Paging state is copied back from the service's reply so the buttons compare
+                    // against the page and totals it actually used. PageSize is read from
+                    // configuration again on the next load.
+                    requestModel.Page = pageOrderData.PageIndex;
+                    requestModel.PageSize = pageOrderData.PageSize;
+                    requestModel.TotalCount = pageOrderData.TotalItems;
+                    requestModel.TotalPages = pageOrderData.TotalPages;
+                }
+            }
+            catch (Exception ex)
+            {
+                Log.Error(ex.Message);
             }
         }
 
@@ -316,9 +325,8 @@ namespace VELSANIA.DashCam.Order
 
         private void txtCurrentPage_KeyPress(object sender, KeyPressEventArgs e)
         {
-            // Only Backspace and the digits 1 to 9 get through. Every other key, '0' included, is
-            // dropped.
-            if (e.KeyChar != (char)Keys.Back && !(e.KeyChar > '0' && e.KeyChar <= '9'))
+            // Only Backspace and the digits 0 to 9 get through. Every other key is dropped.
+            if (e.KeyChar != (char)Keys.Back && !(e.KeyChar >= '0' && e.KeyChar <= '9'))
             {
                 e.Handled = true;
             }

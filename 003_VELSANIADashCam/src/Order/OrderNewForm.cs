@@ -279,6 +279,8 @@ namespace VELSANIA.DashCam.Order
 
         private async void AddOrder(IHttpClientFactory httpClientFactory)
         {
+            try
+            {
             // DeliveryDate is sent as the picker text in yyyy-MM-dd form. DeviceModeId comes from
             // the ValueMember "Id" of the selected model.
             var model = new OrderPostModel
@@ -304,10 +306,17 @@ namespace VELSANIA.DashCam.Order
             {
                 MessageBox.Show("添加失败!", "提示");
             }
+            }
+            catch (Exception ex)
+            {
+                Log.Error(ex.Message);
+            }
         }
 
         private async void EditOrder(IHttpClientFactory httpClientFactory)
         {
+            try
+            {
             // Status is written back as the selected position in cmbStatus, the reverse of the
             // mapping in BindData.
             var model = new OrderEditPostModel
@@ -332,6 +341,11 @@ namespace VELSANIA.DashCam.Order
             else
             {
                 MessageBox.Show("修改失败!", "提示");
+            }
+            }
+            catch (Exception ex)
+            {
+                Log.Error(ex.Message);
             }
         }
 

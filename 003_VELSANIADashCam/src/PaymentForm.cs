@@ -861,6 +861,11 @@ public class PaymentForm : Form
             return;
         }
 
+        // The timer is paused while the query runs so ticks do not overlap, and resumed afterwards
+        // only if it still belongs to the current order.
+        System.Windows.Forms.Timer? timer = _pollTimer;
+        timer?.Stop();
+
         try
         {
             var detail =
@@ -884,6 +889,9 @@ public class PaymentForm : Form
             // 查询订单失败静默重试，不影响继续轮询
             Log.Error("查询充值订单状态失败: " + ex.Message);
         }
+
+        if (timer != null && timer == _pollTimer)
+            timer.Start();
     }
 
     private void StopPolling()

@@ -127,6 +127,7 @@ public partial class FrmProcessMain : Form
         var treenode = treeLeft.SelectedNode;        
         // lblSolutionId is the single source of the line id for BindData, add and edit.
         lblSolutionId.Text = treenode.Tag.ToString().Split(";")[0];
+        requestModel.Page = 1;
         BindData();
         treeLeft.ResumeLayout();
     }
@@ -150,6 +151,7 @@ public partial class FrmProcessMain : Form
     {
         try
         {
+            requestModel.Page = 1;
             BindData();
         }
         catch (Exception ex)
@@ -189,6 +191,8 @@ public partial class FrmProcessMain : Form
     /// </summary>
     private async void BindData()
     { 
+        try
+        {
         var userinfo = await _userInfoService.GetUserInfo();
         if (userinfo != null)
         {
@@ -218,6 +222,11 @@ public partial class FrmProcessMain : Form
             requestModel.TotalCount = listpaged.TotalItems;
             requestModel.TotalPages = listpaged.TotalPages;
 
+        }
+        }
+        catch (Exception ex)
+        {
+            Log.Error(ex.Message);
         }
     }
 

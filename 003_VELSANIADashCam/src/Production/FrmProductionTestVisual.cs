@@ -249,10 +249,17 @@ namespace VELSANIA.DashCam.Production
                     {
                         System.Xml.XmlDocument xmldoc = new System.Xml.XmlDocument();
                         // With no resolver, external entities and DTDs are not fetched while the
-                        // serial payload is parsed. A payload that is not well-formed XML makes
-                        // LoadXml throw inside this async void method.
+                        // serial payload is parsed. A payload that is not well-formed XML is
+                        // ignored.
                         xmldoc.XmlResolver = null;
-                        xmldoc.LoadXml(message);
+                        try
+                        {
+                            xmldoc.LoadXml(message);
+                        }
+                        catch (System.Xml.XmlException)
+                        {
+                            return;
+                        }
                         var ss2 = "Function/String";
                         var ss3 = xmldoc.SelectSingleNode(ss2);
                         if (ss3 != null)

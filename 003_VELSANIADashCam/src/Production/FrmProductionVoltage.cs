@@ -89,10 +89,12 @@ public class FrmProductionVoltage : Form
 
     /// <summary>
     /// This is async void, so the callers' try blocks catch only exceptions thrown before the first
-    /// await. Later failures escape to the UI thread.
+    /// await. Later failures are caught and logged here.
     /// </summary>
     private async void BindData()
     {
+        try
+        {
         // The token is refreshed on every bind, so each page request uses the current user's
         // token.
         var user = await _userInfoService.GetUserInfo();
@@ -134,6 +136,11 @@ public class FrmProductionVoltage : Form
             requestModel.TotalCount = result.TotalItems;
             requestModel.TotalPages = result.TotalPages;
         }
+        }
+        catch (Exception ex)
+        {
+            Log.Error(ex.Message);
+        }
     }
 
     private async void BindOrder(string processName)
@@ -143,6 +150,11 @@ public class FrmProductionVoltage : Form
         {
             var httpClientFactory = _serviceProvider.GetService<IHttpClientFactory>();
             var orderid = Convert.ToInt32(lblOrderId.Text);
+            var user = await _userInfoService.GetUserInfo();
+            if (user != null)
+            {
+                token = user.AccessToken;
+            }
             var order = await _orderService.GetOrderDetailAsync(httpClientFactory,token, orderid);
             if (order != null)
             {

@@ -132,13 +132,20 @@ namespace VELSANIA.DashCam.Production
             {
                 if (!closed)
                 {
-                    this.BeginInvoke(new MethodInvoker(() =>
+                    try
                     {
-                        if (this.label2 != null)
+                        this.BeginInvoke(new MethodInvoker(() =>
                         {
-                            this.label2.Text = "测试倒计时：" + leavetime;
-                        }
-                    }));
+                            if (this.label2 != null)
+                            {
+                                this.label2.Text = "测试倒计时：" + leavetime;
+                            }
+                        }));
+                    }
+                    catch (InvalidOperationException)
+                    {
+                        // The window closed between the check and the post; nothing to update.
+                    }
                 }
             }
         }

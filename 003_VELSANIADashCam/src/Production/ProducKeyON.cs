@@ -225,7 +225,15 @@ namespace VELSANIA.DashCam.Production
                     XmlDocument xd = new XmlDocument();
                     // The message must be XML with a Function/String node. It passes only when
                     // that node's text equals ListenValue exactly.
-                    xd.LoadXml(message);
+                    try
+                    {
+                        xd.LoadXml(message);
+                    }
+                    catch (XmlException er)
+                    {
+                        Log.Error(er.Message);
+                        return;
+                    }
                     string REF_NODES = "Function/String";
                     XmlNode cnode = xd.SelectSingleNode(REF_NODES);
                     if (cnode != null)

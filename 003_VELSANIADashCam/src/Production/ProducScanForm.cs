@@ -386,9 +386,9 @@ namespace VELSANIA.DashCam.Production
 
                 for (int i = ScamIPStart; i <= ScamIPStart + ScamNum; i++)
                 {
-                    // frm is set to null when the form closes, which is the only way these loops
-                    // stop early.
-                    if (frm == null)
+                    // frm is set to null when the form closes, and stopScam is set while barcodes
+                    // are being entered; either stops this loop early.
+                    if (frm == null || stopScam)
                     {
                         break;
                     }
@@ -577,11 +577,14 @@ namespace VELSANIA.DashCam.Production
         }
         private async void getDeviceID(string IP)
         {
-            // TestIPList marks IPs with a request in flight so the scan loops skip them; Add
-            // throws if the same IP is already present, so an IP must be removed before it can be
-            // probed again.
+            // TestIPList marks IPs with a request in flight so the scan loops skip them; an IP
+            // already present is not probed again until it has been removed.
             lock (TestIPList)
             {
+                if (TestIPList.ContainsKey(IP))
+                {
+                    return;
+                }
                 TestIPList.Add(IP, IP);
             }
             // pingcount is incremented from pool threads without a lock; the range scan restarts
@@ -730,14 +733,6 @@ namespace VELSANIA.DashCam.Production
                             }
                             j++;
                         }
-                        if (!IsSocketScam)
-                        {
-                            stopScam = false;
-                            await Task.Run(async () =>
-                            {
-                                EnumComputers();
-                            });
-                        }
 
                     }
                 }
@@ -747,6 +742,14 @@ namespace VELSANIA.DashCam.Production
                     MyDelegate aa = new(updateBarNo);
                     this.BeginInvoke(aa, new LocalDevice { DeviceIP = deviceIP, DeviceID = deviceId, DeviceBarNo = p.BarCode });
                     BindData();
+                }
+                if (!IsSocketScam)
+                {
+                    stopScam = false;
+                    await Task.Run(async () =>
+                    {
+                        EnumComputers();
+                    });
                 }
             }
         }

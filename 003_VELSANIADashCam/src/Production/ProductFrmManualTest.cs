@@ -211,14 +211,17 @@ namespace VELSANIA.DashCam.Production
                     ThreadPool.QueueUserWorkItem(state =>
                     {
                         Thread.Sleep(1000);
-                        this.BeginInvoke((Action)(() =>
+                        if (closed == false)
                         {
-                            btn1.Enabled = true;
-                            btn2.Enabled = false;
-                            FormResult = DialogResult.OK;
-                            this.Close();
-                            _callback?.Invoke("Close");
-                        }));
+                            this.BeginInvoke((Action)(() =>
+                            {
+                                btn1.Enabled = true;
+                                btn2.Enabled = false;
+                                FormResult = DialogResult.OK;
+                                this.Close();
+                                _callback?.Invoke("Close");
+                            }));
+                        }
                     });
                 }
                 if (t3 != null)
@@ -247,9 +250,10 @@ namespace VELSANIA.DashCam.Production
             if (closed == false)
             {
                 curcheck++;
-                // ListenValue must have the form "key=value". Without an "=", index 1 throws on
-                // the timer thread.
-                string result = AutoTestCMD(IP, checkcmd, myCmd.ListenValue.Split("=")[0].Trim(), myCmd.ListenValue.Split("=")[1].Trim());
+                // ListenValue has the form "key=value". Without an "=" there is nothing to grade,
+                // so the poll gives "-1" and the countdown unlocks the buttons.
+                string[] listenParts = myCmd.ListenValue.Split("=");
+                string result = listenParts.Length > 1 ? AutoTestCMD(IP, checkcmd, listenParts[0].Trim(), listenParts[1].Trim()) : "-1";
                 // The listen timer ticks every 2 s, so this keeps checking while less than
                 // checktime seconds have passed. With checktime 10, ticks 1 to 4 only act on a
                 // pass. On tick 5 the timer stops and the result is final.
@@ -400,12 +404,15 @@ namespace VELSANIA.DashCam.Production
                         {
                             // Holds the verdict on screen for a second before the dialog closes.
                             Thread.Sleep(1000);
-                            this.BeginInvoke((Action)(() =>
+                            if (closed == false)
                             {
-                                FormResult = DialogResult.No;
-                                this.Close();
-                                _callback?.Invoke("Close");
-                            }));
+                                this.BeginInvoke((Action)(() =>
+                                {
+                                    FormResult = DialogResult.No;
+                                    this.Close();
+                                    _callback?.Invoke("Close");
+                                }));
+                            }
                         });
                     }
                     else if (result == "1")
@@ -415,12 +422,15 @@ namespace VELSANIA.DashCam.Production
                         ThreadPool.QueueUserWorkItem(state =>
                         {
                             Thread.Sleep(1000);
-                            this.BeginInvoke((Action)(() =>
+                            if (closed == false)
                             {
-                                FormResult = DialogResult.OK;
-                                this.Close();
-                                _callback?.Invoke("Close");
-                            }));
+                                this.BeginInvoke((Action)(() =>
+                                {
+                                    FormResult = DialogResult.OK;
+                                    this.Close();
+                                    _callback?.Invoke("Close");
+                                }));
+                            }
                         });
                     }
                 }
@@ -1394,7 +1404,15 @@ namespace VELSANIA.DashCam.Production
                 {
                     XmlDocument document = new XmlDocument();
                     // XML remote keys carry the key name in Function/String.
-                    document.LoadXml(message);
+                    try
+                    {
+                        document.LoadXml(message);
+                    }
+                    catch (XmlException ex)
+                    {
+                        Log.Error(ex.Message);
+                        return;
+                    }
                     string stringNodePath = "Function/String";
                     XmlNode rootNode = document.SelectSingleNode(stringNodePath);
                     if (rootNode != null)

@@ -802,7 +802,8 @@ namespace VELSANIA.DashCam.Production
                             {
                                 await System.Threading.Tasks.Task.Delay(500);
                                 result4 = "成功";
-                                flowLayoutPanel1.Controls.Clear();
+                                if (IsHandleCreated)
+                                    BeginInvoke(new MethodInvoker(() => flowLayoutPanel1.Controls.Clear()));
                                 showautotestResult(deviceIP, item.Key, "成功", "通过");
                             }
                             else
@@ -1315,12 +1316,17 @@ namespace VELSANIA.DashCam.Production
 
 
             // 把查找到的所有设备展示出来
-            var wifiArr = DevWifiList.Keys;
+            List<KeyValuePair<string, DevWifi>> wifiArr;
+            lock (lockerCheck)
+            {
+                wifiArr = DevWifiList.ToList();
+            }
 
             Log.Information("找到机器SSID 个数 " + wifiArr.Count);
-            foreach (string ssid in wifiArr)
+            foreach (var pair in wifiArr)
             {
-                var wifi = DevWifiList[ssid];
+                string ssid = pair.Key;
+                var wifi = pair.Value;
                 TreeNode wifiNode = new TreeNode(ssid + " 信号:" + wifi.Signal);
                 // Signal maps to an icon as follows: above -60 is image 1, above -70 is image 2,
                 // anything else is image 3. For example, -55 gives 1, -65 gives 2 and -75 gives 3.
@@ -1353,6 +1359,8 @@ namespace VELSANIA.DashCam.Production
                 {
                     if ((info != null) && info.SSID.Contains(wifipre))// 1.要求是同样wifi前缀
                     {
+                        lock (lockerCheck)
+                        {
                         if (DevWifiList.ContainsKey(info.SSID))
                         {
                             // Magnitudes are compared. With wifidb at -60, a reading of -65 gives
@@ -1386,6 +1394,7 @@ namespace VELSANIA.DashCam.Production
                                     }
                                 }
                             }
+                        }
                         }
                     }
                 }
@@ -1736,6 +1745,7 @@ namespace VELSANIA.DashCam.Production
                                                             labeldeviceNo1.Text = ssid;
                                                             labelresult.Text = "正在测试";
                                                             upload = false;
+                                                            lastTestResult = "";
                                                         }));
 
                                                     System.Threading.Tasks.Task.Run(() => DoTestGrid1(testip, ssid));// 开始测试
@@ -1767,6 +1777,7 @@ namespace VELSANIA.DashCam.Production
             }
 
             await System.Threading.Tasks.Task.Delay(2 * 1000);
+            if (stopScam) return;
             // The next pass is scheduled after the delay, not on a timer, so passes never overlap.
             await System.Threading.Tasks.Task.Run(() => CheckDoConnetWifiAndTest());             
         }
@@ -2736,7 +2747,7 @@ namespace VELSANIA.DashCam.Production
             CloseManualTestPopup();
             // Nothing has been queued for this device yet, so the last summary is submitted again.
             // If that fails, the station stays on this device.
-            if (!upload)
+            if (!upload && lastTestResult != "")
             {
                 // 重试提交
                 if (!await SubmittoService(lastIsPass, lastTestResult))

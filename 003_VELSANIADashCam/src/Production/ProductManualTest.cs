@@ -208,9 +208,9 @@ namespace VELSANIA.DashCam.Production
             if (this.IsHandleCreated && !closed)
             {
                 curcheck += 1;
-                // A ListenValue without "=" throws here on the timer thread, and nothing in this
-                // method catches it.
-                string result = AutoTestCMD(IP, checkcmd, myCmd.ListenValue.Split("=")[0].Trim(), myCmd.ListenValue.Split("=")[1].Trim());
+                // A ListenValue without "=" has nothing to grade, so the poll gives "-1".
+                string[] listenParts = myCmd.ListenValue.Split("=");
+                string result = listenParts.Length > 1 ? AutoTestCMD(IP, checkcmd, listenParts[0].Trim(), listenParts[1].Trim()) : "-1";
 
                 if (curcheck * 2 < checktime)
                 {
@@ -366,10 +366,13 @@ namespace VELSANIA.DashCam.Production
                         System.Threading.ThreadPool.QueueUserWorkItem(st =>
                         {
                             System.Threading.Thread.Sleep(1000);
-                            this.BeginInvoke(new Action(() =>
+                            if (this.IsHandleCreated && !closed)
                             {
-                                this.DialogResult = DialogResult.No;
-                            }));
+                                this.BeginInvoke(new Action(() =>
+                                {
+                                    this.DialogResult = DialogResult.No;
+                                }));
+                            }
                         });
                     }
                     else if (result == "1")
@@ -379,10 +382,13 @@ namespace VELSANIA.DashCam.Production
                         System.Threading.ThreadPool.QueueUserWorkItem(st =>
                         {
                             System.Threading.Thread.Sleep(1000);
-                            this.BeginInvoke(new Action(() =>
+                            if (this.IsHandleCreated && !closed)
                             {
-                                this.DialogResult = DialogResult.OK;
-                            }));
+                                this.BeginInvoke(new Action(() =>
+                                {
+                                    this.DialogResult = DialogResult.OK;
+                                }));
+                            }
                         });
                     }
                 }

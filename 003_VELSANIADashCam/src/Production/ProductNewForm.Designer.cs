@@ -154,7 +154,7 @@ namespace VELSANIA.DashCam.Production
         {
             var product = new ProductPostModel
             {
-                OrderId = Convert.ToInt32(lblId.Text),
+                OrderId = string.IsNullOrEmpty(lblId.Text) ? 0 : Convert.ToInt32(lblId.Text),
                 BarCode = txtBarCode.Text,
                 ProductId = txtProductId.Text
             };
@@ -342,7 +342,7 @@ namespace VELSANIA.DashCam.Production
         {
             var product = new ProductPostModel
             {
-                OrderId = Convert.ToInt32(lblId.Text),
+                OrderId = string.IsNullOrEmpty(lblId.Text) ? 0 : Convert.ToInt32(lblId.Text),
                 BarCode = txtBarCode.Text,
                 ProductId = txtProductId.Text
             };

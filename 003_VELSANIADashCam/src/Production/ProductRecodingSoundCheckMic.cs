@@ -414,11 +414,12 @@ namespace VELSANIA.DashCam.Production
                 }
                 else
                 {
-                    this.BeginInvoke(new MethodInvoker(() =>
-                    {
-                        this.btn1.Enabled = false;
-                        this.btn2.Enabled = true;
-                    }));
+                    if (this.IsHandleCreated && !closed)
+                        this.BeginInvoke(new MethodInvoker(() =>
+                        {
+                            this.btn1.Enabled = false;
+                            this.btn2.Enabled = true;
+                        }));
                 }
 
 
@@ -864,7 +865,14 @@ namespace VELSANIA.DashCam.Production
                 if (int.Parse(fetchType) == Convert.ToInt32(FetchType.ByXml))
                 {
                     XmlDocument xml1 = new XmlDocument();
-                    xml1.LoadXml(message);
+                    try
+                    {
+                        xml1.LoadXml(message);
+                    }
+                    catch (XmlException)
+                    {
+                        return;
+                    }
                     string commondstr = "Function/String";
                     XmlNode node = xml1.SelectSingleNode(commondstr);
                     if (node != null)   // 节点非空

@@ -307,10 +307,10 @@ namespace VELSANIA.DashCam.Production
                 request.Timeout = 3000;
                 response = request.GetResponse() as HttpWebResponse;
 
-                Stream responseStream = response.GetResponseStream();
+                using Stream responseStream = response.GetResponseStream();
 
                 //创建本地文件写入流
-                Stream stream = new FileStream(path, FileMode.Create);
+                using Stream stream = new FileStream(path, FileMode.Create);
 
                 byte[] bArr = new byte[1024];
 
@@ -376,6 +376,7 @@ namespace VELSANIA.DashCam.Production
                 {
                     // The finished device is dropped so that PlayOnlineAudio can create a fresh
                     // one for the next pass.
+                    this.outputDevice.Dispose();
                     this.outputDevice = null;
                 }
 
@@ -410,6 +411,7 @@ namespace VELSANIA.DashCam.Production
                 // Hooking PlaybackStopped is what makes the recording repeat; see
                 // OnPlaybackStopped.
                 this.outputDevice.PlaybackStopped += OnPlaybackStopped;
+                this.outputDevice.PlaybackStopped += (s, a) => waveStream.Dispose();
                 this.outputDevice.Play();
 
 

@@ -242,7 +242,13 @@ namespace VELSANIA.DashCam.Production
                                 }
                             }));
                         }
-                        ((System.Threading.Timer)o).Change(-1, -1);
+                        try
+                        {
+                            ((System.Threading.Timer)o).Change(-1, -1);
+                        }
+                        catch (ObjectDisposedException)
+                        {
+                        }
                         ((System.Threading.Timer)o).Dispose();
                         o = null;
                         return;
@@ -250,7 +256,13 @@ namespace VELSANIA.DashCam.Production
                 }
                 else
                 {
-                    ((System.Threading.Timer)o).Change(-1, -1);
+                    try
+                    {
+                        ((System.Threading.Timer)o).Change(-1, -1);
+                    }
+                    catch (ObjectDisposedException)
+                    {
+                    }
                     ((System.Threading.Timer)o).Dispose();
                     o = null;
                     // Only "0" ends in a fail. A "-1" result at this point leaves the buttons as
@@ -909,7 +921,15 @@ namespace VELSANIA.DashCam.Production
                 if (int.Parse(fetchType) == Convert.ToInt32(FetchType.ByXml))
                 {
                     System.Xml.XmlDocument objxmldoc = new System.Xml.XmlDocument();
-                    objxmldoc.LoadXml(message);
+                    try
+                    {
+                        objxmldoc.LoadXml(message);
+                    }
+                    catch (System.Xml.XmlException ee)
+                    {
+                        Serilog.Log.Error(ee.Message);
+                        return;
+                    }
                     string tempstr = "Function/" + "String";
                     System.Xml.XmlNode selectNode = objxmldoc.SelectSingleNode(tempstr);
                     if (selectNode != null)

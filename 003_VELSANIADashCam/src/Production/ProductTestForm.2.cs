@@ -123,7 +123,7 @@ namespace VELSANIA.DashCam.Production
                             {
                                 await Task.Run(() =>
                                 {
-                                    AutoTestCMD(httpip, cmdlists[i], "", "", "");
+                                    try { AutoTestCMD(httpip, cmdlists[i], "", "", ""); } catch { }
                                     return Task.CompletedTask;
                                 });
                             }
@@ -206,7 +206,7 @@ namespace VELSANIA.DashCam.Production
                                 {
                                     await Task.Run(() =>
                                     {
-                                        AutoTestCMD(httpip, cmdlist[i], "", "", "");
+                                        try { AutoTestCMD(httpip, cmdlist[i], "", "", ""); } catch { }
                                         return Task.CompletedTask;
                                     });
                                 }
@@ -596,7 +596,7 @@ namespace VELSANIA.DashCam.Production
                         for (int i = 0; i < array.Length; i++)
                         {
                             string x = array[i];
-                            if (x.ToUpper().Contains(QueryDeviceIDKey.ToUpper()))
+                            if (x.ToUpper().Contains(cmdKey.ToUpper()))
                             {
                                 if (x.Split("=")[1].Trim() == okValue)
                                 {
@@ -607,7 +607,7 @@ namespace VELSANIA.DashCam.Production
                                     return "0";
                                 }
                             }
-                            return "0";
+                            continue;
                         }
                         return "0";
                     }

@@ -482,6 +482,10 @@ namespace VELSANIA.DashCam.Production
             // The sum is always divided by 3, whatever was read. For example, readings 3.6, 3.7
             // and 3.8 give 3.7.
             decimal r = sumnum / 3;
+            if (string.IsNullOrEmpty(okValue))
+            {
+                return "1;" + r.ToString();
+            }
             if (okValue.Substring(0, 1) == ">")
             {
                 if (r >= Convert.ToDecimal(okValue.Substring(1, okValue.Length - 1)))

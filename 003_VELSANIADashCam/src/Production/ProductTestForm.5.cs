@@ -329,9 +329,16 @@ namespace VELSANIA.DashCam.Production
                 // A null resolver stops the parser from fetching external entities or DTDs named
                 // in a device's XML.
                 doc.XmlResolver = null;
-                // LoadXml throws on text that is not XML, and the exception escapes this async
-                // void handler.
-                doc.LoadXml(message);
+                // LoadXml throws on text that is not XML; such a message is logged and dropped.
+                try
+                {
+                    doc.LoadXml(message);
+                }
+                catch (XmlException ex)
+                {
+                    Serilog.Log.Error(ex.Message);
+                    return;
+                }
                 string nodeXpath = "Function/String";
                 XmlNode node  = doc.SelectSingleNode(nodeXpath);
                 if (node != null)

@@ -151,7 +151,7 @@ namespace VELSANIA.DashCam.Production
             {
                 for (int j = 0; j < colsN; j++)
                 {
-                    if (r.Match(ipGridView.Rows[i].Cells[j].Value.ToString()).Success)
+                    if (ipGridView.Rows[i].Cells[j].Value != null && r.Match(ipGridView.Rows[i].Cells[j].Value.ToString()).Success)
                     {
                         ipGridView.CurrentCell = ipGridView[j, i];
                         MouseEventArgs mea = new MouseEventArgs(MouseButtons.None, 0, 0, 0, 0);

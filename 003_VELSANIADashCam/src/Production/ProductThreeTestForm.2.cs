@@ -662,9 +662,9 @@ namespace VELSANIA.DashCam.Production
                         var lines = responseBody.Split("\n");
                         foreach (var item in lines)
                         {
-                            // Only the first line is ever checked: if it doesn't contain the key
-                            // the loop returns "0" at once instead of moving on.
-                            if (item.ToUpper().Contains(QueryDeviceIDKey.ToUpper()))
+                            // Lines without the command key are skipped; the first line that
+                            // contains it decides the result.
+                            if (item.ToUpper().Contains(cmdKey.ToUpper()))
                             {
                                 if (item.Split("=")[1].Trim() == okValue)
                                     return ("1");
@@ -672,7 +672,7 @@ namespace VELSANIA.DashCam.Production
                                     return ("0");
                             }
                             else
-                                return ("0");
+                                continue;
                         }
                         return ("0");
                     }

@@ -156,9 +156,9 @@ namespace VELSANIA.DashCam.Production
                                     t.ProductId == product).Result;
 
                                 foreach (var item in removeList){
-                                    // The returned task is not awaited inside the lock, so the
-                                    // delete may still be running when the lock is released.
-                                    _localTestResultService.DeleteLocalTestResultAsync(item.Id);
+                                    // The returned task is waited on synchronously inside the lock,
+                                    // so each delete finishes before the next one starts.
+                                    _localTestResultService.DeleteLocalTestResultAsync(item.Id).Wait();
 
                                 }
                                 if (deviceResult != null)

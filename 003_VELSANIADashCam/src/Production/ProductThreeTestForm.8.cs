@@ -74,6 +74,7 @@ namespace VELSANIA.DashCam.Production
                     }
                     catch (Exception)
                     {
+                        ret = false;
                         AutoClosingMessageBox.Show($"这个机器自动测试指令出错:{item.SendCmd}", "提示", 3000);
                     }
                     var version = "";
@@ -85,8 +86,8 @@ namespace VELSANIA.DashCam.Production
                         ret1 = ret1.Split(";")[0].Trim();
                     }
 
-                    // Results other than "0" or "1", including the empty string after a caught
-                    // exception, are neither saved nor counted against the device.
+                    // Results other than "0" or "1" are neither saved nor counted here; a caught
+                    // exception has already marked the run as failed.
                     if (ret1 == "0" || ret1 == "1")
                     {
                         // Once any command returns "0", ret stays false for the rest of the run; a

@@ -700,10 +700,15 @@ namespace VELSANIA.DashCam.Production
                     {
                         if (ifetchType == Convert.ToInt32(FetchType.ByXml))//xml
                         {
-                            // The XML reply is parsed without trimming text after the root. Each
+                            // Text after the closing "</Function>" tag is dropped before parsing. Each
                             // reading adds 1 when the node equals okValue, so the average is the
                             // fraction of matching readings. With three matches out of five, the
                             // average is 0.6.
+                            int number = returnParams.IndexOf("</Function>");
+                            if (number >= 0)
+                            {
+                                returnParams = returnParams.Substring(0, number + "</Function>".Length);
+                            }
                             XmlDocument ddoc = new XmlDocument();
                             ddoc.LoadXml(returnParams);
                             string retcmdparams = "Function/" + cmdKey;
@@ -768,7 +773,11 @@ namespace VELSANIA.DashCam.Production
             // average of 12.
             decimal returnRes = SumNum / 5;
             // The same ">" and "<" rules apply here, with inclusive bounds, to the average.
-            if (okValue.Substring(0, 1) == ">")
+            if (string.IsNullOrEmpty(okValue))
+            {
+                return "1;" + returnRes.ToString();
+            }
+            else if (okValue.Substring(0, 1) == ">")
             {
 
                 if (returnRes >= Convert.ToDecimal(okValue.Substring(1, okValue.Length - 1)))

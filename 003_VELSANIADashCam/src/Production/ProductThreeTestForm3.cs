@@ -475,6 +475,8 @@ namespace VELSANIA.DashCam.Production
 
                 //关闭前排的socker显示
                 mp.Stop();
+                if (_placeholderLabel != null)
+                    this.videoView1.Controls.Remove(_placeholderLabel);
                 _placeholderLabel = new System.Windows.Forms.Label
                 {
                     Text = "🖥️ 切换到外接显示器播放",
@@ -598,6 +600,8 @@ namespace VELSANIA.DashCam.Production
                 mp2.Stop();
                 if (this.extraVLCForm != null)
                     closeextraVLCForm1();
+                if (_placeholderLabe2 != null)
+                    this.videoView2.Controls.Remove(_placeholderLabe2);
                 _placeholderLabe2 = new System.Windows.Forms.Label
                 {
                     Text = "🖥️ 切换到外接显示器播放",
@@ -713,6 +717,8 @@ namespace VELSANIA.DashCam.Production
                 mp3.Stop();
                 if (this.extraVLCForm != null)
                     closeextraVLCForm1();
+                if (_placeholderLabe3 != null)
+                    this.videoView3.Controls.Remove(_placeholderLabe3);
                 _placeholderLabe3 = new System.Windows.Forms.Label
                 {
                     Text = "🖥️ 切换到外接显示器播放",
@@ -809,6 +815,13 @@ namespace VELSANIA.DashCam.Production
             }
             //媒体播放配置桌面
             media.AddOption(":no-audio");
+            if (copymp == null)
+            {
+                //接备用
+                copymp = new LibVLCSharp.Shared.MediaPlayer(libVLC);
+                copymp2 = new LibVLCSharp.Shared.MediaPlayer(libVLC);
+                copymp3 = new LibVLCSharp.Shared.MediaPlayer(libVLC);
+            }
             mp2.Volume = 0;
             videoView2.MediaPlayer = mp2;
             mp2.Play(media);
@@ -859,6 +872,13 @@ namespace VELSANIA.DashCam.Production
             }
             //媒体播放配置桌面
             media.AddOption(":no-audio");
+            if (copymp == null)
+            {
+                //接备用
+                copymp = new LibVLCSharp.Shared.MediaPlayer(libVLC);
+                copymp2 = new LibVLCSharp.Shared.MediaPlayer(libVLC);
+                copymp3 = new LibVLCSharp.Shared.MediaPlayer(libVLC);
+            }
             mp3.Volume = 0;
             videoView3.MediaPlayer = mp3;
             mp3.Play(media);

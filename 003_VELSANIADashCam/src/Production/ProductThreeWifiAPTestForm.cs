@@ -566,9 +566,17 @@ namespace VELSANIA.DashCam.Production
                     lblOder.Text = orderInfo.OrderNo + "订单"; // 设置标签的文本为订单号加上"订单"
                     lblDeviceMode.Text = orderInfo.DeviceModeId.ToString(); // 设置标签的文本为产品型号 id
                     DeviceModel dmodel= await _solutionService.GetDeviceModeDetailAsync(httpClientFactory, token, orderInfo.DeviceModeId);
+                    if (dmodel == null)
+                    {
+                        return;
+                    }
                     // The device mode has to be fetched first, because the solution is looked up
                     // by its SolutionId.
                     SolutionModel smodel= await _solutionService.GetSolutionDetailAsync(httpClientFactory, token, dmodel.SolutionId);
+                    if (smodel == null)
+                    {
+                        return;
+                    }
                     GlobalVars.conncettype = smodel.ConnectType;
                     GlobalVars.FetchType = smodel.FetchType;
                     GlobalVars.scamtype = smodel.ScamType;

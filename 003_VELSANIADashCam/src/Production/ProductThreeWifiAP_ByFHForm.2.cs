@@ -773,8 +773,7 @@ namespace VELSANIA.DashCam.Production
             else
             {
                 if (autoResultAg ==
-                    Convert.ToDecimal(okValue.Substring(1,
-                        okValue.Length - 1)))
+                    Convert.ToDecimal(okValue.TrimStart('=')))
                 {
                     return "1;" + autoResultAg.ToString();
                 }

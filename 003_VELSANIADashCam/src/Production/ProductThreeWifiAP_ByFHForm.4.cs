@@ -40,10 +40,10 @@ namespace VELSANIA.DashCam.Production
                     return;
                 }
             }
-            // Labels are matched with Contains, not equality, and in the fixed order 1, 2, 3. Only
-            // the first label that contains the code gets the reply, even if a later label would
-            // also match.
-            if (labeldeviceNo1.Text.Contains(devicecode))
+            // Labels are matched by the whole code inside their text, not equality, and in the
+            // fixed order 1, 2, 3. Only the first label that holds the code gets the reply, even
+            // if a later label would also match.
+            if (LabelHasCode(labeldeviceNo1.Text, devicecode))
             {
                 // Only the first row whose msgid matches is graded, because the break at the end
                 // of the block stops the loop. Later rows with the same id stay untouched.
@@ -232,12 +232,11 @@ namespace VELSANIA.DashCam.Production
                         }
                         else if (msgid == "32")
                         {
-                            // The button check for id 32 writes its in-progress marker through
-                            // CurrentRow rather than the captured row. Both the marker and the
-                            // reported value follow whichever row is current when they run.
+                            // The button check for id 32 writes its in-progress marker and the
+                            // reported value to the captured row.
                             Invoke(new Action(() =>
                             {
-                                dtGridView1.CurrentRow.Cells["testOK"].Value = "正在测试";
+                                row.Cells["testOK"].Value = "正在测试";
                                 SolutionCmdModel solutionCmdModel = new SolutionCmdModel
                                 {
                                     Id = 0,
@@ -280,7 +279,7 @@ namespace VELSANIA.DashCam.Production
                                         // before the row is graded.
                                         if (result != "close")
                                         {
-                                            dtGridView1.CurrentRow.Cells["testvalue"].Value = result;
+                                            row.Cells["testvalue"].Value = result;
                                         }
                                         row.Cells["testOK"].Value = "通过";
                                         row.Cells["testOK"].Style = style;
@@ -290,7 +289,7 @@ namespace VELSANIA.DashCam.Production
                                     {
                                         if (result != "close")
                                         {
-                                            dtGridView1.CurrentRow.Cells["testvalue"].Value = result;
+                                            row.Cells["testvalue"].Value = result;
                                         }
                                         row.Cells["testOK"].Value = "失败";
                                         row.Cells["testOK"].Style = stylerror;
@@ -644,7 +643,7 @@ namespace VELSANIA.DashCam.Production
                     }
                 }
             }
-            else if (labeldeviceNo2.Text.Contains(devicecode))
+            else if (LabelHasCode(labeldeviceNo2.Text, devicecode))
             {
                 // Unit 2 mirrors unit 1 with "2"-suffixed column names. It uses testip2,
                 // presskeycount2, the productRecodingSoundCheckMicform2, ProducKeyform2 and
@@ -800,11 +799,11 @@ namespace VELSANIA.DashCam.Production
                         }
                         else if (msgid == "32")
                         {
-                            // As for unit 1, the in-progress marker and the key result go through
-                            // dtGridView2.CurrentRow, not the captured row.
+                            // As for unit 1, the in-progress marker and the key result go to the
+                            // captured row.
                             Invoke(new Action(() =>
                             {
-                                dtGridView2.CurrentRow.Cells["testOK2"].Value = "正在测试";
+                                row.Cells["testOK2"].Value = "正在测试";
                                 SolutionCmdModel solutionCmdModel = new SolutionCmdModel
                                 {
                                     Id = 0,
@@ -844,7 +843,7 @@ namespace VELSANIA.DashCam.Production
                                         // other text overwrites "testvalue2".
                                         if (result != "close")
                                         {
-                                            dtGridView2.CurrentRow.Cells["testvalue2"].Value = result;
+                                            row.Cells["testvalue2"].Value = result;
                                         }
                                         row.Cells["testOK2"].Value = "通过";
                                         row.Cells["testOK2"].Style = style;
@@ -854,7 +853,7 @@ namespace VELSANIA.DashCam.Production
                                     {
                                         if (result != "close")
                                         {
-                                            dtGridView2.CurrentRow.Cells["testvalue2"].Value = result;
+                                            row.Cells["testvalue2"].Value = result;
                                         }
                                         row.Cells["testOK2"].Value = "失败";
                                         row.Cells["testOK2"].Style = stylerror;
@@ -1188,7 +1187,7 @@ namespace VELSANIA.DashCam.Production
                     }
                 }
             }
-            else if (labeldeviceNo3.Text.Contains(devicecode))
+            else if (LabelHasCode(labeldeviceNo3.Text, devicecode))
             {
                 // Unit 3 mirrors unit 1 with "3"-suffixed column names. It uses testip3,
                 // presskeycount3, the productRecodingSoundCheckMicform3, ProducKeyform3 and
@@ -1341,10 +1340,10 @@ namespace VELSANIA.DashCam.Production
                         else if (msgid == "32")
                         {
                             // As for the other units, the in-progress marker and key result go
-                            // through dtGridView3.CurrentRow.
+                            // to the captured row.
                             Invoke(new Action(() =>
                             {
-                                dtGridView3.CurrentRow.Cells["testOK3"].Value = "正在测试";
+                                row.Cells["testOK3"].Value = "正在测试";
                                 SolutionCmdModel solutionCmdModel = new SolutionCmdModel
                                 {
                                     Id = 0,
@@ -1383,7 +1382,7 @@ namespace VELSANIA.DashCam.Production
                                         // replaces "testvalue3".
                                         if (result != "close")
                                         {
-                                            dtGridView3.CurrentRow.Cells["testvalue3"].Value = result;
+                                            row.Cells["testvalue3"].Value = result;
                                         }
                                         row.Cells["testOK3"].Value = "通过";
                                         row.Cells["testOK3"].Style = style;
@@ -1393,7 +1392,7 @@ namespace VELSANIA.DashCam.Production
                                     {
                                         if (result != "close")
                                         {
-                                            dtGridView3.CurrentRow.Cells["testvalue3"].Value = result;
+                                            row.Cells["testvalue3"].Value = result;
                                         }
                                         row.Cells["testOK3"].Value = "失败";
                                         row.Cells["testOK3"].Style = stylerror;
@@ -1735,6 +1734,19 @@ namespace VELSANIA.DashCam.Production
                     receiver.ReceiveMessage(info, devicecode);
                 }
             }
+        }
+
+        private static bool LabelHasCode(string labelText, string devicecode)
+        {
+            for (int i = labelText.IndexOf(devicecode, StringComparison.Ordinal); i >= 0; i = labelText.IndexOf(devicecode, i + 1, StringComparison.Ordinal))
+            {
+                int end = i + devicecode.Length;
+                if ((i == 0 || !char.IsDigit(labelText[i - 1])) && (end == labelText.Length || !char.IsDigit(labelText[end])))
+                {
+                    return true;
+                }
+            }
+            return false;
         }
     }
 }

@@ -519,6 +519,21 @@ namespace VELSANIA.DashCam.Production
 
                     ProductManualTest.Show(this);
                 }
+
+                // Modal checks have their verdict by now; save it and move the grid on.
+                if (!string.IsNullOrEmpty(retValue))
+                {
+                    SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text), deviceId1, CmdName, sendCmd, retValue, testvalue, sort, 2, barCode1);
+                    SetTestResult1(TestMethod.MANUAL, deviceId1);
+                    LocalDevice ld = new LocalDevice
+                    {
+                        DeviceIP = testip1,
+                        DeviceID = deviceId1,
+                        DeviceBarNo = barCode1
+                    };
+                    SumTestOK(ld, 1);
+                    ManualTestGrid1Next(testip1);
+                }
             }
 
         }
@@ -877,6 +892,20 @@ namespace VELSANIA.DashCam.Production
                     ProductManualTest.Show(this);
                 }
 
+                // Modal checks have their verdict by now; save it and move the grid on.
+                if (!string.IsNullOrEmpty(retValue))
+                {
+                    SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text), deviceId2, CmdName, sendCmd, retValue, testvalue, sort, 2, barCode2);
+                    SetTestResult2(TestMethod.MANUAL, deviceId2);
+                    LocalDevice ld = new LocalDevice
+                    {
+                        DeviceIP = testip2,
+                        DeviceID = deviceId2,
+                        DeviceBarNo = barCode2
+                    };
+                    SumTestOK(ld, 2);
+                    ManualTestGrid2Next(testip2);
+                }
             }
 
         }

@@ -422,7 +422,16 @@ namespace VELSANIA.DashCam.Production
 
                 }
 
-
+                // Modal checks have set retValue by now; non-modal ones save from their callback.
+                if (!string.IsNullOrEmpty(retValue))
+                {
+                    SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text), deviceId3, CmdName, sendCmd, retValue, testvalue, sort, 2, barCode3); // 更换手动为自动
+                    SetTestResult3(TestMethod.Auto, deviceId3);
+                    LocalDevice device = new LocalDevice()
+                    { DeviceIP = testip3, DeviceID = deviceId3, DeviceBarNo = barCode3 };
+                    SumTestOK(device, 3);
+                    ManualTestGrid3Next(testip3);
+                }
 
 
             }

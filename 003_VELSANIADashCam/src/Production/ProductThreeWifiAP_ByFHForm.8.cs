@@ -97,8 +97,9 @@ namespace VELSANIA.DashCam.Production
                 // The size is set after the form is added so that it matches the panel's client
                 // area.
                 ProducKeyform2.Size = splitContainer3.Panel1.ClientSize;
-                // The callback writes to whichever row is current when the result arrives. It does
-                // not use the row that was clicked.
+                // The callback writes to the row that was clicked, even if another row is current
+                // when the result arrives.
+                DataGridViewRow keyTestRow2 = dtGridView2.CurrentRow;
                 ProducKeyform2.SetCallback(result =>
                 {
                     if (ProducKeyform2.FormResult == DialogResult.Yes)
@@ -107,10 +108,10 @@ namespace VELSANIA.DashCam.Production
                         // fail text and its colour change.
                         if (result != "close")
                         {
-                            dtGridView2.CurrentRow.Cells["testvalue2"].Value = result;
+                            keyTestRow2.Cells["testvalue2"].Value = result;
                         }
-                        dtGridView2.CurrentRow.Cells["testOK2"].Value = "通过";
-                        dtGridView2.CurrentRow.Cells["testOK2"].Style = style;
+                        keyTestRow2.Cells["testOK2"].Value = "通过";
+                        keyTestRow2.Cells["testOK2"].Style = style;
                         // The next manual step runs after a pass and after a fail alike. Any
                         // FormResult other than Yes or Abort leaves the row showing the
                         // in-progress text.
@@ -120,10 +121,10 @@ namespace VELSANIA.DashCam.Production
                     {
                         if (result != "close")
                         {
-                            dtGridView2.CurrentRow.Cells["testvalue2"].Value = result;
+                            keyTestRow2.Cells["testvalue2"].Value = result;
                         }
-                        dtGridView2.CurrentRow.Cells["testOK2"].Value = "失败";
-                        dtGridView2.CurrentRow.Cells["testOK2"].Style = stylerror;
+                        keyTestRow2.Cells["testOK2"].Value = "失败";
+                        keyTestRow2.Cells["testOK2"].Style = stylerror;
                         doManualtest2();
 
                     }

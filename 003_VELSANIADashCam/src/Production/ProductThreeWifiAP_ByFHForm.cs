@@ -759,9 +759,10 @@ namespace VELSANIA.DashCam.Production
                 httpRequest.Timeout = 10000;
 
                 httpRequest.ProtocolVersion = System.Net.HttpVersion.Version10;//必须根据实际情况设置
-                HttpWebResponse response = (HttpWebResponse)httpRequest.GetResponse();
-                Stream rsps = response.GetResponseStream();
-                string mcontent = new StreamReader(rsps).ReadToEnd();
+                using HttpWebResponse response = (HttpWebResponse)httpRequest.GetResponse();
+                using Stream rsps = response.GetResponseStream();
+                using StreamReader reader = new StreamReader(rsps);
+                string mcontent = reader.ReadToEnd();
                 if (mcontent != null)
                 {
                     // Both sides are upper-cased so the presence check ignores case. A reply

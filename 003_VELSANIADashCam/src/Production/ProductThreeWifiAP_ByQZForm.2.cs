@@ -695,6 +695,10 @@ namespace VELSANIA.DashCam.Production
             // The divisor must stay equal to the loop count of 5. Readings of 30, 31, 29, 30 and
             // 30 give 150 / 5 = 30.
             decimal averagenum = total / Convert.ToDecimal(5);
+            if (string.IsNullOrEmpty(okValue))
+            {
+                return "1" + ";" + averagenum;
+            }
             // Limits are inclusive: ">30" passes an average of exactly 30. The result carries the
             // full decimal average, e.g. "1;0.6".
             if (okValue.Substring(0, 1) == ">")
@@ -720,7 +724,7 @@ namespace VELSANIA.DashCam.Production
                 }
 
             }
-            else if ((averagenum == Convert.ToDecimal(okValue.Substring(1, okValue.Length - 1))))
+            else if ((averagenum == Convert.ToDecimal(okValue.TrimStart('='))))
             {
                 return "1" + ";" + averagenum;
             }

@@ -131,6 +131,11 @@ namespace VELSANIA.DashCam.Production
 
         private void showautotestResult(string deviceIP, string msgid, string info, string testok = "")
         {
+            if (this.InvokeRequired)
+            {
+                this.Invoke(new MethodInvoker(() => showautotestResult(deviceIP, msgid, info, testok)));
+                return;
+            }
 
             // The unit is identified by the last two address parts joined with an underscore, e.g.
             // a.b.169.101 gives 169_101. int.Parse drops leading zeros, so "007" becomes "7".

@@ -983,6 +983,15 @@ namespace VELSANIA.DashCam.Production
                     });
                     producModuleTestForm.Show(this);
                 }
+
+                if (!string.IsNullOrEmpty(retValue))
+                {
+                    SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text), deviceId1, CmdName, sendCmd, retValue, testvalue, sort, 2, barCode1);
+                    SetTestResult1(TestMethod.ManualWork, deviceId1);
+                    LocalDevice device = new LocalDevice { DeviceIP = testip1, DeviceID = deviceId1, DeviceBarNo = barCode1 };
+                    SumTestOK(device, 1);
+                    ManualTestGrid1Next(testip1);
+                }
             }
 
         }

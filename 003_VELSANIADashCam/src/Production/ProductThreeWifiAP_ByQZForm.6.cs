@@ -390,6 +390,21 @@ namespace VELSANIA.DashCam.Production
                     });
                     frmMannual.Show(this);
                 }
+
+                if (retValue != "")
+                {
+                    SaveLocalTestResult(orderId, equType,
+                        deviceId2, CmdName, sendCmd, retValue, testvalue, sort, (int)TestMethod.ManualWork, barCode2);
+                    SetTestResult2(TestMethod.ManualWork, deviceId2);
+                    LocalDevice localDevice = new LocalDevice
+                    {
+                        DeviceIP = testip2,
+                        DeviceID = deviceId2,
+                        DeviceBarNo = barCode2
+                    };
+                    SumTestOK(localDevice, 2);
+                    ManualTestGrid2Next(testip2);
+                }
             }
 
           
@@ -749,6 +764,21 @@ namespace VELSANIA.DashCam.Production
 
                     });
                     frmMannual.Show(this);
+                }
+
+                if (retValue != "")
+                {
+                    SaveLocalTestResult(orderId, equType,
+                        deviceId3, CmdName, sendCmd, retValue, testvalue, sort, (int)TestMethod.ManualWork, barCode3);
+                    SetTestResult3(TestMethod.ManualWork, deviceId3);
+                    LocalDevice localDevice = new LocalDevice
+                    {
+                        DeviceIP = testip3,
+                        DeviceID = deviceId3,
+                        DeviceBarNo = barCode3
+                    };
+                    SumTestOK(localDevice, 3);
+                    ManualTestGrid3Next(testip3);
                 }
             }
 

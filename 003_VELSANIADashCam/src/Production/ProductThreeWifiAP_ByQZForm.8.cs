@@ -414,12 +414,15 @@ namespace VELSANIA.DashCam.Production
                 // Hotspots that are already visible before the devices are powered go into
                 // testedList. The list is then emptied, so the loop starts only from entries added
                 // after the power-on prompt.
-                foreach (var item in DevWifiList.Keys)
+                lock (lockerCheck)
                 {
-                    testedList.Add(item);
-                }
+                    foreach (var item in DevWifiList.Keys)
+                    {
+                        testedList.Add(item);
+                    }
 
-                DevWifiList.Clear();
+                    DevWifiList.Clear();
+                }
                 AutoClosingMessageBox.Show("现在可以给机器上电了!", "提示", 6000);
                 stopScam = false;
 

@@ -459,7 +459,10 @@ public partial class ProductTwoWifiAP_ByFHForm : Form, IMessageReceiver
         // The divisor is always 5. For example, readings 28, 30, 31, 29 and 32 total 150 and
         // average 30: ">30" passes and "<29" fails.
         averageValue = total / 5;
-        // okValue must be non-empty here, because Substring(0, 1) throws on an empty string.
+        if (string.IsNullOrEmpty(okValue))
+        {
+            return "1;" + averageValue;
+        }
         if (okValue.Substring(0, 1) == ">")
         {
             //大于的时候，只判断数值大小
@@ -486,7 +489,7 @@ public partial class ProductTwoWifiAP_ByFHForm : Form, IMessageReceiver
         }
         else
         {
-            if (averageValue == Convert.ToDecimal(okValue.Substring(1, okValue.Length - 1)))
+            if (averageValue == Convert.ToDecimal(okValue.TrimStart('=')))
             {
                 return "1;" + averageValue;
             }

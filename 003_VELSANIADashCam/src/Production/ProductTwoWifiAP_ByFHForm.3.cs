@@ -407,6 +407,11 @@ namespace VELSANIA.DashCam.Production
 		/// </summary>
 		private void showautotestResult(string deviceIP, string msgid, string info)
 		{
+			if (InvokeRequired)
+			{
+				Invoke(new Action(() => showautotestResult(deviceIP, msgid, info)));
+				return;
+			}
 			string[] parts = deviceIP.Split(".");
 			string Wifiname = "";
 			if (parts.Count() == 4)

@@ -140,9 +140,8 @@ namespace VELSANIA.DashCam.Production
         /// </summary>
         private void doPressKeyTest1(DataGridViewRow row, DataGridViewCellStyle style, DataGridViewCellStyle stylerror, string msgid, string deviceIP)
         {
-            // Writes to the grid's current row rather than the row parameter. The caller must have
-            // selected the row under test before calling.
-            this.dtGridView1.CurrentRow.Cells["testOK"].Value = "正在测试";
+            // Marks the row under test as in progress.
+            row.Cells["testOK"].Value = "正在测试";
             //制作命令对象
             SolutionCmdModel cmd = new SolutionCmdModel()
             {
@@ -185,9 +184,8 @@ namespace VELSANIA.DashCam.Production
                 {
                     if (result != "close")
                     {
-                        // The reading goes into the current row's value cell, so the selection
-                        // must not move while the prompt is open.
-                        dtGridView1.CurrentRow.Cells["testvalue"].Value = result;
+                        // The reading goes into the value cell of the row under test.
+                        row.Cells["testvalue"].Value = result;
                     }
 
                     row.Cells["testOK"].Value = "通过";
@@ -198,7 +196,7 @@ namespace VELSANIA.DashCam.Production
                 {
                     if (result != "close")
                     {
-                        dtGridView1.CurrentRow.Cells["testvalue"].Value = result;
+                        row.Cells["testvalue"].Value = result;
                     }
                     row.Cells["testOK"].Value = "失败";
                     row.Cells["testOK"].Style = stylerror;

@@ -82,11 +82,13 @@ public partial class ProductionForm : Form
     }
 
     /// <summary>
-    /// Async void: exceptions after the first await are not seen by the callers' try/catch blocks.
+    /// Async void: exceptions are logged here, as the callers' try/catch blocks do not see those after the first await.
     /// Does nothing when no user info is returned.
     /// </summary>
     private async void BindData()
     {
+        try
+        {
         UserInfo? userinfo = await _userInfoService.GetUserInfo();
         if (userinfo != null)
         {
@@ -119,6 +121,11 @@ public partial class ProductionForm : Form
             requestModel.PageSize = pagedItems.PageSize;
             requestModel.TotalCount = pagedItems.TotalItems;
             requestModel.TotalPages = pagedItems.TotalPages;
+        }
+        }
+        catch (Exception ex)
+        {
+            Log.Error(ex.Message);
         }
     }
 

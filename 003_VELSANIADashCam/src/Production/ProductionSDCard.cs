@@ -318,7 +318,9 @@ namespace VELSANIA.DashCam.Production
             }
 
             var media = new Media(libVLC, new Uri(url));
-            if (media.Parse() != null)
+            progressBarvideo.Visible = true;
+            labeltime.Visible = true;
+            if (await media.Parse(MediaParseOptions.ParseNetwork) == MediaParsedStatus.Done)
             {
                 // A duration of -1 means the source has no known length. In that case the progress
                 // bar and time label are hidden.
@@ -370,8 +372,8 @@ namespace VELSANIA.DashCam.Production
             this.BeginInvoke(new MethodInvoker(() =>  //调用ui主线程，对界面进行赋值操作
             {
                 // The designer sets Maximum to 0, so the first time event sets the scale in
-                // milliseconds. It is never reset, so a later file keeps the first file's maximum.
-                if (progressBarvideo.Maximum == 0)   //第一次赋值进度条最大值
+                // milliseconds. It is set again whenever a new file has a different length.
+                if (progressBarvideo.Maximum != (int)mp.Media.Duration)   //第一次赋值进度条最大值
                 {
                     progressBarvideo.Maximum = (int)mp.Media.Duration;
 
@@ -380,8 +382,8 @@ namespace VELSANIA.DashCam.Production
                 else   //设置当前唱的的进度时间
                 {
                     labeltime.Text = (int)mp.Time / 1000 + " / " + mp.Media.Duration / 1000;
-                    // If a later file is longer than the first maximum, assigning Value above
-                    // Maximum throws inside the UI callback.
+                    // Value is the elapsed time in milliseconds, on the same scale as the
+                    // current file's Maximum.
                     progressBarvideo.Value = (int)mp.Time;
                 }
             }));

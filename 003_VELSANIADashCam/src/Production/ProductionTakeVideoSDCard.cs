@@ -739,10 +739,12 @@ namespace VELSANIA.DashCam.Production
                     SendCMD(IP, "/app/playback?param=enter", "info", "success", "2");
                     await Task.Delay(500);
                     FileList = YZGetFilelist(IP, "/app/getfilelist");
-                    if (FileList != null)
+                    if (FileList != null && this.IsHandleCreated)
                     {
                         for (int i = FileList.Count - 1; i >= 0; i--)
                         {
+                            this.Invoke(new MethodInvoker(() =>
+                            {
                             Panel pictureboxpanel = new Panel();
                             pictureboxpanel.Width = 384;
                             pictureboxpanel.Height = 276;
@@ -774,6 +776,7 @@ namespace VELSANIA.DashCam.Production
                             pictureboxpanel.Controls.Add(lb);
 
                             flowLayoutPanel1.Controls.Add(pictureboxpanel);
+                            }));
                             await Task.Delay(100);
                         }
                     }
@@ -981,7 +984,15 @@ namespace VELSANIA.DashCam.Production
                 if (chipmodel == 1)
                 {
                     XmlDocument xmlDoc = new XmlDocument();
-                    xmlDoc.LoadXml(message);
+                    try
+                    {
+                        xmlDoc.LoadXml(message);
+                    }
+                    catch (XmlException ex)
+                    {
+                        Serilog.Log.Error(ex.Message);
+                        return;
+                    }
                     string parentNode = "Function/String";
                     XmlNode keystring = xmlDoc.SelectSingleNode(parentNode);
                     if (keystring != null)

@@ -663,10 +663,13 @@ namespace VELSANIA.DashCam.Production
                     FileList = YZGetFilelist(IP, "/app/getfilelist");//获取列表
                     if (FileList != null)
                     {
-                        // The tiles are built directly on the task thread without BeginInvoke, and
-                        // this branch starts no playback.
+                        // The tiles are built on the UI thread one at a time, and this branch
+                        // starts no playback.
                         for (int i = FileList.Count - 1; i >= 0; i--)
                         {
+                            if (this.IsHandleCreated)
+                            this.Invoke((MethodInvoker)delegate
+                            {
                             Panel panel = new Panel();
                             panel.Width = 384;
                             panel.Height = 276;
@@ -698,6 +701,7 @@ namespace VELSANIA.DashCam.Production
                             panel.Controls.Add(label);
 
                             flowLayoutPanel1.Controls.Add(panel);
+                            });
                             // Each tile is added 100 ms apart, so a list of 50 files takes about
                             // five seconds to fill.
                             await Task.Delay(100);
@@ -716,9 +720,9 @@ namespace VELSANIA.DashCam.Production
                     await Task.Delay(300);
                     SendCMD(IP, "/cgi-bin/Config.cgi?action=set&property=Video&value=recordon", "", "", "");//开启录像
                     // The camera is given ListenKey seconds of recording before recording is
-                    // stopped. Here a ListenKey that fails to parse is not caught and ends the
-                    // whole task, which is unlike the countdown above.
-                    await Task.Delay(int.Parse(myCmd.ListenKey.Trim()) * 1000);//等待录影完成
+                    // stopped. A ListenKey that fails to parse falls back to 3, as in the
+                    // countdown above.
+                    await Task.Delay((int.TryParse(myCmd.ListenKey.Trim(), out int recSeconds) ? recSeconds : 3) * 1000);//等待录影完成
                     SendCMD(IP, "/cgi-bin/Config.cgi?action=set&property=Video&value=recordoff", "", "", "");//關閉錄像
                     await Task.Delay(300);
                     SendCMD(IP, "/cgi-bin/Config.cgi?action=set&property=Playback&value=enter", "", "", "");//進入全畫面的播放模式，一定要進入全畫面模式才能獲取到錄像的文件列表
@@ -933,7 +937,15 @@ namespace VELSANIA.DashCam.Production
                 if (chipmodel == 1)
                 {
                     XmlDocument xmlDoc = new XmlDocument();
-                    xmlDoc.LoadXml(message);
+                    try
+                    {
+                        xmlDoc.LoadXml(message);
+                    }
+                    catch (XmlException ex)
+                    {
+                        Log.Error(ex.Message);
+                        return;
+                    }
                     string cfgpath = "Function/String";
                     XmlNode xmlnode = xmlDoc.SelectSingleNode(cfgpath);
                     if (xmlnode != null)

@@ -97,6 +97,8 @@ namespace VELSANIA.DashCam.Production
         /// </summary>
         private async void BindData()
         {
+            try
+            {
             var userInfo = await _userInfoService.GetUserInfo();
             if (userInfo != null)
             {
@@ -131,6 +133,11 @@ namespace VELSANIA.DashCam.Production
                 requestModel.TotalCount = list.TotalItems;
                 requestModel.TotalPages = list.TotalPages;
             }
+            }
+            catch (Exception ex)
+            {
+                Log.Error(ex.Message);
+            }
         }
 
         private async void BindOrder(string processName)
@@ -140,6 +147,11 @@ namespace VELSANIA.DashCam.Production
             {
                 var httpClientFactory = _serviceProvider.GetService<IHttpClientFactory>();
                 var orderId = Convert.ToInt32(lblOrderId.Text);
+                if (string.IsNullOrEmpty(token))
+                {
+                    var userInfo = await _userInfoService.GetUserInfo();
+                    token = userInfo?.AccessToken;
+                }
                 var orderModel = await _orderService.GetOrderDetailAsync(httpClientFactory, token, orderId);
                 if (orderModel != null)
                 {

@@ -242,6 +242,8 @@ namespace VELSANIA.DashCam.Report
             // With an empty product id nothing is requested and the grid stays empty.
             if(productID != "")
             {
+                try
+                {
                 var factory = _serviceProvider.GetService<IHttpClientFactory>();
 
 
@@ -318,6 +320,12 @@ namespace VELSANIA.DashCam.Report
                 // Numbering runs after all rows are added and is 1-based: the row at index 0 shows
                 // "1".
                 AddRowNumbers();
+                }
+                catch (Exception ex)
+                {
+                    // Only the message is logged, and the window remains open with an empty grid.
+                    Log.Error(ex.Message);
+                }
             }       
 
         }

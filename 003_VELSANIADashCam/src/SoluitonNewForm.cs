@@ -124,12 +124,14 @@ namespace VELSANIA.DashCam
         }
 
         /// <summary>
-        /// This is async void, so the load handler does not wait for it, and any exception it
-        /// throws reaches the UI thread unhandled. The fields are filled only after the detail
+        /// This is async void, so the load handler does not wait for it; an exception from the
+        /// detail request is logged and shown to the user. The fields are filled only after the detail
         /// request returns, and they stay as designed if the service returns null.
         /// </summary>
         private async void BindSolution()
         {
+            try
+            {
             var httpClientFactory = _serviceProvider.GetService<IHttpClientFactory>();
             var solutionId = ichkTag.ToString();
 
@@ -156,6 +158,12 @@ namespace VELSANIA.DashCam
                     cmbScamType.Visible = false;
                     label3.Visible = false;
                 }
+            }
+            }
+            catch (Exception ex)
+            {
+                Log.Error(ex.Message);
+                MessageBox.Show("加载方案失败!", "提示");
             }
         }
         private async void SoluitonNewForm_Load(object sender, EventArgs e)
@@ -283,9 +291,9 @@ namespace VELSANIA.DashCam
                 catch (Exception ex)
                 {
                     Console.WriteLine(ex);
-                    // Unlike the create branch, an edit error is rethrown. Because the handler is
-                    // async void, it surfaces as an unhandled exception on the UI thread.
-                    throw;
+                    // An edit error is logged and reported to the user, and the dialog stays open.
+                    Log.Error(ex.Message);
+                    MessageBox.Show("修改失败!", "提示");
                 }
             }
         }

@@ -91,11 +91,13 @@ public partial class SolutionCmdForm : Form
 
     /// <summary>
     /// Reloads the grid from the current request state; every page button, search, add, edit and
-    /// delete ends here. As async void, its exceptions are not caught by the try blocks of the
-    /// callers, which return once the first await is reached.
+    /// delete ends here. As async void, it catches and logs its own exceptions, since the try
+    /// blocks of the callers return once the first await is reached.
     /// </summary>
     private async void BindData()
     {
+        try
+        {
         var userInfo = await _userInfoService.GetUserInfo();
         if (userInfo != null)
         {
@@ -128,6 +130,11 @@ public partial class SolutionCmdForm : Form
             requestModel.PageSize = model.PageSize;
             requestModel.TotalCount = model.TotalItems;
             requestModel.TotalPages = model.TotalPages;
+        }
+        }
+        catch (Exception ex)
+        {
+            Serilog.Log.Error(ex.Message);
         }
     }
 

@@ -258,6 +258,8 @@ namespace VELSANIA.DashCam
         /// </summary>
         private async void AddCmd(IHttpClientFactory httpClientFactory)
         {
+            try
+            {
             var postmodel = new SolutionCmdPostModel
             {
                 CmdName = txtCmdName.Text,
@@ -288,6 +290,12 @@ namespace VELSANIA.DashCam
             {
                 MessageBox.Show("添加失败!", "提示");
             }
+            }
+            catch (Exception ex)
+            {
+                Log.Error(ex.Message);
+                MessageBox.Show("添加失败!", "提示");
+            }
         }
 
 
@@ -299,6 +307,8 @@ namespace VELSANIA.DashCam
         /// </summary>
         private async void EditCmd(IHttpClientFactory httpClientFactory)
         {
+            try
+            {
             bool IsDecrypt = Comm.Public.IsDecrypt;
             var postModel = new SolutionCmdEditPostModel
             {
@@ -329,6 +339,12 @@ namespace VELSANIA.DashCam
             }
             else
             {
+                MessageBox.Show("修改失败!", "提示");
+            }
+            }
+            catch (Exception ex)
+            {
+                Log.Error(ex.Message);
                 MessageBox.Show("修改失败!", "提示");
             }
         }

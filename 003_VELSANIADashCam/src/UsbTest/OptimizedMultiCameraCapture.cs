@@ -57,6 +57,7 @@ namespace VELSANIA.DashCam.UsbTest
         private Dictionary<string, DirectShowCameraViewer> _cameraViewers = new Dictionary<string, DirectShowCameraViewer>();
         private bool isHasBuiltInCamera;
         private readonly object _lock = new object();
+        private readonly object _viewersLock = new object(); // 保护_cameraViewers的访问
         private readonly object _bitmapLock = new object(); // 添加Bitmap锁
         private readonly object _frameLock =   new object(); // 用于线程安全地访问和更新共享的帧或图像资源。
        
@@ -211,9 +212,11 @@ namespace VELSANIA.DashCam.UsbTest
         /// </summary>
         private   void ProcessFrameFast(string ComPortName, int picBoxIndex, nint pBuffer, int bufferLen)
         {
-            if (!_isRunning || !this._cameraViewers.ContainsKey(ComPortName)) return;
-
-                DirectShowCameraViewer cameraViewer = _cameraViewers[ComPortName];
+            DirectShowCameraViewer cameraViewer;
+            lock (_viewersLock)
+            {
+                if (!_isRunning || !this._cameraViewers.TryGetValue(ComPortName, out cameraViewer)) return;
+            }
 
             // A viewer that has not reported its format yet, or reported zero, produces no frame
             // instead of throwing inside the Bitmap constructor.
@@ -430,12 +433,16 @@ namespace VELSANIA.DashCam.UsbTest
             {
 
                 // 停止并释放现有摄像头
-                if (_cameraViewers.ContainsKey(VipPid))
+                DirectShowCameraViewer oldViewer = null;
+                lock (_viewersLock)
                 {
-                    _cameraViewers[VipPid].Dispose();
-                    _cameraViewers.Remove(VipPid);
-
+                    if (_cameraViewers.ContainsKey(VipPid))
+                    {
+                        oldViewer = _cameraViewers[VipPid];
+                        _cameraViewers.Remove(VipPid);
+                    }
                 }
+                oldViewer?.Dispose();
 
                 // 尝试重新初始化
                    DirectShowCameraViewer CameraViewer = new DirectShowCameraViewer();
@@ -448,7 +455,10 @@ namespace VELSANIA.DashCam.UsbTest
                         /////摄像头和捕获独立解码
                         ProcessFrameFast(VipPid, picboxindex, pBuffer, bufferLen);
                     };
-                    _cameraViewers[VipPid] = CameraViewer;
+                    lock (_viewersLock)
+                    {
+                        _cameraViewers[VipPid] = CameraViewer;
+                    }
                       NotifyStatusChange($"摄像头 {VipPid} 已连接(PicBox:{picboxindex})");
 
             }
@@ -472,7 +482,16 @@ namespace VELSANIA.DashCam.UsbTest
             // of using viewers that are being disposed.
             _isRunning = false;
 
-            foreach (var viewer in _cameraViewers.Values)
+            // The dictionary is cleared even for viewers whose stop threw, so a failed viewer is
+            // never retried.
+            List<DirectShowCameraViewer> viewers;
+            lock (_viewersLock)
+            {
+                viewers = new List<DirectShowCameraViewer>(_cameraViewers.Values);
+                _cameraViewers.Clear();
+            }
+
+            foreach (var viewer in viewers)
             {
                 try
                 {
@@ -484,9 +503,6 @@ namespace VELSANIA.DashCam.UsbTest
                     NotifyStatusChange($"停止摄像头时出错: {ex.Message}");
                 }
             }
-            // The dictionary is cleared even for viewers whose stop threw, so a failed viewer is
-            // never retried.
-            _cameraViewers.Clear();
         }
 
         public void StopAllCameras()

@@ -96,10 +96,10 @@ namespace VELSANIA.DashCam.UsbTest
                 // The 3000 ms timeout covers obtaining the response, not the copy loop below.
                 request.Timeout = 3000;
                 response = request.GetResponse() as HttpWebResponse;
-                Stream stream = response.GetResponseStream();
+                using Stream stream = response.GetResponseStream();
 
                 // FileMode.Create truncates any existing file at path before the copy starts.
-                Stream streamOutput = new FileStream(path, FileMode.Create);
+                using Stream streamOutput = new FileStream(path, FileMode.Create);
                 Byte[] bytes = new Byte[1024];
                 int length = stream.Read(bytes, 0, bytes.Length);
                 while (length > 0)
@@ -234,7 +234,7 @@ namespace VELSANIA.DashCam.UsbTest
                 // 2. 找产品ID (PID)
                 int pidStart = deviceId.IndexOf("PID_");
                 if (pidStart < 0) return null;
-                int pidEnd = deviceId.IndexOf('&', pidStart);
+                int pidEnd = deviceId.IndexOfAny(new[] { '&', '\\', '#' }, pidStart);
                 string pid = pidEnd > 0 ? deviceId.Substring(pidStart, pidEnd - pidStart) : deviceId.Substring(pidStart);
 
                 // 3. 找唯一标识符

@@ -204,7 +204,7 @@ namespace VELSANIA.DashCam.UsbTest
                                 }
                                 else
                                 {
-                                    UpdatePortStatus(e.PortName, -1);
+                                    _ = Task.Run(() => UpdatePortStatus(e.PortName, -1));
                                 }
                             }
                         }));
@@ -1238,6 +1238,11 @@ namespace VELSANIA.DashCam.UsbTest
         /// </summary>
         private void showautotestResult(string portName, string msgid, string info)
         {
+            if (this.InvokeRequired)
+            {
+                this.Invoke(new Action(() => showautotestResult(portName, msgid, info)));
+                return;
+            }
             if (portName == labelusb1.Text)
             {
                 foreach (DataGridViewRow row in dtGridView1.Rows)
@@ -1371,8 +1376,8 @@ namespace VELSANIA.DashCam.UsbTest
                             else if (msgid == "31") //麦克风喇叭
                             {
                                 // The embedded forms must be created on the UI thread. This method
-                                // runs on a worker thread, so every form-building branch is
-                                // wrapped in Invoke.
+                                // moves itself to the UI thread on entry, and the form-building
+                                // branches are also wrapped in Invoke.
                                 this.Invoke(new Action(() =>
                                 {
                                     SolutionCmdModel model = new SolutionCmdModel
@@ -2879,6 +2884,14 @@ namespace VELSANIA.DashCam.UsbTest
                             Log.Error("启动重连=" + _portManager.GetActivePorts()[0]);
                             SendCheckCMD(_portManager.GetActivePorts()[0]);
                         }
+                        else if (labelusb2.Text == "")
+                        {
+                            foreach (var item in _portManager.GetActivePorts().ToList())
+                            {
+                                Log.Error("启动重连=" + item);
+                                SendCheckCMD(item);
+                            }
+                        }
                     }
                     if (dotest1 == false && dtGridView1.Rows.Count == 0)
                     {
@@ -2894,6 +2907,14 @@ namespace VELSANIA.DashCam.UsbTest
                             {
                                 Log.Error("启动重连=" + _portManager.GetActivePorts()[0]);
                                 SendCheckCMD(_portManager.GetActivePorts()[0]);
+                            }
+                            else if (labelusb2.Text == "")
+                            {
+                                foreach (var item in _portManager.GetActivePorts().ToList())
+                                {
+                                    Log.Error("启动重连=" + item);
+                                    SendCheckCMD(item);
+                                }
                             }
                             waittimes1 = 0;
                         }
@@ -3057,6 +3078,11 @@ namespace VELSANIA.DashCam.UsbTest
         /// </summary>
         private void buttonCreate_Click(object sender, EventArgs e)
         {
+            if (buttonCreate.Text == "退出")
+            {
+                this.Close();
+                return;
+            }
             isCreateQRCode = true;
             initusbport();
             initusbCamera();

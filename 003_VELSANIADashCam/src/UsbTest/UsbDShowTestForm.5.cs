@@ -58,7 +58,7 @@ namespace VELSANIA.DashCam.UsbTest
                         }
 
                     }
-                    else if (dotest2 == false && dtGridView2.Rows.Count > 0)
+                    if (dotest2 == false && dtGridView2.Rows.Count > 0)
                     {
                         if (labelusb1.Text == _portManager.GetActivePorts()[0])
                         {
@@ -93,7 +93,8 @@ namespace VELSANIA.DashCam.UsbTest
                     }
                     else
                     {
-                        waittimes1 = 0;
+                        if (dotest1 || dtGridView1.Rows.Count > 0)
+                            waittimes1 = 0;
                         waittimes2 = 0;
 
                     }

@@ -353,10 +353,17 @@ namespace VELSANIA.DashCam.UsbTest
                         // 在后台线程打开端口
                         _ = Task.Run(() =>
                         {
-                            // Start throws when the open fails or is cancelled. An exception there
-                            // ends this task before the removal below, so the failed wrapper stays
-                            // in _activePorts undisposed until a later refresh replaces it.
-                            wrapper.Start(_linkedCts.Token);
+                            // Start throws when the open fails or is cancelled. The exception is
+                            // caught here so the removal below still runs and a later refresh
+                            // sees the port as new and tries again.
+                            try
+                            {
+                                wrapper.Start(_linkedCts.Token);
+                            }
+                            catch (Exception ex)
+                            {
+                                Serilog.Log.Error($"打开端口 {portName} 失败: {ex.Message}");
+                            }
 
                             // 如果连接失败，自动移除
                             if (!wrapper.IsConnected)
@@ -629,14 +636,26 @@ namespace VELSANIA.DashCam.UsbTest
                         {
                             Serilog.Log.Error($"串口 {_portName} 未连接，尝试重连...");
                             // Start runs Cleanup, which cancels the token of the loop currently
-                            // running. The Delay below then throws OperationCanceledException, and
-                            // the loop ends while the new Start's loop takes over.
-                            Start();
+                            // running. On success the new Start's loop takes over; on failure this
+                            // loop takes a fresh token and keeps retrying.
+                            try
+                            {
+                                Start();
+                            }
+                            catch (Exception ex)
+                            {
+                                Serilog.Log.Error($"串口 {_portName} 重连失败: {ex.Message}");
+                            }
                             if (!IsConnected)
                             {
                                 // Re-queued at the tail, so command order can change after a
                                 // failed reconnect.
                                 _commandQueue.Enqueue(command); // 重试
+                                if (token.IsCancellationRequested && !_disposed)
+                                {
+                                    _sendCts = new CancellationTokenSource();
+                                    token = _sendCts.Token;
+                                }
                                 await Task.Delay(1000, token);
                                 break;
                             }
@@ -710,9 +729,10 @@ namespace VELSANIA.DashCam.UsbTest
         /// </summary>
         private void SerialPort_DataReceived(object sender, SerialDataReceivedEventArgs e)
         {
-            // Locks the port object itself. If _serialPort is already null this lock throws before
-            // the null check below can run.
-            lock (_serialPort)
+            // Locks the port object itself, read into a local first so a null field returns early.
+            var port = _serialPort;
+            if (port == null) return;
+            lock (port)
             {
                 if (_disposed || _serialPort == null)
                     return;

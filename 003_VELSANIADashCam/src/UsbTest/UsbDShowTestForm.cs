@@ -21,6 +21,9 @@ namespace VELSANIA.DashCam.UsbTest
         // 数据更新浏览器显示用
         private BlockingCollection<(string portName, string data)> _dataQueue = new BlockingCollection<(string portName, string data)>(1000);
         private readonly CancellationTokenSource _cts = new CancellationTokenSource();
+        // 每个串口未完整的一行数据，以及按顺序解析的任务链（仅在UI线程访问）
+        private readonly Dictionary<string, string> _rxPending = new Dictionary<string, string>();
+        private readonly Dictionary<string, Task> _rxChains = new Dictionary<string, Task>();
         /// <summary>
         /// Holds up to three entries, one for each test slot.
         /// </summary>
@@ -228,15 +231,32 @@ namespace VELSANIA.DashCam.UsbTest
                         {
                             if (this.IsDisposed) return;
                             Serilog.Log.Error($"串口 {e.PortName}接收到数据：  {e.Data}{Environment.NewLine}");
-                            // One serial read can hold several lines or a partial line. Each
-                            // non-empty line is parsed separately, off the UI thread.
-                            string[] lines = e.Data.Split(new[] { "\r\n", "\n", "\r" }, StringSplitOptions.None);
-                            foreach (var line in lines)
+                            // One serial read can hold several lines or a partial line. A partial
+                            // line is kept per port until it is complete, and each non-empty line
+                            // is parsed in arrival order, off the UI thread.
+                            _rxPending.TryGetValue(e.PortName, out string pending);
+                            string[] lines = (pending + e.Data).Split(new[] { "\r\n", "\n", "\r" }, StringSplitOptions.None);
+                            _rxPending[e.PortName] = lines[lines.Length - 1];
+                            string[] complete = lines.Take(lines.Length - 1).Where(l => l != null && l != "").ToArray();
+                            if (complete.Length > 0)
                             {
-                                if (line != null && line != "")
+                                string port = e.PortName;
+                                _rxChains.TryGetValue(port, out Task previous);
+                                _rxChains[port] = (previous ?? Task.CompletedTask).ContinueWith(_ =>
                                 {
-                                    _ = Task.Run(() => ParsingData(e.PortName, line)).ConfigureAwait(false);
-                                }
+                                    foreach (var line in complete)
+                                    {
+                                        // ParsingData returns while its parse runs on the pool;
+                                        // waiting for it keeps this port's lines in order.
+                                        try
+                                        {
+                                            ParsingData(port, line).Wait();
+                                        }
+                                        catch (AggregateException)
+                                        {
+                                        }
+                                    }
+                                }, TaskScheduler.Default);
                             }
 
                             // The Wi-Fi timer is started by the first data that arrives from any

@@ -407,13 +407,15 @@ namespace WifiScan
 
         private async void BindData()
         {
+            try
+            {
             UserInfo user = await _userInfoService.GetUserInfo();
             if (user != null)
             {
                 token = user.AccessToken;
                 var httpClientFactory = _serviceProvider.GetService<IHttpClientFactory>();
-                // int.Parse throws when orderId is null or not numeric. Because BindData is async
-                // void, such an exception is not caught by the paging handlers.
+                // int.Parse throws when orderId is null or not numeric. Such an exception is
+                // caught and logged at the end of BindData.
                 requestModel.OrderId = int.Parse(orderId);
                 requestModel.ProductId = "$$";
                 requestModel.BarCode = "$$";
@@ -435,6 +437,11 @@ namespace WifiScan
                 lblTotalPage.Text = resModel.TotalPages.ToString();
                 lblTotalCount.Text = resModel.TotalItems.ToString();
                 txtCurrentPage.Text = resModel.PageIndex.ToString();
+            }
+            }
+            catch (Exception ex)
+            {
+                Log.Error(ex.Message);
             }
         }
         private void linkLabel1_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)

@@ -92,6 +92,9 @@ namespace VELSANIA.DashCam.UsbTest
         private int waittimes1 = 0;
         private int waittimes2 = 0;
         private readonly object _testLock = new object();
+        // 每个串口未完整的一行数据，以及按顺序解析的任务链（仅在UI线程访问）
+        private readonly Dictionary<string, string> _rxPending = new Dictionary<string, string>();
+        private readonly Dictionary<string, Task> _rxChains = new Dictionary<string, Task>();
         public TwoUsbDShowTestForm()
         {
             InitializeComponent();
@@ -145,21 +148,31 @@ namespace VELSANIA.DashCam.UsbTest
                             if (!this.IsDisposed)
                             {
                                 Log.Error($"串口 {e.PortName}接收到数据：  {e.Data}{Environment.NewLine}");
-                                // A single read can carry several replies, and line endings from
-                                // the device may be CRLF, LF or CR. Empty pieces between
-                                // consecutive separators are skipped below.
-                                string[] lines = e.Data.Split(new[] { "\r\n", "\n", "\r" }, StringSplitOptions.None);
-                                foreach (string line in lines)
+                                // A single read can carry several replies or part of one, and
+                                // line endings from the device may be CRLF, LF or CR. A partial
+                                // line is kept per port until it is complete, and each port's
+                                // lines are parsed in arrival order on the thread pool.
+                                _rxPending.TryGetValue(e.PortName, out string pending);
+                                string[] lines = (pending + e.Data).Split(new[] { "\r\n", "\n", "\r" }, StringSplitOptions.None);
+                                _rxPending[e.PortName] = lines[lines.Length - 1];
+                                string[] complete = lines.Take(lines.Length - 1).Where(l => l != null && l != "").ToArray();
+                                if (complete.Length > 0)
                                 {
-                                    if (line != null && line != "")
+                                    string port = e.PortName;
+                                    _rxChains.TryGetValue(port, out Task previous);
+                                    _rxChains[port] = (previous ?? Task.CompletedTask).ContinueWith(_ =>
                                     {
-                                        // Each line is parsed on the thread pool without being
-                                        // awaited. Replies from one read can therefore be handled
-                                        // out of order, and every handler that touches controls
-                                        // must marshal to the UI thread itself.
-                                        _ = Task.Run(() => ParsingData(e.PortName, line))
-                                                      .ConfigureAwait(false);
-                                    }
+                                        foreach (string line in complete)
+                                        {
+                                            try
+                                            {
+                                                ParsingData(port, line).Wait();
+                                            }
+                                            catch (AggregateException)
+                                            {
+                                            }
+                                        }
+                                    }, TaskScheduler.Default);
                                 }
                                 // The Wi-Fi scan timer only starts once some device has sent data.
                                 // Before that, wifipre is empty and there is nothing to match.

@@ -208,7 +208,7 @@ namespace VELSANIA.DashCam.UsbTest
 								}
 								else
 								{
-									UpdatePortStatus(e.PortName, -1);
+									_ = Task.Run(() => UpdatePortStatus(e.PortName, -1));
 
 								}
 							}
@@ -1137,6 +1137,11 @@ namespace VELSANIA.DashCam.UsbTest
         }
         private void showautotestResult(string portName, string msgid, string info)
         {
+			if (this.InvokeRequired)
+			{
+				this.Invoke(new Action(() => showautotestResult(portName, msgid, info)));
+				return;
+			}
 			if (portName == labelusb1.Text)
 			{
 				foreach (DataGridViewRow gridrow in dtGridView1.Rows)
@@ -1367,8 +1372,8 @@ namespace VELSANIA.DashCam.UsbTest
 						}
 						else if (msgid == "31")
 						{
-							// The operator panel is built on the UI thread because this method
-							// runs on a thread-pool thread from ParsingData.
+							// The operator panel is built on the UI thread, where this method
+							// moves itself on entry.
 							this.Invoke((Action)delegate
 							{
 								SolutionCmdModel sc = new SolutionCmdModel();

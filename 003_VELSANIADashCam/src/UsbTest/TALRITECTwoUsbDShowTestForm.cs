@@ -67,6 +67,9 @@ namespace VELSANIA.DashCam.UsbTest
 		private int presskeycount3 = 0;
 		string keyname = "";
 		private readonly object _testLock = new();
+		// 每个串口未完整的一行数据，以及按顺序解析的任务链（仅在UI线程访问）
+		private readonly Dictionary<string, string> _rxPending = new Dictionary<string, string>();
+		private readonly Dictionary<string, Task> _rxChains = new Dictionary<string, Task>();
         private UsbSerialPortManager _portManager;
         private OptimizedMultiCameraCapture _cameraManager;
         private bool dotest1 = false;
@@ -144,26 +147,31 @@ namespace VELSANIA.DashCam.UsbTest
 								// chunk, so the cost grows with the amount of text already shown.
 								richTextBox1.Text = e.Data + "\n" + richTextBox1.Text;
 
-								// One serial chunk can hold several replies, and the device may
-								// end lines with CRLF, LF or CR, so all three are accepted as
-								// separators. Empty fragments are dropped below.
-								var tests = e.Data.Split(new[] { "\r\n", "\n", "\r" }, StringSplitOptions.None);
-
-								for (int i = 0;i < tests.Length;i++)
+								// One serial chunk can hold several replies or part of one, and the
+								// device may end lines with CRLF, LF or CR. A partial line is kept
+								// per port until it is complete, and each port's lines are parsed in
+								// arrival order on the thread pool.
+								_rxPending.TryGetValue(e.PortName, out string pending);
+								var tests = (pending + e.Data).Split(new[] { "\r\n", "\n", "\r" }, StringSplitOptions.None);
+								_rxPending[e.PortName] = tests[tests.Length - 1];
+								string[] complete = tests.Take(tests.Length - 1).Where(l => l != null && l != "").ToArray();
+								if (complete.Length > 0)
 								{
-									var addrs = tests[i];
-									if (addrs != null && addrs != "")
+									string port = e.PortName;
+									_rxChains.TryGetValue(port, out Task previous);
+									_rxChains[port] = (previous ?? Task.CompletedTask).ContinueWith(_ =>
 									{
-										// Each line is parsed on the thread pool and not awaited.
-										// Lines from the same chunk can therefore finish out of
-										// order, and any code that relies on one reply arriving
-										// before another cannot count on it.
-										Task.Run(() =>
+										foreach (string addrs in complete)
 										{
-											return ParsingData(e.PortName, addrs);
-										}).ConfigureAwait(false);
-									}
-
+											try
+											{
+												ParsingData(port, addrs).Wait();
+											}
+											catch (AggregateException)
+											{
+											}
+										}
+									}, TaskScheduler.Default);
 								}
 								// The Wi-Fi signal scan starts only after the first data arrives
 								// from any device, and it is never switched off here.

@@ -97,6 +97,7 @@ namespace VELSANIA.DashCam.Production
                     }
                     catch (Exception ex)
                     {
+                        testres = false;
                         AutoClosingMessageBox.Show("这个机器自动测试指令出错:" + cmdmodel.SendCmd, "提示", 3000);
                     }
 

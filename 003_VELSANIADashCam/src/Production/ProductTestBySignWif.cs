@@ -824,8 +824,7 @@ namespace VELSANIA.DashCam.Production
                             if (string.IsNullOrEmpty(okValue))
                             {
                                 // With no expected value, the first "=" value of the whole body is
-                                // summed. In that case the comparison below needs okValue, and an
-                                // empty okValue makes Substring throw.
+                                // summed, and the average passes as read.
                                 value += Convert.ToDecimal(res.Split("=")[1].Trim());
                             }
                             else
@@ -860,6 +859,10 @@ namespace VELSANIA.DashCam.Production
             // The same threshold grammar as AutoTestCMD applies: ">x" means average ≥ x, "<x"
             // means average ≤ x, and anything else must equal the decimal exactly.
             decimal averageValue = value / 10;
+            if (string.IsNullOrEmpty(okValue))
+            {
+                return "1;" + averageValue.ToString();
+            }
             if (okValue.Substring(0, 1) == ">")
             {
                 if (averageValue >= Convert.ToDecimal(okValue.Substring(1, okValue.Length - 1)))

@@ -726,7 +726,10 @@ namespace VELSANIA.DashCam.Production
 
             // The total is always divided by five; a total of 18.5 gives 3.7.
             decimal avageValue = totalValue / 5;
-            // okValue must not be empty, since Substring(0, 1) throws on it.
+            if (string.IsNullOrEmpty(okValue))
+            {
+                return "1;" + avageValue.ToString();
+            }
             if (okValue.Substring(0, 1) == ">")
             {
                 if (avageValue >= Convert.ToDecimal(okValue.Substring(1, okValue.Length - 1)))

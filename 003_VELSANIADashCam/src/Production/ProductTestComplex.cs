@@ -264,7 +264,7 @@ namespace VELSANIA.DashCam.Production
             {
                 for (int j = 0; j < columnCount; j++)
                 {
-                    if (rg.Match(ipGridView.Rows[i].Cells[j].Value.ToString()).Success == true)
+                    if (ipGridView.Rows[i].Cells[j].Value != null && rg.Match(ipGridView.Rows[i].Cells[j].Value.ToString()).Success == true)
                     {
                         ipGridView.CurrentCell = ipGridView[j, i];
                         MouseEventArgs e2 = new MouseEventArgs(MouseButtons.None, 0, 0, 0, 0);
@@ -814,9 +814,9 @@ namespace VELSANIA.DashCam.Production
                         String[] strList = result.Split("\n");
                         foreach (String str in strList)
                         {
-                            // Only the first line is looked at, because both branches return. The
-                            // value is compared only when that first line holds the device-ID key.
-                            if (str.ToUpper().Contains(QueryDeviceIDKey.ToUpper()))
+                            // Lines without the command key are skipped; the first line that
+                            // contains it decides the result.
+                            if (str.ToUpper().Contains(cmdKey.ToUpper()))
                             {
                                 if (str.Split("=")[1].Trim() == okValue)
                                 {
@@ -829,7 +829,7 @@ namespace VELSANIA.DashCam.Production
                             }
                             else
                             {
-                                return "0";
+                                continue;
                             }
                         }
 

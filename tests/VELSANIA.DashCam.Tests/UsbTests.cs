@@ -129,6 +129,16 @@ namespace VELSANIA.DashCam.Tests
             Assert.Equal(verdicts[0], verdicts[1]);
         }
 
+        [Fact]
+        public void USB_station_joins_a_reply_that_arrives_split_across_two_reads()
+        {
+            var ui = Open(() => new UsbDShowTestForm());
+            ui.Do(f => Field<Button>(f, "btnstart").PerformClick());
+            var unit = Unit(ui, "--ssid USBCAM-PASS", split: true);
+            ChooseItems(ui);
+            Assert.Equal(unit.Port, ui.Get(f => Field<Label>(f, "labelusb1").Text));
+        }
+
         // ---------- helpers ----------
 
         /// <summary>Answers the item dialog the first unit's handshake opens: the manual items are unticked, then 确定.</summary>
@@ -158,9 +168,9 @@ namespace VELSANIA.DashCam.Tests
             return keys.ToDictionary(k => k, k => now[k]);
         }
 
-        private Linked Unit(Ui ui, string args)
+        private Linked Unit(Ui ui, string args, bool split = false)
         {
-            var unit = new Linked(args, ui.Get(f => Field<UsbSerialPortManager>(f, "_portManager")));
+            var unit = new Linked(args, ui.Get(f => Field<UsbSerialPortManager>(f, "_portManager")), split);
             _open.Add(unit);
             Wait(() => ui.Get(f => Field<Label>(f, "labelusb1").Text == unit.Port || Field<Label>(f, "labelusb2").Text == unit.Port), "handshake of " + unit.Port);
             return unit;
@@ -185,7 +195,7 @@ namespace VELSANIA.DashCam.Tests
             }
         }
 
-        /// <summary>A stand-in unit process, its pty linked to the manager as a found port.</summary>
+        /// <summary>A stand-in unit process, its pty linked to the manager as a found port; split raises each read in two halves.</summary>
         private class Linked : IDisposable
         {
             public readonly string Port;
@@ -193,7 +203,7 @@ namespace VELSANIA.DashCam.Tests
             private readonly FileStream _pty;
             private volatile bool _closed;
 
-            public Linked(string args, UsbSerialPortManager manager)
+            public Linked(string args, UsbSerialPortManager manager, bool split = false)
             {
                 _process = Process.Start(new ProcessStartInfo("dotnet", "\"" + FindUnit() + "\" " + args)
                 {
@@ -228,7 +238,11 @@ namespace VELSANIA.DashCam.Tests
                     var buffer = new byte[4096];
                     int n;
                     while (!_closed && (n = _pty.Read(buffer, 0, buffer.Length)) > 0)
-                        Raise(manager, "DataReceived", new SerialDataEventArgs(Port, Encoding.ASCII.GetString(buffer, 0, n)));
+                    {
+                        var data = Encoding.ASCII.GetString(buffer, 0, n);
+                        foreach (var part in split ? new[] { data.Substring(0, n / 2), data.Substring(n / 2) } : new[] { data })
+                            Raise(manager, "DataReceived", new SerialDataEventArgs(Port, part));
+                    }
                 }) { IsBackground = true }.Start();
                 Raise(manager, "PortStatusChanged", new PortStatusEventArgs(Port, true));
             }

@@ -581,6 +581,31 @@ namespace VELSANIA.DashCam.Tests
         }
 
         [Fact]
+        public void Card_browser_shows_the_progress_bar_and_time_of_the_clip_it_plays()
+        {
+            var saved = Comm.Public.DeviceHosts.ToList();
+            Comm.Public.DeviceHosts.Clear();
+            Comm.Public.DeviceHosts["192.168.169.1"] = Yz;
+            try
+            {
+                var ui = Open(() => ProductionSDCard.CreateInstrance(2), true);
+                var tiles = Field<FlowLayoutPanel>(ui.Form, "flowLayoutPanel1");
+                Until(() => ui.Get(f => tiles.Controls.Count) > 0, "the clips listed");
+                ui.Do(f => typeof(Control).GetMethod("OnDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tiles.Controls[0].Controls[0], new object[] { EventArgs.Empty }));
+                Until(() => Shows(Field<VideoView>(ui.Form, "videoView1")), "the clip playing", 60);
+                Until(() => ui.Get(f => Field<ProgressBar>(f, "progressBarvideo").Maximum) > 0, "the clip's length on the progress bar", 30);
+                Assert.True(ui.Get(f => Field<ProgressBar>(f, "progressBarvideo").Visible && Field<Label>(f, "labeltime").Visible));
+                ui.Do(f => Field<Button>(f, "btnrtspOK").PerformClick());
+                Assert.Equal(DialogResult.OK, ui.Wait());
+            }
+            finally
+            {
+                Comm.Public.DeviceHosts.Clear();
+                foreach (var pair in saved) Comm.Public.DeviceHosts[pair.Key] = pair.Value;
+            }
+        }
+
+        [Fact]
         public void Three_unit_video_step_records_for_its_time_plays_the_newest_clip_for_the_operator_and_fails_itself_without_two_clips()
         {
             // ProductThreeTestForm.4/.5 (CmdAttr 30): new ProductionTakeVideoSDCardForThree(3, url, step) with a callback, Show; FormResult.

@@ -90,8 +90,8 @@ public class DeviceService : IDeviceService
         var response = await client.SendAsync(request);
         var mode= JsonConvert.DeserializeObject<Core.Models.DeviceMode>(await response.Content.ReadAsStringAsync());
         // A mode counts as valid only when the response parses to an object with a non-zero Id; a
-        // literal null body makes the null-forgiving access throw.
-        return mode!.Id!=0;
+        // literal null body counts as not valid.
+        return mode != null && mode.Id!=0;
     }
 
     public async Task<DeviceViewModel?> EditDeviceModeAsync(IHttpClientFactory httpClientFactory, string token, DeviceModeEditRequestModel model)

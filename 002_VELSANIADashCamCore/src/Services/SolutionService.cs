@@ -48,7 +48,7 @@ public class SolutionService : ISolutionService
     {
         var response = await PostAsync(httpClientFactory, token, "/api/solution/valid", model);
         var temp = JsonConvert.DeserializeObject<SolutionModel>(await response.Content.ReadAsStringAsync());
-        return temp.Id != 0;
+        return temp != null && temp.Id != 0;
     }
 
     public async Task<bool> EditSolutionAsync(IHttpClientFactory httpClientFactory, string token, SolutionEditPostModel model)
@@ -127,7 +127,7 @@ public class SolutionService : ISolutionService
     {
         var response = await PostAsync(httpClientFactory, token, "/api/solution/cmd/valid", model);
         var temp = JsonConvert.DeserializeObject<SolutionCmdModel>(await response.Content.ReadAsStringAsync());
-        return temp.Id != 0;
+        return temp != null && temp.Id != 0;
     }
 
     public async Task<bool> EditSolutionCmdAsync(IHttpClientFactory httpClientFactory, string token, SolutionCmdEditPostModel model)

@@ -933,7 +933,7 @@ namespace VELSANIA.DashCam
             {
                 try
                 {
-                    var clientSocket = sock.Accept();
+                    using var clientSocket = sock.Accept();
                     var ip = clientSocket.RemoteEndPoint.ToString();
                     if (ip != null && ip != "")
                     {

@@ -198,6 +198,7 @@ namespace VELSANIA.DashCam
             // id for BindData and Export.
             lblSolutionId.Text = item.Tag.ToString();
 
+            requestModel.Page = 1;
             BindData();
 
             treeLeft.ResumeLayout();
@@ -213,6 +214,7 @@ namespace VELSANIA.DashCam
 
             try
             {
+                requestModel.Page = 1;
                 BindData();
             }
             catch (Exception ex)
@@ -236,6 +238,8 @@ namespace VELSANIA.DashCam
         /// </summary>
         private async void BindData()
         {
+            try
+            {
             var userInfo = await _userInfoService.GetUserInfo();
 
             if (userInfo != null)
@@ -249,8 +253,8 @@ namespace VELSANIA.DashCam
                 requestModel.ProcessName = name == "" ? "$$" : name;
                 var orderId = lblSolutionId.Text;
 
-                // An empty hidden id becomes 0; a non-numeric value throws here inside the async
-                // void method, which the callers' try/catch does not catch.
+                // An empty hidden id becomes 0; a non-numeric value throws here and is caught and
+                // logged at the end of BindData.
                 requestModel.OrderId = !string.IsNullOrEmpty(orderId) ? Convert.ToInt32(orderId) : 0;
                 requestModel.Token = token;
                 // The configured page size is sent on every bind, so the value echoed back from
@@ -275,6 +279,11 @@ namespace VELSANIA.DashCam
                 requestModel.PageSize = items.PageSize;
                 requestModel.TotalCount = items.TotalItems;
                 requestModel.TotalPages = items.TotalPages;
+            }
+            }
+            catch (Exception ex)
+            {
+                Log.Error(ex.Message);
             }
         }
 

@@ -59,6 +59,7 @@ namespace VELSANIA.DashCam
         {
             try
             {
+                requestModel.Page = 1;
                 BindData();
             }
             catch (Exception ex)
@@ -74,6 +75,8 @@ namespace VELSANIA.DashCam
 
         private async void BindData()
         {
+            try
+            {
             var userInfo = await _userInfoService.GetUserInfo();
             if (userInfo != null)
             {
@@ -94,6 +97,11 @@ namespace VELSANIA.DashCam
                 requestModel.TotalCount = model.TotalItems;
                 requestModel.TotalPages = model.TotalPages;
                 txtCurrentPage.Text = model.PageIndex.ToString();
+            }
+            }
+            catch (Exception ex)
+            {
+                Log.Error(ex.Message);
             }
         }
 

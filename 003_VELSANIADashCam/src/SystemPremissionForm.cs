@@ -72,6 +72,7 @@ namespace VELSANIA.DashCam
         {
             try
             {
+                requestModel.Page = 1;
                 BindData();
             }
             catch (Exception ex)
@@ -87,6 +88,8 @@ namespace VELSANIA.DashCam
 
         private async void BindData()
         {
+            try
+            {
             var userInfo = await _userInfoService.GetUserInfo();
             if (userInfo != null)
             {
@@ -113,6 +116,11 @@ namespace VELSANIA.DashCam
                 requestModel.TotalCount = model.TotalItems;
                 requestModel.TotalPages = model.TotalPages;
                 txtCurrentPage.Text = model.PageIndex.ToString();
+            }
+            }
+            catch (Exception ex)
+            {
+                Log.Error(ex.Message);
             }
         }
 

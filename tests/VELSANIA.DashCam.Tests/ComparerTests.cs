@@ -39,6 +39,36 @@ namespace VELSANIA.DashCam.Tests
             }
         }
 
+        /// <summary>The same button's audio check, in this process (it loads no OpenCV).</summary>
+        [Fact]
+        public void Audio_fingerprints_of_a_file_and_of_the_samples_read_from_it_are_the_same()
+        {
+            string wav = Path.Combine(Path.GetTempPath(), "dashcam-compare-" + Guid.NewGuid().ToString("N") + ".wav");
+            try
+            {
+                Tones(wav);
+                new ComparerTest.Core.AudioAnalyzer().CreateFingerprintsFromFileAndFromAudioSamplesAndGetTheSameResultTest(wav, wav).GetAwaiter().GetResult();
+            }
+            finally
+            {
+                File.Delete(wav);
+            }
+        }
+
+        /// <summary>Four seconds of 44.1 kHz mono 16-bit PCM whose tone changes every quarter second.</summary>
+        private static void Tones(string file)
+        {
+            const int rate = 44100, count = rate * 4;
+            using (var writer = new BinaryWriter(File.Create(file)))
+            {
+                writer.Write("RIFF".ToCharArray()); writer.Write(36 + count * 2); writer.Write("WAVEfmt ".ToCharArray());
+                writer.Write(16); writer.Write((short)1); writer.Write((short)1); writer.Write(rate); writer.Write(rate * 2); writer.Write((short)2); writer.Write((short)16);
+                writer.Write("data".ToCharArray()); writer.Write(count * 2);
+                for (int i = 0; i < count; i++)
+                    writer.Write((short)(12000 * Math.Sin(2 * Math.PI * (300 + 200 * (i / (rate / 4) % 7)) * i / rate)));
+            }
+        }
+
         /// <summary>A picture with a gradient on the given colour, as a PNG in the temp folder.</summary>
         private static string Picture(Color color)
         {

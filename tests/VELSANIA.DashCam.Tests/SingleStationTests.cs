@@ -172,6 +172,14 @@ namespace VELSANIA.DashCam.Tests
         }
 
         [Fact]
+        public void A_saved_wifi_password_with_an_equals_sign_is_read_back_whole()
+        {
+            // The stations save the password typed at start to config.ini and fill it in from there on the next open.
+            GlobalVars.WriteIniValue(_ini, "UserSettings", "wifipassword", "ab=cd==");
+            Assert.Equal("ab=cd==", GlobalVars.ReadIniValue(_ini, "UserSettings", "wifipassword"));
+        }
+
+        [Fact]
         public void Self_created_account_without_paid_quota_is_stopped_before_testing()
         {
             UiThread.Run(() =>

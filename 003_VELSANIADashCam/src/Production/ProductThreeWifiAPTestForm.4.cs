@@ -68,10 +68,10 @@ namespace VELSANIA.DashCam.Production
             }
 
 
-            // The panels are checked in the order 1, 2, 3 by substring match on the label text.
-            // The first label that contains the key takes the message, and the other panels are
+            // The panels are checked in the order 1, 2, 3 for the whole key inside the label text.
+            // The first label that holds the key takes the message, and the other panels are
             // not checked.
-            if (labeldeviceNo1.Text.Contains(testip))
+            if (LabelHasCode(labeldeviceNo1.Text, testip))
             {
                 // Only the first row whose msgid cell equals msgid is updated, because of the
                 // break at the end. A row with an empty msgid cell never matches.
@@ -652,7 +652,7 @@ namespace VELSANIA.DashCam.Production
                     }
                 }
             }
-            else if (labeldeviceNo2.Text.Contains(testip))
+            else if (LabelHasCode(labeldeviceNo2.Text, testip))
             {
 
                 foreach (DataGridViewRow row in dtGridView2.Rows)
@@ -1160,7 +1160,7 @@ namespace VELSANIA.DashCam.Production
                     }
                 }
             }
-            else if (labeldeviceNo3.Text.Contains(testip))
+            else if (LabelHasCode(labeldeviceNo3.Text, testip))
             {
 
 
@@ -1682,5 +1682,17 @@ namespace VELSANIA.DashCam.Production
 
         }
 
+        private static bool LabelHasCode(string labelText, string devicecode)
+        {
+            for (int i = labelText.IndexOf(devicecode, StringComparison.Ordinal); i >= 0; i = labelText.IndexOf(devicecode, i + 1, StringComparison.Ordinal))
+            {
+                int end = i + devicecode.Length;
+                if ((i == 0 || !char.IsDigit(labelText[i - 1])) && (end == labelText.Length || !char.IsDigit(labelText[end])))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
     }
 }

@@ -115,13 +115,16 @@ namespace VELSANIA.DashCam.Production
                 // The size is set after the form is added, so it matches the panel's current
                 // client area.
                 ProducKeyform2.Size = splitContainer3.Panel1.ClientSize; 
+                // The result goes to the row that was clicked, even if another row is current
+                // when it arrives.
+                DataGridViewRow keyTestRow2 = dtGridView2.CurrentRow;
                 ProducKeyform2.SetCallback((result) => { 
                     // Only OK and No change the cell. Any other FormResult leaves it at 正在测试
                     // and does not call doManualtest2.
                     if (ProducKeyform2.FormResult == DialogResult.OK)
                     {
-                        dtGridView2.CurrentRow.Cells["testOK2"].Value = "通过";
-                        dtGridView2.CurrentRow.Cells["testOK2"].Style = okstyle; 
+                        keyTestRow2.Cells["testOK2"].Value = "通过";
+                        keyTestRow2.Cells["testOK2"].Style = okstyle; 
                         // Pass and fail both continue through doManualtest2, and only the cell
                         // text and colour differ.
                         doManualtest2();
@@ -129,8 +132,8 @@ namespace VELSANIA.DashCam.Production
                     }
                     if (ProducKeyform2.FormResult == DialogResult.No)
                     {
-                        dtGridView2.CurrentRow.Cells["testOK2"].Value = "失败";
-                        dtGridView2.CurrentRow.Cells["testOK2"].Style = errorstyle;
+                        keyTestRow2.Cells["testOK2"].Value = "失败";
+                        keyTestRow2.Cells["testOK2"].Style = errorstyle;
                         doManualtest2();
                     }
 
@@ -404,18 +407,21 @@ namespace VELSANIA.DashCam.Production
                 ProducKeyform3.Location = new System.Drawing.Point(0, 0);
                 this.splitContainer4.Panel1.Controls.Add(ProducKeyform3);
                 ProducKeyform3.Size = splitContainer4.Panel1.ClientSize; 
+                // The result goes to the row that was clicked, even if another row is current
+                // when it arrives.
+                DataGridViewRow keyTestRow3 = dtGridView3.CurrentRow;
                 ProducKeyform3.SetCallback((result) => { 
                     if (ProducKeyform3.FormResult == DialogResult.OK)
                     {
-                        dtGridView3.CurrentRow.Cells["testOK3"].Value = "通过";
-                        dtGridView3.CurrentRow.Cells["testOK3"].Style = okstyle; 
+                        keyTestRow3.Cells["testOK3"].Value = "通过";
+                        keyTestRow3.Cells["testOK3"].Style = okstyle; 
                         doManualtest3();
                         return;
                     }
                     if (ProducKeyform3.FormResult == DialogResult.No)
                     {
-                        dtGridView3.CurrentRow.Cells["testOK3"].Value = "失败";
-                        dtGridView3.CurrentRow.Cells["testOK3"].Style = errorstyle;
+                        keyTestRow3.Cells["testOK3"].Value = "失败";
+                        keyTestRow3.Cells["testOK3"].Style = errorstyle;
                         doManualtest3();
                     }
 

@@ -847,18 +847,19 @@ namespace VELSANIA.DashCam.Production
 
 
                 //将 FormManualTest 窗体与子窗体的FormResult属性绑定
+                DataGridViewRow keyTestRow1 = dtGridView1.CurrentRow;
                 ProducKeyform1.SetCallback((result) =>
                 {
                     if (ProducKeyform1.FormResult == DialogResult.OK)
                     {
-                        dtGridView1.CurrentRow.Cells["testOK"].Value = "通过";//设置测试结果
-                        dtGridView1.CurrentRow.Cells["testOK"].Style = style;
+                        keyTestRow1.Cells["testOK"].Value = "通过";//设置测试结果
+                        keyTestRow1.Cells["testOK"].Style = style;
                         doManualtest1();
                     }
                     else if (ProducKeyform1.FormResult == DialogResult.No)
                     {
-                        dtGridView1.CurrentRow.Cells["testOK"].Value = "失败";//设置测试结果
-                        dtGridView1.CurrentRow.Cells["testOK"].Style = stylerror;
+                        keyTestRow1.Cells["testOK"].Value = "失败";//设置测试结果
+                        keyTestRow1.Cells["testOK"].Style = stylerror;
                         doManualtest1();
                     }
                 });

@@ -601,10 +601,18 @@ namespace VELSANIA.DashCam.Production
                     var deviceModel =
                         await _solutionService.GetDeviceModeDetailAsync(httpClientFactory, token,
                             orderDetail.DeviceModeId);
+                    if (deviceModel == null)
+                    {
+                        return;
+                    }
 
                     var solutionModel =
                         await _solutionService.GetSolutionDetailAsync(httpClientFactory, token,
                             deviceModel.SolutionId);
+                    if (solutionModel == null)
+                    {
+                        return;
+                    }
 
                     // These globals are process-wide, and each bound order overwrites them.
                     GlobalVars.conncettype = solutionModel.ConnectType;

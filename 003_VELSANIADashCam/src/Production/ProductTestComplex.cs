@@ -1186,10 +1186,9 @@ namespace VELSANIA.DashCam.Production
                 }
             }
 
-            // With no '>' or '<' prefix, the first character of okValue is still skipped before
-            // the comparison. Example: "=5" compares the average with 5, while "5" compares it
-            // with an empty string and throws a FormatException.
-            if (avg == Convert.ToDecimal(okValue.Substring(1, okValue.Length - 1)))
+            // With no '>' or '<' prefix, a leading '=' is optional: "=5" and "5" both compare
+            // the average with 5.
+            if (avg == Convert.ToDecimal(okValue.TrimStart('=')))
             {
                 return "1" + ";" + avg.ToString();
             }

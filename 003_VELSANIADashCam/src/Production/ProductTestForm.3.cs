@@ -510,9 +510,8 @@ namespace VELSANIA.DashCam.Production
             }
             else
             {
-                // This branch skips the first character of okValue, so a leading marker is
-                // expected. For example, "=1" is compared with 1.
-                if (r == Convert.ToDecimal(okValue.Substring(1, okValue.Length - 1)))
+                // A leading '=' is optional: "=1" and "1" are both compared with 1.
+                if (r == Convert.ToDecimal(okValue.TrimStart('=')))
                 {
                     return "1;" + r.ToString();
                 }

@@ -806,9 +806,9 @@ namespace VELSANIA.DashCam.Production
             }
             else
             {
-                // For any other prefix, the first character of okValue is dropped and the rest
-                // must equal the average exactly. "=12" matches an average of 12.
-                if (returnRes == Convert.ToDecimal(okValue.Substring(1, okValue.Length - 1)))
+                // Otherwise the average must equal okValue exactly; a leading '=' is optional, so
+                // "=12" and "12" both match an average of 12.
+                if (returnRes == Convert.ToDecimal(okValue.TrimStart('=')))
                 {
 
                     return "1;" + returnRes.ToString();

@@ -754,9 +754,8 @@ namespace VELSANIA.DashCam.Production
             }
             else
             {
-                // okValue keeps a one-character prefix even for equality: "=1" compares with 1. A
-                // bare "1" leaves an empty string, and Convert.ToDecimal throws.
-                if (avageValue == Convert.ToDecimal(okValue.Substring(1, okValue.Length - 1)))
+                // A leading '=' is optional: "=1" and "1" are both compared with 1.
+                if (avageValue == Convert.ToDecimal(okValue.TrimStart('=')))
                 {
                     return "1;" + avageValue.ToString();
                 }

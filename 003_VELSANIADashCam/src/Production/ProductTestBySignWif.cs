@@ -271,7 +271,15 @@ namespace VELSANIA.DashCam.Production
                     this.lblOder.Text = order.OrderNo + "订单";
                     this.lblDeviceMode.Text = order.DeviceModeId.ToString();
                     var device_mode = await _solutionService.GetDeviceModeDetailAsync(httpClientFactory, token,order.DeviceModeId);
+                    if (device_mode == null)
+                    {
+                        return;
+                    }
                     var solution = await _solutionService.GetSolutionDetailAsync(httpClientFactory, token, device_mode.SolutionId);
+                    if (solution == null)
+                    {
+                        return;
+                    }
                     GlobalVars.conncettype  = solution.ConnectType;
                     GlobalVars.FetchType = solution.FetchType;
                     GlobalVars.scamtype = solution.ScamType;

@@ -335,7 +335,15 @@ namespace VELSANIA.DashCam.Production
 
                     lblDeviceMode.Text = order.DeviceModeId.ToString();
                     DeviceModel deviceMode =await _solutionService.GetDeviceModeDetailAsync(httpClientFactory, token, order.DeviceModeId);
+                    if (deviceMode == null)
+                    {
+                        return;
+                    }
                     SolutionModel solution = await _solutionService.GetSolutionDetailAsync(httpClientFactory, token, deviceMode.SolutionId);
+                    if (solution == null)
+                    {
+                        return;
+                    }
                     GlobalVars.conncettype = solution.ConnectType;
                     GlobalVars.FetchType = solution.FetchType;
                     GlobalVars.scamtype = solution.ScamType;

@@ -234,7 +234,15 @@ namespace VELSANIA.DashCam.Production
                     lblOder.Text = $"{order.OrderNo}订单";
                     lblDeviceMode.Text = $"{order.DeviceModeId}";
                     DeviceModel device = await _solutionService.GetDeviceModeDetailAsync(httpClientFactory, token, order.DeviceModeId);
+                    if (device == null)
+                    {
+                        return;
+                    }
                     SolutionModel solution = await _solutionService.GetSolutionDetailAsync(httpClientFactory, token, device.SolutionId);
+                    if (solution == null)
+                    {
+                        return;
+                    }
                     GlobalVars.conncettype = solution.ConnectType;
                     GlobalVars.FetchType = solution.FetchType;
                     GlobalVars.scamtype = solution.ScamType;

@@ -338,7 +338,15 @@ public partial class ProductThreeTestForm : Form, IMessageReceiver
 
                 lblDeviceMode.Text = orderInfo.DeviceModeId.ToString();
                 var modelInfo = await _solutionService.GetDeviceModeDetailAsync(httpClientFactory, token, orderInfo.DeviceModeId);
+                if (modelInfo == null)
+                {
+                    return;
+                }
                 var solutionInfo = await _solutionService.GetSolutionDetailAsync(httpClientFactory, token, modelInfo.SolutionId);
+                if (solutionInfo == null)
+                {
+                    return;
+                }
 
                 GlobalVars.conncettype = solutionInfo.ConnectType;
                 GlobalVars.FetchType = solutionInfo.FetchType;

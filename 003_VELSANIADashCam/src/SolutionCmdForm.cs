@@ -62,6 +62,7 @@ public partial class SolutionCmdForm : Form
     {
         try
         {
+            requestModel.Page = 1;
             BindData();
         }
         catch (Exception ex)

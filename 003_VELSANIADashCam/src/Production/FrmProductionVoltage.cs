@@ -74,6 +74,7 @@ public class FrmProductionVoltage : Form
     {
         try
         {
+            requestModel.Page = 1;
             BindData();
         }
         catch (Exception ex)

@@ -46,6 +46,7 @@ namespace VELSANIA.DashCam.Report
 
         private void btnSearch_Click(object sender, EventArgs e)
         {
+            requestModel.Page = 1;
             BindData();
         }
 

@@ -246,6 +246,7 @@ namespace VELSANIA.DashCam.Report
 
             try
             {
+                requestModel.Page = 1;
                 BindData();
             }
             catch (Exception ex)

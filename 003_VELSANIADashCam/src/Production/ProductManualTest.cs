@@ -1365,7 +1365,15 @@ namespace VELSANIA.DashCam.Production
                 if (int.Parse(fetchType) == Convert.ToInt32(FetchType.ByXml))
                 {
                     XmlDocument doc = new XmlDocument();
-                    doc.LoadXml(message);
+                    try
+                    {
+                        doc.LoadXml(message);
+                    }
+                    catch (XmlException ex)
+                    {
+                        Log.Error(ex.Message);
+                        return;
+                    }
                     string key = "Function/String";
                     XmlNode node = doc.SelectSingleNode(key);
                     if (node != null)

@@ -978,7 +978,14 @@ namespace VELSANIA.DashCam.Production
                 {
                     XmlDocument xmlDoc = new XmlDocument();
 
-                    xmlDoc.LoadXml(message);
+                    try
+                    {
+                        xmlDoc.LoadXml(message);
+                    }
+                    catch (XmlException)
+                    {
+                        return;
+                    }
 
                     string strxml = "Function/String";
 

@@ -266,6 +266,13 @@ namespace VELSANIA.DashCam.Tests
                 Pump(() => Column(form, "Column8").SequenceEqual(new[] { filler }), "page 1");
                 Set(form, "txtCurrentPage", "2");
                 Pump(() => Column(form, "Column8").SequenceEqual(new[] { no }), "the typed page 2");
+                // A search made from page 2 shows the first page of its own result.
+                Set(form, "txtName", filler);
+                Handler(form, "btnSearch_Click");
+                Pump(() => Column(form, "Column8").SequenceEqual(new[] { filler }), "the search's first page");
+                Set(form, "txtName", "");
+                Set(form, "txtCurrentPage", "2");
+                Pump(() => Column(form, "Column8").SequenceEqual(new[] { no }), "the typed page 2 again");
 
                 OnDialog<OrderNewForm>(d =>
                 {

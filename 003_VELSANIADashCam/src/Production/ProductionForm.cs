@@ -68,6 +68,7 @@ public partial class ProductionForm : Form
     {
         try
         {
+            requestModel.Page = 1;
             BindData();
         }
         catch (Exception ex)

@@ -78,6 +78,7 @@ namespace VELSANIA.DashCam.Production
         {
             try
             {
+                requestModel.Page = 1;
                 BindData();
             }
             catch (Exception ex)

@@ -276,8 +276,8 @@ namespace VELSANIA.DashCam.Production
                 // thread for long.
                 httpWebRequest.Timeout = 3000;
                 webResponse = httpWebRequest.GetResponse() as HttpWebResponse;
-                Stream stream = webResponse.GetResponseStream();
-                Stream stream2 = new FileStream(path, FileMode.Create);
+                using Stream stream = webResponse.GetResponseStream();
+                using Stream stream2 = new FileStream(path, FileMode.Create);
                 byte[] bArr = new byte[1024];
                 int size = stream.Read(bArr, 0, (int)bArr.Length);
                 while (size > 0)

@@ -253,6 +253,23 @@ namespace VELSANIA.DashCam.Tests
         }
 
         [Fact]
+        public void Lan_station_fails_the_auto_test_of_a_camera_that_gives_no_answer_to_a_command()
+        {
+            UiThread.Run(() =>
+            {
+                SignIn();
+                // The camera serves nothing on port 1: the third item's request fails and AutoTestCMD throws.
+                var order = NewOrder("MS8336", 1, (int)ScamType.BySocket, 0, new[] { Step("自动测试", ProcessType.AutoTest, "1") }, LanCommands().Append(new SolutionCmdPostModel
+                { CmdName = "无应答", TestMode = "http", TestMethod = 1, CmdAttr = 2, OrderSort = 3, SendCmd = ":1/cgi-bin/Config.cgi?action=get&property=Camera.menu.FWversion", ReturnKey = "Camera.Menu.FWversion" }).ToArray());
+                var station = OpenLanStation(OpenHub(), order);
+                ((IMessageReceiver)station).ReceiveIPMessage(LanCameras.J);
+                var grid = F<DataGridView>(station, "ipGridView");
+                Pump(() => grid.Rows.Count == 1 && Convert.ToInt32(grid.Rows[0].Cells["autotested"].Value) >= 0, "the camera tested", 60);
+                Assert.Equal(0, Convert.ToInt32(grid.Rows[0].Cells["autotested"].Value));
+            });
+        }
+
+        [Fact]
         public void Three_device_station_reports_each_unit_to_mes()
         {
             UiThread.Run(() =>
@@ -640,16 +657,16 @@ namespace VELSANIA.DashCam.Tests
             });
         }
 
-        /// <summary>The camera stand-in serving nine LAN cameras (Config.cgi answered as text) on addresses of this class.</summary>
+        /// <summary>The camera stand-in serving ten LAN cameras (Config.cgi answered as text) on addresses of this class.</summary>
         public sealed class LanCameras : IDisposable
         {
-            public const string A = "127.0.10.11", B = "127.0.10.12", C = "127.0.10.13", D = "127.0.10.14", E = "127.0.10.15", F = "127.0.10.16", G = "127.0.10.17", H = "127.0.10.18", I = "127.0.10.19";
+            public const string A = "127.0.10.11", B = "127.0.10.12", C = "127.0.10.13", D = "127.0.10.14", E = "127.0.10.15", F = "127.0.10.16", G = "127.0.10.17", H = "127.0.10.18", I = "127.0.10.19", J = "127.0.10.20";
             private static CameraStandIn _cameras;
             private readonly string _oldWifiFile = Environment.GetEnvironmentVariable("DASHCAM_WIFI_FILE");
 
             public LanCameras()
             {
-                _cameras = new CameraStandIn(("PT_LAN_A", A, "LAN"), ("PT_LAN_B", B, "LAN"), ("PT_LAN_C", C, "LAN"), ("PT_LAN_D", D, "LAN"), ("PT_LAN_E", E, "LAN"), ("PT_LAN_F", F, "LAN"), ("PT_LAN_G", G, "LAN"), ("PT_LAN_H", H, "LAN"), ("PT_LAN_I", I, "LAN"));
+                _cameras = new CameraStandIn(("PT_LAN_A", A, "LAN"), ("PT_LAN_B", B, "LAN"), ("PT_LAN_C", C, "LAN"), ("PT_LAN_D", D, "LAN"), ("PT_LAN_E", E, "LAN"), ("PT_LAN_F", F, "LAN"), ("PT_LAN_G", G, "LAN"), ("PT_LAN_H", H, "LAN"), ("PT_LAN_I", I, "LAN"), ("PT_LAN_J", J, "LAN"));
             }
 
             public static void Set(string ssid, string json) => _cameras.Post(ssid, "", json);

@@ -799,11 +799,11 @@ namespace VELSANIA.DashCam.Production
 				Log.Error("socket 消息：" + message + " from ip=" + fromip);
 				if (fromip == testip1)
 				{
-					UpdateTestStatus(labeldeviceNo1.Text, -1, false);
+					UpdateTestStatus(labeldeviceNo1.Text, (int)TestState.Error, false);
 				}
 				else if (fromip == testip2)
 				{
-					UpdateTestStatus(labeldeviceNo2.Text, -1, false);
+					UpdateTestStatus(labeldeviceNo2.Text, (int)TestState.Error, false);
 				}
 			}
 		}

@@ -447,7 +447,7 @@ public partial class ProductTwoWifiAP_ByFHForm : Form, IMessageReceiver
         if (checkResult1 == false)
         {
             Log.Error($"{ip}" + " 校验失败，主动退出测试");
-            await UpdateTestStatus(labeldeviceNo1.Text, -1, true);
+            await UpdateTestStatus(labeldeviceNo1.Text, (int)TestState.Error, true);
             // Marking the hotspot as not connected lets it be picked up again; ssids must be a key
             // of DevWifiList or this line throws.
             DevWifiList[ssids].isConnected = false;
@@ -486,7 +486,7 @@ public partial class ProductTwoWifiAP_ByFHForm : Form, IMessageReceiver
         if (checkResult1 == false)
         {
             Log.Error($"{ip}" + " 校验失败，主动退出测试");
-            await UpdateTestStatus(labeldeviceNo2.Text, -1, true);
+            await UpdateTestStatus(labeldeviceNo2.Text, (int)TestState.Error, true);
             DevWifiList[ssids].isConnected = false;
             return;
         }

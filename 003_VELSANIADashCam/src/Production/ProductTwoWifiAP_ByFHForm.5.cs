@@ -707,7 +707,7 @@ namespace VELSANIA.DashCam.Production
                 if (!bresult)
                 {
                     Log.Error(" 校验失败，主动退出测试");
-                    await UpdateTestStatus(labeldeviceNo1.Text, -1);
+                    await UpdateTestStatus(labeldeviceNo1.Text, (int)TestState.Error);
                     return;
                 }
                 else
@@ -726,7 +726,7 @@ namespace VELSANIA.DashCam.Production
                 if (!bresult)
                 {
                     Log.Error(" 校验失败，主动退出测试");
-                    await UpdateTestStatus(labeldeviceNo2.Text, -1);
+                    await UpdateTestStatus(labeldeviceNo2.Text, (int)TestState.Error);
                     return;
                 }
                 else
@@ -784,7 +784,7 @@ namespace VELSANIA.DashCam.Production
                     Log.Error("机器掉线了，主动退出测试");
                     // The miss counter is reset inside UpdateTestStatus, which is also why the
                     // result is not awaited here.
-                    UpdateTestStatus(labeldeviceNo1.Text, -1);
+                    UpdateTestStatus(labeldeviceNo1.Text, (int)TestState.Error);
                 }
             }
             else
@@ -820,7 +820,7 @@ namespace VELSANIA.DashCam.Production
                 if (lostheart2 >= 2)
                 {
                     Log.Error("机器掉线了，主动退出测试");
-                    UpdateTestStatus(labeldeviceNo2.Text, -1);
+                    UpdateTestStatus(labeldeviceNo2.Text, (int)TestState.Error);
                     return;
                 }
             }

@@ -59,7 +59,7 @@ namespace VELSANIA.DashCam.Production
                         } catch (Exception) {
                         }
                         // Runs in both branches with -1 and false, whatever the operator chose.
-                        await UpdateTestStatus(deviceNo, -1, false);
+                        await UpdateTestStatus(deviceNo, (int)TestState.Error, false);
                     } else {
                         string sendstatus = "msg_id=99";
                         string targetUrl = "http://" + testip1;
@@ -70,7 +70,7 @@ namespace VELSANIA.DashCam.Production
                             Serilog.Log.Error($"[{testip1} 发送] {sendstatus}{Environment.NewLine}");
                         } catch (Exception) {
                         }
-                        await UpdateTestStatus(deviceNo, -1, false);
+                        await UpdateTestStatus(deviceNo, (int)TestState.Error, false);
                     }
 
                 });
@@ -98,7 +98,7 @@ namespace VELSANIA.DashCam.Production
                             Serilog.Log.Error($"[{testip2} 发送] {sendstatus}{Environment.NewLine}");
                         } catch (Exception) {
                         }
-                        UpdateTestStatus(deviceNo, -1, false);
+                        UpdateTestStatus(deviceNo, (int)TestState.Error, false);
                     } else {
                         string sendstatus = "msg_id=99";
                         string targetUrl = "http://" + testip2;
@@ -109,7 +109,7 @@ namespace VELSANIA.DashCam.Production
                             Serilog.Log.Error($"[{testip2} 发送] {sendstatus}{Environment.NewLine}");
                         } catch (Exception) {
                         }
-                        UpdateTestStatus(deviceNo, -1, false);
+                        UpdateTestStatus(deviceNo, (int)TestState.Error, false);
                     }
                 });
                 productFrmManualTest2.Show();

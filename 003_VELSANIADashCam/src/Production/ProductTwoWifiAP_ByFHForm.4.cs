@@ -721,9 +721,9 @@ public partial class ProductTwoWifiAP_ByFHForm : Form, IMessageReceiver
         deviceModel2 = new DeviceModel();
 
         deviceModel1.NO = 1;
-        deviceModel1.state = 0;
+        deviceModel1.state = (int)DeviceState.Offline;
         deviceModel2.NO = 2;
-        deviceModel2.state = 0;
+        deviceModel2.state = (int)DeviceState.Offline;
 
 
         try

@@ -51,7 +51,7 @@ namespace VELSANIA.DashCam.Production
                         // The row is opened through the click handler, as if column 3 had been
                         // clicked. The row index is read back from the second selected cell, so at
                         // least two cells must be selected at this point.
-                        this.dtManual_CellContentClick(dtGridView1, new DataGridViewCellEventArgs(3, dtGridView1.SelectedCells[1].RowIndex));
+                        this.dtManual_CellContentClick(dtGridView1, new DataGridViewCellEventArgs((int)TestGridColumnIndex.Test, dtGridView1.SelectedCells[1].RowIndex));
                         return;
                     }
                     else
@@ -60,7 +60,7 @@ namespace VELSANIA.DashCam.Production
                         // returns before any overall result is worked out.
                         current.Selected = true;
                         dtGridView1.CurrentCell = current.Cells[1];
-                        this.dtManual_CellContentClick(dtGridView1, new DataGridViewCellEventArgs(3, dtGridView1.SelectedCells[1].RowIndex));
+                        this.dtManual_CellContentClick(dtGridView1, new DataGridViewCellEventArgs((int)TestGridColumnIndex.Test, dtGridView1.SelectedCells[1].RowIndex));
                         return;
                     }
                 }
@@ -243,14 +243,14 @@ namespace VELSANIA.DashCam.Production
                         }
                         current.Selected = true;
                         dtGridView2.CurrentCell = current.Cells[1];
-                        this.dtManual2_CellContentClick(dtGridView2, new DataGridViewCellEventArgs(3, dtGridView2.SelectedCells[1].RowIndex));
+                        this.dtManual2_CellContentClick(dtGridView2, new DataGridViewCellEventArgs((int)TestGridColumnIndex.Test, dtGridView2.SelectedCells[1].RowIndex));
                         return;
                     }
                     else
                     {
                         current.Selected = true;
                         dtGridView2.CurrentCell = current.Cells[1];
-                        this.dtManual2_CellContentClick(dtGridView2, new DataGridViewCellEventArgs(3, dtGridView2.SelectedCells[1].RowIndex));
+                        this.dtManual2_CellContentClick(dtGridView2, new DataGridViewCellEventArgs((int)TestGridColumnIndex.Test, dtGridView2.SelectedCells[1].RowIndex));
                         return;
                     }
                 }
@@ -402,14 +402,14 @@ namespace VELSANIA.DashCam.Production
                         }
                         current.Selected = true;
                         dtGridView3.CurrentCell = current.Cells[1];
-                        this.dtManual3_CellContentClick(dtGridView3, new DataGridViewCellEventArgs(3, dtGridView3.SelectedCells[1].RowIndex));
+                        this.dtManual3_CellContentClick(dtGridView3, new DataGridViewCellEventArgs((int)TestGridColumnIndex.Test, dtGridView3.SelectedCells[1].RowIndex));
                         return;
                     }
                     else
                     {
                         current.Selected = true;
                         dtGridView3.CurrentCell = current.Cells[1];
-                        this.dtManual3_CellContentClick(dtGridView3, new DataGridViewCellEventArgs(3, dtGridView3.SelectedCells[1].RowIndex));
+                        this.dtManual3_CellContentClick(dtGridView3, new DataGridViewCellEventArgs((int)TestGridColumnIndex.Test, dtGridView3.SelectedCells[1].RowIndex));
                         return;
                     }
                 }

@@ -166,7 +166,7 @@ namespace VELSANIA.DashCam.Tests
             }
         }
 
-        // ProductTwoWifiAP_ByFHForm.6: the FH unit's ACC step (msg_id 98), opened with fetch type "2".
+        // ProductTwoWifiAP_ByFHForm.GridClicks: the FH unit's ACC step (msg_id 98), opened with fetch type "2".
         private static SolutionCmdModel AccStep() => new SolutionCmdModel
         {
             Id = 98, CmdName = "ACC测试", TestMethod = 2, CmdAttr = 2, ListenKey = "msg_id", ListenValue = "98", OrderSort = 1,
@@ -186,7 +186,7 @@ namespace VELSANIA.DashCam.Tests
         [Fact]
         public void Manual_confirm_prompt_reports_the_operators_pass_and_F1_fail_through_the_callback()
         {
-            // ProductTwoWifiAP_ByFHForm.6.showTestisOKForm: text only, no device, callback.
+            // ProductTwoWifiAP_ByFHForm.GridClicks.showTestisOKForm: text only, no device, callback.
             foreach (var (press, expected) in new[] { ("btn1", DialogResult.OK), ("F1", DialogResult.No) })
             {
                 var calls = new List<string>();
@@ -210,7 +210,7 @@ namespace VELSANIA.DashCam.Tests
         [Fact]
         public void Visual_check_hands_back_the_ticked_defects_names_and_codes_or_empty_for_a_pass()
         {
-            // ProductThreeTestForm.5 (CmdAttr 41): callback(names, codes); empty means pass.
+            // ProductThreeTestForm.ManualTestsSlots2And3 (CmdAttr 41): callback(names, codes); empty means pass.
             foreach (var ticks in new[] { new[] { "屏暗", "屏白印" }, new string[0] })
             {
                 (string names, string codes) result = (null, null);
@@ -253,7 +253,7 @@ namespace VELSANIA.DashCam.Tests
         [Fact]
         public void Didkey_dialog_writes_the_DID_MariaDB_allocates_for_the_SN_and_reads_it_back()
         {
-            // ProductThreeWifiAP_ByFHForm.6 (CmdAttr 25): CreateInstrance(...).ShowDialog(), OK + returnKey.
+            // ProductThreeWifiAP_ByFHForm.ManualTests (CmdAttr 25): CreateInstrance(...).ShowDialog(), OK + returnKey.
             string channel = "CH" + Guid.NewGuid().ToString("N").Substring(0, 8);
             _db.Sql($"INSERT INTO channel_import_detail (channel, number) VALUES ('{channel}', 2);" +
                     $"INSERT INTO did_key_allocate_pool (import_id, channel, did, did_key) SELECT import_id, '{channel}', CONCAT('DID-{channel}-', n), CONCAT('KEY-', n) " +
@@ -295,7 +295,7 @@ namespace VELSANIA.DashCam.Tests
         [Fact]
         public void Scan_dialog_writes_a_whitelisted_SN_reads_it_back_saves_it_and_refuses_a_wrong_prefix_or_a_used_code()
         {
-            // ProductThreeWifiAP_ByFHForm.6 (CmdAttr 24): CreateInstrance(...).ShowDialog(), OK + returnKey.
+            // ProductThreeWifiAP_ByFHForm.ManualTests (CmdAttr 24): CreateInstrance(...).ShowDialog(), OK + returnKey.
             string token = WebApiStandIn.TokenAsync().Result;
             var step = new SolutionCmdModel
             {
@@ -331,7 +331,7 @@ namespace VELSANIA.DashCam.Tests
         [Fact]
         public void Gps_passes_with_enough_satellites_over_the_threshold_and_fails_with_too_few()
         {
-            // ProductThreeWifiAPTestForm.6 (CmdAttr 28): Show + callback, FormResult.
+            // ProductThreeWifiAPTestForm.ManualTests (CmdAttr 28): Show + callback, FormResult.
             foreach (var (fetch, ip, cmd) in new[] { ("1", Mstar, "/cgi-bin/Config.cgi?action=get&property=gps"), ("0", LanXml, "/app/getgps") })
             {
                 foreach (var (count, expected) in new[] { ("3", DialogResult.OK), ("4", DialogResult.No) })
@@ -354,8 +354,8 @@ namespace VELSANIA.DashCam.Tests
         [Fact]
         public void Photo_step_shows_the_picture_the_unit_took_for_the_operators_pass_and_fails_when_none_is_taken()
         {
-            // ProductThreeWifiAP_ByQZForm.5 (CmdAttr 21): ShowDialog, DialogResult; and the FH three
-            // station's order mode (ProductThreeWifiAPTestForm.6) with the FH photo, factory test 9.
+            // ProductThreeWifiAP_ByQZForm.PlayersAndManualTests (CmdAttr 21): ShowDialog, DialogResult; and the FH three
+            // station's order mode (ProductThreeWifiAPTestForm.ManualTests) with the FH photo, factory test 9.
             var step = new SolutionCmdModel { CmdName = "拍照测试", CmdAttr = 21, SendCmd = "/app/takephoto", ListenKey = "", ListenValue = "", ReturnKey = "default_path", ReturnValue = "", Param1 = "", Param2 = "" };
             Ui<ProductTakePhotoAndCheckCamera> ui;
             foreach (var (ip, cmd) in new[] { (Fh, "/app/factorytest?msg_id=9"), (Lan, "/app/takephoto") })
@@ -376,7 +376,7 @@ namespace VELSANIA.DashCam.Tests
         [Fact]
         public void Video_step_records_a_clip_on_the_card_and_passes_once_the_newest_plays_or_the_operator_fails_it()
         {
-            // ProductThreeWifiAP_ByQZForm.5 (CmdAttr 29, Novatek): CreateInstrance(1, ...).ShowDialog().
+            // ProductThreeWifiAP_ByQZForm.PlayersAndManualTests (CmdAttr 29, Novatek): CreateInstrance(1, ...).ShowDialog().
             var step = new SolutionCmdModel { CmdName = "录像测试", CmdAttr = 29, ListenKey = "3", ListenValue = "", SendCmd = "", ReturnKey = "", ReturnValue = "" };
             int files = _cams.State("D_NTK")["files"].Count();
             var ui = Open(() => ProductionTakeVideoSDCard.CreateInstrance(1, "http://" + Ntk, step), true);
@@ -429,7 +429,7 @@ namespace VELSANIA.DashCam.Tests
         [Fact]
         public void Key_step_passes_when_the_unit_reports_as_many_keys_as_asked_and_the_operator_fails_fewer()
         {
-            // ProductTwoWifiAP_ByFHForm.6 (msg_id 32): ProducKeyON("2", ip, ...) with a callback.
+            // ProductTwoWifiAP_ByFHForm.GridClicks (msg_id 32): ProducKeyON("2", ip, ...) with a callback.
             using (var link = Link())
             {
                 foreach (var (keys, expected) in new[] { ("K1 K2", DialogResult.OK), ("K1", DialogResult.No) })
@@ -465,7 +465,7 @@ namespace VELSANIA.DashCam.Tests
         [Fact]
         public void Mic_step_records_on_the_unit_downloads_the_voice_and_leaves_the_verdict_to_the_operator()
         {
-            // ProductThreeWifiAPTestForm.6 (CmdAttr 22): ProductRecodingSoundCheckMic(fetch, url, ...) with a callback.
+            // ProductThreeWifiAPTestForm.ManualTests (CmdAttr 22): ProductRecodingSoundCheckMic(fetch, url, ...) with a callback.
             // No sound device here: the playback fails quietly and the buttons still come up.
             var step = MicStep(22);
             foreach (var card in new[] { "ok", "bad" })
@@ -514,7 +514,7 @@ namespace VELSANIA.DashCam.Tests
         [Fact]
         public void Second_screen_window_shows_the_shared_players_stream_and_Esc_closes_it_and_stops_that_player()
         {
-            // ProductThreeTestForm3.extraVLCForm1: the copy player plays the unit's stream, then
+            // ProductThreeTestForm.DeviceGridAndVideo.extraVLCForm1: the copy player plays the unit's stream, then
             // new VLCForm(copymp), full screen on the other screen, Show(). It gives no verdict.
             Vlc.Core.Initialize();
             using (var libVLC = new Vlc.LibVLC())
@@ -608,7 +608,7 @@ namespace VELSANIA.DashCam.Tests
         [Fact]
         public void Three_unit_video_step_records_for_its_time_plays_the_newest_clip_for_the_operator_and_fails_itself_without_two_clips()
         {
-            // ProductThreeTestForm.4/.5 (CmdAttr 30): new ProductionTakeVideoSDCardForThree(3, url, step) with a callback, Show; FormResult.
+            // ProductThreeTestForm.ManualTests/.ManualTestsSlots2And3 (CmdAttr 30): new ProductionTakeVideoSDCardForThree(3, url, step) with a callback, Show; FormResult.
             var step = new SolutionCmdModel { CmdName = "录像测试", CmdAttr = 30, ListenKey = "2", Param3 = "2", SendCmd = "", ReturnKey = "", ReturnValue = "" };
             foreach (var card in new[] { "ok", "bad" })
             {
@@ -640,7 +640,7 @@ namespace VELSANIA.DashCam.Tests
         [Fact]
         public void Pc_mic_step_records_downloads_the_voice_and_takes_the_remote_verdict_but_no_pass_after_a_failed_recording()
         {
-            // ProductThreeTestForm.5 / ProductThreeWifiAPTestForm.6 (CmdAttr 31): ShowDialog with the
+            // ProductThreeTestForm.ManualTestsSlots2And3 / ProductThreeWifiAPTestForm.ManualTests (CmdAttr 31): ShowDialog with the
             // station's remote keys, DialogResult. No sound device here: the PC's playback fails quietly.
             var step = MicStep(31);
             foreach (var card in new[] { "ok", "bad" })
@@ -665,8 +665,8 @@ namespace VELSANIA.DashCam.Tests
         [Fact]
         public void Command_step_passes_or_fails_on_the_units_reply_in_both_step_dialogs()
         {
-            // ProductThreeWifiAPTestForm.6 (other CmdAttr): ProductFrmManualTest with a callback;
-            // ProductTestForm.8: the older ProductManualTest with ShowDialog.
+            // ProductThreeWifiAPTestForm.ManualTests (other CmdAttr): ProductFrmManualTest with a callback;
+            // ProductTestForm.ManualTests: the older ProductManualTest with ShowDialog.
             foreach (var card in new[] { "ok", "bad" })
             {
                 _cams.Post("D_FH", "", "{\"card\":\"" + card + "\"}");

@@ -2,8 +2,6 @@ using DirectShowLib;
 using LibVLCSharp.Shared;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using OpenCvSharp;
-using OpenCvSharp.Extensions;
 using VELSANIA.DashCam.UsbTest;
 using SimpleWifi;
 using System.IO.Ports;

@@ -19,7 +19,7 @@ namespace VELSANIA.DashCam.Tests
             try
             {
                 var here = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\'));
-                var program = Path.Combine(here.FullName, "..", "..", "..", "..", "..", "003_VELSANIADashCam", "bin", here.Parent.Name, here.Name);
+                var program = Path.Combine(here.FullName, "..", "..", "..", "..", "..", "VELSANIA.DashCam", "bin", here.Parent.Name, here.Name);
                 string call = "System.Reflection.Assembly.LoadFrom(\"VELSANIA.DashCam.exe\").GetType(\"ComparerTest.Core.OpencvCompare\").GetMethod(\"OpencvCompareImage\")";
                 var start = new ProcessStartInfo("csharp", $"-e 'var m = {call}; print(m.Invoke(null, new object[] {{ \"{dark}\", \"{dark}\" }})); print(m.Invoke(null, new object[] {{ \"{dark}\", \"{light}\" }}));'")
                 { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true, WorkingDirectory = program };

@@ -692,7 +692,7 @@ namespace VELSANIA.DashCam.Tests
     }
 
     /// <summary>
-    /// A private MariaDB server for the 70mai DID tables (004_SQLOperateLib/schema.sql): its own
+    /// A private MariaDB server for the 70mai DID tables (SQLOperateLib/schema.sql): its own
     /// data directory and socket under /tmp, listening on 127.0.3.6 at the port MySqlClass uses,
     /// with the user and password MySqlClass connects with. Stopped and removed at the end.
     /// </summary>
@@ -720,7 +720,7 @@ namespace VELSANIA.DashCam.Tests
                         throw new InvalidOperationException("mysqld did not start: " + File.ReadAllText(Path.Combine(_dir, "error.log")));
                     Thread.Sleep(200);
                 }
-                Sql(File.ReadAllText(Path.Combine(Path.GetDirectoryName(SourceFile()), "..", "..", "004_SQLOperateLib", "schema.sql")) +
+                Sql(File.ReadAllText(Path.Combine(Path.GetDirectoryName(SourceFile()), "..", "..", "SQLOperateLib", "schema.sql")) +
                     "CREATE OR REPLACE USER 'root'@'127.0.0.1' IDENTIFIED BY '<DB_PASSWORD>'; GRANT ALL ON *.* TO 'root'@'127.0.0.1';", "");
             }
             catch

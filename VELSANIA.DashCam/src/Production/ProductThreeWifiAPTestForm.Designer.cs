@@ -772,19 +772,22 @@ namespace VELSANIA.DashCam.Production
 
 
                 //将 FormManualTest 窗体与子窗体的FormResult属性绑定
+                // The result goes to the row that was clicked, even if another row is current
+                // when it arrives.
+                DataGridViewRow accTestRow1 = dtGridView1.CurrentRow;
                 ProducAccTestform1.SetCallback((result) =>
                 {
                     if (ProducAccTestform1.FormResult == DialogResult.OK)
                     {
-                        dtGridView1.CurrentRow.Cells["testOK"].Value = "通过";//设置测试结果
-                        dtGridView1.CurrentRow.Cells["testOK"].Style = style;
+                        accTestRow1.Cells["testOK"].Value = "通过";//设置测试结果
+                        accTestRow1.Cells["testOK"].Style = style;
                         doManualtest1();
 
                     }
                     else if (ProducAccTestform1.FormResult == DialogResult.No)
                     {
-                        dtGridView1.CurrentRow.Cells["testOK"].Value = "失败";//设置测试结果
-                        dtGridView1.CurrentRow.Cells["testOK"].Style = stylerror;
+                        accTestRow1.Cells["testOK"].Value = "失败";//设置测试结果
+                        accTestRow1.Cells["testOK"].Style = stylerror;
                         doManualtest1();
                     }
                 });

@@ -202,18 +202,21 @@ namespace VELSANIA.DashCam.Production
                 ProducAccTestform2.Location = new System.Drawing.Point(0, 0);
                 this.splitContainer3.Panel1.Controls.Add(ProducAccTestform2);
                 ProducAccTestform2.Size = splitContainer3.Panel1.ClientSize; 
+                // The result goes to the row that was clicked, even if another row is current
+                // when it arrives.
+                DataGridViewRow accTestRow2 = dtGridView2.CurrentRow;
                 ProducAccTestform2.SetCallback((result) => { 
                     if (ProducAccTestform2.FormResult == DialogResult.OK)
                     {
-                        dtGridView2.CurrentRow.Cells["testOK2"].Value = "通过";
-                        dtGridView2.CurrentRow.Cells["testOK2"].Style = okstyle; 
+                        accTestRow2.Cells["testOK2"].Value = "通过";
+                        accTestRow2.Cells["testOK2"].Style = okstyle; 
                         doManualtest2();
                         return;
                     }
                     if (ProducAccTestform2.FormResult == DialogResult.No)
                     {
-                        dtGridView2.CurrentRow.Cells["testOK2"].Value = "失败";
-                        dtGridView2.CurrentRow.Cells["testOK2"].Style = errorstyle;
+                        accTestRow2.Cells["testOK2"].Value = "失败";
+                        accTestRow2.Cells["testOK2"].Style = errorstyle;
                         doManualtest2();
                     }
 
@@ -333,18 +336,21 @@ namespace VELSANIA.DashCam.Production
                 ProducAccTestform3.Location = new System.Drawing.Point(0, 0);
                 this.splitContainer4.Panel1.Controls.Add(ProducAccTestform3);
                 ProducAccTestform3.Size = splitContainer4.Panel1.ClientSize;
+                // The result goes to the row that was clicked, even if another row is current
+                // when it arrives.
+                DataGridViewRow accTestRow3 = dtGridView3.CurrentRow;
                 ProducAccTestform3.SetCallback((result) => {
                     if (ProducAccTestform3.FormResult == DialogResult.OK)
                     {
-                        dtGridView3.CurrentRow.Cells["testOK3"].Value = "通过";
-                        dtGridView3.CurrentRow.Cells["testOK3"].Style = okstyle; 
+                        accTestRow3.Cells["testOK3"].Value = "通过";
+                        accTestRow3.Cells["testOK3"].Style = okstyle; 
                         doManualtest3();
                         return;
                     }
                     if (ProducAccTestform3.FormResult == DialogResult.No)
                     {
-                        dtGridView3.CurrentRow.Cells["testOK3"].Value = "失败";
-                        dtGridView3.CurrentRow.Cells["testOK3"].Style = errorstyle;
+                        accTestRow3.Cells["testOK3"].Value = "失败";
+                        accTestRow3.Cells["testOK3"].Style = errorstyle;
                         doManualtest3();
                     }
 

@@ -1007,6 +1007,9 @@ namespace VELSANIA.DashCam.Production
                 this.splitContainer2.Panel1.Controls.Add(ProducAccTestform1);
                 ProducAccTestform1.Size = this.splitContainer2.Panel1.ClientSize;
 
+                // The result goes to the row that was clicked, even if another row is current
+                // when it arrives.
+                DataGridViewRow accTestRow1 = dtGridView1.CurrentRow;
                 ProducAccTestform1.SetCallback(result =>
                 {
 
@@ -1014,15 +1017,15 @@ namespace VELSANIA.DashCam.Production
                     // FormResult leaves the row at 正在测试 and stops there.
                     if (ProducAccTestform1.FormResult == DialogResult.OK)
                     {
-                        dtGridView1.CurrentRow.Cells["testOK"].Value = "通过";
-                        dtGridView1.CurrentRow.Cells["testOK"].Style = style;
+                        accTestRow1.Cells["testOK"].Value = "通过";
+                        accTestRow1.Cells["testOK"].Style = style;
                         doManualtest1();
 
                     }
                     else if (ProducAccTestform1.FormResult == DialogResult.No)
                     {
-                        dtGridView1.CurrentRow.Cells["testOK"].Value = "失败";
-                        dtGridView1.CurrentRow.Cells["testOK"].Style = stylerror;
+                        accTestRow1.Cells["testOK"].Value = "失败";
+                        accTestRow1.Cells["testOK"].Style = stylerror;
 
                         doManualtest1();
 
@@ -1080,6 +1083,9 @@ namespace VELSANIA.DashCam.Production
                 this.splitContainer2.Panel1.Controls.Add(ProducKeyform1);
                 ProducKeyform1.Size = this.splitContainer2.Panel1.ClientSize;
 
+                // The result goes to the row that was clicked, even if another row is current
+                // when it arrives.
+                DataGridViewRow keyTestRow1 = dtGridView1.CurrentRow;
                 ProducKeyform1.SetCallback(result =>
                 {
 
@@ -1091,11 +1097,11 @@ namespace VELSANIA.DashCam.Production
 
                         {
 
-                            dtGridView1.CurrentRow.Cells["testvalue"].Value = result;
+                            keyTestRow1.Cells["testvalue"].Value = result;
                         }
 
-                        dtGridView1.CurrentRow.Cells["testOK"].Value = "通过";
-                        dtGridView1.CurrentRow.Cells["testOK"].Style = style;
+                        keyTestRow1.Cells["testOK"].Value = "通过";
+                        keyTestRow1.Cells["testOK"].Style = style;
                         doManualtest1();
 
                     }
@@ -1105,11 +1111,11 @@ namespace VELSANIA.DashCam.Production
 
                         {
 
-                            dtGridView1.CurrentRow.Cells["testvalue"].Value = result;
+                            keyTestRow1.Cells["testvalue"].Value = result;
                         }
 
-                        dtGridView1.CurrentRow.Cells["testOK"].Value = "失败";
-                        dtGridView1.CurrentRow.Cells["testOK"].Style = stylerror;
+                        keyTestRow1.Cells["testOK"].Value = "失败";
+                        keyTestRow1.Cells["testOK"].Style = stylerror;
 
                         doManualtest1();
 

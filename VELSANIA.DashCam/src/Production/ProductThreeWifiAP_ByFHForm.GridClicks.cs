@@ -171,18 +171,21 @@ namespace VELSANIA.DashCam.Production
                 ProducAccTestform2.Location = new System.Drawing.Point(0, 0);
                 splitContainer3.Panel1.Controls.Add(ProducAccTestform2);
                 ProducAccTestform2.Size = splitContainer3.Panel1.ClientSize;
+                // The result goes to the row that was clicked, even if another row is current
+                // when it arrives.
+                DataGridViewRow accTestRow2 = dtGridView2.CurrentRow;
                 ProducAccTestform2.SetCallback(result =>
                 {
                     if (ProducAccTestform2.FormResult == DialogResult.Yes)
                     {
-                        dtGridView2.CurrentRow.Cells["testOK2"].Value = "通过";
-                        dtGridView2.CurrentRow.Cells["testOK2"].Style = style;
+                        accTestRow2.Cells["testOK2"].Value = "通过";
+                        accTestRow2.Cells["testOK2"].Style = style;
                         doManualtest2();
                     }
                     else if (ProducAccTestform2.FormResult == DialogResult.Abort)
                     {
-                        dtGridView2.CurrentRow.Cells["testOK2"].Value = "失败";
-                        dtGridView2.CurrentRow.Cells["testOK2"].Style = stylerror;
+                        accTestRow2.Cells["testOK2"].Value = "失败";
+                        accTestRow2.Cells["testOK2"].Style = stylerror;
                         doManualtest2();
 
                     }
@@ -285,18 +288,21 @@ namespace VELSANIA.DashCam.Production
                 ProducAccTestform3.Size = splitContainer4.Panel1.ClientSize;
                 // As on station 2, the result lands on the row that is current when the callback
                 // runs, and a Yes or Abort result moves on to the next manual step.
+                // The result goes to the row that was clicked, even if another row is current
+                // when it arrives.
+                DataGridViewRow accTestRow3 = dtGridView3.CurrentRow;
                 ProducAccTestform3.SetCallback(result =>
                 {
                     if (ProducAccTestform3.FormResult == DialogResult.Yes)
                     {
-                        dtGridView3.CurrentRow.Cells["testOK3"].Value = "通过";
-                        dtGridView3.CurrentRow.Cells["testOK3"].Style = style;
+                        accTestRow3.Cells["testOK3"].Value = "通过";
+                        accTestRow3.Cells["testOK3"].Style = style;
                         doManualtest3();
                     }
                     else if (ProducAccTestform3.FormResult == DialogResult.Abort)
                     {
-                        dtGridView3.CurrentRow.Cells["testOK3"].Value = "失败";
-                        dtGridView3.CurrentRow.Cells["testOK3"].Style = stylerror;
+                        accTestRow3.Cells["testOK3"].Value = "失败";
+                        accTestRow3.Cells["testOK3"].Style = stylerror;
                         doManualtest3();
 
                     }
@@ -342,26 +348,29 @@ namespace VELSANIA.DashCam.Production
                 ProducKeyform3.Size = splitContainer4.Panel1.ClientSize;
                 // A "close" result keeps the existing value cell. Any other result text is shown
                 // as the step's value.
+                // The result goes to the row that was clicked, even if another row is current
+                // when it arrives.
+                DataGridViewRow keyTestRow3 = dtGridView3.CurrentRow;
                 ProducKeyform3.SetCallback(result =>
                 {
                     if (ProducKeyform3.FormResult == DialogResult.Yes)
                     {
                         if (result != "close")
                         {
-                            dtGridView3.CurrentRow.Cells["testvalue3"].Value = result;
+                            keyTestRow3.Cells["testvalue3"].Value = result;
                         }
-                        dtGridView3.CurrentRow.Cells["testOK3"].Value = "通过";
-                        dtGridView3.CurrentRow.Cells["testOK3"].Style = style;
+                        keyTestRow3.Cells["testOK3"].Value = "通过";
+                        keyTestRow3.Cells["testOK3"].Style = style;
                         doManualtest3();
                     }
                     else if (ProducKeyform3.FormResult == DialogResult.Abort)
                     {
                         if (result!= "close")
                         {
-                            dtGridView3.CurrentRow.Cells["testvalue3"].Value = result;
+                            keyTestRow3.Cells["testvalue3"].Value = result;
                         }
-                        dtGridView3.CurrentRow.Cells["testOK3"].Value = "失败";
-                        dtGridView3.CurrentRow.Cells["testOK3"].Style = stylerror;
+                        keyTestRow3.Cells["testOK3"].Value = "失败";
+                        keyTestRow3.Cells["testOK3"].Style = stylerror;
                         doManualtest3();
 
                     }

@@ -222,18 +222,21 @@ namespace VELSANIA.DashCam.Production
                 ProducAccTestform1.Location = new Point(0, 0);
                 this.splitContainer2.Panel1.Controls.Add(ProducAccTestform1);
                 ProducAccTestform1.Size = this.splitContainer2.Panel1.ClientSize;
+                // The result goes to the row that was clicked, even if another row is current
+                // when it arrives.
+                DataGridViewRow accTestRow1 = dtGridView1.CurrentRow;
                 // Only OK and No update the row. Any other FormResult leaves the testOK cell
                 // showing the in-progress text. Both handled outcomes go on to doManualtest1.
                 ProducAccTestform1.SetCallback((result) =>
                 {
 
                     if (ProducAccTestform1.FormResult == DialogResult.OK) {
-                        this.dtGridView1.CurrentRow.Cells["testOK"].Value = "通过";
-                        this.dtGridView1.CurrentRow.Cells["testOK"].Style = style;
+                        accTestRow1.Cells["testOK"].Value = "通过";
+                        accTestRow1.Cells["testOK"].Style = style;
                         doManualtest1();
                     } else if (ProducAccTestform1.FormResult == DialogResult.No) {
-                        this.dtGridView1.CurrentRow.Cells["testOK"].Value = "失败";
-                        this.dtGridView1.CurrentRow.Cells["testOK"].Style = stylerror;
+                        accTestRow1.Cells["testOK"].Value = "失败";
+                        accTestRow1.Cells["testOK"].Style = stylerror;
                         doManualtest1();
                     }
                 });
@@ -277,21 +280,24 @@ namespace VELSANIA.DashCam.Production
                 ProducKeyform1.Location = new Point(0, 0);
                 this.splitContainer2.Panel1.Controls.Add(ProducKeyform1);
                 ProducKeyform1.Size = this.splitContainer2.Panel1.ClientSize;
+                // The result goes to the row that was clicked, even if another row is current
+                // when it arrives.
+                DataGridViewRow keyTestRow1 = dtGridView1.CurrentRow;
                 ProducKeyform1.SetCallback((result) =>
                 {
                     if (ProducKeyform1.FormResult == DialogResult.OK) {
                         // A result of "close" is not a reading, so the testvalue cell keeps its
                         // previous content.
                         if (result != "close")
-                            this.dtGridView1.CurrentRow.Cells["testvalue"].Value = result;
-                        this.dtGridView1.CurrentRow.Cells["testOK"].Value = "通过";
-                        this.dtGridView1.CurrentRow.Cells["testOK"].Style = style;
+                            keyTestRow1.Cells["testvalue"].Value = result;
+                        keyTestRow1.Cells["testOK"].Value = "通过";
+                        keyTestRow1.Cells["testOK"].Style = style;
                         doManualtest1();
                     } else if (ProducKeyform1.FormResult == DialogResult.No) {
                         if (result != "close")
-                            this.dtGridView1.CurrentRow.Cells["testvalue"].Value = result;
-                        this.dtGridView1.CurrentRow.Cells["testOK"].Value = "失败";
-                        this.dtGridView1.CurrentRow.Cells["testOK"].Style = stylerror;
+                            keyTestRow1.Cells["testvalue"].Value = result;
+                        keyTestRow1.Cells["testOK"].Value = "失败";
+                        keyTestRow1.Cells["testOK"].Style = stylerror;
                         doManualtest1();
                     }
                 });
@@ -373,19 +379,22 @@ namespace VELSANIA.DashCam.Production
                 this.splitContainer3.Panel1.Controls.Add(ProducKeyform2);
                 ProducKeyform2.Size = this.splitContainer3.Panel1.ClientSize;
 
+                // The result goes to the row that was clicked, even if another row is current
+                // when it arrives.
+                DataGridViewRow keyTestRow2 = dtGridView2.CurrentRow;
                 ProducKeyform2.SetCallback((result) =>
                 {
                     if (ProducKeyform2.FormResult == DialogResult.OK) {
                         if (result != "close")
-                            this.dtGridView2.CurrentRow.Cells["testvalue2"].Value = result;
-                        this.dtGridView2.CurrentRow.Cells["testOK2"].Value = "通过";
-                        this.dtGridView2.CurrentRow.Cells["testOK2"].Style = style;
+                            keyTestRow2.Cells["testvalue2"].Value = result;
+                        keyTestRow2.Cells["testOK2"].Value = "通过";
+                        keyTestRow2.Cells["testOK2"].Style = style;
                         doManualtest2();
                     } else if (ProducKeyform2.FormResult == DialogResult.No) {
                         if (result != "close")
-                            this.dtGridView2.CurrentRow.Cells["testvalue2"].Value = result;
-                        this.dtGridView2.CurrentRow.Cells["testOK2"].Value = "失败";
-                        this.dtGridView2.CurrentRow.Cells["testOK2"].Style = stylerror;
+                            keyTestRow2.Cells["testvalue2"].Value = result;
+                        keyTestRow2.Cells["testOK2"].Value = "失败";
+                        keyTestRow2.Cells["testOK2"].Style = stylerror;
                         doManualtest2();
                     }
                 });
@@ -428,15 +437,18 @@ namespace VELSANIA.DashCam.Production
                 ProducAccTestform2.Location = new Point(0, 0);
                 this.splitContainer3.Panel1.Controls.Add(ProducAccTestform2);
                 ProducAccTestform2.Size = this.splitContainer3.Panel1.ClientSize;
+                // The result goes to the row that was clicked, even if another row is current
+                // when it arrives.
+                DataGridViewRow accTestRow2 = dtGridView2.CurrentRow;
                 ProducAccTestform2.SetCallback((result) =>
                 {
                     if (ProducAccTestform2.FormResult == DialogResult.OK) {
-                        this.dtGridView2.CurrentRow.Cells["testOK2"].Value = "通过";
-                        this.dtGridView2.CurrentRow.Cells["testOK2"].Style = style;
+                        accTestRow2.Cells["testOK2"].Value = "通过";
+                        accTestRow2.Cells["testOK2"].Style = style;
                         doManualtest2();
                     } else if (ProducAccTestform2.FormResult == DialogResult.No) {
-                        this.dtGridView2.CurrentRow.Cells["testOK2"].Value = "失败";
-                        this.dtGridView2.CurrentRow.Cells["testOK2"].Style = stylerror;
+                        accTestRow2.Cells["testOK2"].Value = "失败";
+                        accTestRow2.Cells["testOK2"].Style = stylerror;
                         doManualtest2();
                     }
                 });

@@ -1167,9 +1167,10 @@ namespace VELSANIA.DashCam.Production
             // give 84 / 10 = 8.4, not 12.
             decimal avg = all / 10;
 
-            // okValue must not be empty here; Substring(0, 1) on an empty string throws
-            // ArgumentOutOfRangeException. Nothing inside this method catches that, so it reaches
-            // the caller.
+            if (string.IsNullOrEmpty(okValue))
+            {
+                return "1;" + avg.ToString();
+            }
             if (okValue.Substring(0, 1) == ">")
             {
                 if (avg >= Convert.ToDecimal(okValue.Substring(1, okValue.Length - 1)))

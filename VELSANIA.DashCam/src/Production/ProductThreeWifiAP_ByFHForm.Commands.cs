@@ -746,8 +746,12 @@ namespace VELSANIA.DashCam.Production
             // The sum is always divided by 5, and a reading that adds zero still counts. For
             // example, readings 10, 12, 11, 13 and 14 give 60 / 5 = 12.
             decimal autoResultAg = averageValue / new decimal(5);
-            // okValue must have at least one character, or Substring throws. Both bounds are
-            // inclusive. For example, ">0.8" passes a mean of exactly 0.8 with "1;0.8".
+            if (string.IsNullOrEmpty(okValue))
+            {
+                return "1;" + autoResultAg.ToString();
+            }
+            // Both bounds are inclusive. For example, ">0.8" passes a mean of exactly 0.8 with
+            // "1;0.8".
             if (okValue.Substring(0, 1) == ">")
             {
                 if (autoResultAg >= Convert.ToDecimal(okValue.Substring(1, okValue.Length - 1)))

@@ -94,30 +94,30 @@ namespace VELSANIA.DashCam
         {
             try
             {
-            var _httpClientFactory = _serviceProvider.GetService<IHttpClientFactory>();
-            string mode = txtMode.Text;
-            // An empty filter is sent as the "$$" sentinel instead of an empty string; typed text
-            // is URL-escaped because it travels in the request path or query.
-            requestModel.Mode = mode == ""? "$$": Uri.EscapeDataString(mode);
-            requestModel.Token = token;
-            // The configured page size is used only for this request; the size the service echoes
-            // back replaces it below. A missing or non-numeric setting makes Convert throw here.
-            requestModel.PageSize = Convert.ToInt32(_configuration["DefalutPageSize"]);
-            var deviceModeModel = await _deviceService.GetDeviceModePagedAsync(_httpClientFactory, token, requestModel);
-            dtGridView.AutoGenerateColumns = false;
-            dtGridView.DataSource = deviceModeModel.Data;
-            lblPageSize.Text = deviceModeModel.PageSize.ToString();
-            lblTotalPage.Text = deviceModeModel.TotalPages.ToString();
-            lblTotalCount.Text = deviceModeModel.TotalItems.ToString();
-            // Setting this text raises txtCurrentPage_TextChanged, which calls BindDeviceMode
-            // again, so each bind triggers a second request for the same page.
-            txtCurrentPage.Text = deviceModeModel.PageIndex.ToString();
-            // Paging state is copied back from the service response, so the next/last buttons
-            // compare against the server's page count rather than the requested page.
-            requestModel.Page = deviceModeModel.PageIndex;
-            requestModel.PageSize = deviceModeModel.PageSize;
-            requestModel.TotalCount = deviceModeModel.TotalItems;
-            requestModel.TotalPages = deviceModeModel.TotalPages;
+                var _httpClientFactory = _serviceProvider.GetService<IHttpClientFactory>();
+                string mode = txtMode.Text;
+                // An empty filter is sent as the "$$" sentinel instead of an empty string; typed text
+                // is URL-escaped because it travels in the request path or query.
+                requestModel.Mode = mode == ""? "$$": Uri.EscapeDataString(mode);
+                requestModel.Token = token;
+                // The configured page size is used only for this request; the size the service echoes
+                // back replaces it below. A missing or non-numeric setting makes Convert throw here.
+                requestModel.PageSize = Convert.ToInt32(_configuration["DefalutPageSize"]);
+                var deviceModeModel = await _deviceService.GetDeviceModePagedAsync(_httpClientFactory, token, requestModel);
+                dtGridView.AutoGenerateColumns = false;
+                dtGridView.DataSource = deviceModeModel.Data;
+                lblPageSize.Text = deviceModeModel.PageSize.ToString();
+                lblTotalPage.Text = deviceModeModel.TotalPages.ToString();
+                lblTotalCount.Text = deviceModeModel.TotalItems.ToString();
+                // Setting this text raises txtCurrentPage_TextChanged, which calls BindDeviceMode
+                // again, so each bind triggers a second request for the same page.
+                txtCurrentPage.Text = deviceModeModel.PageIndex.ToString();
+                // Paging state is copied back from the service response, so the next/last buttons
+                // compare against the server's page count rather than the requested page.
+                requestModel.Page = deviceModeModel.PageIndex;
+                requestModel.PageSize = deviceModeModel.PageSize;
+                requestModel.TotalCount = deviceModeModel.TotalItems;
+                requestModel.TotalPages = deviceModeModel.TotalPages;
             }
             catch (Exception ex)
             {

@@ -240,46 +240,46 @@ namespace VELSANIA.DashCam
         {
             try
             {
-            var userInfo = await _userInfoService.GetUserInfo();
+                var userInfo = await _userInfoService.GetUserInfo();
 
-            if (userInfo != null)
-            {
-                token = userInfo.AccessToken;
-                var httpClientFactory = _serviceProvider.GetService<IHttpClientFactory>();
-                var name = txtName.Text;
+                if (userInfo != null)
+                {
+                    token = userInfo.AccessToken;
+                    var httpClientFactory = _serviceProvider.GetService<IHttpClientFactory>();
+                    var name = txtName.Text;
 
-                // An empty search box is sent as "$$" rather than an empty string, so the service
-                // receives that token to mean no process-name filter.
-                requestModel.ProcessName = name == "" ? "$$" : name;
-                var orderId = lblSolutionId.Text;
+                    // An empty search box is sent as "$$" rather than an empty string, so the service
+                    // receives that token to mean no process-name filter.
+                    requestModel.ProcessName = name == "" ? "$$" : name;
+                    var orderId = lblSolutionId.Text;
 
-                // An empty hidden id becomes 0; a non-numeric value throws here and is caught and
-                // logged at the end of BindData.
-                requestModel.OrderId = !string.IsNullOrEmpty(orderId) ? Convert.ToInt32(orderId) : 0;
-                requestModel.Token = token;
-                // The configured page size is sent on every bind, so the value echoed back from
-                // the previous reply is overwritten before each request.
-                requestModel.PageSize = Convert.ToInt32(_configuration["DefalutPageSize"]);
+                    // An empty hidden id becomes 0; a non-numeric value throws here and is caught and
+                    // logged at the end of BindData.
+                    requestModel.OrderId = !string.IsNullOrEmpty(orderId) ? Convert.ToInt32(orderId) : 0;
+                    requestModel.Token = token;
+                    // The configured page size is sent on every bind, so the value echoed back from
+                    // the previous reply is overwritten before each request.
+                    requestModel.PageSize = Convert.ToInt32(_configuration["DefalutPageSize"]);
 
-                var items = await _testResultService.GetTestResultPagedAsync(httpClientFactory, requestModel);
-                dtGridView.AutoGenerateColumns = false;
-                dtGridView.DataSource = items.Data;
+                    var items = await _testResultService.GetTestResultPagedAsync(httpClientFactory, requestModel);
+                    dtGridView.AutoGenerateColumns = false;
+                    dtGridView.DataSource = items.Data;
 
-                lblPageSize.Text = items.PageSize.ToString();
-                lblTotalPage.Text = items.TotalPages.ToString();
-                lblTotalCount.Text = items.TotalItems.ToString();
-                // Setting this text raises txtCurrentPage_TextChanged, which calls BindData again;
-                // each bind therefore triggers a second request for the same page.
-                txtCurrentPage.Text = items.PageIndex.ToString();
+                    lblPageSize.Text = items.PageSize.ToString();
+                    lblTotalPage.Text = items.TotalPages.ToString();
+                    lblTotalCount.Text = items.TotalItems.ToString();
+                    // Setting this text raises txtCurrentPage_TextChanged, which calls BindData again;
+                    // each bind therefore triggers a second request for the same page.
+                    txtCurrentPage.Text = items.PageIndex.ToString();
 
-                // The paging state is copied back from the service reply, so later
-                // First/Prev/Next/Last clicks work from the page the service actually returned,
-                // not the one requested.
-                requestModel.Page = items.PageIndex;
-                requestModel.PageSize = items.PageSize;
-                requestModel.TotalCount = items.TotalItems;
-                requestModel.TotalPages = items.TotalPages;
-            }
+                    // The paging state is copied back from the service reply, so later
+                    // First/Prev/Next/Last clicks work from the page the service actually returned,
+                    // not the one requested.
+                    requestModel.Page = items.PageIndex;
+                    requestModel.PageSize = items.PageSize;
+                    requestModel.TotalCount = items.TotalItems;
+                    requestModel.TotalPages = items.TotalPages;
+                }
             }
             catch (Exception ex)
             {

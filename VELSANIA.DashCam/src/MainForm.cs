@@ -306,70 +306,70 @@ namespace VELSANIA.DashCam
 
             try
             {
-            var webResult = await GetToken(txtName.Text.Trim(), txtPassword.Text);
-            List<KeyValuePair<string, string>> pairAccessToken = webResult.Where(d => d.Key.Equals("access_token")).ToList();
-            if (pairAccessToken.Count > 0 && await sumitPCInfo(pairAccessToken.FirstOrDefault().Value) == true)
-            {
-                List<KeyValuePair<string, string>> pairId = webResult.Where(d => d.Key.Equals("id")).ToList();
-                List<KeyValuePair<string, string>> pairDisplayName = webResult.Where(d => d.Key.Equals("displayname")).ToList();
-                List<KeyValuePair<string, string>> pairExpiresIn = webResult.Where(d => d.Key.Equals("expires_in")).ToList();
-                List<KeyValuePair<string, string>> pairExpires = webResult.Where(d => d.Key.Equals(".expires")).ToList();
-                List<KeyValuePair<string, string>> pairIssued = webResult.Where(d => d.Key.Equals(".issued")).ToList();
-                List<KeyValuePair<string, string>> pairPhone = webResult.Where(d => d.Key.Equals("phone")).ToList();
-                List<KeyValuePair<string, string>> pairIsAdministrator = webResult.Where(d => d.Key.Equals("isadministrator")).ToList();
-                List<KeyValuePair<string, string>> pairRoles = webResult.Where(d => d.Key.Equals("roles")).ToList();
-                List<KeyValuePair<string, string>> pairIsSelfCreate = webResult.Where(d => d.Key.Equals("isselfcreate")).ToList();
-                var flag = false;
-                UserInfo info = await _userInfoService.GetUserInfo();
-                if (info == null)
+                var webResult = await GetToken(txtName.Text.Trim(), txtPassword.Text);
+                List<KeyValuePair<string, string>> pairAccessToken = webResult.Where(d => d.Key.Equals("access_token")).ToList();
+                if (pairAccessToken.Count > 0 && await sumitPCInfo(pairAccessToken.FirstOrDefault().Value) == true)
                 {
-                    flag = true;
-                }
-                else if (info.UserName != txtName.Text.Trim())
-                {
-                    flag = true;
-                }
+                    List<KeyValuePair<string, string>> pairId = webResult.Where(d => d.Key.Equals("id")).ToList();
+                    List<KeyValuePair<string, string>> pairDisplayName = webResult.Where(d => d.Key.Equals("displayname")).ToList();
+                    List<KeyValuePair<string, string>> pairExpiresIn = webResult.Where(d => d.Key.Equals("expires_in")).ToList();
+                    List<KeyValuePair<string, string>> pairExpires = webResult.Where(d => d.Key.Equals(".expires")).ToList();
+                    List<KeyValuePair<string, string>> pairIssued = webResult.Where(d => d.Key.Equals(".issued")).ToList();
+                    List<KeyValuePair<string, string>> pairPhone = webResult.Where(d => d.Key.Equals("phone")).ToList();
+                    List<KeyValuePair<string, string>> pairIsAdministrator = webResult.Where(d => d.Key.Equals("isadministrator")).ToList();
+                    List<KeyValuePair<string, string>> pairRoles = webResult.Where(d => d.Key.Equals("roles")).ToList();
+                    List<KeyValuePair<string, string>> pairIsSelfCreate = webResult.Where(d => d.Key.Equals("isselfcreate")).ToList();
+                    var flag = false;
+                    UserInfo info = await _userInfoService.GetUserInfo();
+                    if (info == null)
+                    {
+                        flag = true;
+                    }
+                    else if (info.UserName != txtName.Text.Trim())
+                    {
+                        flag = true;
+                    }
 
-                if (flag)
+                    if (flag)
+                    {
+                        flag = false;
+                        await _userInfoService.DeleteUserInfo();
+                        await _userInfoService.AddUserInfo(
+                new UserInfo()
                 {
-                    flag = false;
-                    await _userInfoService.DeleteUserInfo();
-                    await _userInfoService.AddUserInfo(
-            new UserInfo()
-            {
-                UserName = txtName.Text.Trim(),
-                AccessToken = pairAccessToken.Count > 0 ? pairAccessToken.FirstOrDefault().Value : "",
-                UserId = pairId.Count > 0 ? pairId.FirstOrDefault().Value : "",
-                DisplayName = pairDisplayName.Count > 0 ? pairDisplayName.FirstOrDefault().Value : "",
-                ExpiresIn = pairExpiresIn.Count > 0 ? pairExpiresIn.FirstOrDefault().Value : "",
-                Expires = pairExpires.Count > 0 ? pairExpires.FirstOrDefault().Value : "",
-                Issued = pairIssued.Count > 0 ? pairIssued.FirstOrDefault().Value : "",
-                Phone = pairPhone.Count > 0 ? pairPhone.FirstOrDefault().Value : "",
-                IsAdministrator = pairIsAdministrator.Count > 0 ? Convert.ToBoolean(pairIsAdministrator.FirstOrDefault().Value) : false,
-                Roles = pairRoles.Count > 0 ? pairRoles.FirstOrDefault().Value : "",
-                IsSelfCreate = pairIsSelfCreate.Count > 0 ? Convert.ToBoolean(pairIsSelfCreate.FirstOrDefault().Value) : false
-            }
-        );
+                    UserName = txtName.Text.Trim(),
+                    AccessToken = pairAccessToken.Count > 0 ? pairAccessToken.FirstOrDefault().Value : "",
+                    UserId = pairId.Count > 0 ? pairId.FirstOrDefault().Value : "",
+                    DisplayName = pairDisplayName.Count > 0 ? pairDisplayName.FirstOrDefault().Value : "",
+                    ExpiresIn = pairExpiresIn.Count > 0 ? pairExpiresIn.FirstOrDefault().Value : "",
+                    Expires = pairExpires.Count > 0 ? pairExpires.FirstOrDefault().Value : "",
+                    Issued = pairIssued.Count > 0 ? pairIssued.FirstOrDefault().Value : "",
+                    Phone = pairPhone.Count > 0 ? pairPhone.FirstOrDefault().Value : "",
+                    IsAdministrator = pairIsAdministrator.Count > 0 ? Convert.ToBoolean(pairIsAdministrator.FirstOrDefault().Value) : false,
+                    Roles = pairRoles.Count > 0 ? pairRoles.FirstOrDefault().Value : "",
+                    IsSelfCreate = pairIsSelfCreate.Count > 0 ? Convert.ToBoolean(pairIsSelfCreate.FirstOrDefault().Value) : false
                 }
-                GlobalVars.AccessToken = pairAccessToken.FirstOrDefault().Value;
-                GlobalVars.IsSelfCreate = pairIsSelfCreate.Count > 0 ? Convert.ToBoolean(pairIsSelfCreate.FirstOrDefault().Value) : false;
-                writeloginuser(txtName.Text.Trim());
-                writeloginpaswd(txtPassword.Text);
+            );
+                    }
+                    GlobalVars.AccessToken = pairAccessToken.FirstOrDefault().Value;
+                    GlobalVars.IsSelfCreate = pairIsSelfCreate.Count > 0 ? Convert.ToBoolean(pairIsSelfCreate.FirstOrDefault().Value) : false;
+                    writeloginuser(txtName.Text.Trim());
+                    writeloginpaswd(txtPassword.Text);
 
-                {
-                    this.Activated -= MainForm_Activated;
-                    this.LocationChanged -= handler;
-                    TestSettingInit testSettingInfo = new TestSettingInit(_serviceProvider, isExit);
-                    testSettingInfo.Show();
-                    DialogResult = DialogResult.OK;
-                    Hide();
-                    SplashScreen.Close();
+                    {
+                        this.Activated -= MainForm_Activated;
+                        this.LocationChanged -= handler;
+                        TestSettingInit testSettingInfo = new TestSettingInit(_serviceProvider, isExit);
+                        testSettingInfo.Show();
+                        DialogResult = DialogResult.OK;
+                        Hide();
+                        SplashScreen.Close();
+                    }
                 }
-            }
-            else
-            {
-                MessageBox.Show("登录失败,请检测用户名和密码!", "提示");
-            }
+                else
+                {
+                    MessageBox.Show("登录失败,请检测用户名和密码!", "提示");
+                }
             }
             finally
             {

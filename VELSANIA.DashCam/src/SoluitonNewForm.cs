@@ -132,33 +132,33 @@ namespace VELSANIA.DashCam
         {
             try
             {
-            var httpClientFactory = _serviceProvider.GetService<IHttpClientFactory>();
-            var solutionId = ichkTag.ToString();
+                var httpClientFactory = _serviceProvider.GetService<IHttpClientFactory>();
+                var solutionId = ichkTag.ToString();
 
-            var solutionModel = await _solutionService.GetSolutionDetailAsync(httpClientFactory, token, Convert.ToInt32(solutionId));
-            if (solutionModel != null)
-            {
-                txtSolutionName.Text = solutionModel.Name;
-                txtRemark.Text = solutionModel.Remark;
-                chkEnabled.Checked = solutionModel.IsEnabled;
-                // Edit mode maps each stored number straight to a list position, so a FetchType of
-                // 2 selects the third entry. This only holds while the enum dictionary lists
-                // values in order starting from zero with no gaps.
-                cmbFetchType.SelectedIndex = solutionModel.FetchType;
-                cmbScamType.SelectedIndex = solutionModel.ScamType;
-                comboBoxConnectType.SelectedIndex = solutionModel.ConnectType;
-                cmbwriteSNType.SelectedIndex = solutionModel.WriteSNType;
-                checkBoxMultipleTest.Checked = solutionModel.MultipleTest == 1;
-
-                // The USB check is repeated here because setting SelectedIndex above may not raise
-                // the visibility handler with the loaded value. Without it, an edited USB plan
-                // could still show the scan type row.
-                if (solutionModel.ConnectType == Convert.ToInt32(ConnectType.ByUsb))
+                var solutionModel = await _solutionService.GetSolutionDetailAsync(httpClientFactory, token, Convert.ToInt32(solutionId));
+                if (solutionModel != null)
                 {
-                    cmbScamType.Visible = false;
-                    label3.Visible = false;
+                    txtSolutionName.Text = solutionModel.Name;
+                    txtRemark.Text = solutionModel.Remark;
+                    chkEnabled.Checked = solutionModel.IsEnabled;
+                    // Edit mode maps each stored number straight to a list position, so a FetchType of
+                    // 2 selects the third entry. This only holds while the enum dictionary lists
+                    // values in order starting from zero with no gaps.
+                    cmbFetchType.SelectedIndex = solutionModel.FetchType;
+                    cmbScamType.SelectedIndex = solutionModel.ScamType;
+                    comboBoxConnectType.SelectedIndex = solutionModel.ConnectType;
+                    cmbwriteSNType.SelectedIndex = solutionModel.WriteSNType;
+                    checkBoxMultipleTest.Checked = solutionModel.MultipleTest == 1;
+
+                    // The USB check is repeated here because setting SelectedIndex above may not raise
+                    // the visibility handler with the loaded value. Without it, an edited USB plan
+                    // could still show the scan type row.
+                    if (solutionModel.ConnectType == Convert.ToInt32(ConnectType.ByUsb))
+                    {
+                        cmbScamType.Visible = false;
+                        label3.Visible = false;
+                    }
                 }
-            }
             }
             catch (Exception ex)
             {

@@ -99,39 +99,39 @@ public partial class SolutionCmdForm : Form
     {
         try
         {
-        var userInfo = await _userInfoService.GetUserInfo();
-        if (userInfo != null)
-        {
-            token = userInfo.AccessToken;
-            var _httpclient = _serviceProvider.GetService<IHttpClientFactory>();
-            string cmdName = txtName.Text;
-            // An empty name box is sent as "$$" instead of an empty string, so clearing the name
-            // search still sends a name value.
-            requestModel.CmdName = cmdName == "" ? "$$" : cmdName;
-            string solutionId = lblSolutionId.Text;
-            // The hidden label carries the plan id; an empty label sends 0, and a non-numeric
-            // label throws here.
-            requestModel.SolutionId = !string.IsNullOrEmpty(solutionId) ? Convert.ToInt32(solutionId) : 0;
-            requestModel.Token = token;
-            // The configured page size is only the starting request; after each load the size
-            // returned by the service replaces it.
-            requestModel.PageSize = Convert.ToInt32(_configuration["DefalutPageSize"]);
-            var model = await _solutionService.GetSolutionCmdPagedAsync(_httpclient, token, requestModel);
-            dtGridView.AutoGenerateColumns = false;
-            dtGridView.DataSource = model.Data;
-            lblPageSize.Text = model.PageSize.ToString();
-            lblTotalPage.Text = model.TotalPages.ToString();
-            lblTotalCount.Text = model.TotalItems.ToString();
-            // Setting this text raises txtCurrentPage_TextChanged, which calls BindData again;
-            // when the returned page differs from the box text, every load triggers one more load.
-            txtCurrentPage.Text = model.PageIndex.ToString();
-            // The page and totals from the response are written back, so the page buttons compare
-            // against what the service actually returned, not what was asked for.
-            requestModel.Page = model.PageIndex;
-            requestModel.PageSize = model.PageSize;
-            requestModel.TotalCount = model.TotalItems;
-            requestModel.TotalPages = model.TotalPages;
-        }
+            var userInfo = await _userInfoService.GetUserInfo();
+            if (userInfo != null)
+            {
+                token = userInfo.AccessToken;
+                var _httpclient = _serviceProvider.GetService<IHttpClientFactory>();
+                string cmdName = txtName.Text;
+                // An empty name box is sent as "$$" instead of an empty string, so clearing the name
+                // search still sends a name value.
+                requestModel.CmdName = cmdName == "" ? "$$" : cmdName;
+                string solutionId = lblSolutionId.Text;
+                // The hidden label carries the plan id; an empty label sends 0, and a non-numeric
+                // label throws here.
+                requestModel.SolutionId = !string.IsNullOrEmpty(solutionId) ? Convert.ToInt32(solutionId) : 0;
+                requestModel.Token = token;
+                // The configured page size is only the starting request; after each load the size
+                // returned by the service replaces it.
+                requestModel.PageSize = Convert.ToInt32(_configuration["DefalutPageSize"]);
+                var model = await _solutionService.GetSolutionCmdPagedAsync(_httpclient, token, requestModel);
+                dtGridView.AutoGenerateColumns = false;
+                dtGridView.DataSource = model.Data;
+                lblPageSize.Text = model.PageSize.ToString();
+                lblTotalPage.Text = model.TotalPages.ToString();
+                lblTotalCount.Text = model.TotalItems.ToString();
+                // Setting this text raises txtCurrentPage_TextChanged, which calls BindData again;
+                // when the returned page differs from the box text, every load triggers one more load.
+                txtCurrentPage.Text = model.PageIndex.ToString();
+                // The page and totals from the response are written back, so the page buttons compare
+                // against what the service actually returned, not what was asked for.
+                requestModel.Page = model.PageIndex;
+                requestModel.PageSize = model.PageSize;
+                requestModel.TotalCount = model.TotalItems;
+                requestModel.TotalPages = model.TotalPages;
+            }
         }
         catch (Exception ex)
         {

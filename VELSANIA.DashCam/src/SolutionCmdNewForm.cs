@@ -260,36 +260,36 @@ namespace VELSANIA.DashCam
         {
             try
             {
-            var postmodel = new SolutionCmdPostModel
-            {
-                CmdName = txtCmdName.Text,
-                ListenKey = txtListenKey.Text,
-                ListenValue = txtListenValue.Text,
-                OrderSort = !string.IsNullOrEmpty(txtOrderSort.Text) ? Convert.ToInt32(txtOrderSort.Text) : 0,
-                ReturnKey = txtReturnKey.Text,
-                ReturnValue = txtReturnValue.Text,
-                SendCmd = txtSendCmd.Text,
-                SolutionId = Convert.ToInt32(lblSolutionId.Text),
-                TestMethod = Convert.ToInt32(cmbTestMethod.SelectedValue),
-                TestMode = txtTestMode.Text,
-                CmdAttr = Convert.ToInt32(cmbCmdAttr.SelectedValue),
-                ImgSrc = txtImgSrc.Text,
-                Param1 = txtParam1.Text,
-                Param2 = txtParam2.Text,
-                Param3=cmbCmdSendParam1.Text,
-                Param5=checkBoxEnable.Checked?"1":"0",
-            };
-            var result = await _solutionService.CreateSolutionCmdAsync(httpClientFactory, token, postmodel);
-            if (result)
-            {
-                MessageBox.Show("添加成功!","提示");
-                this.DialogResult = DialogResult.OK;
-                Clear();
-            }
-            else
-            {
-                MessageBox.Show("添加失败!", "提示");
-            }
+                var postmodel = new SolutionCmdPostModel
+                {
+                    CmdName = txtCmdName.Text,
+                    ListenKey = txtListenKey.Text,
+                    ListenValue = txtListenValue.Text,
+                    OrderSort = !string.IsNullOrEmpty(txtOrderSort.Text) ? Convert.ToInt32(txtOrderSort.Text) : 0,
+                    ReturnKey = txtReturnKey.Text,
+                    ReturnValue = txtReturnValue.Text,
+                    SendCmd = txtSendCmd.Text,
+                    SolutionId = Convert.ToInt32(lblSolutionId.Text),
+                    TestMethod = Convert.ToInt32(cmbTestMethod.SelectedValue),
+                    TestMode = txtTestMode.Text,
+                    CmdAttr = Convert.ToInt32(cmbCmdAttr.SelectedValue),
+                    ImgSrc = txtImgSrc.Text,
+                    Param1 = txtParam1.Text,
+                    Param2 = txtParam2.Text,
+                    Param3=cmbCmdSendParam1.Text,
+                    Param5=checkBoxEnable.Checked?"1":"0",
+                };
+                var result = await _solutionService.CreateSolutionCmdAsync(httpClientFactory, token, postmodel);
+                if (result)
+                {
+                    MessageBox.Show("添加成功!","提示");
+                    this.DialogResult = DialogResult.OK;
+                    Clear();
+                }
+                else
+                {
+                    MessageBox.Show("添加失败!", "提示");
+                }
             }
             catch (Exception ex)
             {
@@ -309,38 +309,38 @@ namespace VELSANIA.DashCam
         {
             try
             {
-            bool IsDecrypt = Comm.Public.IsDecrypt;
-            var postModel = new SolutionCmdEditPostModel
-            {
-                Id = Convert.ToInt32(lblId.Text),
-                CmdName = txtCmdName.Text,
-                ListenKey = txtListenKey.Text,
-                ListenValue = txtListenValue.Text,
-                OrderSort = !string.IsNullOrEmpty(txtOrderSort.Text) ? Convert.ToInt32(txtOrderSort.Text) : 0,
-                ReturnKey = !string.IsNullOrEmpty(txtReturnKey.Text) && IsDecrypt ? txtReturnKey.Text.Decrypt() : txtReturnKey.Text,
-                ReturnValue = !string.IsNullOrEmpty(txtReturnValue.Text) && IsDecrypt ? txtReturnValue.Text.Decrypt() : txtReturnValue.Text,
-                SendCmd = !string.IsNullOrEmpty(txtSendCmd.Text) && IsDecrypt ? txtSendCmd.Text.Decrypt() : txtSendCmd.Text,
-                SolutionId = Convert.ToInt32(lblSolutionId.Text),
-                TestMode = txtTestMode.Text,
-                TestMethod = Convert.ToInt32(cmbTestMethod.SelectedValue),
-                CmdAttr = Convert.ToInt32(cmbCmdAttr.SelectedValue),
-                ImgSrc = txtImgSrc.Text,
-                Param1 = txtParam1.Text,
-                Param2 = txtParam2.Text,
-                Param3 = cmbCmdSendParam1.Text,
-                Param5 = checkBoxEnable.Checked ? "1" : "0",
-            };
-            var result = await _solutionService.EditSolutionCmdAsync(httpClientFactory, token, postModel);
-            if (result)
-            {
-                MessageBox.Show("修改成功!", "提示");
-                this.DialogResult = DialogResult.OK;
-                Clear();
-            }
-            else
-            {
-                MessageBox.Show("修改失败!", "提示");
-            }
+                bool IsDecrypt = Comm.Public.IsDecrypt;
+                var postModel = new SolutionCmdEditPostModel
+                {
+                    Id = Convert.ToInt32(lblId.Text),
+                    CmdName = txtCmdName.Text,
+                    ListenKey = txtListenKey.Text,
+                    ListenValue = txtListenValue.Text,
+                    OrderSort = !string.IsNullOrEmpty(txtOrderSort.Text) ? Convert.ToInt32(txtOrderSort.Text) : 0,
+                    ReturnKey = !string.IsNullOrEmpty(txtReturnKey.Text) && IsDecrypt ? txtReturnKey.Text.Decrypt() : txtReturnKey.Text,
+                    ReturnValue = !string.IsNullOrEmpty(txtReturnValue.Text) && IsDecrypt ? txtReturnValue.Text.Decrypt() : txtReturnValue.Text,
+                    SendCmd = !string.IsNullOrEmpty(txtSendCmd.Text) && IsDecrypt ? txtSendCmd.Text.Decrypt() : txtSendCmd.Text,
+                    SolutionId = Convert.ToInt32(lblSolutionId.Text),
+                    TestMode = txtTestMode.Text,
+                    TestMethod = Convert.ToInt32(cmbTestMethod.SelectedValue),
+                    CmdAttr = Convert.ToInt32(cmbCmdAttr.SelectedValue),
+                    ImgSrc = txtImgSrc.Text,
+                    Param1 = txtParam1.Text,
+                    Param2 = txtParam2.Text,
+                    Param3 = cmbCmdSendParam1.Text,
+                    Param5 = checkBoxEnable.Checked ? "1" : "0",
+                };
+                var result = await _solutionService.EditSolutionCmdAsync(httpClientFactory, token, postModel);
+                if (result)
+                {
+                    MessageBox.Show("修改成功!", "提示");
+                    this.DialogResult = DialogResult.OK;
+                    Clear();
+                }
+                else
+                {
+                    MessageBox.Show("修改失败!", "提示");
+                }
             }
             catch (Exception ex)
             {

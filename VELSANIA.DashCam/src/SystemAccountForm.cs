@@ -77,27 +77,27 @@ namespace VELSANIA.DashCam
         {
             try
             {
-            var userInfo = await _userInfoService.GetUserInfo();
-            if (userInfo != null)
-            {
-                token = userInfo.AccessToken;
-                var httpClientFactory = _serviceProvider.GetService<IHttpClientFactory>();
-                // 查询条件为空时传"$$"
-                requestModel.UserName = txtName.Text == "" ? "$$" : txtName.Text;
-                requestModel.Token = token;
-                requestModel.PageSize = Convert.ToInt32(_configuration["DefalutPageSize"]);
-                var model = await _accountService.GetAccountPagedAsync(httpClientFactory, requestModel);
-                dtGridView.AutoGenerateColumns = false;
-                dtGridView.DataSource = model.Data.ToList();
-                lblPageSize.Text = model.PageSize.ToString();
-                lblTotalPage.Text = model.TotalPages.ToString();
-                lblTotalCount.Text = model.TotalItems.ToString();
-                requestModel.Page = model.PageIndex;
-                requestModel.PageSize = model.PageSize;
-                requestModel.TotalCount = model.TotalItems;
-                requestModel.TotalPages = model.TotalPages;
-                txtCurrentPage.Text = model.PageIndex.ToString();
-            }
+                var userInfo = await _userInfoService.GetUserInfo();
+                if (userInfo != null)
+                {
+                    token = userInfo.AccessToken;
+                    var httpClientFactory = _serviceProvider.GetService<IHttpClientFactory>();
+                    // 查询条件为空时传"$$"
+                    requestModel.UserName = txtName.Text == "" ? "$$" : txtName.Text;
+                    requestModel.Token = token;
+                    requestModel.PageSize = Convert.ToInt32(_configuration["DefalutPageSize"]);
+                    var model = await _accountService.GetAccountPagedAsync(httpClientFactory, requestModel);
+                    dtGridView.AutoGenerateColumns = false;
+                    dtGridView.DataSource = model.Data.ToList();
+                    lblPageSize.Text = model.PageSize.ToString();
+                    lblTotalPage.Text = model.TotalPages.ToString();
+                    lblTotalCount.Text = model.TotalItems.ToString();
+                    requestModel.Page = model.PageIndex;
+                    requestModel.PageSize = model.PageSize;
+                    requestModel.TotalCount = model.TotalItems;
+                    requestModel.TotalPages = model.TotalPages;
+                    txtCurrentPage.Text = model.PageIndex.ToString();
+                }
             }
             catch (Exception ex)
             {

@@ -90,33 +90,33 @@ namespace VELSANIA.DashCam
         {
             try
             {
-            var userInfo = await _userInfoService.GetUserInfo();
-            if (userInfo != null)
-            {
-                token = userInfo.AccessToken;
-                var httpClientFactory = _serviceProvider.GetService<IHttpClientFactory>();
-                // 查询条件为空时传"$$"
-                requestModel.UserName = txtName.Text == "" ? "$$" : txtName.Text;
-                requestModel.Token = token;
-                requestModel.PageSize = Convert.ToInt32(_configuration["DefalutPageSize"]);
-                var model = await _accountService.GetAccountRolePagedAsync(httpClientFactory, requestModel);
-                dtGridView.Rows.Clear();
-                foreach (var item in model.Data)
+                var userInfo = await _userInfoService.GetUserInfo();
+                if (userInfo != null)
                 {
-                    // 角色值为"true"表示拥有该权限
-                    dtGridView.Rows.Add(item.LoginName, item.DisplayName,
-                        Convert.ToBoolean(item.Role1), Convert.ToBoolean(item.Role2), Convert.ToBoolean(item.Role3), Convert.ToBoolean(item.Role4),
-                        Convert.ToBoolean(item.Role5), Convert.ToBoolean(item.Role6), Convert.ToBoolean(item.Role7));
+                    token = userInfo.AccessToken;
+                    var httpClientFactory = _serviceProvider.GetService<IHttpClientFactory>();
+                    // 查询条件为空时传"$$"
+                    requestModel.UserName = txtName.Text == "" ? "$$" : txtName.Text;
+                    requestModel.Token = token;
+                    requestModel.PageSize = Convert.ToInt32(_configuration["DefalutPageSize"]);
+                    var model = await _accountService.GetAccountRolePagedAsync(httpClientFactory, requestModel);
+                    dtGridView.Rows.Clear();
+                    foreach (var item in model.Data)
+                    {
+                        // 角色值为"true"表示拥有该权限
+                        dtGridView.Rows.Add(item.LoginName, item.DisplayName,
+                            Convert.ToBoolean(item.Role1), Convert.ToBoolean(item.Role2), Convert.ToBoolean(item.Role3), Convert.ToBoolean(item.Role4),
+                            Convert.ToBoolean(item.Role5), Convert.ToBoolean(item.Role6), Convert.ToBoolean(item.Role7));
+                    }
+                    lblPageSize.Text = model.PageSize.ToString();
+                    lblTotalPage.Text = model.TotalPages.ToString();
+                    lblTotalCount.Text = model.TotalItems.ToString();
+                    requestModel.Page = model.PageIndex;
+                    requestModel.PageSize = model.PageSize;
+                    requestModel.TotalCount = model.TotalItems;
+                    requestModel.TotalPages = model.TotalPages;
+                    txtCurrentPage.Text = model.PageIndex.ToString();
                 }
-                lblPageSize.Text = model.PageSize.ToString();
-                lblTotalPage.Text = model.TotalPages.ToString();
-                lblTotalCount.Text = model.TotalItems.ToString();
-                requestModel.Page = model.PageIndex;
-                requestModel.PageSize = model.PageSize;
-                requestModel.TotalCount = model.TotalItems;
-                requestModel.TotalPages = model.TotalPages;
-                txtCurrentPage.Text = model.PageIndex.ToString();
-            }
             }
             catch (Exception ex)
             {

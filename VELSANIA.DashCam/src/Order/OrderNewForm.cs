@@ -281,31 +281,31 @@ namespace VELSANIA.DashCam.Order
         {
             try
             {
-            // DeliveryDate is sent as the picker text in yyyy-MM-dd form. DeviceModeId comes from
-            // the ValueMember "Id" of the selected model.
-            var model = new OrderPostModel
-            {
-                OrderNo = txtOrderNo.Text,
-                Quantity = Convert.ToInt32(txtQuantity.Text),
-                CustomerName = txtCustomerName.Text,
-                DeliveryDate = dtDeliveryDate.Text,
-                DeviceModeId = Convert.ToInt32(cmbDeviceMode.SelectedValue),
-                ProductLineId = (int?)cmbProcess.SelectedValue,
-                Remark = txtRemark.Text,
-            };
-            var isSuccess = await _orderService.CreateOrderAsync(httpClientFactory, token, model);
-            if (isSuccess)
-            {
-                MessageBox.Show("添加成功!", "提示");
-                // Setting DialogResult to OK tells the caller the order was saved. On a form shown
-                // with ShowDialog, this also closes it.
-                this.DialogResult = DialogResult.OK;
-                Clear();
-            }
-            else
-            {
-                MessageBox.Show("添加失败!", "提示");
-            }
+                // DeliveryDate is sent as the picker text in yyyy-MM-dd form. DeviceModeId comes from
+                // the ValueMember "Id" of the selected model.
+                var model = new OrderPostModel
+                {
+                    OrderNo = txtOrderNo.Text,
+                    Quantity = Convert.ToInt32(txtQuantity.Text),
+                    CustomerName = txtCustomerName.Text,
+                    DeliveryDate = dtDeliveryDate.Text,
+                    DeviceModeId = Convert.ToInt32(cmbDeviceMode.SelectedValue),
+                    ProductLineId = (int?)cmbProcess.SelectedValue,
+                    Remark = txtRemark.Text,
+                };
+                var isSuccess = await _orderService.CreateOrderAsync(httpClientFactory, token, model);
+                if (isSuccess)
+                {
+                    MessageBox.Show("添加成功!", "提示");
+                    // Setting DialogResult to OK tells the caller the order was saved. On a form shown
+                    // with ShowDialog, this also closes it.
+                    this.DialogResult = DialogResult.OK;
+                    Clear();
+                }
+                else
+                {
+                    MessageBox.Show("添加失败!", "提示");
+                }
             }
             catch (Exception ex)
             {
@@ -317,31 +317,31 @@ namespace VELSANIA.DashCam.Order
         {
             try
             {
-            // Status is written back as the selected position in cmbStatus, the reverse of the
-            // mapping in BindData.
-            var model = new OrderEditPostModel
-            {
-                Id = Convert.ToInt32(lblId.Text),
-                OrderNo = txtOrderNo.Text,
-                Quantity = Convert.ToInt32(txtQuantity.Text),
-                CustomerName = txtCustomerName.Text,
-                DeliveryDate = dtDeliveryDate.Text,
-                DeviceModeId = Convert.ToInt32(cmbDeviceMode.SelectedValue),
-                ProductLineId = (int?)cmbProcess.SelectedValue,
-                Remark = txtRemark.Text,
-                status = (byte)cmbStatus.SelectedIndex
-            };
-            var isSuccess = await _orderService.EditOrderAsync(httpClientFactory, token, model);
-            if (isSuccess)
-            {
-                MessageBox.Show("修改成功!", "提示");
-                this.DialogResult = DialogResult.OK;
-                Clear();
-            }
-            else
-            {
-                MessageBox.Show("修改失败!", "提示");
-            }
+                // Status is written back as the selected position in cmbStatus, the reverse of the
+                // mapping in BindData.
+                var model = new OrderEditPostModel
+                {
+                    Id = Convert.ToInt32(lblId.Text),
+                    OrderNo = txtOrderNo.Text,
+                    Quantity = Convert.ToInt32(txtQuantity.Text),
+                    CustomerName = txtCustomerName.Text,
+                    DeliveryDate = dtDeliveryDate.Text,
+                    DeviceModeId = Convert.ToInt32(cmbDeviceMode.SelectedValue),
+                    ProductLineId = (int?)cmbProcess.SelectedValue,
+                    Remark = txtRemark.Text,
+                    status = (byte)cmbStatus.SelectedIndex
+                };
+                var isSuccess = await _orderService.EditOrderAsync(httpClientFactory, token, model);
+                if (isSuccess)
+                {
+                    MessageBox.Show("修改成功!", "提示");
+                    this.DialogResult = DialogResult.OK;
+                    Clear();
+                }
+                else
+                {
+                    MessageBox.Show("修改失败!", "提示");
+                }
             }
             catch (Exception ex)
             {

@@ -193,36 +193,36 @@ public partial class FrmProcessMain : Form
     { 
         try
         {
-        var userinfo = await _userInfoService.GetUserInfo();
-        if (userinfo != null)
-        {
-            token = userinfo.AccessToken;
-            var httpClientFactory = _serviceProvider.GetService<IHttpClientFactory>();
-            var processName = txtName.Text;
-            // An empty search box is sent as "$$" rather than as an empty name.
-            requestModel.ProcessName = processName == "" ? "$$" : processName;
-            var lineId = lblSolutionId.Text;
-            // With no line selected the request carries LineId 0.
-            requestModel.LineId = !string.IsNullOrEmpty(lineId) ? Convert.ToInt32(lineId) : 0;
-            requestModel.Token = token;
-            // Convert.ToInt32 turns a missing "DefalutPageSize" setting into 0.
-            requestModel.PageSize = Convert.ToInt32(_configuration["DefalutPageSize"]);
-            var listpaged = await _productProcessService.GetProductProcessPagedAsync(httpClientFactory, token, requestModel);
+            var userinfo = await _userInfoService.GetUserInfo();
+            if (userinfo != null)
+            {
+                token = userinfo.AccessToken;
+                var httpClientFactory = _serviceProvider.GetService<IHttpClientFactory>();
+                var processName = txtName.Text;
+                // An empty search box is sent as "$$" rather than as an empty name.
+                requestModel.ProcessName = processName == "" ? "$$" : processName;
+                var lineId = lblSolutionId.Text;
+                // With no line selected the request carries LineId 0.
+                requestModel.LineId = !string.IsNullOrEmpty(lineId) ? Convert.ToInt32(lineId) : 0;
+                requestModel.Token = token;
+                // Convert.ToInt32 turns a missing "DefalutPageSize" setting into 0.
+                requestModel.PageSize = Convert.ToInt32(_configuration["DefalutPageSize"]);
+                var listpaged = await _productProcessService.GetProductProcessPagedAsync(httpClientFactory, token, requestModel);
 
-            dtGridView.AutoGenerateColumns = false;
-            dtGridView.DataSource = listpaged.Data;
-            lblPageSize.Text = listpaged.PageSize.ToString();
-            lblTotalPage.Text = listpaged.TotalPages.ToString();
-            lblTotalCount.Text = listpaged.TotalItems.ToString();
-            txtCurrentPage.Text = listpaged.PageIndex.ToString();
-            // The navigation buttons compare against these stored values, so they must reflect the
-            // last response rather than the requested ones.
-            requestModel.Page = listpaged.PageIndex;
-            requestModel.PageSize = listpaged.PageSize;
-            requestModel.TotalCount = listpaged.TotalItems;
-            requestModel.TotalPages = listpaged.TotalPages;
+                dtGridView.AutoGenerateColumns = false;
+                dtGridView.DataSource = listpaged.Data;
+                lblPageSize.Text = listpaged.PageSize.ToString();
+                lblTotalPage.Text = listpaged.TotalPages.ToString();
+                lblTotalCount.Text = listpaged.TotalItems.ToString();
+                txtCurrentPage.Text = listpaged.PageIndex.ToString();
+                // The navigation buttons compare against these stored values, so they must reflect the
+                // last response rather than the requested ones.
+                requestModel.Page = listpaged.PageIndex;
+                requestModel.PageSize = listpaged.PageSize;
+                requestModel.TotalCount = listpaged.TotalItems;
+                requestModel.TotalPages = listpaged.TotalPages;
 
-        }
+            }
         }
         catch (Exception ex)
         {

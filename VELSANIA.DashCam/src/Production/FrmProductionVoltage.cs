@@ -96,47 +96,47 @@ public class FrmProductionVoltage : Form
     {
         try
         {
-        // The token is refreshed on every bind, so each page request uses the current user's
-        // token.
-        var user = await _userInfoService.GetUserInfo();
-        if (user != null)
-        {
-            token = user.AccessToken;
-            var httpClientFactory = _serviceProvider.GetService<IHttpClientFactory>();
-            var name = txtName.Text;
-            // An empty barcode box is sent as "$$" rather than an empty string, so the request
-            // never carries an empty ProductId.
-            requestModel.ProductId = name == "" ? "$$" : name;
-            var processId = lblSolutionId.Text;
-            // An empty process id is sent as 0.
-            requestModel.ProcessId = !string.IsNullOrEmpty(processId) ? Convert.ToInt32(processId) : 0;
-            requestModel.Token = token;
-            // lblOrderId must hold an integer here; it is set from the constructor's orderId.
-            requestModel.OrderId = int.Parse(lblOrderId.Text);
-            // Only the first request of a form instance uses the configured size; see the
-            // copy-back after the reply.
-            requestModel.PageSize = Convert.ToInt32(_configuration["DefalutPageSize"]);
-            var result = await _productMesService.GetProductMesPagedAsync(httpClientFactory, requestModel);
-            dtGridView.AutoGenerateColumns = false;
-            dtGridView.DataSource = result.Data;
+            // The token is refreshed on every bind, so each page request uses the current user's
+            // token.
+            var user = await _userInfoService.GetUserInfo();
+            if (user != null)
+            {
+                token = user.AccessToken;
+                var httpClientFactory = _serviceProvider.GetService<IHttpClientFactory>();
+                var name = txtName.Text;
+                // An empty barcode box is sent as "$$" rather than an empty string, so the request
+                // never carries an empty ProductId.
+                requestModel.ProductId = name == "" ? "$$" : name;
+                var processId = lblSolutionId.Text;
+                // An empty process id is sent as 0.
+                requestModel.ProcessId = !string.IsNullOrEmpty(processId) ? Convert.ToInt32(processId) : 0;
+                requestModel.Token = token;
+                // lblOrderId must hold an integer here; it is set from the constructor's orderId.
+                requestModel.OrderId = int.Parse(lblOrderId.Text);
+                // Only the first request of a form instance uses the configured size; see the
+                // copy-back after the reply.
+                requestModel.PageSize = Convert.ToInt32(_configuration["DefalutPageSize"]);
+                var result = await _productMesService.GetProductMesPagedAsync(httpClientFactory, requestModel);
+                dtGridView.AutoGenerateColumns = false;
+                dtGridView.DataSource = result.Data;
 
-            lblPageSize.Text = result.PageSize.ToString();
-            lblTotalPage.Text = result.TotalPages.ToString();
-            lblTotalCount.Text = result.TotalItems.ToString();
-            // Setting this text raises txtCurrentPage_TextChanged, which calls BindData again. The
-            // second pass writes the same page number, and WinForms raises no TextChanged for
-            // unchanged text, so the cycle stops there.
-            txtCurrentPage.Text = result.PageIndex.ToString();
-            // The page state is copied back from the server's reply, so the paging buttons work
-            // from the page, size and totals the server actually returned, not the values that
-            // were requested.
-            requestModel.Page = result.PageIndex;
-            // The next request reuses the server's page size in place of the configured
-            // DefalutPageSize.
-            requestModel.PageSize = result.PageSize;
-            requestModel.TotalCount = result.TotalItems;
-            requestModel.TotalPages = result.TotalPages;
-        }
+                lblPageSize.Text = result.PageSize.ToString();
+                lblTotalPage.Text = result.TotalPages.ToString();
+                lblTotalCount.Text = result.TotalItems.ToString();
+                // Setting this text raises txtCurrentPage_TextChanged, which calls BindData again. The
+                // second pass writes the same page number, and WinForms raises no TextChanged for
+                // unchanged text, so the cycle stops there.
+                txtCurrentPage.Text = result.PageIndex.ToString();
+                // The page state is copied back from the server's reply, so the paging buttons work
+                // from the page, size and totals the server actually returned, not the values that
+                // were requested.
+                requestModel.Page = result.PageIndex;
+                // The next request reuses the server's page size in place of the configured
+                // DefalutPageSize.
+                requestModel.PageSize = result.PageSize;
+                requestModel.TotalCount = result.TotalItems;
+                requestModel.TotalPages = result.TotalPages;
+            }
         }
         catch (Exception ex)
         {

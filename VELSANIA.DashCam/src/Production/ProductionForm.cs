@@ -90,39 +90,39 @@ public partial class ProductionForm : Form
     {
         try
         {
-        UserInfo? userinfo = await _userInfoService.GetUserInfo();
-        if (userinfo != null)
-        {
-            token = userinfo.AccessToken;
-            var httpClientFactory = _serviceProvider.GetService<IHttpClientFactory>();
-            var processName = txtName.Text;
-            // An empty filter is sent as "$$" instead of an empty string, so the service receives
-            // a non-empty ProcessName for "no filter".
-            requestModel.ProcessName = processName == "" ? "$$" : processName;
-            var orderId = lblSolutionId.Text;
-            // The order id comes from the hidden lblSolutionId label; an empty label sends 0 and a
-            // non-numeric one throws here.
-            requestModel.OrderId = !string.IsNullOrEmpty(orderId) ? Convert.ToInt32(orderId) : 0;
-            requestModel.Token = token;
-            // The page size is reset from configuration on every call; Convert.ToInt32 returns 0
-            // when the key is missing.
-            requestModel.PageSize = Convert.ToInt32(_configuration["DefalutPageSize"]);
-            var pagedItems = await _productMesService.GetProductMesViewPagedAsync(httpClientFactory, requestModel);
-            dtGridView.AutoGenerateColumns = false;
-            dtGridView.DataSource = pagedItems.Data;
-            lblPageSize.Text = pagedItems.PageSize.ToString();
-            lblTotalPage.Text = pagedItems.TotalPages.ToString();
-            lblTotalCount.Text = pagedItems.TotalItems.ToString();
-            // Setting this text raises txtCurrentPage_TextChanged, which calls BindData again, so
-            // each load triggers a second request.
-            txtCurrentPage.Text = pagedItems.PageIndex.ToString();
-            // The server's page, size and totals are copied back so the paging buttons bound
-            // against what was actually returned, not what was asked for.
-            requestModel.Page = pagedItems.PageIndex;
-            requestModel.PageSize = pagedItems.PageSize;
-            requestModel.TotalCount = pagedItems.TotalItems;
-            requestModel.TotalPages = pagedItems.TotalPages;
-        }
+            UserInfo? userinfo = await _userInfoService.GetUserInfo();
+            if (userinfo != null)
+            {
+                token = userinfo.AccessToken;
+                var httpClientFactory = _serviceProvider.GetService<IHttpClientFactory>();
+                var processName = txtName.Text;
+                // An empty filter is sent as "$$" instead of an empty string, so the service receives
+                // a non-empty ProcessName for "no filter".
+                requestModel.ProcessName = processName == "" ? "$$" : processName;
+                var orderId = lblSolutionId.Text;
+                // The order id comes from the hidden lblSolutionId label; an empty label sends 0 and a
+                // non-numeric one throws here.
+                requestModel.OrderId = !string.IsNullOrEmpty(orderId) ? Convert.ToInt32(orderId) : 0;
+                requestModel.Token = token;
+                // The page size is reset from configuration on every call; Convert.ToInt32 returns 0
+                // when the key is missing.
+                requestModel.PageSize = Convert.ToInt32(_configuration["DefalutPageSize"]);
+                var pagedItems = await _productMesService.GetProductMesViewPagedAsync(httpClientFactory, requestModel);
+                dtGridView.AutoGenerateColumns = false;
+                dtGridView.DataSource = pagedItems.Data;
+                lblPageSize.Text = pagedItems.PageSize.ToString();
+                lblTotalPage.Text = pagedItems.TotalPages.ToString();
+                lblTotalCount.Text = pagedItems.TotalItems.ToString();
+                // Setting this text raises txtCurrentPage_TextChanged, which calls BindData again, so
+                // each load triggers a second request.
+                txtCurrentPage.Text = pagedItems.PageIndex.ToString();
+                // The server's page, size and totals are copied back so the paging buttons bound
+                // against what was actually returned, not what was asked for.
+                requestModel.Page = pagedItems.PageIndex;
+                requestModel.PageSize = pagedItems.PageSize;
+                requestModel.TotalCount = pagedItems.TotalItems;
+                requestModel.TotalPages = pagedItems.TotalPages;
+            }
         }
         catch (Exception ex)
         {

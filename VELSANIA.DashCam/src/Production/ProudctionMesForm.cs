@@ -100,40 +100,40 @@ namespace VELSANIA.DashCam.Production
         {
             try
             {
-            var userInfo = await _userInfoService.GetUserInfo();
-            if (userInfo != null)
-            {
-                token = userInfo.AccessToken;
-                var httpClientFactory = _serviceProvider.GetService<IHttpClientFactory>();
-                var barCode = txtName.Text;
-                // An empty barcode box is sent as the "$$" marker rather than as an empty string.
-                requestModel.ProductId = barCode == "" ? "$$" : barCode;
-                var processId = lblSolutionId.Text;
-                // An empty process id is sent as 0.
-                requestModel.ProcessId = !string.IsNullOrEmpty(processId) ? Convert.ToInt32(processId) : 0;
-                requestModel.Token = token;
-                // The order id label must hold an integer, or Int32.Parse throws.
-                requestModel.OrderId = Int32.Parse(lblOrderId.Text);
-                // A missing config key gives a page size of 0, because Convert.ToInt32 of a null
-                // string returns 0. The server's page size replaces it below.
-                requestModel.PageSize = Convert.ToInt32(_configuration["DefalutPageSize"]);
-                var list = await _productMesService.GetProductMesPagedAsync(httpClientFactory, requestModel);
-                // The grid has only the designer columns, and each is mapped to its property by
-                // DataPropertyName.
-                dtGridView.AutoGenerateColumns = false;
-                dtGridView.DataSource = list.Data;
-                lblPageSize.Text = list.PageSize.ToString();
-                lblTotalPage.Text = list.TotalPages.ToString();
-                lblTotalCount.Text = list.TotalItems.ToString();
-                // Setting this text raises txtCurrentPage_TextChanged.
-                txtCurrentPage.Text = list.PageIndex.ToString();
-                // Saves the paging values the server returned, so the navigation buttons check
-                // their bounds against them and not against what was requested.
-                requestModel.Page = list.PageIndex;
-                requestModel.PageSize = list.PageSize;
-                requestModel.TotalCount = list.TotalItems;
-                requestModel.TotalPages = list.TotalPages;
-            }
+                var userInfo = await _userInfoService.GetUserInfo();
+                if (userInfo != null)
+                {
+                    token = userInfo.AccessToken;
+                    var httpClientFactory = _serviceProvider.GetService<IHttpClientFactory>();
+                    var barCode = txtName.Text;
+                    // An empty barcode box is sent as the "$$" marker rather than as an empty string.
+                    requestModel.ProductId = barCode == "" ? "$$" : barCode;
+                    var processId = lblSolutionId.Text;
+                    // An empty process id is sent as 0.
+                    requestModel.ProcessId = !string.IsNullOrEmpty(processId) ? Convert.ToInt32(processId) : 0;
+                    requestModel.Token = token;
+                    // The order id label must hold an integer, or Int32.Parse throws.
+                    requestModel.OrderId = Int32.Parse(lblOrderId.Text);
+                    // A missing config key gives a page size of 0, because Convert.ToInt32 of a null
+                    // string returns 0. The server's page size replaces it below.
+                    requestModel.PageSize = Convert.ToInt32(_configuration["DefalutPageSize"]);
+                    var list = await _productMesService.GetProductMesPagedAsync(httpClientFactory, requestModel);
+                    // The grid has only the designer columns, and each is mapped to its property by
+                    // DataPropertyName.
+                    dtGridView.AutoGenerateColumns = false;
+                    dtGridView.DataSource = list.Data;
+                    lblPageSize.Text = list.PageSize.ToString();
+                    lblTotalPage.Text = list.TotalPages.ToString();
+                    lblTotalCount.Text = list.TotalItems.ToString();
+                    // Setting this text raises txtCurrentPage_TextChanged.
+                    txtCurrentPage.Text = list.PageIndex.ToString();
+                    // Saves the paging values the server returned, so the navigation buttons check
+                    // their bounds against them and not against what was requested.
+                    requestModel.Page = list.PageIndex;
+                    requestModel.PageSize = list.PageSize;
+                    requestModel.TotalCount = list.TotalItems;
+                    requestModel.TotalPages = list.TotalPages;
+                }
             }
             catch (Exception ex)
             {

@@ -244,82 +244,82 @@ namespace VELSANIA.DashCam.Report
             {
                 try
                 {
-                var factory = _serviceProvider.GetService<IHttpClientFactory>();
+                    var factory = _serviceProvider.GetService<IHttpClientFactory>();
 
 
-                IList<SigleTestDetailResult> testResultdloemtailLt = await _testResultService.GetSigleTestProductDetailListAsync(factory, token, productID);
+                    IList<SigleTestDetailResult> testResultdloemtailLt = await _testResultService.GetSigleTestProductDetailListAsync(factory, token, productID);
 
 
-                string[] testDatalist = new string[testResultdloemtailLt.Count];
+                    string[] testDatalist = new string[testResultdloemtailLt.Count];
 
-                for (int i = 0; i < testResultdloemtailLt.Count; i++)
-                {
+                    for (int i = 0; i < testResultdloemtailLt.Count; i++)
+                    {
 
 
-                    // 配置JSON反序列化选项
-                    var options = new JsonSerializerOptions { PropertyNameCaseInsensitive = true, WriteIndented = true };
+                        // 配置JSON反序列化选项
+                        var options = new JsonSerializerOptions { PropertyNameCaseInsensitive = true, WriteIndented = true };
 
-                    var headerCommands = new List<CommandItem> {
-                        new CommandItem
+                        var headerCommands = new List<CommandItem> {
+                            new CommandItem
+                            {
+                                // The time travels in CmdValue because ProcessCommandData reads
+                                // cmdvalue for this cmd. The Value of "1" is not shown.
+                                Cmd = "测试时间",
+                                Value = "1",
+                                CmdValue = testResultdloemtailLt[i].CreatedOn.ToString(),
+                             No=0,
+                                CmdName=null
+                            },new CommandItem
+                            {
+                                Cmd = "测试是否通过",
+                                Value = testResultdloemtailLt[i].IsPass?"1":"0",
+                             CmdValue = "" ,
+                             No=0,
+                                CmdName=null
+                            }
+                            };
+
+                        // A run with no Result still yields a line holding just the time and the
+                        // overall result.
+                        if (testResultdloemtailLt[i].Result == null)
                         {
-                            // The time travels in CmdValue because ProcessCommandData reads
-                            // cmdvalue for this cmd. The Value of "1" is not shown.
-                            Cmd = "测试时间",
-                            Value = "1",
-                            CmdValue = testResultdloemtailLt[i].CreatedOn.ToString(),
-                         No=0,
-                            CmdName=null
-                        },new CommandItem
-                        {
-                            Cmd = "测试是否通过",
-                            Value = testResultdloemtailLt[i].IsPass?"1":"0",
-                         CmdValue = "" ,
-                         No=0,
-                            CmdName=null
+                            // 序列化为字符串
+
+                            string jsonString = System.Text.Json.JsonSerializer.Serialize(headerCommands, options);
+                            testDatalist[i] = jsonString;
                         }
-                        };
+                        else
+                        {
+                            // 反序列化表头数据并提取cmd值构建表头
+                            var preitems = System.Text.Json.JsonSerializer.Deserialize<List<CommandItem>>(testResultdloemtailLt[i].Result.ToString(), options);
 
-                    // A run with no Result still yields a line holding just the time and the
-                    // overall result.
-                    if (testResultdloemtailLt[i].Result == null)
-                    {
-                        // 序列化为字符串
+                            // The two built-in items go in front so that the first line, which sets
+                            // the headers, always starts with the test time and overall result
+                            // columns.
+                            preitems.InsertRange(0, headerCommands);
+                            string jsonString = System.Text.Json.JsonSerializer.Serialize(preitems, options);
 
-                        string jsonString = System.Text.Json.JsonSerializer.Serialize(headerCommands, options);
-                        testDatalist[i] = jsonString;
-                    }
-                    else
-                    {
-                        // 反序列化表头数据并提取cmd值构建表头
-                        var preitems = System.Text.Json.JsonSerializer.Deserialize<List<CommandItem>>(testResultdloemtailLt[i].Result.ToString(), options);
+                            testDatalist[i] = jsonString;
 
-                        // The two built-in items go in front so that the first line, which sets
-                        // the headers, always starts with the test time and overall result
-                        // columns.
-                        preitems.InsertRange(0, headerCommands);
-                        string jsonString = System.Text.Json.JsonSerializer.Serialize(preitems, options);
+                        }
 
-                        testDatalist[i] = jsonString;
 
                     }
 
 
-                }
 
+                    // 处理数据并生成表头和行数据
+                    var processedData = ProcessCommandData(testDatalist);
 
+                    // 创建表头
+                    CreateColumns(processedData.headers);
 
-                // 处理数据并生成表头和行数据
-                var processedData = ProcessCommandData(testDatalist);
+                    // 添加数据行
+                    AddDataRows(processedData.rows);
 
-                // 创建表头
-                CreateColumns(processedData.headers);
-
-                // 添加数据行
-                AddDataRows(processedData.rows);
-
-                // Numbering runs after all rows are added and is 1-based: the row at index 0 shows
-                // "1".
-                AddRowNumbers();
+                    // Numbering runs after all rows are added and is 1-based: the row at index 0 shows
+                    // "1".
+                    AddRowNumbers();
                 }
                 catch (Exception ex)
                 {

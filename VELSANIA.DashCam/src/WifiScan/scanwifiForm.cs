@@ -409,35 +409,35 @@ namespace WifiScan
         {
             try
             {
-            UserInfo user = await _userInfoService.GetUserInfo();
-            if (user != null)
-            {
-                token = user.AccessToken;
-                var httpClientFactory = _serviceProvider.GetService<IHttpClientFactory>();
-                // int.Parse throws when orderId is null or not numeric. Such an exception is
-                // caught and logged at the end of BindData.
-                requestModel.OrderId = int.Parse(orderId);
-                requestModel.ProductId = "$$";
-                requestModel.BarCode = "$$";
-                requestModel.ProcessId = !string.IsNullOrEmpty(processId) ? Convert.ToInt32(processId) : 0;
-                requestModel.Token = token;
-                // The page size is reset from configuration on each call, then replaced below by
-                // the size the service actually used.
-                requestModel.PageSize = Convert.ToInt32(_configuration["DefalutPageSize"]);
-                var resModel = await _productMesService.GetProductMesPagedAsync(httpClientFactory, requestModel);
-                dataGridView1.AutoGenerateColumns = false;
-                dataGridView1.DataSource = resModel.Data;
-                // The server's paging state is kept here so the first, previous, next and last
-                // buttons work from it.
-                requestModel.Page = resModel.PageIndex;
-                requestModel.PageSize = resModel.PageSize;
-                requestModel.TotalCount = resModel.TotalItems;
-                requestModel.TotalPages = resModel.TotalPages;
-                lblPageSize.Text = resModel.PageSize.ToString();
-                lblTotalPage.Text = resModel.TotalPages.ToString();
-                lblTotalCount.Text = resModel.TotalItems.ToString();
-                txtCurrentPage.Text = resModel.PageIndex.ToString();
-            }
+                UserInfo user = await _userInfoService.GetUserInfo();
+                if (user != null)
+                {
+                    token = user.AccessToken;
+                    var httpClientFactory = _serviceProvider.GetService<IHttpClientFactory>();
+                    // int.Parse throws when orderId is null or not numeric. Such an exception is
+                    // caught and logged at the end of BindData.
+                    requestModel.OrderId = int.Parse(orderId);
+                    requestModel.ProductId = "$$";
+                    requestModel.BarCode = "$$";
+                    requestModel.ProcessId = !string.IsNullOrEmpty(processId) ? Convert.ToInt32(processId) : 0;
+                    requestModel.Token = token;
+                    // The page size is reset from configuration on each call, then replaced below by
+                    // the size the service actually used.
+                    requestModel.PageSize = Convert.ToInt32(_configuration["DefalutPageSize"]);
+                    var resModel = await _productMesService.GetProductMesPagedAsync(httpClientFactory, requestModel);
+                    dataGridView1.AutoGenerateColumns = false;
+                    dataGridView1.DataSource = resModel.Data;
+                    // The server's paging state is kept here so the first, previous, next and last
+                    // buttons work from it.
+                    requestModel.Page = resModel.PageIndex;
+                    requestModel.PageSize = resModel.PageSize;
+                    requestModel.TotalCount = resModel.TotalItems;
+                    requestModel.TotalPages = resModel.TotalPages;
+                    lblPageSize.Text = resModel.PageSize.ToString();
+                    lblTotalPage.Text = resModel.TotalPages.ToString();
+                    lblTotalCount.Text = resModel.TotalItems.ToString();
+                    txtCurrentPage.Text = resModel.PageIndex.ToString();
+                }
             }
             catch (Exception ex)
             {

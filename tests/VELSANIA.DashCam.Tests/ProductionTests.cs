@@ -337,6 +337,25 @@ namespace VELSANIA.DashCam.Tests
         }
 
         [Fact]
+        public void Three_device_station_fails_the_auto_test_of_a_unit_that_gives_no_answer_to_a_command()
+        {
+            UiThread.Run(() =>
+            {
+                SignIn();
+                // Nothing listens on port 1: the averaged item's request fails and AutoTestAverageCMD throws.
+                var order = NewOrder("MS8336", 1, (int)ScamType.BySocket, 1, new[] { Step("自动测试", ProcessType.AutoTest, "1") }, LanCommands().Append(new SolutionCmdPostModel
+                { CmdName = "无应答", TestMode = "http", TestMethod = 1, CmdAttr = (int)CmdAttr.Average, OrderSort = 3, SendCmd = ":1/cgi-bin/Config.cgi?action=get&property=Camera.menu.FWversion", ReturnKey = "Camera.Menu.FWversion" }).ToArray());
+                var station = (ProductThreeTestForm)OpenStep(OpenHub(), order.order, order.steps["自动测试"]);
+                Pump(() => GlobalVars.EntertestUI && F<List<SolutionCmdModel>>(station, "Cmdlist") != null, "the station ready");
+                ((IMessageReceiver)station).ReceiveIPMessage(LanCameras.K);
+                // A scope of its own: the station is using the program's context meanwhile.
+                int? AutoTested() { using (var scope = _sp.CreateScope()) return scope.ServiceProvider.GetService<ILocalTestResultService>().GetLocalDeviceResultList(t => t.OrderId == order.order).SingleOrDefault()?.AutoTested; }
+                Pump(() => AutoTested() >= 0, "the unit tested", 60);
+                Assert.Equal(0, AutoTested());
+            });
+        }
+
+        [Fact]
         public void Scan_station_lists_an_announced_camera_and_binds_the_scanned_barcode_to_the_order()
         {
             UiThread.Run(() =>
@@ -657,16 +676,16 @@ namespace VELSANIA.DashCam.Tests
             });
         }
 
-        /// <summary>The camera stand-in serving ten LAN cameras (Config.cgi answered as text) on addresses of this class.</summary>
+        /// <summary>The camera stand-in serving eleven LAN cameras (Config.cgi answered as text) on addresses of this class.</summary>
         public sealed class LanCameras : IDisposable
         {
-            public const string A = "127.0.10.11", B = "127.0.10.12", C = "127.0.10.13", D = "127.0.10.14", E = "127.0.10.15", F = "127.0.10.16", G = "127.0.10.17", H = "127.0.10.18", I = "127.0.10.19", J = "127.0.10.20";
+            public const string A = "127.0.10.11", B = "127.0.10.12", C = "127.0.10.13", D = "127.0.10.14", E = "127.0.10.15", F = "127.0.10.16", G = "127.0.10.17", H = "127.0.10.18", I = "127.0.10.19", J = "127.0.10.20", K = "127.0.10.22";
             private static CameraStandIn _cameras;
             private readonly string _oldWifiFile = Environment.GetEnvironmentVariable("DASHCAM_WIFI_FILE");
 
             public LanCameras()
             {
-                _cameras = new CameraStandIn(("PT_LAN_A", A, "LAN"), ("PT_LAN_B", B, "LAN"), ("PT_LAN_C", C, "LAN"), ("PT_LAN_D", D, "LAN"), ("PT_LAN_E", E, "LAN"), ("PT_LAN_F", F, "LAN"), ("PT_LAN_G", G, "LAN"), ("PT_LAN_H", H, "LAN"), ("PT_LAN_I", I, "LAN"), ("PT_LAN_J", J, "LAN"));
+                _cameras = new CameraStandIn(("PT_LAN_A", A, "LAN"), ("PT_LAN_B", B, "LAN"), ("PT_LAN_C", C, "LAN"), ("PT_LAN_D", D, "LAN"), ("PT_LAN_E", E, "LAN"), ("PT_LAN_F", F, "LAN"), ("PT_LAN_G", G, "LAN"), ("PT_LAN_H", H, "LAN"), ("PT_LAN_I", I, "LAN"), ("PT_LAN_J", J, "LAN"), ("PT_LAN_K", K, "LAN"));
             }
 
             public static void Set(string ssid, string json) => _cameras.Post(ssid, "", json);

@@ -67,9 +67,6 @@ namespace VELSANIA.DashCam.UsbTest
 		private int presskeycount3 = 0;
 		string keyname = "";
 		private readonly object _testLock = new();
-		// 每个串口未完整的一行数据，以及按顺序解析的任务链（仅在UI线程访问）
-		private readonly Dictionary<string, string> _rxPending = new Dictionary<string, string>();
-		private readonly Dictionary<string, Task> _rxChains = new Dictionary<string, Task>();
         private UsbSerialPortManager _portManager;
         private OptimizedMultiCameraCapture _cameraManager;
         private bool dotest1 = false;
@@ -147,32 +144,8 @@ namespace VELSANIA.DashCam.UsbTest
 								// chunk, so the cost grows with the amount of text already shown.
 								richTextBox1.Text = e.Data + "\n" + richTextBox1.Text;
 
-								// One serial chunk can hold several replies or part of one, and the
-								// device may end lines with CRLF, LF or CR. A partial line is kept
-								// per port until it is complete, and each port's lines are parsed in
-								// arrival order on the thread pool.
-								_rxPending.TryGetValue(e.PortName, out string pending);
-								var tests = (pending + e.Data).Split(new[] { "\r\n", "\n", "\r" }, StringSplitOptions.None);
-								_rxPending[e.PortName] = tests[tests.Length - 1];
-								string[] complete = tests.Take(tests.Length - 1).Where(l => l != null && l != "").ToArray();
-								if (complete.Length > 0)
-								{
-									string port = e.PortName;
-									_rxChains.TryGetValue(port, out Task previous);
-									_rxChains[port] = (previous ?? Task.CompletedTask).ContinueWith(_ =>
-									{
-										foreach (string addrs in complete)
-										{
-											try
-											{
-												ParsingData(port, addrs).Wait();
-											}
-											catch (AggregateException)
-											{
-											}
-										}
-									}, TaskScheduler.Default);
-								}
+								// Partial lines wait for the rest of the reply; whole lines are parsed in order.
+								_portManager.ParseLinesInOrder(e.PortName, e.Data, ParsingData);
 								// The Wi-Fi signal scan starts only after the first data arrives
 								// from any device, and it is never switched off here.
 								if (!WifiTimer.Enabled)

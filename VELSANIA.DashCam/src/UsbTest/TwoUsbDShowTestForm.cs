@@ -92,9 +92,6 @@ namespace VELSANIA.DashCam.UsbTest
         private int waittimes1 = 0;
         private int waittimes2 = 0;
         private readonly object _testLock = new object();
-        // 每个串口未完整的一行数据，以及按顺序解析的任务链（仅在UI线程访问）
-        private readonly Dictionary<string, string> _rxPending = new Dictionary<string, string>();
-        private readonly Dictionary<string, Task> _rxChains = new Dictionary<string, Task>();
         public TwoUsbDShowTestForm()
         {
             InitializeComponent();
@@ -148,32 +145,8 @@ namespace VELSANIA.DashCam.UsbTest
                             if (!this.IsDisposed)
                             {
                                 Log.Error($"串口 {e.PortName}接收到数据：  {e.Data}{Environment.NewLine}");
-                                // A single read can carry several replies or part of one, and
-                                // line endings from the device may be CRLF, LF or CR. A partial
-                                // line is kept per port until it is complete, and each port's
-                                // lines are parsed in arrival order on the thread pool.
-                                _rxPending.TryGetValue(e.PortName, out string pending);
-                                string[] lines = (pending + e.Data).Split(new[] { "\r\n", "\n", "\r" }, StringSplitOptions.None);
-                                _rxPending[e.PortName] = lines[lines.Length - 1];
-                                string[] complete = lines.Take(lines.Length - 1).Where(l => l != null && l != "").ToArray();
-                                if (complete.Length > 0)
-                                {
-                                    string port = e.PortName;
-                                    _rxChains.TryGetValue(port, out Task previous);
-                                    _rxChains[port] = (previous ?? Task.CompletedTask).ContinueWith(_ =>
-                                    {
-                                        foreach (string line in complete)
-                                        {
-                                            try
-                                            {
-                                                ParsingData(port, line).Wait();
-                                            }
-                                            catch (AggregateException)
-                                            {
-                                            }
-                                        }
-                                    }, TaskScheduler.Default);
-                                }
+                                // Partial lines wait for the rest of the reply; whole lines are parsed in order.
+                                _portManager.ParseLinesInOrder(e.PortName, e.Data, ParsingData);
                                 // The Wi-Fi scan timer only starts once some device has sent data.
                                 // Before that, wifipre is empty and there is nothing to match.
                                 if (!WifiTimer.Enabled)

@@ -34,6 +34,40 @@ namespace VELSANIA.DashCam.UsbTest
         public event EventHandler<PortStatusEventArgs> PortStatusChanged;
         public event EventHandler<PortListUpdatedEventArgs> PortListUpdated;
 
+        // 每个串口未完整的一行数据，以及按顺序解析的任务链（仅在UI线程访问）
+        private readonly Dictionary<string, string> _rxPending = new Dictionary<string, string>();
+        private readonly Dictionary<string, Task> _rxChains = new Dictionary<string, Task>();
+
+        /// <summary>
+        /// Joins a read to the port's unfinished line and hands each whole, non-empty line to parse,
+        /// one after another on the thread pool. A read can carry several replies or part of one, and
+        /// lines may end with CRLF, LF or CR. Called on the UI thread.
+        /// </summary>
+        public void ParseLinesInOrder(string portName, string data, Func<string, string, Task> parse)
+        {
+            _rxPending.TryGetValue(portName, out string pending);
+            string[] lines = (pending + data).Split(new[] { "\r\n", "\n", "\r" }, StringSplitOptions.None);
+            _rxPending[portName] = lines[lines.Length - 1];
+            string[] complete = lines.Take(lines.Length - 1).Where(l => l != "").ToArray();
+            if (complete.Length == 0) return;
+            _rxChains.TryGetValue(portName, out Task previous);
+            _rxChains[portName] = (previous ?? Task.CompletedTask).ContinueWith(_ =>
+            {
+                foreach (string line in complete)
+                {
+                    // parse returns while its work runs on the pool; waiting for it keeps this
+                    // port's lines in order, and one bad line doesn't drop the rest.
+                    try
+                    {
+                        parse(portName, line).Wait();
+                    }
+                    catch (AggregateException)
+                    {
+                    }
+                }
+            }, TaskScheduler.Default);
+        }
+
         public bool IsDisposed => _disposed;
         public IReadOnlyDictionary<string, DeviceInfo> GetSerialDeviceInfos()
         {

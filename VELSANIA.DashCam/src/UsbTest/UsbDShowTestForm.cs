@@ -21,9 +21,6 @@ namespace VELSANIA.DashCam.UsbTest
         // 数据更新浏览器显示用
         private BlockingCollection<(string portName, string data)> _dataQueue = new BlockingCollection<(string portName, string data)>(1000);
         private readonly CancellationTokenSource _cts = new CancellationTokenSource();
-        // 每个串口未完整的一行数据，以及按顺序解析的任务链（仅在UI线程访问）
-        private readonly Dictionary<string, string> _rxPending = new Dictionary<string, string>();
-        private readonly Dictionary<string, Task> _rxChains = new Dictionary<string, Task>();
         /// <summary>
         /// Holds up to three entries, one for each test slot.
         /// </summary>
@@ -231,33 +228,8 @@ namespace VELSANIA.DashCam.UsbTest
                         {
                             if (this.IsDisposed) return;
                             Serilog.Log.Error($"串口 {e.PortName}接收到数据：  {e.Data}{Environment.NewLine}");
-                            // One serial read can hold several lines or a partial line. A partial
-                            // line is kept per port until it is complete, and each non-empty line
-                            // is parsed in arrival order, off the UI thread.
-                            _rxPending.TryGetValue(e.PortName, out string pending);
-                            string[] lines = (pending + e.Data).Split(new[] { "\r\n", "\n", "\r" }, StringSplitOptions.None);
-                            _rxPending[e.PortName] = lines[lines.Length - 1];
-                            string[] complete = lines.Take(lines.Length - 1).Where(l => l != null && l != "").ToArray();
-                            if (complete.Length > 0)
-                            {
-                                string port = e.PortName;
-                                _rxChains.TryGetValue(port, out Task previous);
-                                _rxChains[port] = (previous ?? Task.CompletedTask).ContinueWith(_ =>
-                                {
-                                    foreach (var line in complete)
-                                    {
-                                        // ParsingData returns while its parse runs on the pool;
-                                        // waiting for it keeps this port's lines in order.
-                                        try
-                                        {
-                                            ParsingData(port, line).Wait();
-                                        }
-                                        catch (AggregateException)
-                                        {
-                                        }
-                                    }
-                                }, TaskScheduler.Default);
-                            }
+                            // Partial lines wait for the rest of the reply; whole lines are parsed in order.
+                            _portManager.ParseLinesInOrder(e.PortName, e.Data, ParsingData);
 
                             // The Wi-Fi timer is started by the first data that arrives from any
                             // port and stays enabled after that.

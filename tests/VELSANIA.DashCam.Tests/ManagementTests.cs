@@ -263,6 +263,8 @@ namespace VELSANIA.DashCam.Tests
                 var tree = F<TreeView>(form, "treeLeft");
                 Pump(() => Node(tree, DateTime.Now.ToString("yyyy-MM")) != null, "this month in the tree");
                 tree.SelectedNode = Node(tree, DateTime.Now.ToString("yyyy-MM"));
+                // The month may be selected already (no AfterSelect): 查询 reloads it.
+                Handler(form, "btnSearch_Click");
                 Pump(() => Column(form, "Column8").SequenceEqual(new[] { filler }), "page 1");
                 Set(form, "txtCurrentPage", "2");
                 Pump(() => Column(form, "Column8").SequenceEqual(new[] { no }), "the typed page 2");

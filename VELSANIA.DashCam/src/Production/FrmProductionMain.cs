@@ -1,4 +1,4 @@
-using Microsoft.Extensions.DependencyInjection;
+﻿using Microsoft.Extensions.DependencyInjection;
 using VELSANIA.DashCam.Core.Entities;
 using VELSANIA.DashCam.Core.Extensions;
 using VELSANIA.DashCam.Core.Models;
@@ -96,11 +96,17 @@ public partial class FrmProductionMain : Form
         var httpClientFactory = _serviceProvider.GetService<IHttpClientFactory>();
         btnFinish.Text = order.IsFinish == 1 ? "取消完成" : "完成订单";
         var moreInfo = await _orderService.GetorderMoreInfoAsync(httpClientFactory, token, order.Id);
+        var processes = order.ProductLineId == null ? new List<ProductProcessModel>()
+            : (await _productProcessService.GetProductProcessListAsync(httpClientFactory, token, order.ProductLineId.Value)).OrderBy(t => t.OrderSort).ToList();
+        // 等待期间又选了别的订单：这个回复已过时，不能盖掉新订单的工序
+        if (treeLeft.SelectedNode?.Tag != order)
+        {
+            return;
+        }
         lblOrder.Text = $"订单：{order.OrderNo}  型号：{order.DeviceMode}  数量：{order.Quantity}  交期：{order.DeliveryDate}"
             + (moreInfo == null ? "" : $"  {(moreInfo.MultipleTest > 0 ? "多机同时测试" : "单机测试")}  WiFi：{moreInfo.Wifi}");
         dtGridView.AutoGenerateColumns = false;
-        dtGridView.DataSource = order.ProductLineId == null ? new List<ProductProcessModel>()
-            : (await _productProcessService.GetProductProcessListAsync(httpClientFactory, token, order.ProductLineId.Value)).OrderBy(t => t.OrderSort).ToList();
+        dtGridView.DataSource = processes;
     }
 
     private void dtGridView_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)

@@ -873,14 +873,21 @@ public class PaymentForm : Form
 
             if (detail.status == 1)
             {
+                // A paid order is reported even when the query comes back after a newer order
+                // started; the newer order's polling, QR code and button are then left alone.
+                bool current = timer != null && timer == _pollTimer;
                 // Stopped before the message for the same reason as on timeout.
-                StopPolling();
+                if (current)
+                    StopPolling();
                 MessageBox.Show("充值成功，可测试数量已增加！", "提示");
                 // The form may have been closed while the success box was shown.
                 if (IsDisposed)
                     return;
-                _btnCreateOrder.Enabled = true;
-                ResetQrArea();
+                if (current)
+                {
+                    _btnCreateOrder.Enabled = true;
+                    ResetQrArea();
+                }
                 await RefreshRecordsAsync();
             }
         }

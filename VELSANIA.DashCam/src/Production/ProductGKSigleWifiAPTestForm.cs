@@ -32,6 +32,7 @@ namespace VELSANIA.DashCam.Production
         private bool connectLoopStarted;
         private int CurrentTestOrderSort1;
         private LibVLC libVLC;
+        private Task playersReady = Task.CompletedTask;
         private bool upload;
         private bool lastIsPass;
         private bool isUploading;
@@ -246,6 +247,8 @@ namespace VELSANIA.DashCam.Production
             // block on the player's Stop. stopScam makes the next refreshTree clear the tree.
             _ = Task.Run(async () =>
             {
+                // 播放器可能还在后台初始化：等它完成再释放
+                await playersReady;
                 if (mp != null)
                 {
                     if (mp.IsPlaying)
@@ -1181,7 +1184,7 @@ namespace VELSANIA.DashCam.Production
                 Log.Error(e3.Message);
             }
 
-            await Task.Run(new Action(() =>
+            await (playersReady = Task.Run(new Action(() =>
             {
                 try
                 {
@@ -1189,7 +1192,7 @@ namespace VELSANIA.DashCam.Production
                 }
                 catch (Exception)
                 { }
-            }));
+            })));
 
             // With a saved prefix, testing starts at once, as if the operator had pressed the
             // button.

@@ -115,6 +115,7 @@ namespace VELSANIA.DashCam.Production
         /// 实时预览播放器
         /// </summary>
         private LibVLC libVLC;
+        private Task playersReady = Task.CompletedTask;
         private MediaPlayer mp;
 
         /// <summary>
@@ -351,8 +352,10 @@ namespace VELSANIA.DashCam.Production
                 WifiTimer = null;
             }
             // The players are released off the UI thread so that closing does not block.
-            System.Threading.Tasks.Task.Run(() =>
+            System.Threading.Tasks.Task.Run(async () =>
             {
+                // 播放器可能还在后台初始化：等它完成再释放
+                await playersReady;
                 try
                 {
                     if (mp != null)
@@ -1564,7 +1567,7 @@ namespace VELSANIA.DashCam.Production
             getlocalIP();
             txtIP.Text = "本机IP：" + GlobalVars.localIP;
 
-            await System.Threading.Tasks.Task.Run(() =>
+            await (playersReady = System.Threading.Tasks.Task.Run(() =>
             {
                 try
                 {
@@ -1574,7 +1577,7 @@ namespace VELSANIA.DashCam.Production
                 {
  
                 }
-            });
+            }));
             if (textBoxwifi.Text != "")
             {
                 btnSerach.PerformClick();

@@ -254,7 +254,7 @@ namespace VELSANIA.DashCam.Production
             txtIP.Text = "本机IP：" + GlobalVars.localIP;
 
             // Player setup runs on the thread pool, and any exception it throws is dropped.
-            await Task.Run(() =>
+            await (playersReady = Task.Run(() =>
             {
                 try
                 {
@@ -264,7 +264,7 @@ namespace VELSANIA.DashCam.Production
                 {
 
                 }
-            });
+            }));
         }
 
         /// <summary>

@@ -65,6 +65,7 @@ namespace VELSANIA.DashCam.Production
         private int CurrentTestOrderSort2 = 0;
         private int CurrentTestOrderSort3 = 0;
         private LibVLCSharp.Shared.LibVLC libVLC;
+        private Task playersReady = Task.CompletedTask;
         private LibVLCSharp.Shared.MediaPlayer mp;
         private LibVLCSharp.Shared.MediaPlayer mp2;
         private LibVLCSharp.Shared.MediaPlayer mp3;
@@ -276,6 +277,8 @@ namespace VELSANIA.DashCam.Production
             // were created from it. Closing continues without waiting for this task.
             _ = Task.Run(async () =>
             {
+                // 播放器可能还在后台初始化：等它完成再释放
+                await playersReady;
                 if (mp != null)
                 {
                     if (mp.IsPlaying) 

@@ -74,6 +74,7 @@ namespace VELSANIA.DashCam.Production
         int CurrentTestOrderSort1 = 0;   //正进行测试的项目序号
         List<FileModel> FileList;
         LibVLC? libVLC;
+        private Task playersReady = Task.CompletedTask;
         LibVLC? libFileVLC;
         MediaPlayer? mp;
         MediaPlayer? mp2;
@@ -229,6 +230,8 @@ namespace VELSANIA.DashCam.Production
             // 异步释放播放资源，不阻塞UI
             Task.Run(async () =>
             {
+                // 播放器可能还在后台初始化：等它完成再释放
+                await playersReady;
                 //先强制停止 mp2
                 if (mp2 != null)
                 {
@@ -1420,7 +1423,7 @@ namespace VELSANIA.DashCam.Production
             getlocalIP();
             txtIP.Text = "本机IP：" + GlobalVars.localIP;
             //初始化video画面
-            await Task.Run(() =>
+            await (playersReady = Task.Run(() =>
             {
                 try
                 {
@@ -1430,7 +1433,7 @@ namespace VELSANIA.DashCam.Production
                 {
 
                 }
-            });
+            }));
 
             // With a remembered prefix, scanning starts by itself as if the operator had pressed
             // the button.

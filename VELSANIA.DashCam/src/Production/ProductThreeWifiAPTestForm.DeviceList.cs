@@ -543,6 +543,8 @@ namespace VELSANIA.DashCam.Production
             // player is disposed before libVLC, which they were created from.
             Task.Run(async () =>
             {
+                // 播放器可能还在后台初始化：等它完成再释放
+                await playersReady;
                 // 关闭VLC资源
                 if (mp != null)
                 {

@@ -886,7 +886,7 @@ namespace VELSANIA.DashCam.Production
 
             // Players are created on a worker thread. Any exception is discarded there, so startup
             // continues either way.
-            await Task.Run(() =>
+            await (playersReady = Task.Run(() =>
             {
                 try
                 {
@@ -896,7 +896,7 @@ namespace VELSANIA.DashCam.Production
                 {
 
                 }
-            });
+            }));
 
         }
 

@@ -120,6 +120,7 @@ namespace VELSANIA.DashCam.Production
         private string Channel_for70Mai = "";
 
         LibVLCSharp.Shared.LibVLC libVLC;
+        private Task playersReady = Task.CompletedTask;
         LibVLCSharp.Shared.MediaPlayer mp;
         LibVLCSharp.Shared.MediaPlayer mp2;
         LibVLCSharp.Shared.MediaPlayer mp3;

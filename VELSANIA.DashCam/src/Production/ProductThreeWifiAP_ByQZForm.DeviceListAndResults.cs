@@ -515,6 +515,8 @@ namespace VELSANIA.DashCam.Production
             // released.
             Task.Run(async () =>
             {
+                // 播放器可能还在后台初始化：等它完成再释放
+                await playersReady;
 
                 if (mp != null)
                 {

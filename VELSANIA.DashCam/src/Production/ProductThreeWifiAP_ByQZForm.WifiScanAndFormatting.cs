@@ -417,7 +417,7 @@ namespace VELSANIA.DashCam.Production
 
             // Player set-up runs off the UI thread, and any exception it throws is dropped, so the
             // form stays usable without players.
-            await Task.Run(() =>
+            await (playersReady = Task.Run(() =>
             {
                 try
                 {
@@ -429,7 +429,7 @@ namespace VELSANIA.DashCam.Production
 
                 }
 
-            });
+            }));
 
 
         }

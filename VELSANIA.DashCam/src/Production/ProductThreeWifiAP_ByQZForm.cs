@@ -200,6 +200,7 @@ namespace VELSANIA.DashCam.Production
 
 
         private LibVLC libVLC;
+        private Task playersReady = Task.CompletedTask;
         private MediaPlayer mp;
         private MediaPlayer mp2;
         private MediaPlayer mp3;

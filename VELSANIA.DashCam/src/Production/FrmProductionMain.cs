@@ -1,4 +1,4 @@
-﻿using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.DependencyInjection;
 using VELSANIA.DashCam.Core.Entities;
 using VELSANIA.DashCam.Core.Extensions;
 using VELSANIA.DashCam.Core.Models;

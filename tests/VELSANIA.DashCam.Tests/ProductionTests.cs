@@ -48,16 +48,7 @@ namespace VELSANIA.DashCam.Tests
         public void Dispose()
         {
             UiThread.Invoke(_timer.Stop);
-            // A form closed while a dialog's modal loop runs (this call runs inside it) stays open: close again once the loop ends.
-            for (int i = 0; i < 50 && UiThread.Invoke(() => Application.OpenForms.Cast<Form>().Any(f => !f.InvokeRequired)); i++)
-            {
-                UiThread.Invoke(() =>
-                {
-                    foreach (var form in Application.OpenForms.Cast<Form>().Where(f => !f.InvokeRequired).Reverse().ToList()) form.Close();
-                    Application.DoEvents();
-                });
-                Thread.Sleep(100);
-            }
+            UiThread.CloseAll();
             Public.AppID = _appId;
             GlobalVars.deviceIPlist.Clear();
             _sp?.Dispose();

@@ -39,11 +39,8 @@ namespace VELSANIA.DashCam.Tests
 
         public void Dispose()
         {
-            UiThread.Invoke(() =>
-            {
-                _operator.Stop();
-                foreach (var form in Application.OpenForms.Cast<Form>().Where(f => !f.InvokeRequired).ToList()) form.Close();
-            });
+            UiThread.Invoke(_operator.Stop);
+            UiThread.CloseAll();
             File.Delete(_ini);
             GlobalVars.IsSelfCreate = false;
         }

@@ -60,6 +60,23 @@ namespace VELSANIA.DashCam.Tests
 
         public static T Invoke<T>(Func<T> read) => (T)Pump.Invoke(read);
 
+        /// <summary>
+        /// Closes every window on this thread, newest first. A form closed while a dialog's modal loop
+        /// runs (a call made from a test's cleanup can run inside it) stays open: close again once the loop ends.
+        /// </summary>
+        public static void CloseAll()
+        {
+            for (int i = 0; i < 50 && Invoke(() => Application.OpenForms.Cast<Form>().Any(f => !f.InvokeRequired)); i++)
+            {
+                Invoke(() =>
+                {
+                    foreach (var form in Application.OpenForms.Cast<Form>().Where(f => !f.InvokeRequired).Reverse().ToList()) form.Close();
+                    Application.DoEvents();
+                });
+                Thread.Sleep(100);
+            }
+        }
+
         /// <summary>Runs a test's body on the UI thread (where it may pump with DoEvents) and hands back its failure.</summary>
         public static void Run(Action body, int seconds = 180)
         {

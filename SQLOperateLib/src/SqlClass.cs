@@ -857,43 +857,44 @@ namespace SQL_OperateLib
                 }
 
                 //查询数据库
-                strMsg = string.Format("SELECT {0} FROM data_bind_detail WHERE sn = '{1}';", keywordValue.Replace(";",","), sn);
-                result = mysqlClass.MysqlDataGet(strMsg, out ds, out errorMsg);
-                if (1 != result)
+                // The sn check and the bind hold one lock, so two threads with the same sn bind it
+                // once. The lock covers only this process. Two processes can both see no row for the
+                // same sn; more than one row is then reported as "allocated" on later calls.
+                lock (sqlLock)
                 {
-                    return result;
-                }
-                if (ds.Tables[0].Rows.Count == 0)
-                {
-                    // The lock covers only this process. Two processes can both see no row for the
-                    // same sn; more than one row is then reported as "allocated" on later calls.
-                    lock (sqlLock)
-                    {
-                        result = BindProductInfo(channel, sn, keywordValue, out outputInfo, out errorMsg);
-                    }
+                    strMsg = string.Format("SELECT {0} FROM data_bind_detail WHERE sn = '{1}';", keywordValue.Replace(";",","), sn);
+                    result = mysqlClass.MysqlDataGet(strMsg, out ds, out errorMsg);
                     if (1 != result)
                     {
                         return result;
                     }
-                }
-                else if (ds.Tables[0].Rows.Count == 1)
-                {
-                    for (int i = 0; i < ds.Tables[0].Columns.Count; i++)
+                    if (ds.Tables[0].Rows.Count == 0)
                     {
-                        if (i == ds.Tables[0].Columns.Count - 1)
+                        result = BindProductInfo(channel, sn, keywordValue, out outputInfo, out errorMsg);
+                        if (1 != result)
                         {
-                            outputInfo += string.Format("{0}", ds.Tables[0].Rows[0][i].ToString());
-                        }
-                        else
-                        {
-                            outputInfo += string.Format("{0};", ds.Tables[0].Rows[0][i].ToString());
+                            return result;
                         }
                     }
-                }
-                else
-                {
-                    errorMsg = string.Format("System method <SQL_AllocateProductInfo> fail: sn: {0} allocated", sn);
-                    return 0;
+                    else if (ds.Tables[0].Rows.Count == 1)
+                    {
+                        for (int i = 0; i < ds.Tables[0].Columns.Count; i++)
+                        {
+                            if (i == ds.Tables[0].Columns.Count - 1)
+                            {
+                                outputInfo += string.Format("{0}", ds.Tables[0].Rows[0][i].ToString());
+                            }
+                            else
+                            {
+                                outputInfo += string.Format("{0};", ds.Tables[0].Rows[0][i].ToString());
+                            }
+                        }
+                    }
+                    else
+                    {
+                        errorMsg = string.Format("System method <SQL_AllocateProductInfo> fail: sn: {0} allocated", sn);
+                        return 0;
+                    }
                 }
             }
             catch (Exception ex)

@@ -293,6 +293,37 @@ namespace VELSANIA.DashCam.Tests
         }
 
         [Fact]
+        public void Two_stations_allocating_for_the_same_SN_at_once_bind_it_once_and_take_one_DID()
+        {
+            // ProductTestComplex: new SqlClass(), SQL_Init("XA", lanmeTorIP), SQL_AllocateProductInfo(channel, sn, "DID;DID_KEY"); one each on two threads.
+            string channel = "CH" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            _db.Sql($"INSERT INTO channel_import_detail (channel, number) VALUES ('{channel}', 20);" +
+                    $"INSERT INTO did_key_allocate_pool (import_id, channel, did, did_key) SELECT import_id, '{channel}', CONCAT('DID-{channel}-', n), CONCAT('KEY-', n) " +
+                    $"FROM channel_import_detail, (SELECT 1 n UNION SELECT 2 UNION SELECT 3 UNION SELECT 4 UNION SELECT 5 UNION SELECT 6 UNION SELECT 7 UNION SELECT 8 UNION SELECT 9 UNION SELECT 10) t WHERE channel = '{channel}';");
+            for (int round = 0; round < 5; round++)
+            {
+                string sn = "SN" + channel.Substring(2) + round.ToString("D8");
+                var start = new Barrier(2);
+                var outputs = new string[2];
+                var inits = new int[2];
+                var threads = Enumerable.Range(0, 2).Select(i => new Thread(() =>
+                {
+                    var sql = new SQL_OperateLib.SqlClass();
+                    inits[i] = sql.SQL_Init("XA", MariaDb.Host, out _);
+                    start.SignalAndWait();
+                    sql.SQL_AllocateProductInfo(channel, sn, "DID;DID_KEY", out outputs[i], out _);
+                    sql.SQL_Release(out _);
+                })).ToList();
+                threads.ForEach(t => t.Start());
+                threads.ForEach(t => t.Join());
+                Assert.Equal(new[] { 1, 1 }, inits);
+                Assert.Equal("1", _db.Sql($"SELECT COUNT(*) FROM data_bind_detail WHERE sn = '{sn}'"));
+                Assert.Equal(outputs[0], outputs[1]);
+            }
+            Assert.Equal("5", _db.Sql($"SELECT COUNT(*) FROM did_key_allocate_pool WHERE channel = '{channel}' AND status = 1"));
+        }
+
+        [Fact]
         public void Scan_dialog_writes_a_whitelisted_SN_reads_it_back_saves_it_and_refuses_a_wrong_prefix_or_a_used_code()
         {
             // ProductThreeWifiAP_ByFHForm.ManualTests (CmdAttr 24): CreateInstrance(...).ShowDialog(), OK + returnKey.

@@ -591,9 +591,9 @@ namespace VELSANIA.DashCam.Production
                         GlobalVars.deviceIPlist.Clear();
 
                     }
-                    // IsSocketScam ends up true only for ScamType.ByPCScam and false for every
+                    // IsSocketScam ends up true only for ScamType.BySocket and false for every
                     // other scan type.
-                    if (GlobalVars.scamtype == Convert.ToInt32(ScamType.ByPCScam))
+                    if (GlobalVars.scamtype == Convert.ToInt32(ScamType.BySocket))
                     {
                         IsSocketScam = true;
                     }

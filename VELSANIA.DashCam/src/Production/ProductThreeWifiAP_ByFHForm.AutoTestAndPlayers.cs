@@ -92,15 +92,15 @@ namespace VELSANIA.DashCam.Production
                 // earlier labels don't match.
                 if (labeldeviceNo1.Text.Contains(wifinameStr))
                 {
-                    Testlists1 = this.Testlists;
+                    Testlists1 = this.Testlists.ToDictionary(entry => entry.Key, entry => entry.Value);
                     CurrentTestOrderSort1 = 0;
                     // idlist is split on single spaces only, so other separators leave the ids
                     // joined together.
                     var allowedKeys = new HashSet<string>(idlist.Split(' '));
-                    // Keys named in idlist are removed, except "2" and "99", which always stay.
+                    // Keys not named in idlist are removed, except "2" and "99", which always stay.
                     // The matching keys are copied to a list first so that Remove never runs while
                     // Keys is being enumerated.
-                    foreach (var key in Testlists1.Keys.Where(k => allowedKeys.Contains(k)).ToList())
+                    foreach (var key in Testlists1.Keys.Where(k => !allowedKeys.Contains(k)).ToList())
                     {
                         if (key != "2" && key != "99")
                         {
@@ -120,10 +120,10 @@ namespace VELSANIA.DashCam.Production
                 }
                 else if (labeldeviceNo2.Text.Contains(wifinameStr))
                 {
-                    Testlists2 = this.Testlists;
+                    Testlists2 = this.Testlists.ToDictionary(entry => entry.Key, entry => entry.Value);
                     CurrentTestOrderSort2 = 0;
                     var allowedKeys = new HashSet<string>(idlist.Split(' '));
-                    foreach (var key in Testlists2.Keys.Where(k => allowedKeys.Contains(k)).ToList())
+                    foreach (var key in Testlists2.Keys.Where(k => !allowedKeys.Contains(k)).ToList())
                     {
                         if (key != "2" && key != "99")
                         {
@@ -138,10 +138,10 @@ namespace VELSANIA.DashCam.Production
                 }
                 else if (labeldeviceNo3.Text.Contains(wifinameStr))
                 {
-                    Testlists3 = this.Testlists;
+                    Testlists3 = this.Testlists.ToDictionary(entry => entry.Key, entry => entry.Value);
                     CurrentTestOrderSort3 = 0;
                     var allowedKeys = new HashSet<string>(idlist.Split(' '));
-                    foreach (var key in Testlists3.Keys.Where(k => allowedKeys.Contains(k)).ToList())
+                    foreach (var key in Testlists3.Keys.Where(k => !allowedKeys.Contains(k)).ToList())
                     {
                         if (key != "2" && key != "99")
                         {

@@ -624,11 +624,11 @@ namespace VELSANIA.DashCam.Production
                 {
                     #region 初始化
                     int OK1 = 1;
-                    foreach (DataGridViewRow row in dtGridView1.Rows)
+                    foreach (DataGridViewRow row in dtGridView2.Rows)
                     {
-                        if (row.Cells["testOK"].FormattedValue != null)
+                        if (row.Cells["testOK2"].FormattedValue != null)
                         {
-                            if (row.Cells["testOK"].FormattedValue.ToString() != "通过")
+                            if (row.Cells["testOK2"].FormattedValue.ToString() != "通过")
                             {
                                 OK1 = 0;
                             }

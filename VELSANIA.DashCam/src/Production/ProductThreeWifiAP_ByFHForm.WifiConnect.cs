@@ -227,7 +227,7 @@ namespace VELSANIA.DashCam.Production
                 var lst = WifiConnector.GetLocalNetworkInterfaceNames(_configuration.GetSection("wwwwifi")["ssid"].ToString());
                 for (int i = 0; i < lst.Count; i++)
                 {
-                    if (lst[i].Name == LocalnetworkInterfacelist[0].Name)
+                    if (lst[i].Name == LocalnetworkInterfacelist[1].Name)
                     {
                         if (lst[i].SSID != testSSID1)
                         {
@@ -235,7 +235,7 @@ namespace VELSANIA.DashCam.Production
                             if (dotry1 >= 3)
                             {
                                 //恢复wifi测试
-                                LocalnetworkInterfacelist[0].SSID = "";
+                                LocalnetworkInterfacelist[1].SSID = "";
                                 // Clearing wifiname and setting state 0 makes the slot free again
                                 // for CheckDoConnetWifiAndTest.
                                 this.dotesting1 = false;
@@ -262,7 +262,7 @@ namespace VELSANIA.DashCam.Production
                 var lst = WifiConnector.GetLocalNetworkInterfaceNames(_configuration.GetSection("wwwwifi")["ssid"].ToString());
                 for (int i = 0; i < lst.Count; i++)
                 {
-                    if (lst[i].Name == LocalnetworkInterfacelist[1].Name)
+                    if (lst[i].Name == LocalnetworkInterfacelist[2].Name)
                     {
                         if (lst[i].SSID != testSSID2)
                         {
@@ -270,7 +270,7 @@ namespace VELSANIA.DashCam.Production
                             if (dotry2 >= 3)
                             {
                                 //恢复wifi测试
-                                LocalnetworkInterfacelist[1].SSID = "";
+                                LocalnetworkInterfacelist[2].SSID = "";
                                 this.dotesting2 = false;
                                 deviceModel2.wifiname = "";
                                 deviceModel2.state = 0;
@@ -294,7 +294,7 @@ namespace VELSANIA.DashCam.Production
                 var lst = WifiConnector.GetLocalNetworkInterfaceNames(_configuration.GetSection("wwwwifi")["ssid"].ToString());
                 for (int i = 0; i < lst.Count; i++)
                 {
-                    if (lst[i].Name == LocalnetworkInterfacelist[2].Name)
+                    if (lst[i].Name == LocalnetworkInterfacelist[3].Name)
                     {
                         if (lst[i].SSID != testSSID3)
                         {
@@ -302,7 +302,7 @@ namespace VELSANIA.DashCam.Production
                             if (dotry3 >= 3)
                             {
                                 //恢复wifi测试
-                                LocalnetworkInterfacelist[2].SSID = "";
+                                LocalnetworkInterfacelist[3].SSID = "";
                                 this.dotesting3 = false;
                                 deviceModel3.wifiname = "";
                                 deviceModel3.state = 0;

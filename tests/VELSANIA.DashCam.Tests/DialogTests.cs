@@ -454,6 +454,20 @@ namespace VELSANIA.DashCam.Tests
                 acc.Wait();
                 Assert.Equal(DialogResult.No, acc.Form.FormResult);
                 Assert.Equal(new[] { "Close" }, calls);
+
+                // Powered before it was unplugged, then unplugged and never powered again: no replug was seen, so the step fails.
+                calls.Clear();
+                acc = OpenAcc(Fh, calls);
+                _cams.Post("D_FH", "acc?plugged=true");
+                Thread.Sleep(500);
+                _cams.Post("D_FH", "acc?plugged=false");
+                Thread.Sleep(2000);
+                Assert.Empty(calls);
+                Until(() => Field<System.Threading.Timer>(acc.Form, "t3") != null, "the countdown");
+                acc.Do(f => SetField(f, "leavetime", 2));
+                acc.Wait();
+                Assert.Equal(DialogResult.No, acc.Form.FormResult);
+                Assert.Equal(new[] { "Close" }, calls);
             }
         }
 

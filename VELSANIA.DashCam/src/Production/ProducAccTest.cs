@@ -258,7 +258,7 @@ namespace VELSANIA.DashCam.Production
                             }
                             else if (result[myCmd.ReturnKey].ToString() == "Acc Plugin")
                             {
-                                Accplugin = true;
+                                Accplugin = AccPlugout;
                                 if (AccPlugout)
                                 {
                                     this.BeginInvoke(new MethodInvoker(() =>

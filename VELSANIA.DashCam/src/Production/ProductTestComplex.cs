@@ -177,7 +177,6 @@ namespace VELSANIA.DashCam.Production
             label1.Text = "";
 
             BindData();
-            BindOrder();
                 
         }
 
@@ -290,6 +289,7 @@ namespace VELSANIA.DashCam.Production
             if (userInfo != null)
             {
                 token = userInfo.AccessToken;
+                BindOrder();
                 var httpClientFactory = _serviceProvider.GetService<IHttpClientFactory>();
                 string orderId = lblOrderId.Text;
                 Cmdlist = await _solutionService.GetSolutionCmdByAndProcessStepAsync(httpClientFactory, token, Convert.ToInt32(orderId), Convert.ToInt32(ProcessId), Public.IsDecrypt);
@@ -504,7 +504,7 @@ namespace VELSANIA.DashCam.Production
                 // and differs from AutotestDevice's index-based numbering.
                 SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text), device.DeviceID, cmd.CmdName, cmd.SendCmd, result, value, Convert.ToInt32(dtGridView.CurrentRow.Cells["no"].Value), 1, device.DeviceBarNo);
 
-                SetTestResult(TestMethod.Automatic);
+                await SetTestResult(TestMethod.Automatic);
 
                 SumTestOK(device);
              
@@ -1984,7 +1984,7 @@ namespace VELSANIA.DashCam.Production
         /// then repaints. The product is identified by lblProductId, so that label must be set
         /// before this is called.
         /// </summary>
-        private async void SetTestResult(TestMethod testMethod)
+        private async Task SetTestResult(TestMethod testMethod)
         {
             IList<LocalTestResult> result = await _localTestResultService.GetLocalTestResultListAsync(t => t.ProductId == lblProductId.Text && t.ProcessId == Convert.ToInt32(ProcessId));
             if (testMethod == TestMethod.Automatic)
@@ -2546,7 +2546,7 @@ namespace VELSANIA.DashCam.Production
                 if (result != null && result != "")
                 {
                     SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text), productId, cmdName, sendCmd1, result, errcmdvalue, sendCmdid, 2, deviceBarNo);
-                    SetTestResult(TestMethod.ManualWork);
+                    await SetTestResult(TestMethod.ManualWork);
 
                 }
 

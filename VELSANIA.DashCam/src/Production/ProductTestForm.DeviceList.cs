@@ -724,7 +724,7 @@ namespace VELSANIA.DashCam.Production
         /// TestMethod 1 rows fill the automatic grid and TestMethod 2 rows fill the manual grid.
         /// Rows are matched only by product and process, not by order.
         /// </summary>
-        private async void SetTestResult(VELSANIA.DashCam.Core.Models.TestMethod testMethod)
+        private async Task SetTestResult(VELSANIA.DashCam.Core.Models.TestMethod testMethod)
         {
             var Locallist = await _localTestResultService.GetLocalTestResultListAsync(t => t.ProductId == lblProductId.Text &&  t.ProcessId == Convert.ToInt32(ProcessId));
            

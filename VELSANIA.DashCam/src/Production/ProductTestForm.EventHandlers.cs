@@ -374,8 +374,8 @@ namespace VELSANIA.DashCam.Production
                                         {
                                             deviceBarNo = ipGridView.CurrentRow.Cells["DeviceBarNo"].Value.ToString();
                                         }
-                                        SaveLocalTestResult(orderid, deviceMode, deviceID, cmdname, sendcmd, "1", "", cid, (int)TestMethod.ManualWork, deviceBarNo);
-                                        SetTestResult(TestMethod.ManualWork);
+                                        await SaveLocalTestResult(orderid, deviceMode, deviceID, cmdname, sendcmd, "1", "", cid, (int)TestMethod.ManualWork, deviceBarNo);
+                                        await SetTestResult(TestMethod.ManualWork);
 
                                         var device = new LocalDevice
                                         {
@@ -429,7 +429,7 @@ namespace VELSANIA.DashCam.Production
                 var Mes = message;
                 if (this.IsHandleCreated)
                 {
-                    this.BeginInvoke((MethodInvoker)delegate
+                    this.BeginInvoke((MethodInvoker)async delegate
                     {
                         if (ipGridView.CurrentRow.Cells["DeviceIP"].Value != null && ipGridView.CurrentRow.Cells["DeviceIP"].Value.ToString() == fromip)
                         {
@@ -454,8 +454,8 @@ namespace VELSANIA.DashCam.Production
                                     {
                                         deviceBarNo = ipGridView.CurrentRow.Cells["DeviceBarNo"].Value.ToString();
                                     }
-                                    SaveLocalTestResult(orderid, deviceMode, deviceID, cmdname, sendcmd, "1", "", cid, (int)TestMethod.ManualWork, deviceBarNo);
-                                    SetTestResult(TestMethod.ManualWork);
+                                    await SaveLocalTestResult(orderid, deviceMode, deviceID, cmdname, sendcmd, "1", "", cid, (int)TestMethod.ManualWork, deviceBarNo);
+                                    await SetTestResult(TestMethod.ManualWork);
 
                                     var device = new LocalDevice
                                     {

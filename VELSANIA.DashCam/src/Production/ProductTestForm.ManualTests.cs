@@ -892,9 +892,9 @@ namespace VELSANIA.DashCam.Production
                 {
                     // The labels are parsed again, as in the earlier ToInt32 calls. The literal 2
                     // is passed through unchanged to SaveLocalTestResult.
-                    this.SaveLocalTestResult(Convert.ToInt32(this.lblOrderId.Text), Convert.ToInt32(this.lblDeviceMode.Text), ver, cmGm, text, ipanzhiResult, msg, ikey, 2, devno);
+                    await this.SaveLocalTestResult(Convert.ToInt32(this.lblOrderId.Text), Convert.ToInt32(this.lblDeviceMode.Text), ver, cmGm, text, ipanzhiResult, msg, ikey, 2, devno);
                     // The manual grid is refreshed, since the result came from a manual test.
-                    this.SetTestResult(TestMethod.ManualWork);
+                    await this.SetTestResult(TestMethod.ManualWork);
                 }
 
                 // The summary device is built from the labels, so it shows the SN written above

@@ -563,7 +563,7 @@ namespace VELSANIA.DashCam.Production
         /// <summary>
         /// Save Local Test Result
         /// </summary>
-        private async void SaveLocalTestResult(int orderId, int deviceModeId, string productId, string cmdName, string sendCmd, string value, string cmdvalue, int orderSort, int testMethod, string barCode)
+        private async Task SaveLocalTestResult(int orderId, int deviceModeId, string productId, string cmdName, string sendCmd, string value, string cmdvalue, int orderSort, int testMethod, string barCode)
         {
             LocalTestResult model = new LocalTestResult
             {

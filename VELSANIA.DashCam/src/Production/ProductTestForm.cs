@@ -431,11 +431,11 @@ namespace VELSANIA.DashCam.Production
                             // The "no" column of the command row gives the order number that is
                             // saved with the result. The order id and device mode labels must hold
                             // integers, or the conversion throws.
-                            SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text), device.DeviceID, cmd.CmdName, cmd.SendCmd, retrunResult, returnValue, Convert.ToInt32(dtGridView.CurrentRow.Cells["no"].Value), (int)TestMethod.Automatic, device.DeviceBarNo);
+                            await SaveLocalTestResult(Convert.ToInt32(lblOrderId.Text), Convert.ToInt32(lblDeviceMode.Text), device.DeviceID, cmd.CmdName, cmd.SendCmd, retrunResult, returnValue, Convert.ToInt32(dtGridView.CurrentRow.Cells["no"].Value), (int)TestMethod.Automatic, device.DeviceBarNo);
 
                             // The grid display is refreshed first, and only then is the device's
                             // overall pass state totalled from the saved results.
-                            SetTestResult(TestMethod.Automatic);
+                            await SetTestResult(TestMethod.Automatic);
                             SumTestOK(device);
                             dtGridView.Enabled = true;
                             ipGridView.Enabled = true;

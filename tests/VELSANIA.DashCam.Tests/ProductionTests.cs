@@ -254,9 +254,11 @@ namespace VELSANIA.DashCam.Tests
             UiThread.Run(() =>
             {
                 SignIn();
-                // The camera serves nothing on port 1: the third item's request fails and AutoTestCMD throws.
+                // The camera serves nothing on port 1: the third item's request fails and AutoTestCMD throws,
+                // and so do the fourth item's averaged readings (AutoTestAverageCMD).
                 var order = NewOrder("MS8336", 1, (int)ScamType.BySocket, 0, new[] { Step("自动测试", ProcessType.AutoTest, "1") }, LanCommands().Append(new SolutionCmdPostModel
-                { CmdName = "无应答", TestMode = "http", TestMethod = 1, CmdAttr = 2, OrderSort = 3, SendCmd = ":1/cgi-bin/Config.cgi?action=get&property=Camera.menu.FWversion", ReturnKey = "Camera.Menu.FWversion" }).ToArray());
+                { CmdName = "无应答", TestMode = "http", TestMethod = 1, CmdAttr = 2, OrderSort = 3, SendCmd = ":1/cgi-bin/Config.cgi?action=get&property=Camera.menu.FWversion", ReturnKey = "Camera.Menu.FWversion" }).Append(new SolutionCmdPostModel
+                { CmdName = "无应答读数", TestMode = "http", TestMethod = 1, CmdAttr = (int)CmdAttr.Average, OrderSort = 4, SendCmd = ":1/cgi-bin/Config.cgi?action=get&property=Camera.menu.FWversion", ReturnKey = "Camera.Menu.FWversion" }).ToArray());
                 var station = OpenLanStation(OpenHub(), order);
                 ((IMessageReceiver)station).ReceiveIPMessage(LanCameras.J);
                 var grid = F<DataGridView>(station, "ipGridView");

@@ -401,11 +401,10 @@ namespace VELSANIA.DashCam.Production
                 }
                 catch (Exception)
                 {
-                    // A failed request does not use up one of the three readings. The counter is
-                    // stepped back and then stepped forward again, so the loop keeps retrying
-                    // until three replies arrive. A reply that fails to parse still counts, and
-                    // adds zero.
+                    // A failed request ends the reading and reaches the caller, which reports the
+                    // command as failed. A reply that fails to parse still counts, and adds zero.
                     testtime = testtime - 1;
+                    throw;
                 }
 
                 try

@@ -403,7 +403,7 @@ namespace VELSANIA.DashCam.Production
                     SaveLocalTestResult(Convert.ToInt32(this.lblOrderId.Text), Convert.ToInt32(this.lblDeviceMode.Text),
                         device.DeviceID, CmdName, sendCmd, testResult, value, Convert.ToInt32(dtGridView.CurrentRow.Cells["no"].Value), Convert.ToInt32(TestMethod.Automatic), device.DeviceBarNo);
 
-                    SetTestResult(TestMethod.Automatic);
+                    await SetTestResult(TestMethod.Automatic);
                     SumTestOK(device);
                     this.dtGridView.Enabled = true;
                     this.ipGridView.Enabled = true;
@@ -1370,7 +1370,7 @@ namespace VELSANIA.DashCam.Production
         }
 
         // 配置TestResult界面的列表
-        private async void SetTestResult(TestMethod testMethod)
+        private async Task SetTestResult(TestMethod testMethod)
         {
             // Results are loaded for whatever unit lblProductId currently names. The grid Tag
             // records that unit so indexLastIPGrid can skip redundant reloads.
@@ -1976,7 +1976,7 @@ namespace VELSANIA.DashCam.Production
                     {
                         SaveLocalTestResult(Convert.ToInt32(this.lblOrderId.Text), Convert.ToInt32(this.lblDeviceMode.Text),
                                   productBarCode, cmdName, sendCmd, manualResult, barc, Id, Convert.ToInt32(TestMethod.ManualWork), deviceProductId);
-                        SetTestResult(TestMethod.ManualWork);
+                        await SetTestResult(TestMethod.ManualWork);
                     }
                     LocalDevice device = new LocalDevice
                     {

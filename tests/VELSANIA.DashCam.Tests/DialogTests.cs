@@ -472,6 +472,22 @@ namespace VELSANIA.DashCam.Tests
         }
 
         [Fact]
+        public void A_push_longer_than_one_read_with_chinese_text_reaches_the_listeners_whole()
+        {
+            using (var link = Link())
+            {
+                var messages = new List<string>();
+                link.MessageReceived += (message, fromIp) => { lock (messages) messages.Add(message); };
+                // About 1.5 kB in one write; with 3-byte characters the first 1024-byte read ends inside one.
+                string push = "{\"msg_id\":\"32\",\"info\":\"" + new string('键', 500) + "\"}";
+                _cams.Post("D_FH", "push", push);
+                Until(() => { lock (messages) return messages.Count > 0; }, "the push");
+                Thread.Sleep(1000);
+                lock (messages) Assert.Equal(new[] { push }, messages);
+            }
+        }
+
+        [Fact]
         public void Key_step_passes_when_the_unit_reports_as_many_keys_as_asked_and_the_operator_fails_fewer()
         {
             // ProductTwoWifiAP_ByFHForm.GridClicks (msg_id 32): ProducKeyON("2", ip, ...) with a callback.

@@ -168,6 +168,73 @@ namespace VELSANIA.DashCam.Tests
             });
         }
 
+        /// <summary>测试下一台 pressed while the camera's items still run: it moves on, and no result is queued under that camera.</summary>
+        [Theory]
+        [InlineData(typeof(ProductYZSigleWifiAPTestForm), "YZ", "127.0.169.1", "亿智")]
+        [InlineData(typeof(ProductGKSigleWifiAPTestForm), "GK", "127.0.0.1", "国科")]
+        [InlineData(typeof(ProductTaiXinSigleWifiAPTestForm), "TaiXin", "127.0.169.1", "泰芯")]
+        public void Next_pressed_while_the_camera_is_still_testing_queues_no_result_under_it(Type station, string family, string address, string model)
+        {
+            UiThread.Run(() =>
+            {
+                string ssid = family + "_" + Guid.NewGuid().ToString("N").Substring(0, 6);
+                using (new CameraStandIn(WifiFile(ssid, address, family)))
+                {
+                    SignIn("operator", "op123456");
+                    GlobalVars.WriteIniValue(_ini, "UserSettings", "wifiname", family + "_");
+                    var form = Open(station);
+                    var grid = (DataGridView)form.Controls.Find("dtGridView1", true)[0];
+
+                    Pump(() => grid.Rows.Cast<DataGridViewRow>().Any(r => (r.Cells["testvalue"].Value?.ToString() ?? "") != ""), "the camera's first result");
+                    ((Button)form.Controls.Find("buttonNext", true)[0]).PerformClick();
+                    Pump(() => form.Controls.Find("labelresult", true)[0].Text == "连接下一台", "the next device");
+                    Pump(() => _sp.GetRequiredService<ITestResultUploadQueue>().GetPendingCount() == 0, "the upload queue");
+                    Assert.Null(Report(model, ssid));
+                }
+            });
+        }
+
+        /// <summary>Clicking an item's text runs nothing (here: the card check, with the card good again); its 重测 button runs it.</summary>
+        [Theory]
+        [InlineData(typeof(ProductYZSigleWifiAPTestForm), "YZ", "127.0.169.1", "亿智")]
+        [InlineData(typeof(ProductGKSigleWifiAPTestForm), "GK", "127.0.0.1", "国科")]
+        [InlineData(typeof(ProductICatchSigleWifiAPTestForm), "ICatch", "127.0.169.1", "凌阳")]
+        [InlineData(typeof(ProductTaiXinSigleWifiAPTestForm), "TaiXin", "127.0.169.1", "泰芯")]
+        public void Only_the_retest_button_runs_an_item_not_a_click_on_its_text(Type station, string family, string address, string model)
+        {
+            UiThread.Run(() =>
+            {
+                string ssid = family + "_" + Guid.NewGuid().ToString("N").Substring(0, 6);
+                using (var cameras = new CameraStandIn(WifiFile(ssid, address, family)))
+                {
+                    // A bad card fails the run, so the station stays on the camera with its items shown.
+                    cameras.Post(ssid, "", "{\"card\":\"bad\"}");
+                    SignIn("operator", "op123456");
+                    GlobalVars.WriteIniValue(_ini, "UserSettings", "wifiname", family + "_");
+                    var form = Open(station);
+                    Pump(() => Report(model, ssid) != null, "the camera's result in the report");
+                    cameras.Post(ssid, "", "{\"card\":\"ok\"}");
+
+                    var grid = (DataGridView)form.Controls.Find("dtGridView1", true)[0];
+                    var card = grid.Rows.Cast<DataGridViewRow>().Single(r => r.Cells["msgid"].Value?.ToString() == "3");
+                    Assert.Equal("失败", card.Cells["testOK"].Value?.ToString());
+                    Action<string> click = column =>
+                    {
+                        grid.CurrentCell = card.Cells[column];
+                        typeof(DataGridView).GetMethod("OnCellContentClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                            .Invoke(grid, new object[] { new DataGridViewCellEventArgs(grid.Columns[column].Index, card.Index) });
+                    };
+                    click("CmdName");
+                    var watch = Stopwatch.StartNew();
+                    Pump(() => watch.Elapsed.TotalSeconds > 5, "a while");
+                    Assert.Equal("失败", card.Cells["testOK"].Value?.ToString());
+
+                    click("btnInput");
+                    Pump(() => card.Cells["testOK"].Value?.ToString() == "通过", "the card check's pass");
+                }
+            }, 300);
+        }
+
         [Fact]
         public void A_saved_wifi_password_with_an_equals_sign_is_read_back_whole()
         {

@@ -305,10 +305,10 @@ namespace VELSANIA.DashCam.Production
                                 row.Selected = true;
                                 dtGridView1.CurrentCell = row.Cells[1];
                                 // The click handler reads dtGridView1.CurrentRow rather than the
-                                // event arguments, which is why CurrentCell is moved to this row
+                                // event's row, which is why CurrentCell is moved to this row
                                 // first. SelectedCells[1] requires at least two cells to be
                                 // selected.
-                                dtGridView1_CellContentClick(dtGridView1, new DataGridViewCellEventArgs(3, dtGridView1.SelectedCells[1].RowIndex));
+                                dtGridView1_CellContentClick(dtGridView1, new DataGridViewCellEventArgs(btnInput.Index, dtGridView1.SelectedCells[1].RowIndex));
                                 return;
                             }
                         }
@@ -317,7 +317,7 @@ namespace VELSANIA.DashCam.Production
                     {
                         row.Selected = true;
                         dtGridView1.CurrentCell = row.Cells[1];
-                        dtGridView1_CellContentClick(dtGridView1, new DataGridViewCellEventArgs(3, dtGridView1.SelectedCells[1].RowIndex));
+                        dtGridView1_CellContentClick(dtGridView1, new DataGridViewCellEventArgs(btnInput.Index, dtGridView1.SelectedCells[1].RowIndex));
                         return;
                     }
                 }
@@ -1357,6 +1357,7 @@ namespace VELSANIA.DashCam.Production
                                                             labeldeviceNo1.Text = ssid;
                                                             labelresult.Text = "正在测试";  //测试结果
                                                             upload = false;
+                                                            lastTestResult = "";
                                                         }));
                                                     }
                                                     // This call is not awaited, and DoTestGrid1 is async
@@ -1555,7 +1556,8 @@ namespace VELSANIA.DashCam.Production
         private async void dtGridView1_CellContentClick(object sender, DataGridViewCellEventArgs e)
         {
             // Uses the current row, not e.RowIndex. Callers in code set CurrentCell before
-            // calling, and the column in the event arguments is ignored.
+            // calling. Only a click on the row's 重测 button runs the item.
+            if (e.ColumnIndex != btnInput.Index || e.RowIndex < 0) return;
             string msgid = dtGridView1.CurrentRow.Cells["msgid"].Value.ToString();
             CurrentTestOrderSort1 = dtGridView1.CurrentRow.Index;
             string httpip = @"http://" + cameraIp;
@@ -2064,9 +2066,10 @@ namespace VELSANIA.DashCam.Production
                 AutoClosingMessageBox.Show("正在保存测试结果，请稍候...", "提示",DeviceCmdTimeoutMs);
                 return;
             }
-            // If the last save failed, it is retried here with the stored result. The station will
-            // not move to another device until the result is stored.
-            if (!upload)
+            // If the last save of this device's finished test failed, it is retried here with the
+            // stored result. The station will not move to another device until the result is stored.
+            // A test still running has no result yet, so nothing is submitted for it.
+            if (!upload && lastTestResult != "")
             {
                 // 测试已完成但结果缺失（最后一次提交时本地保存失败），这里补提交才允许换机
                 bool ok = await SubmittoService(lastIsPass, lastTestResult);

@@ -429,10 +429,10 @@ namespace VELSANIA.DashCam.Production
                             {
                                 dr.Selected = true;
                                 dtGridView1.CurrentCell = dr.Cells[1];
-                                // The handler reads CurrentRow and ignores the event's arguments.
+                                // The handler reads CurrentRow and ignores the event's row.
                                 // Setting CurrentCell first is what actually selects the row to
                                 // run.
-                                dtGridView1_CellContentClick(dtGridView1, new DataGridViewCellEventArgs(3, dtGridView1.SelectedCells[1].RowIndex));
+                                dtGridView1_CellContentClick(dtGridView1, new DataGridViewCellEventArgs(btnInput.Index, dtGridView1.SelectedCells[1].RowIndex));
                                 return;
                             }
                         }
@@ -441,7 +441,7 @@ namespace VELSANIA.DashCam.Production
                     {
                         dr.Selected = true;
                         dtGridView1.CurrentCell = dr.Cells[1];
-                        dtGridView1_CellContentClick(dtGridView1, new DataGridViewCellEventArgs(3, dtGridView1.SelectedCells[1].RowIndex));
+                        dtGridView1_CellContentClick(dtGridView1, new DataGridViewCellEventArgs(btnInput.Index, dtGridView1.SelectedCells[1].RowIndex));
                         return;
                     }
                 }
@@ -2118,10 +2118,11 @@ namespace VELSANIA.DashCam.Production
 
         #region 测试操作命令事件
         /// <summary>
-        /// 处理测试表中的点击（执行/重测对应测试项）
+        /// 处理测试表中重测按钮的点击（执行/重测对应测试项）
         /// </summary>
         private async void dtGridView1_CellContentClick(object sender, DataGridViewCellEventArgs e)
         {
+            if (e.ColumnIndex != btnInput.Index || e.RowIndex < 0) return;
             string msgid = dtGridView1.CurrentRow.Cells["msgid"].Value.ToString();
             CurrentTestOrderSort1 = dtGridView1.CurrentRow.Index;
             string httpip = "http://" + cameraIp;

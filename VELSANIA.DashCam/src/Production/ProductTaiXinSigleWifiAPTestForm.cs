@@ -411,16 +411,16 @@ namespace VELSANIA.DashCam.Production
                         {
                             dr.Selected = true;
                             dtGridView1.CurrentCell = dr.Cells[1];
-                            // A click on column 3 is synthesised so the row runs through the same
-                            // handler as an operator click.
-                            dtGridView1_CellContentClick(dtGridView1, new DataGridViewCellEventArgs(3, dtGridView1.SelectedCells[1].RowIndex));
+                            // A click on the 重测 column is synthesised so the row runs through the
+                            // same handler as an operator click.
+                            dtGridView1_CellContentClick(dtGridView1, new DataGridViewCellEventArgs(btnInput.Index, dtGridView1.SelectedCells[1].RowIndex));
                             return;
                         }
                     }
 
                     dr.Selected = true;
                     dtGridView1.CurrentCell = dr.Cells[1];
-                    dtGridView1_CellContentClick(dtGridView1, new DataGridViewCellEventArgs(3, dtGridView1.SelectedCells[1].RowIndex));
+                    dtGridView1_CellContentClick(dtGridView1, new DataGridViewCellEventArgs(btnInput.Index, dtGridView1.SelectedCells[1].RowIndex));
                     return;
                 }
             }
@@ -1622,6 +1622,7 @@ namespace VELSANIA.DashCam.Production
                                                     labeldeviceNo1.Text = ssid;
                                                     labelresult.Text = "正在测试";
                                                     upload = false;
+                                                    lastTestResult = "";
                                                 }));
                                             }
 
@@ -1989,6 +1990,7 @@ namespace VELSANIA.DashCam.Production
 
         private async void dtGridView1_CellContentClick(object sender, DataGridViewCellEventArgs e)
         {
+            if (e.ColumnIndex != btnInput.Index || e.RowIndex < 0) return;
             string msgid = dtGridView1.CurrentRow.Cells["msgid"].Value.ToString();
             CurrentTestOrderSort1 = dtGridView1.CurrentRow.Index;
             string urlpre = "http://" + cameraIp;
@@ -2644,7 +2646,7 @@ namespace VELSANIA.DashCam.Production
             CloseManualTestPopup();
 
             //结果未上传则先提交（成功或已进本地待上传）才继续
-            if (!upload)
+            if (!upload && lastTestResult != "")
             {
                 bool uploaded = await SubmittoService(lastIsPass, lastTestResult);
                 if (!uploaded)

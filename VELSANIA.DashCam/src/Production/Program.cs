@@ -398,7 +398,7 @@ namespace VELSANIA.DashCam.Production
 
                             // The handler reads CurrentRow rather than the event's row index, so
                             // setting CurrentCell just above is what actually selects the item.
-                            dtGridView1_CellContentClick(dtGridView1, new DataGridViewCellEventArgs(3, dtGridView1.SelectedCells[1].RowIndex));
+                            dtGridView1_CellContentClick(dtGridView1, new DataGridViewCellEventArgs(btnInput.Index, dtGridView1.SelectedCells[1].RowIndex));
                             return;
                         }
                     }
@@ -408,7 +408,7 @@ namespace VELSANIA.DashCam.Production
 
                         dtGridView1.CurrentCell = row.Cells[1];
 
-                        dtGridView1_CellContentClick(dtGridView1, new DataGridViewCellEventArgs(3, dtGridView1.SelectedCells[1].RowIndex));
+                        dtGridView1_CellContentClick(dtGridView1, new DataGridViewCellEventArgs(btnInput.Index, dtGridView1.SelectedCells[1].RowIndex));
                         return;
                     }
                 }
@@ -1611,6 +1611,7 @@ namespace VELSANIA.DashCam.Production
                                                     labeldeviceNo1.Text = ssid;
                                                     labelresult.Text = "正在测试";
                                                     upload = false;
+                                                    lastTestResult = "";
                                                 }));
                                             }
                                             // Started without awaiting. DoTestGrid1 ignores the
@@ -2004,13 +2005,14 @@ namespace VELSANIA.DashCam.Production
             }
         }
         /// <summary>
-        /// Handles a click on a grid cell and also the simulated clicks from doManualtest1. The
-        /// item comes from CurrentRow, not from e. Items 22 and 23 end by calling doManualtest1,
+        /// Handles a click on a row's 重测 button and also the simulated clicks from doManualtest1;
+        /// a click on any other cell does nothing. The item comes from CurrentRow, not from e. Items 22 and 23 end by calling doManualtest1,
         /// which chains to the next item; items 1, 2, 3 and 4 run once, only update their row, and
         /// do not chain.
         /// </summary>
         private async void dtGridView1_CellContentClick(object sender, DataGridViewCellEventArgs e)
         {
+            if (e.ColumnIndex != btnInput.Index || e.RowIndex < 0) return;
             string msgid = dtGridView1.CurrentRow.Cells["msgid"].Value.ToString();
             CurrentTestOrderSort1 = dtGridView1.CurrentRow.Index;
             string httpip = "http://" + cameraIp;
@@ -2595,16 +2597,16 @@ namespace VELSANIA.DashCam.Production
         }
 
         /// <summary>
-        /// Always moves on, pass or fail. The last result is queued again only if the earlier
-        /// enqueue failed. If it fails again, the station stays on this device so no result is
-        /// lost.
+        /// Always moves on, pass or fail. The last result is queued again only if this camera's
+        /// test finished and its enqueue failed. If it fails again, the station stays on this device
+        /// so no result is lost.
         /// </summary>
         private async void buttonNext_Click(object sender, EventArgs e)
         {
             ClearVideoScreen();
             CloseManualTestPopup();
             //不管合格不合格都可以进去下台
-            if (!upload)
+            if (!upload && lastTestResult != "")
             {
                 var ok = await SubmittoService(lastIsPass, lastTestResult);
                 if (!ok)

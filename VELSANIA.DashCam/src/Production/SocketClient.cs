@@ -107,6 +107,7 @@ namespace VELSANIA.DashCam.Production
         {
             byte[] buffer = new byte[1024];
             using var memoryStream = new MemoryStream();
+            Decoder decoder = Encoding.UTF8.GetDecoder();
 
             while (_isRunning && !cancellationToken.IsCancellationRequested)
             {
@@ -126,9 +127,14 @@ namespace VELSANIA.DashCam.Production
 
                     // 处理接收到的数据
                     memoryStream.Write(buffer, 0, bytesRead);
-                    // Each read is decoded on its own, so a message larger than 1024 bytes, or a
-                    // multibyte UTF-8 character split across reads, reaches listeners in pieces.
-                    string data = Encoding.UTF8.GetString(memoryStream.ToArray());
+                    // A message larger than 1024 bytes is read on while the rest of it has already
+                    // arrived, and the decoder keeps the bytes of a multibyte UTF-8 character split
+                    // across reads until its last byte comes.
+                    if (_client.Available > 0) continue;
+                    byte[] bytes = memoryStream.ToArray();
+                    char[] chars = new char[decoder.GetCharCount(bytes, 0, bytes.Length)];
+                    decoder.GetChars(bytes, 0, bytes.Length, chars, 0);
+                    string data = new string(chars);
                     memoryStream.SetLength(0);
 
                     OnMessageReceived(data, _serverIp);

@@ -2006,9 +2006,9 @@ namespace VELSANIA.DashCam.Production
         }
         /// <summary>
         /// Handles a click on a row's 重测 button and also the simulated clicks from doManualtest1;
-        /// a click on any other cell does nothing. The item comes from CurrentRow, not from e. Items 22 and 23 end by calling doManualtest1,
-        /// which chains to the next item; items 1, 2, 3 and 4 run once, only update their row, and
-        /// do not chain.
+        /// a click on any other cell does nothing. The item comes from CurrentRow, not from e's row.
+        /// Items 22 and 23 end by calling doManualtest1, which chains to the next item; items 1, 2,
+        /// 3 and 4 run once, only update their row, and do not chain.
         /// </summary>
         private async void dtGridView1_CellContentClick(object sender, DataGridViewCellEventArgs e)
         {

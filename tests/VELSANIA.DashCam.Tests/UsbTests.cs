@@ -74,6 +74,24 @@ namespace VELSANIA.DashCam.Tests
         }
 
         [Fact]
+        public void FH_station_asks_the_infrared_off_question_after_the_infrared_on_question()
+        {
+            var ui = Open(() => new TwoUsbDShowTestForm { StartPosition = FormStartPosition.CenterScreen });
+            ui.Do(f => Field<Button>(f, "btnstart").PerformClick());
+            Unit(ui, "--ssid USBCAM-PASS");
+            ChooseItems(ui, "35", "32", "31", "51", "52");
+
+            // The operator passes the IR-on question, then fails the IR-off question.
+            foreach (var (question, button) in new[] { ("红外灯开启后是否有明显效果？", "btn1"), ("红外灯关闭后是否有明显效果？", "btn2") })
+            {
+                Form Panel(Form f) => Field<Form>(f, "productRecodingSoundCheckMicform1");
+                Wait(() => ui.Get(f => Panel(f)?.Visible == true && Field<Label>(Panel(f), "labdesc").Text == question && Field<Button>(Panel(f), button).Enabled), question);
+                ui.Do(f => Field<Button>(Panel(f), button).PerformClick());
+            }
+            Assert.Equal(new[] { "通过", "失败" }, Verdicts(ui, "dtGridView1", "testOK", "33", "34").Values);
+        }
+
+        [Fact]
         public void FH_station_in_QR_mode_shows_the_units_SSID_and_version_as_a_QR_code_and_runs_no_items()
         {
             var ui = Open(() => new TwoUsbDShowTestForm());

@@ -54,6 +54,7 @@ namespace VELSANIA.DashCam.UsbTest
            {"51","0号摄像头视频预览;2"},
             {"52","1号摄像头视频预览;2"},
            {"33","开启红外效果测试;2"},
+           {"34","关闭红外效果测试;2"},
            {"53","2号摄像头视频预览;2"},
             {"54","3号摄像头视频预览;2"},
             {"55","4号摄像头视频预览;2"},
@@ -1513,8 +1514,9 @@ namespace VELSANIA.DashCam.UsbTest
                                             row.Cells["testOK"].Style = style;
                                             // After the IR-on question is answered, msg_id 34
                                             // switches the light off. The device's reply to 34
-                                            // then opens the IR-off question in the branch below,
-                                            // so 34 needs no separate start.
+                                            // then opens the IR-off question on the 34 row in the
+                                            // branch below; doManualtest1 starting that row sends
+                                            // 34 once more.
                                             string data = "msg_id=34";
                                             _portManager.SendCommand(portName, data);
 

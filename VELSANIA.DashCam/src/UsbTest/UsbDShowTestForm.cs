@@ -58,6 +58,7 @@ namespace VELSANIA.DashCam.UsbTest
                { "51", "0号摄像头视频预览;2" },
                { "52", "1号摄像头视频预览;2" },
                { "33", "开启红外效果测试;2" },
+               { "34", "关闭红外效果测试;2" },
                { "53", "2号摄像头视频预览;2" },
                { "54", "3号摄像头视频预览;2" },
                { "55", "4号摄像头视频预览;2" },
@@ -264,7 +265,7 @@ namespace VELSANIA.DashCam.UsbTest
                             }
                             else
                             {
-                                UpdatePortStatus(e.PortName, -1);
+                                _ = Task.Run(() => UpdatePortStatus(e.PortName, -1));
                             }
 
                         }));

@@ -119,6 +119,39 @@ namespace VELSANIA.DashCam.Tests
             }
         }
 
+        [Fact]
+        public void Wifi_mode_search_pressed_again_keeps_one_connect_loop()
+        {
+            // The one unit in the air has no address in its name: each pass of the connect loop
+            // joins it again and goes no further, so the joins count the passes (one per 2 s).
+            var air = Environment.GetEnvironmentVariable("DASHCAM_WIFI_FILE");
+            Environment.SetEnvironmentVariable("DASHCAM_WIFI_FILE", CameraStandIn.WriteWifiFile(("FHL_94", "127.0.94.1", "FH")));
+            int joins = 0;
+            var changed = Type.GetType("SimpleWifi.WifiAir, SimpleWifi").GetEvent("Changed", BindingFlags.NonPublic | BindingFlags.Static);
+            Action joined = () => Interlocked.Increment(ref joins);
+            changed.AddMethod.Invoke(null, new object[] { joined });
+            var ui = new Ui(() => ProductTwoWifiAP_ByFHForm.CreateSingleInstrance(Services()));
+            var form = ui.Get(f => f);
+            try
+            {
+                for (int i = 0; i < 3; i++) Search(ui, "FHL");
+                Wait(() => Volatile.Read(ref joins) > 0, "a join");
+                Interlocked.Exchange(ref joins, 0);
+                Thread.Sleep(10000);
+                Assert.InRange(Volatile.Read(ref joins), 1, 7);
+            }
+            finally
+            {
+                changed.RemoveMethod.Invoke(null, new object[] { joined });
+                ui.Dispose();
+                // The loop outlives the station: leave it nothing to join.
+                Wait(() => form.IsDisposed, "the station closed");
+                lock (typeof(ProductTwoWifiAP_ByFHForm).GetField("lockerCheck", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))
+                    Field<System.Collections.IDictionary>(form, "DevWifiList").Clear();
+                Environment.SetEnvironmentVariable("DASHCAM_WIFI_FILE", air);
+            }
+        }
+
         // ---------- helpers ----------
 
         /// <summary>The services the standalone stations ask for, as Program.ConfigureServices registers them.</summary>

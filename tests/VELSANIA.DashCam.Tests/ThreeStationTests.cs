@@ -167,6 +167,42 @@ namespace VELSANIA.DashCam.Tests
         }
 
         [Fact]
+        public void FH_three_station_keeps_the_camera_whose_factory_reset_does_not_reach_it()
+        {
+            var cams = new CameraStandIn(WifiFile(96, "FH", "TF_92_131"));
+            try
+            {
+                CameraStandIn.Rewrite(cams.WifiFile, WifiJson(96, "FH", new string[0]));
+                cams.Post("TF_92_131", "", "{\"msgid\":\"2 99\"}");
+                var sp = SignIn();
+                // BaseTestMain: the FH three-camera station without an order
+                using (var ui = new Ui(() => ProductThreeWifiAPTestForm.CreateSingleInstrance(sp), Operate))
+                {
+                    Search(ui, "TF_92");
+                    PowerOn(cams, "FH", "TF_92_131");
+                    Func<Form, object> status = f => Field<DataGridView>(f, "dtGridView1").Rows.Cast<DataGridViewRow>().LastOrDefault()?.Cells["testOK"].Value;
+                    Wait(() => ui.Get(f => Field<DataGridView>(f, "dtGridView1").Rows.Count == 2 && "通过".Equals(Field<DataGridView>(f, "dtGridView1").Rows[0].Cells["testOK"].Value)), "the version item", 90);
+                    // The operator presses 恢复出厂设置; the camera is gone before the 测试通过.
+                    ui.Do(f =>
+                    {
+                        var grid = Field<DataGridView>(f, "dtGridView1");
+                        grid.CurrentCell = grid.Rows[1].Cells["btnInput"];
+                        typeof(DataGridView).GetMethod("OnCellContentClick", Any).Invoke(grid, new object[] { new DataGridViewCellEventArgs(grid.CurrentCell.ColumnIndex, 1) });
+                    });
+                    cams.Dispose();
+                    ui.Do(f => Field<Button>(Field<ProductFrmManualTest>(f, "productFrmManualTest1"), "btn1").PerformClick());
+                    Wait(() => ui.Get(f => Field<Label>(f, "labeldeviceNo1").Text == "" || "失败".Equals(status(f))), "the reset's outcome");
+                    Assert.Equal("TF_92_131", ui.Get(f => Field<Label>(f, "labeldeviceNo1").Text));
+                    Assert.Equal("失败", ui.Get(status));
+                }
+            }
+            finally
+            {
+                cams.Dispose();
+            }
+        }
+
+        [Fact]
         public void FH_three_station_in_order_mode_hands_on_the_verdicts_of_its_modal_dialogs()
         {
             using (var cams = new CameraStandIn(WifiFile(96, "FH", "TF_92_121", "TF_92_122", "TF_92_123")))

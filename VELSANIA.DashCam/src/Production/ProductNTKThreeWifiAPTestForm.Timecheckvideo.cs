@@ -644,7 +644,7 @@ namespace VELSANIA.DashCam.Production
             else if (msgid == "2")//设置日期时间
             {
                 // Date and time are set by separate commands from the local clock. The time is
-                // sent only after the date returns "0", and only full success writes a result.
+                // sent only after the date returns "0"; any other reply shows 失败.
                 string nowdate = "/?custom=1&cmd=3005&str=" + DateTime.Now.ToString("yyyy-MM-dd");
                 var cmdvalue = await AutoTestCMD(testip1, httpip + nowdate, "Status");
 
@@ -658,6 +658,10 @@ namespace VELSANIA.DashCam.Production
                         this.showautotestResult(cameraIp, msgid, "成功", "通过");
 
                     }
+                }
+                if (cmdvalue != "0")
+                {
+                    this.showautotestResult(cameraIp, msgid, "失败", "失败");
                 }
             }
             else if (msgid == "3")//设置视频分割参数
@@ -996,12 +1000,17 @@ namespace VELSANIA.DashCam.Production
                 WifiTimer.Enabled = true;
                 stopScam = false;
 
-                // The scan runs on a worker thread so the form stays responsive.
-                await Task.Run(() =>
+                // The scan runs on a worker thread so the form stays responsive; the loop is
+                // started once.
+                if (!connectLoopStarted)
                 {
-                    CheckDoConnetWifiAndTest();
+                    connectLoopStarted = true;
+                    await Task.Run(() =>
+                    {
+                        CheckDoConnetWifiAndTest();
+                    }
+                    );
                 }
-                );
 
             }
         }

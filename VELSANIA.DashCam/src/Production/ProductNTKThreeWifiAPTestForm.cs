@@ -55,6 +55,7 @@ namespace VELSANIA.DashCam.Production
         private string selectDeviceID = "";
         private string ScamIP = "";
         private bool stopScam = false;
+        private bool connectLoopStarted;
         private int ScamNum = 10;
         /// <summary>
         /// Several command paths joined by ';'.

@@ -545,6 +545,9 @@ namespace VELSANIA.DashCam.Production
                         }
                         catch (Exception ex)
                         {
+                            // 没发到机器：空值把这一行显示成失败，这台机器留在原位可以重发
+                            showautotestResult(testip1, "99", "");
+                            return;
                         }
 
                             await UpdateTestStatus(deviceNo, -1);//页面刷新成测试
@@ -585,6 +588,8 @@ namespace VELSANIA.DashCam.Production
                         }
                         catch (Exception ex)
                         {
+                            showautotestResult(testip2, "99", "");
+                            return;
                         }
                         await UpdateTestStatus(deviceNo, -1);//页面刷新成测试
 
@@ -622,6 +627,8 @@ namespace VELSANIA.DashCam.Production
                         }
                         catch (Exception ex)
                         {
+                            showautotestResult(testip3, "99", "");
+                            return;
                         }
                         await UpdateTestStatus(deviceNo, -1);//页面刷新成测试
 

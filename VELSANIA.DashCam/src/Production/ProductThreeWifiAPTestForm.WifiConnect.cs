@@ -434,6 +434,7 @@ namespace VELSANIA.DashCam.Production
                                             catch (Exception)
                                             {
                                                 Log.Error("机器的wifi名格式不对，需要这样的格式：XXXX_169_101");
+                                                connectLoopStarted = false;
                                                 return;
                                             }
                                         }
@@ -505,6 +506,7 @@ namespace VELSANIA.DashCam.Production
                                             catch (Exception)
                                             {
                                                 Log.Error("机器的wifi名格式不对，需要这样的格式：XXXX_169_101");
+                                                connectLoopStarted = false;
                                                 return;
                                             }
                                         }
@@ -563,6 +565,7 @@ namespace VELSANIA.DashCam.Production
                                             catch (Exception)
                                             {
                                                 Log.Error("机器的wifi名格式不对，需要这样的格式：XXXX_169_101");
+                                                connectLoopStarted = false;
                                                 return;
                                             }
                                         }
@@ -744,7 +747,12 @@ namespace VELSANIA.DashCam.Production
                 DevWifiList.Clear();
                 AutoClosingMessageBox.Show("现在可以给机器上电了!", "提示", 6000);
                 stopScam = false;
-                await Task.Run(() => CheckDoConnetWifiAndTest());
+                // 连接循环只启动一次，之后每2秒自己重排；CheckDoConnetWifiAndTest 在 return 处停下后，再按一次重新启动
+                if (!connectLoopStarted)
+                {
+                    connectLoopStarted = true;
+                    await Task.Run(() => CheckDoConnetWifiAndTest());
+                }
             }
         }
         //网口1.查看视频按钮

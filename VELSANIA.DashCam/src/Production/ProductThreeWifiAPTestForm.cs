@@ -91,6 +91,7 @@ namespace VELSANIA.DashCam.Production
 
         int pingcount = 0;
         private bool stopScam = false;
+        private bool connectLoopStarted;
         string ScamIP = "";
         int ScamNum = 10;
         string beforertspCMD = "/app/enterrecorder;/app/playback?param=exit;/app/setting?param=exit";

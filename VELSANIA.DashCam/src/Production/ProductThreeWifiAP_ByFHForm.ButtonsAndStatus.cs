@@ -651,7 +651,8 @@ namespace VELSANIA.DashCam.Production
 
         /// <summary>
         /// Shows the final confirm form for the slot whose label matches deviceNo. Both outcomes
-        /// send msg_id=99 to the unit and then free the slot.
+        /// send msg_id=99 to the unit and then free the slot; an OK whose send fails shows 失败
+        /// and keeps the slot.
         /// </summary>
         private void showTestisOKForm(string deviceNo)
         {
@@ -671,8 +672,8 @@ namespace VELSANIA.DashCam.Production
 
                 this.splitContainer2.Panel1.Controls.Add(productFrmManualTest1);
                 productFrmManualTest1.Size = this.splitContainer2.Panel1.ClientSize;
-                // The callback runs when the operator closes the confirm form. Whatever the
-                // FormResult, the slot is released afterwards.
+                // The callback runs when the operator closes the confirm form. The slot is
+                // released afterwards, unless an OK's send fails.
                 productFrmManualTest1.SetCallback(async result =>
                 {
 
@@ -685,19 +686,17 @@ namespace VELSANIA.DashCam.Production
                         {
 
                             showautotestResult(testip1, $"99", "通过");
-                            // A failed send is swallowed so that the slot release below still
-                            // happens.
+                            // A failed send shows 失败 and keeps the unit in its slot.
                             AutoTestCMD(strURL1, strCommand, $"info");
                             Log.Error($"[{testip1} 发送] {payload}{Environment.NewLine}");
                         }
                         catch (Exception ex1)
                         {
-
+                            showautotestResult(testip1, $"99", "");
+                            return;
                         }
 
 
-                        // UpdateTestStatus sits outside the try block, so the slot is freed even
-                        // if the msg_id=99 request throws.
                         await UpdateTestStatus(deviceNo, -1);
                     }
                     else
@@ -758,7 +757,8 @@ namespace VELSANIA.DashCam.Production
                         }
                         catch (Exception ex1)
                         {
-
+                            showautotestResult(testip2, $"99", "");
+                            return;
                         }
                         // Not awaited. This changes nothing, because UpdateTestStatus has already
                         // finished by the time it returns.
@@ -819,7 +819,8 @@ namespace VELSANIA.DashCam.Production
                         }
                         catch (Exception ex1)
                         {
-
+                            showautotestResult(testip3, $"99", "");
+                            return;
                         }
                         UpdateTestStatus(deviceNo, -1);
                     }

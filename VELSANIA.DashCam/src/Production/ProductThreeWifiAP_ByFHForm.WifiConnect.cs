@@ -11,6 +11,7 @@ namespace VELSANIA.DashCam.Production
 {
     public partial class ProductThreeWifiAP_ByFHForm : Form, IMessageReceiver
     {
+        private bool connectLoopStarted;
         /// <summary>
         /// Handling this event stops the grid from showing its default error dialog; the error is
         /// only logged.
@@ -397,6 +398,7 @@ namespace VELSANIA.DashCam.Production
                                                     Serilog.Log.Error("机器的wifi名格式不对，需要这样的格式：XXXX_169_101");
                                                     // Returning here leaves the whole method, so the
                                                     // two-second re-run at the end is skipped as well.
+                                                    connectLoopStarted = false;
                                                     return;
                                                 }
 
@@ -484,6 +486,7 @@ namespace VELSANIA.DashCam.Production
                                                 catch (System.Exception ex)
                                                 {
                                                     Serilog.Log.Error("机器的wifi名格式不对，需要这样的格式：XXXX_169_101");
+                                                    connectLoopStarted = false;
                                                     return;
                                                 }
 
@@ -556,6 +559,7 @@ namespace VELSANIA.DashCam.Production
                                                 catch (System.Exception ex)
                                                 {
                                                     Serilog.Log.Error("机器的wifi名格式不对，需要这样的格式：XXXX_169_101");
+                                                    connectLoopStarted = false;
                                                     return;
                                                 }
                                                 if (testip != "")
@@ -625,10 +629,14 @@ namespace VELSANIA.DashCam.Production
             }
             try
             {
-                await Task.Run(() =>
+                if (!connectLoopStarted)
                 {
-                    CheckDoConnetWifiAndTest();
-                });
+                    connectLoopStarted = true;
+                    await Task.Run(() =>
+                    {
+                        CheckDoConnetWifiAndTest();
+                    });
+                }
             }
             catch (Exception)
             {
@@ -740,13 +748,18 @@ namespace VELSANIA.DashCam.Production
                 testSSID1 = "";
                 testSSID2 = "";
                 testSSID3 = "";
-                // The scan timer and the first connect pass start only after the reset above.
+                // The scan timer and the first connect pass start only after the reset above; the
+                // connect loop is started once.
                 WifiTimer.Enabled = true;
                 stopScam = false;
-                await Task.Run(() =>
+                if (!connectLoopStarted)
                 {
-                    CheckDoConnetWifiAndTest();
-                });
+                    connectLoopStarted = true;
+                    await Task.Run(() =>
+                    {
+                        CheckDoConnetWifiAndTest();
+                    });
+                }
 
             }
         }

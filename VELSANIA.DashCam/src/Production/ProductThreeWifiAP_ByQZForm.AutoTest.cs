@@ -860,10 +860,9 @@ namespace VELSANIA.DashCam.Production
                             //0104A7	3006	Set	设置时间，规则：时ASCII:分ASCII:秒ASCII。
                             command = ":8082/api/setdeviceinfo/?custom=1&cmd=3005&str=" + DateTime.Now.ToString("yyyy-MM-dd");
                             // The time is sent only after the date is accepted with "0". If either
-                            // reply is anything else, no result is shown and the row keeps its
-                            // not-started status. Date ("yyyy-MM-dd") and time ("HH:mm:ss") are
-                            // read from the station clock separately, each just before its own
-                            // request.
+                            // reply is anything else, the row shows 失败. Date ("yyyy-MM-dd") and
+                            // time ("HH:mm:ss") are read from the station clock separately, each
+                            // just before its own request.
                             var cmdvalue = AutoTestPostCMD(httpip, command, "Value");
                             if (cmdvalue == "0")
                             {
@@ -875,6 +874,10 @@ namespace VELSANIA.DashCam.Production
                                     showautotestResult(deviceIP, item.Key, "成功", "通过");
                                 }
 
+                            }
+                            if (cmdvalue != "0")
+                            {
+                                showautotestResult(deviceIP, item.Key, "失败", "失败");
                             }
 
                         }
@@ -1039,6 +1042,10 @@ namespace VELSANIA.DashCam.Production
                                     showautotestResult(deviceIP, item.Key, "成功", "通过");
                                 }
 
+                            }
+                            if (cmdvalue != "0")
+                            {
+                                showautotestResult(deviceIP, item.Key, "失败", "失败");
                             }
 
                         }

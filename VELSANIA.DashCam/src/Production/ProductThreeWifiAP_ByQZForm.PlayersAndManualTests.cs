@@ -51,8 +51,7 @@ namespace VELSANIA.DashCam.Production
                             string re = AutoTestPostCMD(httpip, command, "Value");
 
                             // The time is sent only after the date write returns "0". If either
-                            // write returns anything else, no result is shown for this row and it
-                            // keeps its previous text.
+                            // write returns anything else, the row shows 失败.
                             if (re == "0")
                             {
                                 command = ":8082/api/setdeviceinfo/?custom=1&cmd=3006&str=" + DateTime.Now.ToString("HH:mm:ss");
@@ -61,6 +60,10 @@ namespace VELSANIA.DashCam.Production
                                 {
                                     showautotestResult(deviceIP, item.Key, "成功", "通过");
                                 }
+                            }
+                            if (re != "0")
+                            {
+                                showautotestResult(deviceIP, item.Key, "失败", "失败");
                             }
                         }
                         else if (item.Key == "3")

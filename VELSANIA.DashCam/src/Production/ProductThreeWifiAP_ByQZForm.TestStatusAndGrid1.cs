@@ -196,7 +196,8 @@ namespace VELSANIA.DashCam.Production
 
         /// <summary>
         /// Embeds the final "check the results" form in the slot's upper panel. Only an OK answer
-        /// sends msg_id=99 and frees the slot; any other answer leaves the slot occupied.
+        /// sends msg_id=99 and frees the slot; any other answer, or a send that fails (shown as
+        /// 失败), leaves the slot occupied.
         /// </summary>
         private void showTestisOKForm(string deviceNo)
         {
@@ -230,9 +231,7 @@ namespace VELSANIA.DashCam.Production
                             var currendResult = AutoTestCMD(apiUrl, Command, "info");
                             Serilog.Log.Error($"[{testip1} 发送] {cmd}{Environment.NewLine}");
                         }
-                        catch (Exception) { }
-                        // This runs even when the command threw, because the catch swallows it, so
-                        // an OK always releases the slot.
+                        catch (Exception) { showautotestResult(testip1, "99", "失败", "失败"); return; }
                         await UpdateTestStatus(deviceNo, -1);
                     }
                 });
@@ -263,7 +262,7 @@ namespace VELSANIA.DashCam.Production
                             showautotestResult(testip2, "99", currendResult, "");
                             Serilog.Log.Error($"[{testip2} 发送] {cmd}{Environment.NewLine}");
                         }
-                        catch (Exception) { }
+                        catch (Exception) { showautotestResult(testip2, "99", "失败", "失败"); return; }
                         UpdateTestStatus(deviceNo, -1);
                     }
                 });
@@ -294,7 +293,7 @@ namespace VELSANIA.DashCam.Production
                             showautotestResult(testip3, "99", currendResult, "");
                             Serilog.Log.Error($"[{testip3} 发送] {cmd}{Environment.NewLine}");
                         }
-                        catch (Exception) { }
+                        catch (Exception) { showautotestResult(testip3, "99", "失败", "失败"); return; }
                         UpdateTestStatus(deviceNo, -1);
                     }
                 });

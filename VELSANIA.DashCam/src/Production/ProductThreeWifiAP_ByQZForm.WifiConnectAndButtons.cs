@@ -41,6 +41,7 @@ namespace VELSANIA.DashCam.Production
                                     // This return does not reach the reschedule at the end, so
                                     // polling stops here.
                                     AutoClosingMessageBox.Show("请确保另一个无线网卡" + LocalnetworkInterfacelist[0].Name + "连接了互联网", "提示", 8000);
+                                    connectLoopStarted = false;
                                     return;
                                 }
                                 if (LocalnetworkInterfacelist.Count <= 1)
@@ -99,6 +100,7 @@ namespace VELSANIA.DashCam.Production
                                     catch (Exception)
                                     {
                                         Log.Error("机器的wifi名格式不对，需要这样的格式：XXXX_169_101");
+                                        connectLoopStarted = false;
                                         return;
                                     }
                                     if (ip == "")
@@ -143,6 +145,7 @@ namespace VELSANIA.DashCam.Production
                                 if (!upload2)
                                 {
                                     AutoClosingMessageBox.Show("请确保另一个无线网卡" + LocalnetworkInterfacelist[0].Name + "连接了互联网", "提示", 8000);
+                                    connectLoopStarted = false;
                                     return;
                                 }
                                 // Slot 2 needs at least three adapters. With fewer, this SSID is
@@ -184,6 +187,7 @@ namespace VELSANIA.DashCam.Production
                                     catch (Exception)
                                     {
                                         Log.Error("机器的wifi名格式不对，需要这样的格式：XXXX_169_101");
+                                        connectLoopStarted = false;
                                         return;
                                     }
                                     if (ip == "")
@@ -219,6 +223,7 @@ namespace VELSANIA.DashCam.Production
                                 if (!upload3)
                                 {
                                     AutoClosingMessageBox.Show("请确保另一个无线网卡" + LocalnetworkInterfacelist[0].Name + "连接了互联网", "提示", 8000);
+                                    connectLoopStarted = false;
                                     return;
                                 }
                                 if (LocalnetworkInterfacelist.Count > 3)
@@ -256,6 +261,7 @@ namespace VELSANIA.DashCam.Production
                                         catch (Exception)
                                         {
                                             Log.Error("机器的wifi名格式不对，需要这样的格式：XXXX_169_101");
+                                            connectLoopStarted = false;
                                             return;
                                         }
                                         if (ip == "")
@@ -339,9 +345,9 @@ namespace VELSANIA.DashCam.Production
         }
 
         /// <summary>
-        /// Starts a test run. It checks the inputs, resets all three slots and then starts a
-        /// polling chain. Each click starts one more chain, and chains are kept apart only by
-        /// lockerCheck.
+        /// Starts a test run. It checks the inputs, resets all three slots and then starts the
+        /// polling chain unless one is already running; a chain that ended at a return in
+        /// CheckDoConnetWifiAndTest is started again by the next click.
         /// </summary>
         private async void button1_Click(object sender, EventArgs e)
         {
@@ -426,10 +432,14 @@ namespace VELSANIA.DashCam.Production
                 AutoClosingMessageBox.Show("现在可以给机器上电了!", "提示", 6000);
                 stopScam = false;
 
-                await Task.Run(() =>
+                if (!connectLoopStarted)
                 {
-                    CheckDoConnetWifiAndTest();
-                });
+                    connectLoopStarted = true;
+                    await Task.Run(() =>
+                    {
+                        CheckDoConnetWifiAndTest();
+                    });
+                }
             }
         }
 

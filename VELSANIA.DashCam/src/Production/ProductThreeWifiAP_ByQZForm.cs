@@ -75,6 +75,7 @@ namespace VELSANIA.DashCam.Production
         int pingcount = 0;
 
         private bool stopScam;
+        private bool connectLoopStarted;
 
         private int ScamIPStart = 0;
 

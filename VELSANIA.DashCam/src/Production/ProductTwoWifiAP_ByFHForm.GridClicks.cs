@@ -50,15 +50,17 @@ namespace VELSANIA.DashCam.Production
                         string sendstatus = "msg_id=99";
                         string targetUrl = "http://" + testip1;
                         string remotePath = "/app/factorytest?" + sendstatus;
-                        // A failed send is swallowed here, so UpdateTestStatus below still runs
-                        // and the unit's status is updated whichever way the send went.
+                        // A failed send shows 失败 and keeps the unit in its slot.
                         try {
                             showautotestResult(testip1, "99", "通过");
                             AutoTestCMD(targetUrl, remotePath, "info");
                             Serilog.Log.Error($"[{testip1} 发送] {sendstatus}{Environment.NewLine}");
                         } catch (Exception) {
+                            showautotestResult(testip1, "99", "");
+                            return;
                         }
-                        // Runs in both branches with -1 and false, whatever the operator chose.
+                        // Runs in both branches with -1 and false, whatever the operator chose,
+                        // once the OK branch's send went through.
                         await UpdateTestStatus(deviceNo, (int)TestState.Error, false);
                     } else {
                         string sendstatus = "msg_id=99";
@@ -97,6 +99,8 @@ namespace VELSANIA.DashCam.Production
                             showautotestResult(testip2, "99", "通过");
                             Serilog.Log.Error($"[{testip2} 发送] {sendstatus}{Environment.NewLine}");
                         } catch (Exception) {
+                            showautotestResult(testip2, "99", "");
+                            return;
                         }
                         UpdateTestStatus(deviceNo, (int)TestState.Error, false);
                     } else {

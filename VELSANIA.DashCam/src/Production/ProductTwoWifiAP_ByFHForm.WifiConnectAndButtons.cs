@@ -259,6 +259,7 @@ namespace VELSANIA.DashCam.Production
                                     // This return leaves the whole method, so the 2-second re-run
                                     // at the end is skipped. The loop restarts only from the timer
                                     // tick or the search button.
+                                    connectLoopStarted = false;
                                     return;
                                 }
                                 if (testip != "")
@@ -342,6 +343,7 @@ namespace VELSANIA.DashCam.Production
                                 catch (Exception)
                                 {
                                     Log.Error("机器的wifi名格式不对，需要这样的格式：XXXX_169_101");
+                                    connectLoopStarted = false;
                                     return;
                                 }
                                 if (testip != "")
@@ -395,7 +397,11 @@ namespace VELSANIA.DashCam.Production
 
             try
             {
-                await Task.Run(CheckDoConnetWifiAndTest);
+                if (!connectLoopStarted)
+                {
+                    connectLoopStarted = true;
+                    await Task.Run(CheckDoConnetWifiAndTest);
+                }
             }
             catch (Exception)
             {
@@ -508,9 +514,13 @@ namespace VELSANIA.DashCam.Production
 
                 stopScam = false;
 
-                // This starts the connect loop. Later passes keep running on their own 2-second
-                // schedule.
-                await Task.Run(CheckDoConnetWifiAndTest);
+                // This starts the connect loop once. Later passes keep running on their own
+                // 2-second schedule.
+                if (!connectLoopStarted)
+                {
+                    connectLoopStarted = true;
+                    await Task.Run(CheckDoConnetWifiAndTest);
+                }
 
             }
            

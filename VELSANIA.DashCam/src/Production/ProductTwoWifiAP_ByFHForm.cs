@@ -66,6 +66,7 @@ namespace VELSANIA.DashCam.Production
         private System.Threading.Timer timer;
         private int pingcount;
         bool stopScam = false;
+        bool connectLoopStarted;
         int ScamIPStart = 0;
         private string ScamIP = "";
         private int ScamNum = 10;

@@ -235,6 +235,34 @@ namespace VELSANIA.DashCam.Tests
             }, 300);
         }
 
+        /// <summary>Closed while it skips a camera that will not take its password: the closed station joins no other camera.</summary>
+        [Theory]
+        [InlineData(typeof(ProductYZSigleWifiAPTestForm), "YZ", "127.0.169.1")]
+        [InlineData(typeof(ProductGKSigleWifiAPTestForm), "GK", "127.0.0.1")]
+        [InlineData(typeof(ProductTaiXinSigleWifiAPTestForm), "TaiXin", "127.0.169.1")]
+        public void A_closed_station_joins_no_more_cameras(Type station, string family, string address)
+        {
+            UiThread.Run(() =>
+            {
+                string ssid = family + "_" + Guid.NewGuid().ToString("N").Substring(0, 6);
+                var file = WifiFile(ssid, address, family);
+                // A stronger camera, tried first, on another password.
+                File.WriteAllText(file, File.ReadAllText(file).Replace("\"networks\":[", "\"networks\":[{\"ssid\":\"" + family +
+                    "_locked\",\"signal\":99,\"password\":\"other123\",\"address\":\"127.0.55.1\",\"family\":\"" + family + "\"},"));
+                using (new CameraStandIn(file))
+                {
+                    SignIn("operator", "op123456");
+                    GlobalVars.WriteIniValue(_ini, "UserSettings", "wifiname", family + "_");
+                    var form = Open(station);
+                    Pump(() => { lock (_messages) return _messages.Any(m => m.Contains("无法连接")); }, "the locked camera skipped");
+                    form.Close();
+                    var watch = Stopwatch.StartNew();
+                    Pump(() => watch.Elapsed.TotalSeconds > 6, "a while");
+                    Assert.Equal("", WifiConnector.GetLocalNetworkInterfaceNames("").Single(i => i.Name == "wlan1").SSID);
+                }
+            });
+        }
+
         [Fact]
         public void A_saved_wifi_password_with_an_equals_sign_is_read_back_whole()
         {

@@ -1001,15 +1001,21 @@ namespace VELSANIA.DashCam.Production
                 tvTree.Refresh();
                 return;
             }
+            // The list is copied under lockerCheck, which the scan and the connect loop hold while
+            // they use it. The connect loop holds it across a whole join and calls Invoke on this
+            // thread inside it, so a busy lock skips this refresh instead of waiting.
+            Dictionary<string, DevWifi> wifilist;
+            if (!Monitor.TryEnter(lockerCheck)) return;
+            try { wifilist = new Dictionary<string, DevWifi>(DevWifiList); } finally { Monitor.Exit(lockerCheck); }
             tvTree.BeginUpdate(); // stop redrawing
             tvTree.Nodes.Clear(); // clear all nodes
             TreeNode homeNode = new TreeNode("机器Wifi");
             tvTree.Nodes.Add(homeNode);
-            var wifikeys = DevWifiList.Keys;
+            var wifikeys = wifilist.Keys;
             Log.Information("找到机器SSID 个数 " + wifikeys.Count);
             foreach (var ss in wifikeys)
             {
-                DevWifi devwifi = DevWifiList[ss];
+                DevWifi devwifi = wifilist[ss];
                 var node = new TreeNode(ss + " 信号:" + devwifi.Signal);
                 // Icon index follows the imageListDevices slots: above -60 dBm gives 1, above -70
                 // gives 2, anything weaker gives 3. Index 0 is the adapter icon used for the root
@@ -1037,6 +1043,10 @@ namespace VELSANIA.DashCam.Production
                 {
                     if (wifi != null && wifi.SSID.Contains(wifipre))
                     {
+                        // The list is read and changed under lockerCheck, the lock the connect
+                        // loop holds while it enumerates DevWifiList.
+                        lock (lockerCheck)
+                        {
                         if (DevWifiList.ContainsKey(wifi.SSID))
                         {
                             // Signals are compared by absolute value. With wifidb = -55, a network
@@ -1045,9 +1055,6 @@ namespace VELSANIA.DashCam.Production
                             // both values are negative dBm figures.
                             if (Math.Abs(wifi.Signal) > Math.Abs(wifidb))
                             {
-                                // This removal and the signal update above run outside
-                                // lockerCheck, even though other threads change DevWifiList under
-                                // that lock.
                                 DevWifiList.Remove(wifi.SSID);
                                 continue;
                             }
@@ -1065,12 +1072,13 @@ namespace VELSANIA.DashCam.Production
                             dev.testcout = 1;
                             lock (lockerCheck)
                             {
-                                // This check is repeated inside the lock because
-                                // CheckDoConnetWifiAndTest can remove entries concurrently.
+                                // The outer lock is already held (the lock is re-entrant), so
+                                // the SSID found missing above is still missing here.
                                 // Dictionary.Add would throw on a duplicate SSID.
                                 if (DevWifiList.GetValueOrDefault(wifi.SSID) == null)
                                     DevWifiList.Add(wifi.SSID, dev);
                             }
+                        }
                         }
                     }
                 }
@@ -1391,8 +1399,9 @@ namespace VELSANIA.DashCam.Production
                 }//end lock
             }
             // The method reschedules itself every 2 s through Task.Run, so after the first call it
-            // keeps polling for as long as the process runs. button1_Click starts it only once.
+            // keeps polling until the form is disposed. button1_Click starts it only once.
             await Task.Delay(2000);
+            if (this.IsDisposed) return;
             await Task.Run(() => CheckDoConnetWifiAndTest());
         }
 
@@ -1403,7 +1412,8 @@ namespace VELSANIA.DashCam.Production
             if (wifipre != "")
             {
                 // The scan runs on a pool thread while refreshTree is queued straight away. The
-                // tree therefore shows the list from the previous tick, up to about 3 s old.
+                // tree therefore shows the list from the previous tick, up to about 3 s old, or
+                // older when refreshTree skips a tick.
                 Task.Run(() =>
                 {
                     try

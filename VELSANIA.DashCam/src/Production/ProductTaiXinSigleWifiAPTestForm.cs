@@ -735,8 +735,11 @@ namespace VELSANIA.DashCam.Production
                                 await Task.Delay(500);
                                 cmdvalue = "成功";
                                 // A successful format clears the tiles of the card's old file
-                                // list.
-                                flowLayoutPanel1.Controls.Clear();
+                                // list, on the UI thread, as this runs on a pool thread.
+                                if (this.IsHandleCreated)
+                                {
+                                    this.BeginInvoke(new MethodInvoker(() => flowLayoutPanel1.Controls.Clear()));
+                                }
                                 showautotestResult(deviceIP, kv.Key, cmdvalue, "通过");
                             }
                             else
@@ -1543,8 +1546,8 @@ namespace VELSANIA.DashCam.Production
         private async void CheckDoConnetWifiAndTest()
         {
 
-            // This method runs as an endless polling loop. Each pass reschedules itself 2 s later
-            // on the thread pool, whether or not it connected to anything.
+            // This method runs as a polling loop until the form is disposed. Each pass reschedules
+            // itself 2 s later on the thread pool, whether or not it connected to anything.
             if (DevWifiList.Count > 0)
             {
                 // The lock is held for the whole disconnect and connect sequence, so scans cannot
@@ -1669,6 +1672,7 @@ namespace VELSANIA.DashCam.Production
 
 
             await Task.Delay(2000);
+            if (this.IsDisposed) return;
             await Task.Run(CheckDoConnetWifiAndTest);
 
         }

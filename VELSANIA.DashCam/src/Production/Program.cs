@@ -1264,8 +1264,8 @@ namespace VELSANIA.DashCam.Production
         }
 
         /// <summary>
-        /// Rebuilds the whole tree on each WifiTimer tick. When stopScam is set, it only clears the
-        /// tree.
+        /// Rebuilds the whole tree on each WifiTimer tick whose list lock is free. When stopScam is
+        /// set, it only clears the tree.
         /// </summary>
         private async void refreshTree()
         {
@@ -1276,17 +1276,23 @@ namespace VELSANIA.DashCam.Production
                 this.tvTree.Refresh();
                 return;
             }
+            // The list is copied under lockerCheck, which the scan and the connect loop hold while
+            // they use it. The connect loop holds it across a whole join and calls Invoke on this
+            // thread inside it, so a busy lock skips this refresh instead of waiting.
+            Dictionary<string, WifiScan.DevWifi> wifilist;
+            if (!Monitor.TryEnter(lockerCheck)) return;
+            try { wifilist = new Dictionary<string, WifiScan.DevWifi>(DevWifiList); } finally { Monitor.Exit(lockerCheck); }
             this.tvTree.BeginUpdate();
             this.tvTree.Nodes.Clear();
             
             TreeNode root = new TreeNode("机器Wifi");
             
             this.tvTree.Nodes.Add(root);
-            var mykey = DevWifiList.Keys;
+            var mykey = wifilist.Keys;
             Serilog.Log.Information("找到机器SSID 个数 " + mykey.Count);
             foreach (var item in mykey)
             {
-                var wifimodel = DevWifiList[item];
+                var wifimodel = wifilist[item];
                 TreeNode node = new TreeNode(item + " 信号:" + wifimodel.Signal);
                 // Chooses the icon from signal strength: above -60 dBm gives image 1, above -70
                 // gives image 2, anything weaker gives image 3. For example, -55 → 1, -65 → 2, -75
@@ -1318,6 +1324,10 @@ namespace VELSANIA.DashCam.Production
                 {
                     if (info != null && info.SSID.Contains(wifipre ))
                     {
+                        // The list is read and changed under lockerCheck, the lock the connect
+                        // loop holds while it enumerates DevWifiList.
+                        lock (lockerCheck)
+                        {
                         if (DevWifiList.ContainsKey(info.SSID))
                         {
                             // A listed hotspot that has become too weak is dropped. A strong one
@@ -1345,8 +1355,8 @@ namespace VELSANIA.DashCam.Production
                                 wifimodel.testcout = 1;
                                 lock (lockerCheck)
                                 {
-                                    // Checked again inside the lock, because another scan pass may
-                                    // have added the same SSID after the ContainsKey test above.
+                                    // The outer lock is already held (the lock is re-entrant), so
+                                    // the SSID found missing above is still missing here.
                                     if (DevWifiList.GetValueOrDefault(info.SSID) == null)
                                     {
                                         DevWifiList.Add(info.SSID, wifimodel);
@@ -1354,6 +1364,7 @@ namespace VELSANIA.DashCam.Production
                                 }
                             }
 
+                        }
                         }
                     }
                 }
@@ -1533,12 +1544,12 @@ namespace VELSANIA.DashCam.Production
             return null;
         }
         /// <summary>
-        /// Connection loop that never ends by design. Each pass looks at the scanned hotspots and
-        /// connects to at most one, then reschedules itself on a worker 2 s later, whether anything
-        /// happened or not. A hotspot is picked only if it is not marked connected, is not the one
-        /// already in deviceModel1, and deviceModel1.state is 0 or 3. Setting state to 1 below is
-        /// what stops new connections until AdvanceToNextDevice or UpdateTestStatus puts it back to
-        /// 0.
+        /// Connection loop that runs until the form is disposed. Each pass looks at the scanned
+        /// hotspots and connects to at most one, then reschedules itself on a worker 2 s later,
+        /// whether anything happened or not. A hotspot is picked only if it is not marked
+        /// connected, is not the one already in deviceModel1, and deviceModel1.state is 0 or 3.
+        /// Setting state to 1 below is what stops new connections until AdvanceToNextDevice or
+        /// UpdateTestStatus puts it back to 0.
         /// </summary>
         private async void CheckDoConnetWifiAndTest()
         {
@@ -1644,6 +1655,7 @@ namespace VELSANIA.DashCam.Production
             }
             // This delay is the polling period for the next connection attempt.
             await Task.Delay(2000);
+            if (IsDisposed) return;
             await Task.Run(() =>
             {
                 CheckDoConnetWifiAndTest();
@@ -1652,7 +1664,8 @@ namespace VELSANIA.DashCam.Production
 
         /// <summary>
         /// The scan runs on a worker while the tree refresh is queued immediately. The tree
-        /// therefore shows the list from the previous tick, about 3 s old.
+        /// therefore shows the list from the previous tick, about 3 s old, or older when
+        /// refreshTree skips a tick.
         /// </summary>
         private void WifiTimer_Tick(object sender, EventArgs e)
         {

@@ -116,7 +116,7 @@ namespace SQL_OperateLib
 
         // 执行SQL语句，主要是插入&修改
         // 返回值：-1失败  >=0成功，多少个数据
-        public int MysqlDataSet(string sqlData, out string errorMsg)
+        public int MysqlDataSet(string sqlData, out string errorMsg, params MySqlParameter[] parameters)
         {
             int result = -1;
             errorMsg = "";
@@ -127,6 +127,7 @@ namespace SQL_OperateLib
                     mysqlConn.Open();
 
                 MySqlCommand comDA = new MySqlCommand(sqlData, mysqlConn);
+                comDA.Parameters.AddRange(parameters);
 
                 // The count is the number of rows affected, so 0 is still success; only -1 marks
                 // failure.

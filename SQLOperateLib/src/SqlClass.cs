@@ -375,8 +375,9 @@ namespace SQL_OperateLib
                 bool commitFlag = false;
                 int importId = -1;
                 string Msg = "";
-                // Locks the oldest open import row for the channel; the transaction stays open
-                // until the COMMIT at the end of this method.
+                // Picks the oldest open import row for the channel. MySqlClass closes its
+                // connection after each statement, so the FOR UPDATE lock and the transaction end
+                // with this statement; the pool row is claimed below instead.
                 Msg = string.Format("BEGIN;SELECT import_id,use_num FROM channel_import_detail WHERE import_id = (SELECT import_id FROM channel_import_detail WHERE channel = '{0}' AND del_flag = 0 AND status != 2 ORDER BY import_id ASC LIMIT 1) FOR UPDATE;", channel);
                 result = mysqlClass.MysqlDataGet(Msg, out ds, out errorMsg);
                 if (1 == result)
@@ -390,6 +391,7 @@ namespace SQL_OperateLib
                     {
                         importId = Int32.Parse(ds.Tables[0].Rows[0][0].ToString());
                         use_num = Int32.Parse(ds.Tables[0].Rows[0][1].ToString());
+                        Pick:
                         Msg = string.Format("SELECT did,did_key FROM did_key_allocate_pool WHERE import_id = {0} AND channel = '{1}' AND del_flag = 0 AND status = 0 ORDER BY allocate_id ASC LIMIT 1", importId, channel);
                         result = mysqlClass.MysqlDataGet(Msg, out ds, out errorMsg);
                         if (1 == result)
@@ -429,8 +431,18 @@ namespace SQL_OperateLib
                             }
                             did = ds.Tables[0].Rows[0][0].ToString();
                             didKey = ds.Tables[0].Rows[0][1].ToString();
-                            // Only the import's counter goes up here. The pool row's status moves
-                            // to 1 later, in BindProductInfo, after the bind row is inserted.
+                            // The pool row is claimed only while still unused, so a did another
+                            // station took since the select goes to no second product; the next
+                            // unused one is picked instead.
+                            result = mysqlClass.MysqlDataSet("UPDATE did_key_allocate_pool SET status = 1 WHERE did = @did AND status = 0;", out errorMsg, new MySqlParameter("@did", did));
+                            if (0 == result)
+                            {
+                                goto Pick;
+                            }
+                            if (1 != result)
+                            {
+                                goto Exit;
+                            }
                             Msg = string.Format("UPDATE channel_import_detail SET use_num = {0}, status = 1, update_time = '{1}' WHERE import_id = {2};", use_num + 1, DateTime.Now.ToLocalTime().ToString("yyyy-MM-dd HH:mm:ss"), importId);
                             result = mysqlClass.MysqlDataSet(Msg, out errorMsg);
                             if (1 == result)
@@ -453,7 +465,7 @@ namespace SQL_OperateLib
                 errorMsg = string.Format("System method <AllocateDidKey> error: {0}", ex.Message);
                 result = -1;
             }
-            // The COMMIT runs on every path and releases the FOR UPDATE lock taken at the start.
+            // The COMMIT runs on every path, on a connection of its own, so it commits nothing.
             mysqlClass.MysqlDataSet("COMMIT;", out mseeage);
             return result;
         }
@@ -494,6 +506,7 @@ namespace SQL_OperateLib
                     {
                         importId = Int32.Parse(ds.Tables[0].Rows[0][0].ToString());
                         use_num = Int32.Parse(ds.Tables[0].Rows[0][1].ToString());
+                        Pick:
                         Msg = string.Format("SELECT did,did_key,dac_cert,dac_key,pai_cert FROM did_key_allocate_pool WHERE import_id = {0} AND channel = '{1}' AND del_flag = 0 AND status = 0 ORDER BY allocate_id ASC LIMIT 1", importId, channel);
                         result = mysqlClass.MysqlDataGet(Msg, out ds, out errorMsg);
                         if (1 == result)
@@ -532,6 +545,15 @@ namespace SQL_OperateLib
                             dacCert = ds.Tables[0].Rows[0][2].ToString();
                             dacKey = ds.Tables[0].Rows[0][3].ToString();
                             paiCert = ds.Tables[0].Rows[0][4].ToString();
+                            result = mysqlClass.MysqlDataSet("UPDATE did_key_allocate_pool SET status = 1 WHERE did = @did AND status = 0;", out errorMsg, new MySqlParameter("@did", did));
+                            if (0 == result)
+                            {
+                                goto Pick;
+                            }
+                            if (1 != result)
+                            {
+                                goto Exit;
+                            }
                             Msg = string.Format("UPDATE channel_import_detail SET use_num = {0}, status = 1, update_time = '{1}' WHERE import_id = {2};", use_num + 1, DateTime.Now.ToLocalTime().ToString("yyyy-MM-dd HH:mm:ss"), importId);
                             result = mysqlClass.MysqlDataSet(Msg, out errorMsg);
                             if (1 == result)
@@ -719,9 +741,8 @@ namespace SQL_OperateLib
                 }
                 if (inputKeyword.IndexOf("did") >= 0 && inputKeyword.IndexOf("did_key") >= 0)
                 {
-                    // The pool row is marked used only after the bind insert succeeds. A crash in
-                    // between leaves status 0 with a bound did, which SQL_AllocateProductInfo
-                    // repairs.
+                    // The pool row was already claimed when the did was picked; this marks it
+                    // again. SQL_AllocateProductInfo still repairs a bound did left at status 0.
                     Msg = string.Format("UPDATE did_key_allocate_pool SET status = 1, update_time = '{0}' WHERE did = '{1}';", DateTime.Now.ToLocalTime().ToString("yyyy-MM-dd HH:mm:ss"), did);
                     result = mysqlClass.MysqlDataSet(Msg, out errorMsg);
                     if (1 != result)

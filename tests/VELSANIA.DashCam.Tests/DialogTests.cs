@@ -324,6 +324,46 @@ namespace VELSANIA.DashCam.Tests
         }
 
         [Fact]
+        public void Two_station_processes_allocating_for_different_SNs_at_once_never_hand_one_DID_to_both()
+        {
+            // Each station runs in a process of its own, here an application domain each, so they share no lock but the database.
+            string channel = "CH" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            _db.Sql($"INSERT INTO channel_import_detail (channel, number) VALUES ('{channel}', 10);" +
+                    $"INSERT INTO did_key_allocate_pool (import_id, channel, did, did_key) SELECT import_id, '{channel}', CONCAT('DID-{channel}-', n), CONCAT('KEY-', n) " +
+                    $"FROM channel_import_detail, (SELECT 1 n UNION SELECT 2 UNION SELECT 3 UNION SELECT 4 UNION SELECT 5 UNION SELECT 6 UNION SELECT 7 UNION SELECT 8 UNION SELECT 9 UNION SELECT 10) t WHERE channel = '{channel}';");
+            var stations = Enumerable.Range(0, 2).Select(i => AppDomain.CreateDomain("station" + i, null, AppDomain.CurrentDomain.SetupInformation)).ToList();
+            try
+            {
+                for (int round = 0; round < 5; round++)
+                {
+                    var start = new Barrier(2);
+                    var threads = stations.Select((station, i) => new Thread(() =>
+                    {
+                        station.SetData("allocate", new[] { channel, "SN" + channel.Substring(2) + (round * 2 + i).ToString("D8") });
+                        start.SignalAndWait();
+                        station.DoCallBack(AllocateInThisDomain);
+                    })).ToList();
+                    threads.ForEach(t => t.Start());
+                    threads.ForEach(t => t.Join());
+                }
+            }
+            finally
+            {
+                stations.ForEach(AppDomain.Unload);
+            }
+            Assert.Equal("10\t10", _db.Sql($"SELECT COUNT(*), COUNT(DISTINCT did) FROM data_bind_detail WHERE channel = '{channel}'"));
+        }
+
+        private static void AllocateInThisDomain()
+        {
+            var args = (string[])AppDomain.CurrentDomain.GetData("allocate");
+            var sql = new SQL_OperateLib.SqlClass();
+            sql.SQL_Init("XA", MariaDb.Host, out _);
+            sql.SQL_AllocateProductInfo(args[0], args[1], "DID;DID_KEY", out _, out _);
+            sql.SQL_Release(out _);
+        }
+
+        [Fact]
         public void Scan_dialog_writes_a_whitelisted_SN_reads_it_back_saves_it_and_refuses_a_wrong_prefix_or_a_used_code()
         {
             // ProductThreeWifiAP_ByFHForm.ManualTests (CmdAttr 24): CreateInstrance(...).ShowDialog(), OK + returnKey.

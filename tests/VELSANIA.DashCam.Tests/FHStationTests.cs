@@ -152,6 +152,32 @@ namespace VELSANIA.DashCam.Tests
             }
         }
 
+        [Fact]
+        public void Wifi_mode_keeps_the_camera_whose_factory_reset_does_not_reach_it()
+        {
+            using (var cams = new CameraStandIn(("FHR_91_103", "127.0.91.103", "FH")))
+            {
+                cams.Post("FHR_91_103", "", "{\"msgid\":\"2 99\"}");
+                var ui = new Ui(() => ProductTwoWifiAP_ByFHForm.CreateSingleInstrance(Services()));
+                Search(ui, "FHR");
+                var slot = Slot(ui, "labeldeviceNo1", "dtGridView1", "testOK", "msgid", "FHR_91_103");
+                slot.Verdicts("2");
+                // The operator presses 恢复出厂设置; the camera is gone before the 测试通过.
+                ui.Do(f =>
+                {
+                    var grid = Field<DataGridView>(f, "dtGridView1");
+                    grid.CurrentCell = grid.Rows.Cast<DataGridViewRow>().First(r => r.Cells["msgid"].Value?.ToString() == "99").Cells["testOK"];
+                    typeof(DataGridView).GetMethod("OnCellContentClick", Any).Invoke(grid, new object[] { new DataGridViewCellEventArgs(grid.CurrentCell.ColumnIndex, grid.CurrentCell.RowIndex) });
+                });
+                cams.Dispose();
+                ui.Do(f => Field<Button>(Field<ProductFrmManualTest>(f, "productFrmManualTest1"), "btn1").PerformClick());
+                Wait(() => ui.Get(f => Field<Label>(f, "labeldeviceNo1").Text == "") || slot.Value("99") == "失败", "the reset's outcome");
+                Assert.Equal("FHR_91_103", ui.Get(f => Field<Label>(f, "labeldeviceNo1").Text));
+                Assert.Equal("失败", slot.Value("99"));
+                ui.Dispose();
+            }
+        }
+
         // ---------- helpers ----------
 
         /// <summary>The services the standalone stations ask for, as Program.ConfigureServices registers them.</summary>

@@ -569,6 +569,9 @@ namespace VELSANIA.DashCam.Tests
                 Pump(() => F<DataGridView>(report, "dtGridView").Columns.Contains("机器ID") && Column(report, "机器ID").Contains(productId), "the device row");
                 Assert.Equal("通过", F<DataGridView>(report, "dtGridView").Rows.Cast<DataGridViewRow>().First(r => (string)r.Cells["机器ID"].Value == productId).Cells["固件版本"].Value);
 
+                // The operator pages on before exporting.
+                Handler(report, "btnNext_Click");
+                Pump(() => Column(report, "机器ID").Contains(other), "the second page");
                 var path = Path.Combine(Path.GetTempPath(), Unique("single-") + ".xls");
                 _savePath = path;
                 Handler(report, "btnexport_Click");

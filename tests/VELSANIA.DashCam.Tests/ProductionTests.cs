@@ -609,6 +609,61 @@ namespace VELSANIA.DashCam.Tests
         }
 
         [Fact]
+        public void Complex_station_stores_a_camera_that_passed_before_as_failed_when_its_re_run_on_a_new_address_fails_and_closes_its_preview()
+        {
+            UiThread.Run(() =>
+            {
+                SignIn();
+                LanCameras.Set("PT_LAN_I", "{\"firmware\":\"LAN_V0.9.0\"}");
+                var order = NewOrder("MS8336", 1, (int)ScamType.BySocket, 0, new[] { Step("自动测试", ProcessType.AutoTest) }, LanCommands());
+                string id = Register(order.order, "PT_LAN_I");
+                // The camera passed both halves earlier, at another address, and is not submitted yet.
+                _sp.GetService<ILocalTestResultService>().AddLocalDeviceResult(new Core.Entities.LocalDeviceResult
+                { OrderId = order.order, ProcessId = order.steps["自动测试"], DeviceId = id, DeviceBarNo = "BC-1", Tested = 1, AutoTested = 1, ManualTested = 1, CreatedOn = DateTime.Now });
+                var station = ProductTestComplex.CreateInstrance(_sp, order.order.ToString(), order.steps["自动测试"].ToString());
+                station.Show();
+                Pump(() => F<List<SolutionCmdModel>>(station, "Cmdlist") != null && F<IList<LocalDevice>>(station, "listdevice").Count == 1, "the station ready");
+                ((IMessageReceiver)station).ReceiveIPMessage(LanCameras.I);
+                Pump(() => Saved(id).AutoTested == 0, "the re-run saved", 60);
+                Assert.Equal(0, Saved(id).Tested);
+
+                // The operator opens the camera's preview and closes it. With cross-thread checks on, a
+                // panel hidden from the releasing task would throw there and leave the player unreleased.
+                Call(station, "showRTSPvideo", LanCameras.I);
+                Control.CheckForIllegalCrossThreadCalls = true;
+                try
+                {
+                    F<Button>(station, "btnclose").PerformClick();
+                    Pump(() => F<object>(station, "mp") == null && !F<Panel>(station, "panelvideo").Visible, "the preview closed", 10);
+                }
+                finally
+                {
+                    Control.CheckForIllegalCrossThreadCalls = false;
+                }
+            });
+        }
+
+        [Fact]
+        public void Lan_station_stores_a_camera_that_passed_before_as_failed_when_its_re_run_fails()
+        {
+            UiThread.Run(() =>
+            {
+                SignIn();
+                LanCameras.Set("PT_LAN_I", "{\"firmware\":\"LAN_V0.9.0\"}");
+                var order = NewOrder("MS8336", 1, (int)ScamType.BySocket, 0, new[] { Step("自动测试", ProcessType.AutoTest) }, LanCommands());
+                string id = Register(order.order, "PT_LAN_I");
+                // The camera passed both halves earlier and is not submitted yet.
+                _sp.GetService<ILocalTestResultService>().AddLocalDeviceResult(new Core.Entities.LocalDeviceResult
+                { OrderId = order.order, ProcessId = order.steps["自动测试"], DeviceId = id, DeviceBarNo = "BC-1", Tested = 1, AutoTested = 1, ManualTested = 1, CreatedOn = DateTime.Now });
+                var station = OpenLanStation(OpenHub(), order);
+                Pump(() => F<IList<LocalDevice>>(station, "listdevice").Count == 1, "the camera listed");
+                ((IMessageReceiver)station).ReceiveIPMessage(LanCameras.I);
+                Pump(() => Saved(id).AutoTested == 0, "the re-run saved", 60);
+                Assert.Equal(0, Saved(id).Tested);
+            });
+        }
+
+        [Fact]
         public void Lan_station_reads_a_70mai_units_channel_and_writes_the_DID_allocated_for_its_SN()
         {
             using (var db = new MariaDb())

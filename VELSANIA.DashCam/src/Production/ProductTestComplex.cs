@@ -1325,11 +1325,15 @@ namespace VELSANIA.DashCam.Production
                 device.AutoTested = 0;
             }
 
-            // Tested is raised to 1 only when both halves pass. It is never lowered here, so an
-            // earlier pass stays stored after a failing re-run.
+            // Tested is 1 only when both halves pass, so a failing re-run of a device that passed
+            // earlier is stored as failed.
             if (device.AutoTested == 1 && device.ManualTested == 1)
             {
                 device.Tested = 1;
+            }
+            else
+            {
+                device.Tested = 0;
             }
 
             SaveLocalDeviceResult(Convert.ToInt32(lblOrderId.Text), device.DeviceIP, device.DeviceID, device.DeviceBarNo, device.Tested, device.AutoTested, device.ManualTested);
@@ -2678,8 +2682,7 @@ namespace VELSANIA.DashCam.Production
         }
 
         /// <summary>
-        /// Stopping and disposing VLC run off the UI thread. The panel is hidden from that same
-        /// pool thread.
+        /// Stopping and disposing VLC run off the UI thread. The panel is hidden on the UI thread.
         /// </summary>
         private void btnclose_Click(object sender, EventArgs e)
         {
@@ -2692,7 +2695,10 @@ namespace VELSANIA.DashCam.Production
                     {
                         mp.Stop();
                     }
-                    panelvideo.Visible = false;
+                    if (this.IsHandleCreated)
+                    {
+                        this.BeginInvoke(new MethodInvoker(() => panelvideo.Visible = false));
+                    }
                     // Free the media
                     mp.Dispose();
                     mp = null;

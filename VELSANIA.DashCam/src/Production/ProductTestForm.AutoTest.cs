@@ -158,10 +158,12 @@ namespace VELSANIA.DashCam.Production
             else
                 device.AutoTested = 0;
 
-            // Tested is only ever set to 1 here, once both stages have passed. It is never reset
-            // here, so a failing rerun keeps any earlier value.
+            // Tested is 1 only once both stages have passed, so a failing rerun of a device that
+            // passed earlier is stored as failed.
             if (device.AutoTested == 1 && device.ManualTested == 1)
                 device.Tested = 1;
+            else
+                device.Tested = 0;
 
             SaveLocalDeviceResult(
                 Convert.ToInt32(lblOrderId.Text),

@@ -119,11 +119,14 @@ namespace VELSANIA.DashCam.Production
             {
                 device.AutoTested = 0;
             }
-            // Tested becomes 1 only when both the auto and manual tests have passed; otherwise it
-            // keeps its earlier value.
+            // Tested is 1 only when both the auto and manual tests have passed; otherwise it is 0.
             if (device.AutoTested == 1 && device.ManualTested == 1)
             {
                 device.Tested = 1;
+            }
+            else
+            {
+                device.Tested = 0;
             }
             SaveLocalDeviceResult(Convert.ToInt32(lblOrderId.Text), device.DeviceIP, device.DeviceID, device.DeviceBarNo, device.Tested, device.AutoTested, device.ManualTested);
 

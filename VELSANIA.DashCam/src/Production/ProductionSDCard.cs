@@ -353,6 +353,10 @@ namespace VELSANIA.DashCam.Production
             // marshalled through BeginInvoke.
             this.BeginInvoke(new MethodInvoker(() =>  //调用ui主线程，对界面进行赋值操作，防止进度条一直在最后面
             {
+                if (mp == null)
+                {
+                    return;
+                }
                 // Durations are in milliseconds, so dividing by 1000 gives whole seconds. For
                 // example, 61500 ms shows as "61 / 61".
                 labeltime.Text = mp.Media.Duration / 1000 + " / " + mp.Media.Duration / 1000;
@@ -371,6 +375,10 @@ namespace VELSANIA.DashCam.Production
 
             this.BeginInvoke(new MethodInvoker(() =>  //调用ui主线程，对界面进行赋值操作
             {
+                if (mp == null)
+                {
+                    return;
+                }
                 // The designer sets Maximum to 0, so the first time event sets the scale in
                 // milliseconds. It is set again whenever a new file has a different length.
                 if (progressBarvideo.Maximum != (int)mp.Media.Duration)   //第一次赋值进度条最大值
@@ -568,22 +576,27 @@ namespace VELSANIA.DashCam.Production
         private void ProductionSDCard_FormClosing(object sender, FormClosingEventArgs e)
         {
 
-            // The player is released on a background task so that stopping it does not block the
-            // UI thread. The playback-exit command below runs without waiting for that task.
+            // The player is taken off the form here, on the UI thread, so the progress callbacks
+            // still queued find no player; it is released on a background task so that stopping
+            // it does not block the UI thread. The playback-exit command below runs without
+            // waiting for that task.
+            var player = mp;
+            var vlc = libVLC;
+            mp = null;
+            libVLC = null;
+            videoView1.MediaPlayer = null;
             Task.Run(async () =>
             {
-                if (mp != null)
+                if (player != null)
                 {
-                    if (mp.IsPlaying)
+                    if (player.IsPlaying)
                     {
-                        mp.Stop();
+                        player.Stop();
                     }
 
 
-                    mp.Dispose();
-                    mp = null;
-                    libVLC.Dispose();
-                    libVLC = null;
+                    player.Dispose();
+                    vlc.Dispose();
                 }
             });
             if (chipmodel == 1)

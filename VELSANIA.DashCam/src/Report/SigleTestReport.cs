@@ -824,9 +824,10 @@ namespace VELSANIA.DashCam.Report
 
             }));
             // If the grid holds only the current page, the whole result is requested as a single
-            // page whose size is the total count, so the export can cover every row.
+            // first page whose size is the total count, so the export can cover every row.
             if (dtGridView.Rows.Count != requestModel.TotalCount)
             {
+                requestModel.Page = 1;
                 await BindData(requestModel.TotalCount);
             }
             // 创建保存文件对话框

@@ -608,18 +608,24 @@ namespace VELSANIA.DashCam.Tests
             });
         }
 
+        /// <summary>A LAN camera whose firmware now fails, stored as having passed both halves earlier (at another address) and not submitted yet.</summary>
+        private ((int order, Dictionary<string, int> steps) order, string id) PassedBefore()
+        {
+            SignIn();
+            LanCameras.Set("PT_LAN_I", "{\"firmware\":\"LAN_V0.9.0\"}");
+            var order = NewOrder("MS8336", 1, (int)ScamType.BySocket, 0, new[] { Step("自动测试", ProcessType.AutoTest) }, LanCommands());
+            string id = Register(order.order, "PT_LAN_I");
+            _sp.GetService<ILocalTestResultService>().AddLocalDeviceResult(new Core.Entities.LocalDeviceResult
+            { OrderId = order.order, ProcessId = order.steps["自动测试"], DeviceId = id, DeviceBarNo = "BC-1", Tested = 1, AutoTested = 1, ManualTested = 1, CreatedOn = DateTime.Now });
+            return (order, id);
+        }
+
         [Fact]
         public void Complex_station_stores_a_camera_that_passed_before_as_failed_when_its_re_run_on_a_new_address_fails_and_closes_its_preview()
         {
             UiThread.Run(() =>
             {
-                SignIn();
-                LanCameras.Set("PT_LAN_I", "{\"firmware\":\"LAN_V0.9.0\"}");
-                var order = NewOrder("MS8336", 1, (int)ScamType.BySocket, 0, new[] { Step("自动测试", ProcessType.AutoTest) }, LanCommands());
-                string id = Register(order.order, "PT_LAN_I");
-                // The camera passed both halves earlier, at another address, and is not submitted yet.
-                _sp.GetService<ILocalTestResultService>().AddLocalDeviceResult(new Core.Entities.LocalDeviceResult
-                { OrderId = order.order, ProcessId = order.steps["自动测试"], DeviceId = id, DeviceBarNo = "BC-1", Tested = 1, AutoTested = 1, ManualTested = 1, CreatedOn = DateTime.Now });
+                var (order, id) = PassedBefore();
                 var station = ProductTestComplex.CreateInstrance(_sp, order.order.ToString(), order.steps["自动测试"].ToString());
                 station.Show();
                 Pump(() => F<List<SolutionCmdModel>>(station, "Cmdlist") != null && F<IList<LocalDevice>>(station, "listdevice").Count == 1, "the station ready");
@@ -648,13 +654,7 @@ namespace VELSANIA.DashCam.Tests
         {
             UiThread.Run(() =>
             {
-                SignIn();
-                LanCameras.Set("PT_LAN_I", "{\"firmware\":\"LAN_V0.9.0\"}");
-                var order = NewOrder("MS8336", 1, (int)ScamType.BySocket, 0, new[] { Step("自动测试", ProcessType.AutoTest) }, LanCommands());
-                string id = Register(order.order, "PT_LAN_I");
-                // The camera passed both halves earlier and is not submitted yet.
-                _sp.GetService<ILocalTestResultService>().AddLocalDeviceResult(new Core.Entities.LocalDeviceResult
-                { OrderId = order.order, ProcessId = order.steps["自动测试"], DeviceId = id, DeviceBarNo = "BC-1", Tested = 1, AutoTested = 1, ManualTested = 1, CreatedOn = DateTime.Now });
+                var (order, id) = PassedBefore();
                 var station = OpenLanStation(OpenHub(), order);
                 Pump(() => F<IList<LocalDevice>>(station, "listdevice").Count == 1, "the camera listed");
                 ((IMessageReceiver)station).ReceiveIPMessage(LanCameras.I);

@@ -1309,6 +1309,13 @@ namespace VELSANIA.DashCam.Production
             }
 
 
+            // 把查找到的所有设备展示出来
+            // The connect loop holds lockerCheck across a whole join and calls Invoke on this
+            // thread inside it, so a busy lock skips this refresh instead of waiting.
+            List<KeyValuePair<string, DevWifi>> wifiArr;
+            if (!Monitor.TryEnter(lockerCheck)) return;
+            try { wifiArr = DevWifiList.ToList(); } finally { Monitor.Exit(lockerCheck); }
+
             tvTree.BeginUpdate();
 
             tvTree.Nodes.Clear();
@@ -1317,13 +1324,6 @@ namespace VELSANIA.DashCam.Production
 
             tvTree.Nodes.Add(current);
 
-
-            // 把查找到的所有设备展示出来
-            List<KeyValuePair<string, DevWifi>> wifiArr;
-            lock (lockerCheck)
-            {
-                wifiArr = DevWifiList.ToList();
-            }
 
             Log.Information("找到机器SSID 个数 " + wifiArr.Count);
             foreach (var pair in wifiArr)

@@ -208,6 +208,9 @@ public partial class FrmProcessMain : Form
                 // Convert.ToInt32 turns a missing "DefalutPageSize" setting into 0.
                 requestModel.PageSize = Convert.ToInt32(_configuration["DefalutPageSize"]);
                 var listpaged = await _productProcessService.GetProductProcessPagedAsync(httpClientFactory, token, requestModel);
+                // A reply for a line no longer selected is dropped, so a slow one cannot show its
+                // steps under the line picked after it.
+                if (lblSolutionId.Text != lineId) return;
 
                 dtGridView.AutoGenerateColumns = false;
                 dtGridView.DataSource = listpaged.Data;

@@ -296,10 +296,7 @@ namespace VELSANIA.DashCam.Tests
         public void Two_stations_allocating_for_the_same_SN_at_once_bind_it_once_and_take_one_DID()
         {
             // ProductTestComplex: new SqlClass(), SQL_Init("XA", lanmeTorIP), SQL_AllocateProductInfo(channel, sn, "DID;DID_KEY"); one each on two threads.
-            string channel = "CH" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            _db.Sql($"INSERT INTO channel_import_detail (channel, number) VALUES ('{channel}', 20);" +
-                    $"INSERT INTO did_key_allocate_pool (import_id, channel, did, did_key) SELECT import_id, '{channel}', CONCAT('DID-{channel}-', n), CONCAT('KEY-', n) " +
-                    $"FROM channel_import_detail, (SELECT 1 n UNION SELECT 2 UNION SELECT 3 UNION SELECT 4 UNION SELECT 5 UNION SELECT 6 UNION SELECT 7 UNION SELECT 8 UNION SELECT 9 UNION SELECT 10) t WHERE channel = '{channel}';");
+            string channel = NewChannelWithTenDids(20);
             for (int round = 0; round < 5; round++)
             {
                 string sn = "SN" + channel.Substring(2) + round.ToString("D8");
@@ -327,10 +324,7 @@ namespace VELSANIA.DashCam.Tests
         public void Two_station_processes_allocating_for_different_SNs_at_once_never_hand_one_DID_to_both()
         {
             // Each station runs in a process of its own, here an application domain each, so they share no lock but the database.
-            string channel = "CH" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            _db.Sql($"INSERT INTO channel_import_detail (channel, number) VALUES ('{channel}', 10);" +
-                    $"INSERT INTO did_key_allocate_pool (import_id, channel, did, did_key) SELECT import_id, '{channel}', CONCAT('DID-{channel}-', n), CONCAT('KEY-', n) " +
-                    $"FROM channel_import_detail, (SELECT 1 n UNION SELECT 2 UNION SELECT 3 UNION SELECT 4 UNION SELECT 5 UNION SELECT 6 UNION SELECT 7 UNION SELECT 8 UNION SELECT 9 UNION SELECT 10) t WHERE channel = '{channel}';");
+            string channel = NewChannelWithTenDids(10);
             var stations = Enumerable.Range(0, 2).Select(i => AppDomain.CreateDomain("station" + i, null, AppDomain.CurrentDomain.SetupInformation)).ToList();
             try
             {
@@ -352,6 +346,16 @@ namespace VELSANIA.DashCam.Tests
                 stations.ForEach(AppDomain.Unload);
             }
             Assert.Equal("10\t10", _db.Sql($"SELECT COUNT(*), COUNT(DISTINCT did) FROM data_bind_detail WHERE channel = '{channel}'"));
+        }
+
+        /// <summary>A new channel with one import of the given number and ten unused DIDs in its pool.</summary>
+        private string NewChannelWithTenDids(int number)
+        {
+            string channel = "CH" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            _db.Sql($"INSERT INTO channel_import_detail (channel, number) VALUES ('{channel}', {number});" +
+                    $"INSERT INTO did_key_allocate_pool (import_id, channel, did, did_key) SELECT import_id, '{channel}', CONCAT('DID-{channel}-', n), CONCAT('KEY-', n) " +
+                    $"FROM channel_import_detail, (SELECT 1 n UNION SELECT 2 UNION SELECT 3 UNION SELECT 4 UNION SELECT 5 UNION SELECT 6 UNION SELECT 7 UNION SELECT 8 UNION SELECT 9 UNION SELECT 10) t WHERE channel = '{channel}';");
+            return channel;
         }
 
         private static void AllocateInThisDomain()

@@ -629,14 +629,10 @@ namespace VELSANIA.DashCam.Production
             }
             try
             {
-                if (!connectLoopStarted)
+                await Task.Run(() =>
                 {
-                    connectLoopStarted = true;
-                    await Task.Run(() =>
-                    {
-                        CheckDoConnetWifiAndTest();
-                    });
-                }
+                    CheckDoConnetWifiAndTest();
+                });
             }
             catch (Exception)
             {

@@ -397,11 +397,7 @@ namespace VELSANIA.DashCam.Production
 
             try
             {
-                if (!connectLoopStarted)
-                {
-                    connectLoopStarted = true;
-                    await Task.Run(CheckDoConnetWifiAndTest);
-                }
+                await Task.Run(CheckDoConnetWifiAndTest);
             }
             catch (Exception)
             {

@@ -20,6 +20,8 @@ namespace VELSANIA.DashCam.Order
         private static FrmOrderMain frm;
 
         private readonly OrderRequestModel requestModel;
+        // Counts BindData calls; a reply is shown only for the newest one.
+        private int bindCount;
 
         string token;
 
@@ -186,6 +188,7 @@ namespace VELSANIA.DashCam.Order
 
         private async void BindData()
         {
+            int bind = ++bindCount;
             try
             {
                 var user = await this._userInfoService.GetUserInfo();
@@ -203,6 +206,9 @@ namespace VELSANIA.DashCam.Order
                     // A missing "DefalutPageSize" setting converts to 0.
                     this.requestModel.PageSize = Convert.ToInt32(_configuration["DefalutPageSize"]);
                     var pageOrderData = await this._orderService.GetOrderPagedAsync(factory, token, requestModel);
+                    // A reply to an older load is dropped, so it cannot show its page, or write its
+                    // page number back, after a newer load was asked for.
+                    if (bind != bindCount) return;
 
                     dtGridView.AutoGenerateColumns = false;
                     if (GlobalVars.onlyShowMyData == true)

@@ -251,8 +251,13 @@ namespace VELSANIA.DashCam.Tests
                     Click(d, "btnSave");
                     return true;
                 });
+                var tree = F<TreeView>(form, "treeLeft");
+                var month = Node(tree, DateTime.Now.ToString("yyyy-MM"));
                 Handler(form, "btnNew_Click");
                 WaitMessage("添加成功!");
+                // The new order rebuilds the month list, whose first month then loads page 1: wait for
+                // that, so its reply does not land after the pages typed below.
+                Pump(() => Node(tree, DateTime.Now.ToString("yyyy-MM")) != null && Node(tree, DateTime.Now.ToString("yyyy-MM")) != month, "the month list rebuilt");
                 var created = Run(() => orders.GetOrderPagedAsync(Http, _token, new OrderRequestModel { OrderNo = no, OrderDate = "$$", Token = _token, PageSize = 10 })).Data.Single();
                 Assert.Equal(1, created.ProductLineId);
                 Assert.Equal(30, created.Quantity);
@@ -260,8 +265,6 @@ namespace VELSANIA.DashCam.Tests
                 // One order a page, newest first: a newer order takes page 1, the typed page number 2 shows this one.
                 var filler = Unique("PO-");
                 Assert.True(Run(() => orders.CreateOrderAsync(Http, _token, new OrderPostModel { OrderNo = filler, DeviceModeId = 1, Quantity = 1, CustomerName = "c", DeliveryDate = "2026-12-31" })));
-                var tree = F<TreeView>(form, "treeLeft");
-                Pump(() => Node(tree, DateTime.Now.ToString("yyyy-MM")) != null, "this month in the tree");
                 tree.SelectedNode = Node(tree, DateTime.Now.ToString("yyyy-MM"));
                 // The month may be selected already (no AfterSelect): 查询 reloads it.
                 Handler(form, "btnSearch_Click");

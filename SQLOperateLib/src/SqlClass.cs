@@ -205,13 +205,13 @@ namespace SQL_OperateLib
                     // tracks the offset.
                     if (value == 0)
                     {
-                        // The address is written as upper-case hex with no leading zeros and no
-                        // separators, so 0x00A0 becomes "A0".
-                        macArray[i] = string.Format("{0:X}", (startMac + use_num + i));
+                        // The address is written as twelve upper-case hex digits with no
+                        // separators, so 0x00A0 becomes "0000000000A0".
+                        macArray[i] = string.Format("{0:X12}", (startMac + use_num + i));
                     }
                     else
                     {
-                        macArray[i] = string.Format("{0:X}", (startMac + use_num + value_index));
+                        macArray[i] = string.Format("{0:X12}", (startMac + use_num + value_index));
                         value_index++;
                     }
                     Msg = string.Format("INSERT INTO mac_allocate_detail (allocate_id,mac,update_time,status) VALUES ({0},'{1}','{2}',1);", allocate_id, macArray[i], DateTime.Now.ToLocalTime().ToString("yyyy-MM-dd HH:mm:ss"));

@@ -348,6 +348,18 @@ namespace VELSANIA.DashCam.Tests
             Assert.Equal("10\t10", _db.Sql($"SELECT COUNT(*), COUNT(DISTINCT did) FROM data_bind_detail WHERE channel = '{channel}'"));
         }
 
+        [Fact]
+        public void A_MAC_from_a_range_whose_high_bytes_are_zero_keeps_its_twelve_digits()
+        {
+            _db.Sql("INSERT INTO mac_allocate_pool (start_bit, end_bit, number) VALUES ('0000A0B0C000', '0000A0B0C0FF', 256);");
+            var sql = new SQL_OperateLib.SqlClass();
+            sql.SQL_Init("XA", MariaDb.Host, out _);
+            Assert.Equal(1, sql.SQL_AllocateProductInfo("CHMAC", "SN-MAC-1", "WIFI_MAC", out string mac, out _));
+            sql.SQL_Release(out _);
+            Assert.Equal("0000A0B0C000", mac);
+            Assert.Equal(mac, _db.Sql("SELECT mac FROM mac_allocate_detail"));
+        }
+
         /// <summary>A new channel with one import of the given number and ten unused DIDs in its pool.</summary>
         private string NewChannelWithTenDids(int number)
         {

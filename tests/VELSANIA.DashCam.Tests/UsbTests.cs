@@ -119,6 +119,11 @@ namespace VELSANIA.DashCam.Tests
             string[] items = { "HX-gsensor", "HX-gps", "HX-sdcardstatus", "HX-soundcontrol", "HX-photo" };
             Assert.All(Verdicts(ui, "dtGridView1", "testOK", items).Values, v => Assert.Equal("通过", v));
             Assert.All(Verdicts(ui, "dtGridView2", "testOK2", items).Values, v => Assert.Equal("失败", v));
+
+            // Unit 2 runs the items chosen at unit 1's handshake, without the ones left out.
+            string[] Rows(string grid) => ui.Get(f => Field<DataGridView>(f, grid).Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value.ToString()).ToArray());
+            Assert.DoesNotContain("HX-led", Rows("dtGridView2"));
+            Assert.Equal(Rows("dtGridView1"), Rows("dtGridView2"));
         }
 
         [Fact]

@@ -980,6 +980,11 @@ namespace VELSANIA.DashCam.UsbTest
         }
         private void showWifiDBResult(string portName, string msgid, string info)
         {
+			if (this.InvokeRequired)
+			{
+				this.Invoke(new Action(() => showWifiDBResult(portName, msgid, info)));
+				return;
+			}
 			if (portName == labelusb1.Text)
 			{
 				foreach (DataGridViewRow gridrow in dtGridView1.Rows)
@@ -2537,9 +2542,14 @@ namespace VELSANIA.DashCam.UsbTest
 				}
 				else if (portName == labelusb2.Text)
                 {
-					// For unit 2, the full master list is used; msgidlist does not filter it.
+					// Unit 2 keeps the same chosen items as unit 1.
 					Testlists2 = Testlists.ToDictionary(entry => entry.Key,
 											 entry => (string)entry.Value.Clone());
+					HashSet<string> allowedKeys = new HashSet<string>(msgidlist.Split(' '));
+					foreach (var key in Testlists2.Keys.Where(key => !allowedKeys.Contains(key)).ToList())
+					{
+						Testlists2.Remove(key);
+					}
 
 					presskeycount2 = keycount;
 					CurrentTestOrderSort2 = 0;

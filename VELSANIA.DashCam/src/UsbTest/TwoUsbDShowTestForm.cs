@@ -1092,6 +1092,11 @@ namespace VELSANIA.DashCam.UsbTest
 
         private void showWifiDBResult(string portName, string msgid, string info)
         {
+            if (this.InvokeRequired)
+            {
+                this.Invoke(new Action(() => showWifiDBResult(portName, msgid, info)));
+                return;
+            }
             if (portName == labelusb1.Text)
             {
                 foreach (DataGridViewRow row in dtGridView1.Rows)
